@@ -1,0 +1,38 @@
+using System.Data.Entity;
+using System.Data.Entity.Infrastructure;
+
+namespace Seagull.Services.PrintScheduler.Server.Data
+{
+    public class PrintSchedulerDbContext : DbContext
+    {
+        // To keep the configurations together in one place sql ce is passed to every
+        // method even though some configurations already know to use sql ce.
+        private static readonly PrintSchedulerDbConfigurationSingleton _dbConfiguration = PrintSchedulerDbConfigurationSingleton.Instance;
+
+        public PrintSchedulerDbContext()
+        {
+            // DefaultConnectionFactory is static. Setting it here changes the factory for every
+            // context created afterwards in the process, not only this one.
+            Database.DefaultConnectionFactory = new SqlCeConnectionFactory("System.Data.SqlServerCe.4.0", "", _dbConfiguration.ConnectionString);
+        }
+
+        public PrintSchedulerDbContext(string connectionString)
+        {
+            Database.DefaultConnectionFactory = new SqlCeConnectionFactory("System.Data.SqlServerCe.4.0", "", connectionString);
+        }
+
+        /// <summary>
+        ///     Allow for creating the database every time the model changes.
+        /// </summary>
+        /// <param name="modelBuilder"></param>
+        protected override void OnModelCreating(DbModelBuilder modelBuilder)
+        {
+            // DropCreateDatabaseIfModelChanges drops the database and builds it again whenever the
+            // entity model changes. Stored settings are lost after any schema change.
+            Database.SetInitializer(new PrintSchedulerDbInitializer());
+            base.OnModelCreating(modelBuilder);
+        }
+
+        public DbSet<ServiceSettingsEntity> Settings { get; set; }
+    }
+}

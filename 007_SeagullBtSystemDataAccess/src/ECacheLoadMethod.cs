@@ -1,0 +1,11 @@
+namespace Seagull.BtSystem.DataAccess
+{
+    /// <summary>
+    /// Chooses between loading a cache all at once or lazily.
+    /// </summary>
+    public enum ECacheLoadMethod
+    {
+        LoadAll,
+        LoadLazy
+    }
+}

@@ -1,0 +1,10 @@
+namespace Seagull.IntegrationUI.Builder.Main
+{
+    /// <summary>
+    /// Lets callers close the backstage view through a service.
+    /// </summary>
+    public interface IBackstageViewService
+    {
+        void Close();
+    }
+}

@@ -1,0 +1,26 @@
+using Seagull.BtSystem.Support;
+using System;
+
+namespace Seagull.IntegrationUI.Builder.Main.Utilities
+{
+	/// <summary>
+	/// This class checks whether a Seagull application is installed on user's machine
+	/// </summary>
+	internal class CheckApplicationInstalledHelper
+	{
+		public bool this[string appcationName]
+		{
+			get
+			{
+				if (string.IsNullOrEmpty(appcationName))
+				{
+					return false;
+				}
+
+				// Only the text before the first space is checked, so "Name Extra" is looked up as
+				// "Name".
+				return SeagullAppManager.IsInstalled(appcationName.Split(' ')[0]);
+			}
+		}
+	}
+}

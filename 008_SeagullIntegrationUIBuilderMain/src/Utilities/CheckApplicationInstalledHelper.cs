@@ -1,0 +1,24 @@
+using Seagull.BtSystem.Support;
+using System;
+
+namespace Seagull.IntegrationUI.Builder.Main.Utilities
+{
+    class CheckApplicationInstalledHelper
+    {
+        /// <summary>
+        /// Null or empty names give false. Only the text before the first space is checked, so "App
+        /// Extra" checks "App".
+        /// </summary>
+        public bool this[string appcationName]
+        {
+            get
+            {
+                if (string.IsNullOrEmpty(appcationName))
+                {
+                    return false;
+                }
+                return SeagullAppManager.IsInstalled(appcationName.Split(' ')[0]);
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls {
+    /// <summary>
+    /// None is not zero, so an unassigned field holds InsertItem.
+    /// </summary>
+    enum SortOrderAction {
+        InsertItem,
+        DeleteItem,
+        MoveItem,
+        None,
+        DragDropItem
+    }
+}

@@ -1,0 +1,7 @@
+namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
+{
+    /// <summary>
+    /// Sender plus arguments, so it fits the usual .NET event pattern.
+    /// </summary>
+    public delegate void StringPairChangedHandler(object sender, StringPairChangedEventArgs e);
+}

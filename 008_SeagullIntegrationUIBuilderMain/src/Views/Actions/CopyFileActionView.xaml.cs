@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace Seagull.IntegrationUI.Builder.Main.Views.Actions
+{
+    public partial class CopyFileActionView : UserControl
+    {
+        /// <summary>
+        /// The code-behind only loads the XAML layout and adds no logic of its own.
+        /// </summary>
+        public CopyFileActionView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using DevExpress.Xpf.Editors;
+using Seagull.Wpf.Mvvm;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Animation;
+
+namespace Seagull.IntegrationUI.Builder.Main.Views.Actions
+{
+    /// <summary>
+    /// Interaction logic for CreateFolderActionView.xaml
+    /// </summary>
+    public partial class CreateFolderActionView : UserControl
+    {
+        public CreateFolderActionView()
+        {
+            // InitializeComponent loads the XAML, whose UserControl root declares no content, so
+            // this view shows nothing of its own.
+            InitializeComponent();
+        }
+    }
+}

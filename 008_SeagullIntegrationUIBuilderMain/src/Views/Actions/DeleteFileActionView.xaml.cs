@@ -1,0 +1,19 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Seagull.IntegrationUI.Builder.Main.Views.Actions
+{
+    /// <summary>
+    /// Interaction logic for DeleteFileActionView.xaml
+    /// </summary>
+    public partial class DeleteFileActionView : UserControl
+    {
+        /// <summary>
+        /// Only loads the XAML, which declares no content.
+        /// </summary>
+        public DeleteFileActionView()
+        {
+            InitializeComponent();
+        }
+    }
+}

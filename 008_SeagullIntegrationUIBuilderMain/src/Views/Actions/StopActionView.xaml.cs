@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace Seagull.IntegrationUI.Builder.Main.Views.Actions
+{
+    public partial class StopActionView : UserControl
+    {
+        /// <summary>
+        /// Code-behind only loads the XAML and holds no logic.
+        /// </summary>
+        public StopActionView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Seagull.IntegrationUI.CloudStorage.Messages
+{
+    /// <summary>
+    /// Carries no data; the message type alone signals a change.
+    /// </summary>
+    public class HasChangedMessage
+    {
+    }
+}

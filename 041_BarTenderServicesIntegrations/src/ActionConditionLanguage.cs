@@ -1,0 +1,13 @@
+namespace BarTender.Services.Integrations
+{
+	/// <summary>
+	/// Defines the languages in which an action condition can be expressed.
+	/// </summary>
+	public enum ActionConditionLanguage
+	{
+		/// <summary>
+		/// The condition is expressed as criteria.
+		/// </summary>
+		Criteria = 0
+	}
+}

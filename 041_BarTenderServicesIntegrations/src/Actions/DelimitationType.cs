@@ -1,0 +1,54 @@
+namespace BarTender.Services.Integrations.Actions
+{
+
+	#region Using Directives
+
+	using System;
+	using System.Xml.Serialization;
+
+	using Seagull.Framework.Extensions;
+
+	#endregion
+
+	/// <summary>
+	/// Defines the different method of delimiting a text file.
+	/// </summary>
+	[Serializable]
+	public enum DelimitationType
+	{
+		/// <summary>
+		/// The text file's fields are mixed quote and comma delimited.
+		/// </summary>
+		[XmlEnum]
+		[UserString("btDelimMixedQuoteAndComma")]
+		MixedQuoteAndComma,
+
+		/// <summary>
+		/// The text file fields are quote and comama delimited.
+		/// </summary>
+		[XmlEnum]
+		[UserString("btDelimQuoteAndComma")]
+		QuoteAndComma,
+
+		/// <summary>
+		/// The text file's fields are comma delimited.
+		/// </summary>
+		[XmlEnum]
+		[UserString("btDelimComma")]
+		Comma,
+
+		/// <summary>
+		/// The text files fields are tab delimited.
+		/// </summary>
+		[XmlEnum]
+		[UserString("btDelimTab")]
+		Tab,
+
+		/// <summary>
+		/// The text files fields are delimited by a custom delimiting character.
+		/// </summary>
+		[XmlEnum]
+		[UserString("btDelimCustom")]
+		Custom
+	}
+}

@@ -1,0 +1,202 @@
+using BarTender.Services.Integrations.Integrations;
+using Seagull.Framework.Extensions;
+using Seagull.Framework.Serialization;
+using Seagull.Framework.Services;
+using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Xml.Serialization;
+
+namespace BarTender.Services.Integrations.Actions
+{
+    /// <summary>
+    /// Serializable data object to store deployment events and functionality.
+    /// </summary>
+    [Serializable()]
+    [XmlRoot("DeploymentAction")]
+    public class DeploymentAction : IntegrationAction
+    {
+        /// <summary>
+        /// Default constructor
+        /// </summary>
+        public DeploymentAction()
+        {
+            this.InitializeProperties_DeploymentAction();
+        }
+
+        /// <summary>
+        /// Called to initialize all none static constructors.
+        /// </summary>
+        public void InitializeProperties_DeploymentAction()
+        {
+            this.Name = BarTender.Services.Integrations.Properties.Resources.DefaultValue_DeploymentAction_Name;
+
+            // Set defaults from service settings.
+            this.Server = Environment.MachineName;
+            // The port comes from app configuration, falling back to
+            // ServiceConstants.DefaultServicePort. DefaultValue is the literal 5150, so only a
+            // port equal to 5150 is omitted. That omitted port then reads back as whatever the
+            // reading machine's configuration supplies, not 5150.
+            this.Port = AppConfigExtensions.Get<int>("ServiceSettings.DefaultPort", ServiceConstants.DefaultServicePort);
+            // The server and instance defaults never equal their DefaultValue of "", so they are
+            // written unless cleared. The server defaults to the local machine name where the
+            // object is built.
+            this.ServiceInstanceName = AppConfigExtensions.Get<string>("ServiceSettings.DefaultInstanceName", "Service");
+            this.SourcePath = string.Empty;
+
+            // Set everything to default values
+            this.IsTest = false;
+            this.RetryDeployment = true;
+            this.RetryWhenServiceStarts = true;
+            // Retry count and spacing match their DefaultValue attributes and are omitted when
+            // unchanged. TimeBetweenRetries is in seconds.
+            this.DeploymentRetries = 3;
+            this.TimeBetweenRetries = 30;
+            // DeploymentPlanName and Overwrite have no DefaultValue attribute, so they are always
+            // written, even when empty or false.
+            this.DeploymentPlanName = string.Empty;
+            this.Overwrite = false;
+        }
+
+        /// <summary>
+        /// Target server or listener
+        /// </summary>
+        [DefaultValue("")]
+        [XmlElement]
+        public string Server
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Port to listen or connect to a service.
+        /// </summary>
+        [DefaultValue(5150)]
+        [XmlElement]
+        public int Port
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Name of the remote service instance.
+        /// </summary>
+        [DefaultValue("")]
+        [XmlElement]
+        public string ServiceInstanceName
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        ///  The BarTender Integration File (.bts)
+        /// </summary>
+        [DefaultValue("")]
+        [XmlElement]
+        public string SourcePath
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// The BarTender Integration File (.bts) object.
+        /// </summary>
+        [XmlElement]
+        public IntegrationFile IntegrationFile
+        {
+            // Left null by the initializer; a null IntegrationFile is not written at all.
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// If true a temporary deployment will be scheduled
+        /// </summary>
+        [DefaultValue(false)]
+        [XmlElement]
+        public Boolean IsTest
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// If true we will attempt to redo the deployment.
+        /// </summary>
+        [DefaultValue(true)]
+        [XmlElement]
+        public Boolean RetryDeployment
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// If true when the service is started it will try to deploy again.
+        /// </summary>
+        [DefaultValue(true)]
+        [XmlElement]
+        public Boolean RetryWhenServiceStarts
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Number of times to retry.
+        /// </summary>
+        [DefaultValue(3)]
+        [XmlElement]
+        public int DeploymentRetries
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Seconds to wait between retry attempts.
+        /// </summary>
+        [DefaultValue(30)]
+        [XmlElement]
+        public int TimeBetweenRetries
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// The plan name to create if this deployment is successful.
+        /// An empty string means that no plan with the given plan name should be generated.
+        /// </summary>
+        [XmlElement]
+        public string DeploymentPlanName
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// The GUID of the scheduled deployment for this deployment action. Indicates that redeployment should replace the scheduled deployment.
+        /// </summary>
+        [XmlElement]
+        public Guid ScheduledDeploymentGUID
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// If true, an existing integration with the same integration name on the same service will be overwritten in place.
+        /// </summary>
+        [XmlElement]
+        public Boolean Overwrite
+        {
+            get;
+            set;
+        }
+    }
+}

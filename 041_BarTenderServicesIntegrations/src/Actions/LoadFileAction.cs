@@ -1,0 +1,132 @@
+using BarTender.Services.Integrations.Integrations;
+using Seagull.Framework.Serialization;
+using System;
+using System.ComponentModel;
+using System.Text;
+using System.Xml.Serialization;
+
+namespace BarTender.Services.Integrations.Actions
+{
+  /// <summary>
+  /// Serializable data object to store file events
+  /// </summary>
+  [Serializable()]
+  [XmlRoot("LoadFileAction")]
+  public class LoadFileAction : IntegrationAction
+  {
+    /// <summary>
+    /// Default constructor
+    /// </summary>
+    public LoadFileAction()
+    {
+      this.InitializeProperties_LoadFileAction();
+    }
+
+    /// <summary>
+    /// Called to initialize all none static constructors.
+    /// </summary>
+    public void InitializeProperties_LoadFileAction()
+    {
+      this.File = new FileTarget();
+      // Milliseconds, so the default wait for a locked file is 3 seconds.
+      this.LockedFileTimeout = 3000;
+      this.Encoding = ActionTextEncoding.WindowsDefault;
+      // A null WaitForFileAction is omitted from the XML. When one is set, it replaces the
+      // File-based detection.
+      this.WaitForFileAction = null;
+      // Unlike Integration, this class has no ShouldSerializeContentData, so the ContentData
+      // element is always written.
+      this.ContentData = new ContentData();
+      // VariableNames.FileContents is the same name as EventData. By default the loaded text
+      // therefore overwrites the event data variable.
+      this.FileContentsVariableName = VariableNames.FileContents;
+      this.FileContentsBytesVariableName = VariableNames.FileContentsBytes;
+      this.Name = BarTender.Services.Integrations.Properties.Resources.DefaultValue_LoadFileToVariablesAction_Name;
+      // TypeName is derived from the Name set on the previous line, so the two must stay in this
+      // order.
+      this.TypeName = MakeActionTypeName(this.Name);
+    }
+
+    /// <summary>
+    /// This is the file to load.
+    /// </summary>
+    [XmlElement]
+    public FileTarget File
+    {
+      get;
+      set;
+    }
+
+    /// <summary>
+    /// Milliseconds to wait for file to be unlocked after creation.
+    /// </summary>
+    [DefaultValue(3000)]
+    [XmlAttribute]
+    public int LockedFileTimeout
+    {
+      get;
+      set;
+    }
+
+    /// <summary>
+    /// What encoding is used
+    /// </summary>
+    [DefaultValue(ActionTextEncoding.WindowsDefault)]
+    [XmlAttribute]
+    public ActionTextEncoding Encoding
+    {
+      get;
+      set;
+    }
+
+    /// <summary>
+    /// If a WaitFileObject is specified, it is used to detect the file instead of
+    /// the properties listed above.
+    /// </summary>
+    [DefaultValue(null)]
+    [XmlElement]
+    public WaitForFileAction WaitForFileAction
+    {
+      get;
+      set;
+    }
+
+    /// <summary>
+    /// Can content data be detected
+    /// </summary>
+    [XmlElement]
+    public ContentData ContentData
+    {
+      get;
+      set;
+    }
+
+    /// <summary>
+    /// This variable will be set to the contents of the loaded file to the
+    /// variable specified by the FileContents variable after the variable is
+    /// used to match the current file contents.  The default value is the same as
+    /// the VariableNames.EventData constant.
+    /// </summary>
+    [DefaultValue(VariableNames.FileContents)]
+    [XmlElement]
+    public SerializableString FileContentsVariableName
+    {
+      get;
+      set;
+    }
+
+    /// <summary>
+    /// This variable will be set to the contents of the loaded file to the
+    /// variable specified by the FileContentsBytesVariableName variable after the 
+    /// variable is used to match the current file contents.  The default value is 
+    /// the same as the VariableNames.FileContentsBytes constant.
+    /// </summary>
+    [DefaultValue(VariableNames.FileContentsBytes)]
+    [XmlElement]
+    public SerializableString FileContentsBytesVariableName
+    {
+      get;
+      set;
+    }
+  }
+}

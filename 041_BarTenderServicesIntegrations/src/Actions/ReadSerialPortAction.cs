@@ -1,0 +1,71 @@
+using System;
+using System.ComponentModel;
+using System.Xml.Serialization;
+using BarTender.Services.Integrations.Integrations;
+using BarTender.Services.Integrations.Properties;
+
+namespace BarTender.Services.Integrations.Actions
+{
+    /// <summary>
+    /// Defines an action able to read data from a serial port.
+    /// </summary>
+    [Serializable, XmlRoot("ReadSerialPortAction")]
+    public class ReadSerialPortAction : ReadWriteSerialPortActionBase
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ReadSerialPortAction"/> class.
+        /// </summary>
+        public ReadSerialPortAction()
+        {
+            // The initializer is public and is also what the constructor runs, so calling it again
+            // resets every default below.
+            InitializeProperties_ReadSerialPortAction();
+        }
+
+        /// <summary>
+        /// Initializes ReadSerialPortAction properties.
+        /// </summary>
+        public void InitializeProperties_ReadSerialPortAction()
+        {
+            // By default the read ends once 200 ms pass with no new characters, and each new
+            // arrival restarts that wait.
+            TriggerEvent = new IdleStreamDataEvent(200);
+            ContentData = new ContentData();
+
+            // Name is set before TypeName because TypeName is derived from it.
+            Name = Resources.DefaultValue_ReadSerialPortAction_Name;
+            TypeName = MakeActionTypeName(Name);
+            // This must stay equal to the DefaultValue on the property. XmlSerializer omits a
+            // value equal to DefaultValue, and on load the constructor's value fills the gap, so a
+            // mismatch would silently change the value on a round trip.
+            DataContentVariable = "EventData";
+        }
+
+        #region Properties
+
+        /// <summary>
+        /// Gets or sets the stream data event type.
+        /// </summary>
+        /// <value>The stream data event type.</value>
+        [XmlElement("TriggerEvent.CharacterSequence", typeof(CharacterSequenceStreamDataEvent))]
+        [XmlElement("TriggerEvent.Idle", typeof(IdleStreamDataEvent))]
+        [XmlElement("TriggerEvent.CharacterNumber", typeof(CharacterNumberStreamDataEvent))]
+        public StreamDataEvent TriggerEvent { get; set; }
+
+        /// <summary>
+        /// Gets or sets the content data.
+        /// </summary>
+        /// <value>The content data.</value>
+        [XmlElement]
+        public ContentData ContentData { get; set; }
+
+        /// <summary>
+        /// Gets or sets the data content variable.
+        /// </summary>
+        /// <value>The data content variable.</value>
+        [XmlAttribute, DefaultValue("EventData")]
+        public string DataContentVariable { get; set; }
+
+        #endregion
+    }
+}

@@ -1,0 +1,109 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics.CodeAnalysis;
+using System.Xml.Serialization;
+using Seagull.Framework.Utility;
+
+
+namespace BarTender.Services.Integrations.Actions
+{
+    /// <summary>
+    /// An action for executing a shell command
+    /// </summary>
+    [Serializable()]
+    [XmlRoot("ShellCommandAction")]
+    public class ShellCommandAction : IntegrationAction
+    {
+        #region ... Constructors ...
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ShellCommandAction"/> class.
+        /// </summary>
+        public ShellCommandAction()
+            : base()
+        {
+            InitializeProperties_ShellCommandAction();
+        }
+        #endregion
+
+        #region ... Properties ...
+
+        /// <summary>
+        /// Initializes a new instance of the object class
+        /// </summary>
+        public void InitializeProperties_ShellCommandAction()
+        {
+            // Each value here must equal its DefaultValue attribute. The serializer omits a value
+            // equal to the attribute, and on load the property keeps what this method set, so a
+            // mismatch would silently change settings after a save and load.
+            Command = new DataTarget();
+            Asynchronous = false;
+            IgnoreCommandFailure = false;
+            LogCommandOutput = true;
+            // This is the same number as the DefaultValue on ExecuteTimeout; change both together.
+            ExecuteTimeout = 300000;
+            Name = Properties.Resources.DefaultValue_ShellCommandAction_Name;
+            TypeName = MakeActionTypeName(Name);
+            // These two names also appear in the DefaultValue attributes below and must stay
+            // identical to them.
+            CommandOutputVariable = "ShellCommandOutput";
+            CommandErrorVariable = "ShellCommandErrors";
+        }
+
+        /// <summary>
+        /// Gets or sets the Command
+        /// </summary>
+        [XmlElement]
+        public DataTarget Command { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether this <see cref="ShellCommandAction"/> is asynchronous.
+        /// </summary>
+        /// <value><c>true</c> if asynchronous; otherwise, <c>false</c>.</value>
+        [XmlAttribute()]
+        [DefaultValue(false)]
+        public bool Asynchronous { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether [ignore command failure].
+        /// </summary>
+        /// <value><c>true</c> if [ignore command failure]; otherwise, <c>false</c>.</value>
+        [XmlAttribute()]
+        [DefaultValue(false)]
+        public bool IgnoreCommandFailure { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether [log command output].
+        /// </summary>
+        /// <value><c>true</c> if [log command output]; otherwise, <c>false</c>.</value>
+        [XmlAttribute()]
+        [DefaultValue(true)]
+        public bool LogCommandOutput { get; set; }
+
+        /// <summary>
+        /// Gets or sets the execute timeout.
+        /// </summary>
+        /// <value>The execute timeout.</value>
+        [XmlAttribute()]
+        [DefaultValue(300000)]
+        public int ExecuteTimeout { get; set; }
+
+        /// <summary>
+        /// Gets or sets the name of the output variable where the output or results will be saved to
+        /// </summary>
+        /// <value>The name of the output variable.</value>
+        [XmlAttribute()]
+        [DefaultValue("ShellCommandOutput")]
+        public string CommandOutputVariable { get; set; }
+
+        /// <summary>
+        /// Gets or sets the name of the output variable where the errors will be saved to
+        /// </summary>
+        /// <value>The name of the output variable.</value>
+        [XmlAttribute()]
+        [DefaultValue("ShellCommandErrors")]
+        public string CommandErrorVariable { get; set; }
+
+        #endregion
+    }
+}

@@ -1,0 +1,62 @@
+using System;
+using System.ComponentModel;
+using System.Xml.Serialization;
+using BarTender.Services.Integrations.Properties;
+using Seagull.Framework.Controls.Design;
+using Seagull.Framework.Serialization;
+using Seagull.Services.Integration.Contracts;
+
+namespace BarTender.Services.Integrations.Actions
+{
+  [Serializable]
+  [XmlRoot("TransformTextToRecordSetAction")]
+  public class TransformTextToRecordSetAction : IntegrationAction
+  {
+    #region -- Constructors (1) 
+
+    /// <summary>
+    /// Initializes a new instance of the <see cref="TransformTextToRecordSetAction"/> class.
+    /// </summary>
+    public TransformTextToRecordSetAction()
+    {
+      // The empty string is converted implicitly to SerializableString. It matches
+      // DefaultValue(""), so it is normally left out.
+      ConnectionInfo = "";
+      // Starts with an empty value, not null, so a document without a Text element still gives a
+      // usable target.
+      Text = new DataTarget { Value = "" };
+
+      // Default Values
+      RecordSetVariableName = "EventData";
+    }
+
+    #endregion ///Constructors
+
+    #region -- Public Properties (3) 
+
+    [XmlElement, DefaultValue("")]
+    public SerializableString ConnectionInfo { get; set; }
+
+    [XmlElement]
+    public DataTarget Text { get; set; }
+
+    [XmlAttribute,
+    DefaultValue(typeof(string), "EventData")]
+    public string RecordSetVariableName { get; set; }
+
+    #endregion ///Public Properties
+
+    #region -- Private Methods (1) 
+
+    /// <summary>
+    /// Text is left out when it is null, or when neither its data system nor its value would be
+    /// written.
+    /// </summary>
+    private bool ShouldSerializeText()
+    {
+      return Text != null && (Text.ShouldSerializeDataSystem() || Text.ShouldSerializeValue());
+    }
+
+    #endregion ///Private Methods
+  }
+}

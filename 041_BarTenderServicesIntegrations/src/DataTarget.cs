@@ -1,0 +1,116 @@
+using System;
+using System.Linq;
+using Seagull.Framework;
+using Seagull.Framework.Serialization;
+using System.ComponentModel;
+using System.Xml.Serialization;
+
+namespace BarTender.Services.Integrations
+{
+    /// <summary>
+    /// This is the complex type that holds the command data in a BarTender Integration action. The data in this
+    /// class comes from a static string, the output of an external system, or a variable processed by BarTender.
+    /// </summary>
+    [Serializable]
+    public class DataTarget
+    {
+        /// <summary>
+        /// Default constructor that allows us to initialize data
+        /// </summary>
+        public DataTarget()
+        {
+            this.SubstituteVariables = true;
+            // Value and ValueBytes read and write through DataSystem, so it must never be null. A
+            // new target starts with a plain DataSystem holding an empty Value.
+            this.DataSystem = new DataSystem() { Value = String.Empty };
+        }
+
+        public virtual string ToXML()
+        {
+            return Serializer.ToString(this);
+        }
+        
+        [XmlElement]
+        [DefaultValue(null)]
+        public virtual byte[] ValueBytes
+        {
+            get
+            {
+                return this.DataSystem.ValueBytes;
+            }
+            set
+            {
+                this.DataSystem.ValueBytes = value;
+            }
+        }
+
+        [XmlElement]
+        public virtual SerializableString Value
+        {
+            get
+            {
+                return this.DataSystem.Value;
+            }
+            set
+            {
+                this.DataSystem.Value = value;
+            }
+        }
+        
+        [XmlAttribute]
+        [DefaultValue(true)]
+        public bool SubstituteVariables
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// The element name decides the concrete type on read, so each DataSystem subclass that can
+        /// be assigned here needs its own XmlElement entry.
+        /// </summary>
+        [XmlElement("DataSystem.WebUrl", Type = typeof(WebUrlDataSystem))]
+        [XmlElement("DataSystem", Type = typeof(DataSystem))]
+        [XmlElement("DataSystem.File", Type = typeof(FileDataSystem))]
+        public DataSystem DataSystem
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// For a file data system the content lives in the DataSystem.File element, so Value is
+        /// left out. A null or empty Value is also left out.
+        /// </summary>
+        public bool ShouldSerializeValue()
+        {
+            return !(DataSystem is FileDataSystem) && !String.IsNullOrEmpty(Value);
+        }
+
+        public bool ShouldSerializeValueBytes()
+        {
+            return !(DataSystem is FileDataSystem) && ValueBytes != null;
+        }
+
+        /// <summary>
+        /// A plain DataSystem is never written as its own element. Its content travels only through
+        /// Value and ValueBytes.
+        /// </summary>
+        public bool ShouldSerializeDataSystem()
+        {
+            return DataSystem is FileDataSystem || DataSystem is WebUrlDataSystem;
+        }
+
+        /// <summary>
+        /// A static method that converts an XML string to an object of the given type.
+        /// </summary>
+        public static T FromXML<T>(string xml) where T : new()
+        {
+            // Null or empty input is rejected before the serializer sees it.
+            if (String.IsNullOrEmpty(xml)) {
+                throw new ArgumentException("The xml string must not be empty or null.");
+            }
+            return (T)Serializer.FromString<T>(xml);
+        }
+    }
+ }

@@ -1,0 +1,314 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.Remoting;
+using System.Xml.Serialization;
+using BarTender.Services;
+using Seagull.Framework.Serialization;
+using Seagull.Framework.Utility;
+using System.ServiceModel.Web;
+using System.Threading;
+
+
+namespace BarTender.Services.Integrations
+{
+    /// <summary>
+    /// An action that can be executed by the Integration Service.
+    /// </summary>
+    [Serializable()]
+    [XmlRoot("Action")]
+    public abstract class IntegrationAction
+    {
+        #region Variables
+        private const int RetryIntervalDefault = 10000;
+
+        /// <summary>
+        /// Backing store shared by Variables and Private_VariableDictionary; both return this same
+        /// instance.
+        /// </summary>
+        private VariableDictionary _variables = new VariableDictionary();
+        #endregion
+
+        #region ... Constructors ...
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="IntegrationAction"/> class.
+        /// </summary>
+        public IntegrationAction()
+        {
+            InitializeProperties_IntegrationAction();
+        }
+
+        /// <summary>
+        /// Initializes the instance of this class to default values.
+        /// </summary>
+        public void InitializeProperties_IntegrationAction()
+        {
+            // This uses the runtime type name, so a subclass has its own type name here until its
+            // own initializer replaces it.
+            Name = this.GetType().Name;
+            // Each construction gets a new ID, which the ID attribute overwrites on load. With no
+            // DefaultValue attribute, the ID is always written.
+            GUID = Guid.NewGuid();
+            RunType = ActionRunType.Always;
+            MessagingEnabled = false;
+            Description = string.Empty;
+            // IgnoreErrors is not set here and has no DefaultValue attribute, so its false value
+            // is still written.
+            ShowStackTraceOnError = false;
+            ReturnVariablesInResponse = false;
+            // Timeout.Infinite is -1, which matches the DefaultValue attribute.
+            Timeout = System.Threading.Timeout.Infinite;
+            MinimumMessageLevel = ActionMessageLevel.Error;
+            // Credentials must stay non-null because ShouldSerializeCredentials calls IsValid on
+            // it without a check.
+            Credentials = new ActionCredentials();
+            //Display the type name of each action in the job
+            TypeName = string.Empty;
+            //BT_200646 - allow for the retry of actions that fail
+            FailureRetries = 0;
+            // RetryIntervalDefault is also used by the DefaultValue attribute on RetryInterval,
+            // which keeps the two in step.
+            RetryInterval = RetryIntervalDefault;
+        }
+        #endregion
+
+        #region ... Public Properties ...
+        /// <summary>
+        /// Gets or sets the name.
+        /// </summary>
+        /// <value>The name.</value>
+        [XmlAttribute()]
+        [DefaultValue("")]
+        public string Name { get; set; }               
+
+        /// <summary>
+        /// Gets or sets the description.
+        /// </summary>
+        /// <value>The description.</value>
+        [XmlElement()]
+        [DefaultValue("")]
+        public string Description { get; set; }
+
+        /// <summary>
+		/// Gets or sets GUID.
+		/// </summary>
+		[XmlAttribute("ID")]
+		public Guid GUID { get; set; }
+      
+        /// <summary>
+        /// Gets or sets the run type.
+        /// </summary>
+        /// <value>Type of the run.</value>
+        [XmlAttribute()]
+        [DefaultValue(ActionRunType.Always)]
+        public ActionRunType RunType { get; set; }        
+
+        /// <summary>
+        /// Gets or sets a value indicating whether [ignore errors].
+        /// </summary>
+        /// <value><c>true</c> if [ignore errors]; otherwise, <c>false</c>.</value>
+        [XmlAttribute()]
+        public bool IgnoreErrors { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether [return variables in response].
+        /// </summary>
+        /// <value><c>true</c> if [return variables in response]; otherwise, <c>false</c>.</value>
+        [XmlAttribute()]
+        [DefaultValue(false)]
+        public bool ReturnVariablesInResponse { get; set; }
+
+        /// <summary>
+        /// Gets or sets the condition expression.
+        /// </summary>
+        /// <value>The condition expression.</value>
+        [XmlElement]
+        public ActionConditionExpression ConditionExpression { get; set; }
+
+        /// <summary>
+        /// Gets or sets the credentials.
+        /// </summary>
+        /// <value>The credentials.</value>
+        [XmlElement()]
+        public ActionCredentials Credentials { get; set; }
+
+        /// <summary>
+        /// Gets the variables.
+        /// </summary>
+        public object Variables
+        {
+            get { return _variables; }
+        }
+
+        /// <summary>
+        /// Gets or sets the variable dictionary containing the returned variables
+        /// </summary>
+        [XmlElement("Variables")]
+        // ReSharper disable InconsistentNaming
+        public VariableDictionary Private_VariableDictionary
+            // ReSharper restore InconsistentNaming
+        {
+            get { return _variables; }
+            // Setting null here would make ShouldSerializePrivate_VariableDictionary throw.
+            set { _variables = value; }
+        }
+        
+        /// <summary>
+        /// Gets or sets a value indicating whether [show stack trace on error].
+        /// </summary>
+        /// <value><c>true</c> if [show stack trace on error]; otherwise, <c>false</c>.</value>
+        [XmlAttribute]
+        [DefaultValue(false)]
+        public bool ShowStackTraceOnError { get; set; }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether [messaging enabled].
+        /// </summary>
+        /// <value><c>true</c> if [messaging enabled]; otherwise, <c>false</c>.</value>
+        [XmlAttribute]
+        [DefaultValue(false)]
+        public bool MessagingEnabled { get; set; }
+
+        /// <summary>
+        /// Gets or sets the minimum level of the message.
+        /// </summary>
+        /// <value>The minimum level of the message.</value>
+        [XmlAttribute]
+        [DefaultValue(ActionMessageLevel.Error)]
+        public ActionMessageLevel MinimumMessageLevel { get; set; }
+
+        /// <summary>
+        /// Gets or sets timeout for the action.
+        /// </summary>
+        /// <value>The timeout.</value>
+        [XmlAttribute]
+        [DefaultValue(System.Threading.Timeout.Infinite)]
+        public int Timeout { get; set; }
+
+        /// <summary>
+        /// Gets or sets FailureRetries.
+        /// </summary>
+        /// <value>The FailureRetries.</value>
+        [XmlAttribute]
+        [DefaultValue(0)]
+        public int FailureRetries { get; set; }
+
+        /// <summary>
+        /// Gets or sets RetryInterval.
+        /// </summary>
+        /// <value>The RetryInterval.</value>
+        [XmlAttribute]
+        [DefaultValue(RetryIntervalDefault)]
+        public int RetryInterval { get; set;}
+
+        /// <summary>
+        /// Gets or sets the name of the SOAP type of this integration action
+        /// </summary>
+        /// <value>The name of the type.</value>
+        [XmlIgnore]
+        public string TypeName { get; set; }
+
+        /// <summary>
+        /// Converts the specified xml string to a new instance of object 
+        /// of type specified by T.
+        /// </summary>
+        public static T FromXML<T>(string xml) where T : new()
+        {
+            // Null or empty input throws ArgumentException before the serializer is reached.
+            if (String.IsNullOrEmpty(xml))
+                throw new ArgumentException("The xml string must not be empty or null.");
+            T deserializedInstance =  Seagull.Framework.Serialization.Serializer.FromString<T>(xml);
+            return deserializedInstance;
+        }
+
+        /// <summary>
+        /// Convert this instance to an XML string.
+        /// </summary>
+        /// <returns></returns>
+        public virtual string ToXML()
+        {
+            return Seagull.Framework.Serialization.Serializer.ToString(this);
+        }
+
+        /// <summary>
+        /// Integration and ActionGroup instances always return 1. Otherwise a nonzero
+        /// FailureRetries is returned as is: 3 gives 3 and a negative value gives that value, while
+        /// 0 gives 1.
+        /// </summary>
+        public int GetMaxRunCountUntilSuccess()
+        {
+            // run once for Integration 
+            if (this is Integration)
+                return 1;
+
+            // run once for action groups, the actual actions in the
+            // action group will be run the number of times 
+            if (this is ActionGroup)
+                return 1;
+
+            // FailureRetries specifies the additional number of times 
+            // to run the actions if the action fails
+            if (this.FailureRetries != 0) 
+                return this.FailureRetries;
+
+            // otherwise 
+            // Specifically for integration actions, we want to run once,
+            // but never retry 
+            return 1; 
+        }
+
+        #endregion
+
+        #region .. Type Name ..
+        /// <summary>
+        /// Makes the name of the integration type.
+        /// </summary>
+        /// <param name="name">The name.</param>
+        /// <returns></returns>
+        internal string MakeIntegrationTypeName(string name)
+        {
+            // The name fills {0} of the resource template. A template with a higher placeholder
+            // would make string.Format throw FormatException.
+            return string.Format(Properties.Resources.Integration_TypeName_Template, name);
+        }
+
+        /// <summary>
+        /// Makes the name of the action type.
+        /// </summary>
+        /// <param name="name">The name.</param>
+        /// <returns></returns>
+        internal string MakeActionTypeName(string name)
+        {
+            return string.Format(Properties.Resources.Action_TypeName_Template, name);
+        }
+        #endregion
+
+        #region XML Serialization
+
+        /// <summary>
+        /// The Variables element is omitted when the dictionary is empty.
+        /// </summary>
+        public bool ShouldSerializePrivate_VariableDictionary()
+        {
+            return Private_VariableDictionary.Count > 0;
+        }
+
+        public bool ShouldSerializeCredentials()
+        {
+            return Credentials.IsValid();
+        }
+
+        public bool ShouldSerializeConditionExpression()
+        {
+            // The expression is written only for the two condition run types. Switching RunType to
+            // anything else drops it on the next save, even when it is set.
+            return ((RunType == ActionRunType.UseSingleLineCondition 
+                || RunType == ActionRunType.UseMultiLineCondition) 
+                && this.ConditionExpression != null);
+        }
+                
+        #endregion
+
+    }
+}

@@ -1,0 +1,280 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Xml;
+using System.Xml.Serialization;
+using System.Xml.Xsl;
+using BarTender.Services.Integrations.Properties;
+using Seagull.Framework.CodeContracts;
+using Seagull.Framework.Serialization;
+
+namespace BarTender.Services.Integrations
+{
+    /// <summary>
+    /// Root of a saved integration. XML from older format versions is upgraded to ThisVersion on
+    /// load.
+    /// </summary>
+    [Serializable]
+    [XmlRoot("IntegrationFile")]
+    public class IntegrationFile
+    {
+        /// <summary>
+        ///     The most recent version of the integration file format.
+        /// </summary>
+        public const int ThisVersion = 4;
+
+        /// <summary>
+        /// A backing field is needed so the setter can link the group back to this file.
+        /// </summary>
+        private IntegrationFileActionGroup _actionsGroup;
+
+        /// <summary>
+        ///     Uses the static XSL transform function to convert an older integration file into
+        ///     a new integration file format.
+        /// </summary>
+        /// <param name="inputXML">The XML string to convert.</param>
+        /// <returns>The XML converted to the current version (4)</returns>
+        private static string TransformFromOldVersion(string inputXML)
+        {
+            try
+            {
+                var result = inputXML;
+                int version = GetIntegrationFileVersion(result);
+                switch (version)
+                {
+                    case 1:
+                    case 2:
+                        result = XSLTransform(Resources.TransformPriorToVersion3, result);
+                        result = XSLTransform(Resources.TransformPriorToVersion4, result);
+                        break;
+
+                    case 3:
+                        result = XSLTransform(Resources.TransformPriorToVersion4, result);
+                        break;
+                    default:
+                        break;
+                }
+
+                return result;
+            }
+            catch
+            {
+                return inputXML;
+            }
+        }
+
+        /// <summary>
+        ///     Performs an inline transform of the input data using an XSLT.
+        /// </summary>
+        /// <param name="xslString">A string that represents an XSL transform file.</param>
+        /// <param name="inputXML">An string that represents XML data to transform.</param>
+        /// <returns>A string that represents the XML results of the transform.</returns>
+        private static string XSLTransform(string xslString, string inputXML)
+        {
+            // An empty stylesheet or empty input is returned untouched.
+            if (string.IsNullOrEmpty(xslString) || string.IsNullOrEmpty(inputXML))
+            {
+                return inputXML;
+            }
+
+            var xslTransform = new XslCompiledTransform();
+
+            using (XmlReader xslStringReader = XmlReader.Create(new StringReader(xslString)))
+            {
+                xslTransform.Load(xslStringReader);
+            }
+            {
+                // A DTD in the input is ignored rather than rejected.
+                var xmlReaderSettings = new XmlReaderSettings {DtdProcessing = DtdProcessing.Ignore};
+
+                using (XmlReader xmlStringReader = XmlReader.Create(new StringReader(inputXML), xmlReaderSettings))
+                {
+                    var results = new StringBuilder();
+                    using (var writer = new StringWriter(results))
+                    {
+                        xslTransform.Transform(xmlStringReader, null, writer);
+                        return results.ToString();
+                    }
+                }
+            }
+        }
+
+        private static int GetIntegrationFileVersion(string inputXML)
+        {
+            if (String.IsNullOrEmpty(inputXML))
+            {
+                return 1;
+            }
+            // Takes the first Version attribute on the IntegrationFile start tag. For example,
+            // <IntegrationFile Name="a" Version="3"> yields 3. Since "." does not match a line
+            // break, the attribute must be on the same line as the tag name.
+            var match = Regex.Match(inputXML, "<IntegrationFile.*?Version=\"(\\d+)\"");
+            if (!match.Success)
+            {
+                // Files with no Version are treated as version 1 and receive both transforms.
+                return 1; // Old version files did not have a version attribute.
+            }
+
+            // Digits too large for int throw here. TransformFromOldVersion turns that into no
+            // transform at all.
+            return int.Parse(match.Groups[1].Value);
+        }
+
+        /// <summary>
+        ///     Initializes all properties to their default values.
+        /// </summary>
+        public IntegrationFile()
+        {
+            InitializeProperties_IntegrationFile();
+        }
+
+
+        /// <summary>
+        /// Initializes integration file properties to their default values.
+        /// </summary>
+        public void InitializeProperties_IntegrationFile()
+        {
+            Name = String.Empty;
+            Description = String.Empty;
+            SourcePath = String.Empty;
+            MessagingEnabled = false;
+            Actions = new IntegrationFileActionGroup();
+            Metadata = new IntegrationFileMetadata();
+            // A new file starts at the current version, with OriginalVersion equal to it.
+            Version = ThisVersion;
+            OriginalVersion = Version;
+        }
+
+        /// <summary>
+        ///     Gets or sets the name of the integration file.
+        /// </summary>
+        [DefaultValue("")]
+        [XmlAttribute]
+        public string Name { get; set; }
+
+
+        /// <summary>
+        ///     Gets or sets the description of the integration.
+        /// </summary>
+        [DefaultValue("")]
+        [XmlElement]
+        public string Description { get; set; }
+
+
+        /// <summary>
+        ///     Gets or sets the version of the integration file, used to note which things are old enough to need migrated.
+        /// </summary>
+        [DefaultValue(1)]
+        [XmlAttribute]
+        public int Version { get; set; }
+        
+        /// <summary>
+        /// Gets or sets older version number(read only external)
+        /// </summary>
+        [XmlIgnore]
+        public int OriginalVersion { get; private set; }
+
+        /// <summary>
+        ///     Gets or sets the unique ID of this integration, used to determine if two integrations are the same.
+        /// </summary>
+        [XmlAttribute("ID")]
+        public Guid GUID { get; set; }
+
+        /// <summary>
+        ///     Logs all action messages to the Messaging Engine when set to true.
+        /// </summary>
+        [XmlAttribute]
+        [DefaultValue(false)]
+        public bool MessagingEnabled { get; set; }
+
+        /// <summary>
+        ///     Determines the deployment method.
+        /// </summary>
+        [DefaultValue(DeployMethod.Replace)]
+        [XmlAttribute]
+        public DeployMethod DeployMethod { get; set; }
+
+        /// <summary>
+        ///     Determines whether this file can prompt the user for input.
+        /// </summary>
+        [DefaultValue(false)]
+        [XmlAttribute]
+        public bool IsInteractive { get; set; }
+
+        /// <summary>
+        ///     Gets or sets the unique set of actions that this integration will execute when triggered.
+        /// </summary>
+        [XmlElement("ActionGroup")]
+        public IntegrationFileActionGroup Actions
+        {
+            get { return _actionsGroup; }
+            set
+            {
+                // Links the group back to this file. Assigning null throws NullReferenceException
+                // here.
+                _actionsGroup = value;
+                _actionsGroup.IntegrationFile = this;
+            }
+        }
+
+        /// <summary>
+        ///     Gets or sets other custom properties that may be read by this integration.
+        /// </summary>
+        [XmlElement]
+        public IntegrationFileMetadata Metadata { get; set; }
+
+        [XmlElement]
+        public string SourcePath { get; set; }
+
+        /// <summary>
+        ///     Creates and initializes a new IntegrationFile from an XML String.
+        ///     Older file versions are transformed to the current version.
+        /// </summary>
+        /// <param name="xml">The xml string to load.</param>
+        /// <returns>An initialized IntegrationFile object.</returns>
+        public static IntegrationFile FromXML(string xml)
+        {
+            if (string.IsNullOrEmpty(xml))
+            {
+                throw new ArgumentException("The xml string must not be empty or null.");
+            }
+
+            // OriginalVersion records the Version as deserialized after any transform. Version is
+            // then forced to ThisVersion, so the next save writes 4.
+            IntegrationFile integrationFile = Serializer.FromString<IntegrationFile>(TransformFromOldVersion(xml));
+            integrationFile.OriginalVersion = integrationFile.Version;
+            integrationFile.Version = ThisVersion;
+            // The tag name is set after loading and again before every save, so properties are
+            // always read and written under "Properties".
+            integrationFile.Metadata.PropertiesDictionary.VariableTagName = "Properties";
+
+            return integrationFile;
+        }
+
+        /// <summary>
+        ///     Serializes the object to an xml string.
+        /// </summary>
+        /// <returns>the serialized xml as a string</returns>
+        public virtual string ToXML()
+        {
+            Metadata.PropertiesDictionary.VariableTagName = "Properties";
+            return Serializer.ToString(this);
+        }
+
+
+        public bool ShouldSerializeMetadata()
+        {
+            // XmlSerializer leaves out Metadata when it holds no properties.
+            return Metadata.PropertiesDictionary.Count >= 1;
+        }
+
+        public bool ShouldSerializeActions()
+        {
+            // The group is left out when it has no child actions, even if it carries variables or
+            // a description.
+            return Actions.Count >= 1;
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Xml.Serialization;
+using Seagull.Framework.Controls.Design;
+using BarTender.Services.Integrations.Properties;
+using Seagull.Framework.Localization;
+using Seagull.Framework.Serialization;
+using Seagull.Services.Integration.Contracts;
+
+namespace BarTender.Services.Integrations.Integrations
+{
+  [Serializable]
+  [XmlRoot("TimeTriggerIntegration")]
+  public class TimeTriggerIntegration: Integration
+  {
+    #region -- Constructors (1) 
+
+    /// <summary>
+    /// Initializes a new instance of the <see cref="TimeTriggerIntegration"/> class.
+    /// </summary>
+    public TimeTriggerIntegration()
+    {
+      // Resets both intervals to their defaults. Neither has a DefaultValue, so both are always
+      // written.
+      InitializeProperties_TimeTriggerIntegration();
+    }
+
+    public void InitializeProperties_TimeTriggerIntegration()
+    {
+      IntervalMilliseconds = 1000;
+      IntervalCount = 1;
+
+      //Default Values
+      Name = Resources.DefaultValue_ScheduledEventIntegration_Name;
+      TypeName = MakeIntegrationTypeName(this.Name);
+    }
+
+    #endregion //Constructors (1)
+
+    #region -- Public Properties (2) 
+
+    /// <summary>
+    /// For example, 1000 with an IntervalCount of 1 are the starting values.
+    /// </summary>
+    [XmlAttribute]
+    public int IntervalMilliseconds { get; set; }
+
+    [XmlAttribute]
+    public int IntervalCount { get; set; }
+    #endregion //Public Properties (2) 
+  } //class TimeTriggerIntegration
+}
