@@ -136,7 +136,7 @@ namespace Seagull.Register
             }
 
             // Check for duplicates.
-            if (operations.Count() != operations.Distinct().Count())
+            if (operations.Count() != operations.Select(o => o.op).Distinct().Count())
             {
                 Console.WriteLine("Duplicate parameters are not permitted.");
                 return 3;
