@@ -116,7 +116,7 @@ namespace Seagull.BtSystem.Wizard.LogDb
             this.m_progress = new System.Windows.Forms.PictureBox();
             this.m_lblStatus = new System.Windows.Forms.Label();
             this.m_panelContent = new System.Windows.Forms.Panel();
-            this.m_separator = new BtSystem.UI.UCHorizontalSeparator();
+            this.m_separator = new UCHorizontalSeparator();
             this.m_panelButtons.SuspendLayout();
             this.m_tlpButtons.SuspendLayout();
             this.m_statusLayoutPanel.SuspendLayout();

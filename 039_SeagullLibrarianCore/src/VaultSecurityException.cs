@@ -1,6 +1,7 @@
 using System.Security;
 using System.Security.Principal;
 using Seagull.Security;
+using SecurityManager = Seagull.Security.SecurityManager;
 using Seagull.Librarian.Core.Properties;
 
 namespace Seagull.Librarian.Core

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Seagull.BtSystem.UI;
-using Seagull.BtSystem.Licensing;
 using Seagull.Framework.About;
 using Seagull.BtSystem.Client;
 using Seagull.BtSystem.BtStringResources;

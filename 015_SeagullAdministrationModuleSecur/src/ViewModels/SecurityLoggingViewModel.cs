@@ -9,8 +9,8 @@ using Seagull.Administration.Module.Security.Properties;
 using Seagull.Framework;
 using Seagull.Framework.Utility;
 using Seagull.Security;
-using Seagull.Security.SecurityFeatureLicensing;
-using Seagull.Security.SecurityStorageElement;
+using static Seagull.Security.SecurityFeatureLicensing;
+using static Seagull.Security.SecurityStorageElement;
 using Seagull.Wpf.Controls;
 using Seagull.Wpf.Mvvm.Services;
 

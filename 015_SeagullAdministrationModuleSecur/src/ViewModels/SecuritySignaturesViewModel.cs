@@ -11,7 +11,7 @@ using Seagull.Administration.Interfaces;
 using Seagull.Administration.Module.Security.Properties;
 using Seagull.Framework.Utility;
 using Seagull.Security;
-using Seagull.Security.SecurityFeatureLicensing;
+using static Seagull.Security.SecurityFeatureLicensing;
 using Seagull.Wpf.Controls;
 using Seagull.Wpf.Mvvm.Services;
 using CommonResources = Seagull.Administration.Common.Properties.Resources;

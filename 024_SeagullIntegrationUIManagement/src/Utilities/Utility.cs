@@ -4,7 +4,6 @@ using Seagull.Repository;
 using Seagull.Repository.Exceptions;
 using Seagull.Repository.Interfaces;
 using Seagull.Security;
-using Seagull.Security.Interfaces;
 using Seagull.Services.Deployment;
 using Seagull.Wpf.Mvvm.Services;
 using System.Security.Principal;
