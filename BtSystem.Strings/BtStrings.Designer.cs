@@ -351,6 +351,15 @@ namespace Seagull.BtSystem.BtStringResources {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to The system database schema version {0} does not match the version this program works with ({1})..
+        /// </summary>
+        public static string IDS_DB_SCHEMA_VERSION_MISMATCH {
+            get {
+                return ResourceManager.GetString("IDS_DB_SCHEMA_VERSION_MISMATCH", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to update.
         /// </summary>
         public static string IDS_DB_UPDATE {

@@ -6,6 +6,7 @@ namespace Seagull.BtSystem.DataAccess
     public enum ECacheLoadMethod
     {
         LoadAll,
+        LoadEagerly = LoadAll,
         LoadLazy
     }
 }

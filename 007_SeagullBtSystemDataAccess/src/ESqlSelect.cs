@@ -6,6 +6,7 @@ namespace Seagull.BtSystem.DataAccess
     public enum ESqlSelect
     {
         All,        // "select * ..."
+        SelectAll = All, // the SQL emitter's name for All
         Count,      // "select count(*) ..."
         Distinct,   // "select distinct *[same as Sql All] ..."
         Fields,     // "select fieldnames ..."

@@ -155,14 +155,14 @@ namespace Seagull.BtSystem.DataAccess.SqlClient
             }
 
             // With no separator, the whole text is the server name on the default instance.
-            if (wrkString.IndexOf(System.IO.Path.DirectorySeparatorChar) < 0)
+            if (wrkString.IndexOf('\\') < 0)
             {
                 ServerName = wrkString;
                 m_sInstance = string.Empty;
                 return;
             }
 
-            string[] pieces = wrkString.Split(Path.DirectorySeparatorChar);
+            string[] pieces = wrkString.Split('\\');
             // Only the first two pieces are used, and each is trimmed by its property setter.
             ServerName = pieces[0];
             InstanceName = pieces[1];
@@ -174,7 +174,7 @@ namespace Seagull.BtSystem.DataAccess.SqlClient
             if (string.IsNullOrEmpty(sInput))
                 sOutput = string.Empty;
             else
-                sOutput = sInput.Trim(Path.DirectorySeparatorChar, ' ', '\t', '\r', '\n');
+                sOutput = sInput.Trim('\\', ' ', '\t', '\r', '\n');
         }
 
         private string JoinNamePieces(string server, string instance)
@@ -183,7 +183,7 @@ namespace Seagull.BtSystem.DataAccess.SqlClient
             // "PC1".
             if (string.IsNullOrEmpty(instance))
                 return server;
-            return server + Path.DirectorySeparatorChar + instance;
+            return server + '\\' + instance;
         }
     }
 }

@@ -12,7 +12,11 @@ namespace Seagull.BtSystem.DataAccess.SqlClient
         /// <summary>
         /// 7 is Connect | CreateOn | Upgrade.
         /// </summary>
-        FullControl = 7
+        FullControl = 7,
+        // The rights levels by the names DbCharacteristics compares with.
+        BasicRead = Connect,
+        BasicCreate = CreateOn,
+        Update = Upgrade
     }
 
     [Flags]
