@@ -115,9 +115,7 @@ namespace BarTender.Services.Integrations
         /// </summary>
         public static string ToVariableDataTypeString(IEnumerable<KeyValuePair<string, VariableDataType>> variableDataTypeEnumerable)
 		{
-            var orderedDistinctPairs = from pair in variableDataTypeEnumerable.Distinct()
-                                       orderby pair.Key, new NaturalStringComparer()
-                                       select pair;
+            var orderedDistinctPairs = variableDataTypeEnumerable.Distinct().OrderBy(pair => pair.Key, new NaturalStringComparer());
 
             StringBuilder stringBuilder = new StringBuilder();
             foreach(var pair in orderedDistinctPairs)

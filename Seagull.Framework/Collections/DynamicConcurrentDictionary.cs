@@ -19,7 +19,6 @@ namespace Seagull.Framework.Collections
 	public class DynamicConcurrentDictionary : DynamicObject, IXmlSerializable
 	{
 		private static readonly Regex _variableReference = new Regex(@"%[^%\s]+%", RegexOptions.Compiled);
-		private readonly string _itemXmlTagName;
 
 		/// <summary>
 		/// Creates an empty dictionary whose items are written as "Variable" elements.
@@ -34,9 +33,14 @@ namespace Seagull.Framework.Collections
 		/// </summary>
 		public DynamicConcurrentDictionary(string itemXmlTagName)
 		{
-			_itemXmlTagName = itemXmlTagName;
+			VariableTagName = itemXmlTagName;
 			Dictionary = new ConcurrentDictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 		}
+
+		/// <summary>
+		/// Name of the element that XML serialization writes for each value.
+		/// </summary>
+		public string VariableTagName { get; set; }
 
 		/// <summary>
 		/// The values by name (names ignore case).
@@ -174,7 +178,7 @@ namespace Seagull.Framework.Collections
 		{
 			foreach (KeyValuePair<string, object> pair in Dictionary.OrderBy(pair => pair.Key, StringComparer.OrdinalIgnoreCase))
 			{
-				writer.WriteStartElement(_itemXmlTagName);
+				writer.WriteStartElement(VariableTagName);
 				writer.WriteAttributeString("Name", pair.Key);
 				writer.WriteString(Convert.ToString(pair.Value, System.Globalization.CultureInfo.InvariantCulture));
 				writer.WriteEndElement();

@@ -10,6 +10,17 @@ namespace Seagull.Framework.Extensions
 	public static class EnumExtensions
 	{
 		/// <summary>
+		/// Throws <see cref="ArgumentOutOfRangeException"/> when the value is not a member of its enum type.
+		/// </summary>
+		public static void ThrowIfNotDefined(this Enum value)
+		{
+			if (!Enum.IsDefined(value.GetType(), value))
+			{
+				throw new ArgumentOutOfRangeException(nameof(value), value, string.Format("{0} is not a value of {1}.", value, value.GetType().Name));
+			}
+		}
+
+		/// <summary>
 		/// The user text of an enum value: its <see cref="UserStringAttribute"/> text, else its name.
 		/// A combination of flags gives the texts of its flags joined by commas.
 		/// </summary>

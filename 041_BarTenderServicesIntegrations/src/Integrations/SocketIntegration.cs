@@ -53,7 +53,7 @@ namespace BarTender.Services.Integrations.Integrations
             // element.
             this.TriggerEvent = new DisconnectedStreamDataEvent();
             this.Encoding = ActionTextEncoding.UnicodeUTF8;
-            this.Protocol = Actions.SocketProtocol.Tcp;
+            this.Protocol = BarTender.Services.Integrations.Actions.SocketProtocol.Tcp;
             this.ResponseAddress = string.Empty;
             // -1 lies outside the IPEndPoint port range of 0 to 65535. Because it matches
             // DefaultValue(-1), it is not written.
@@ -173,7 +173,7 @@ namespace BarTender.Services.Integrations.Integrations
         /// The type of <see cref="Actions.SocketProtocol"/> to use. The only value currently supported
         /// is Tcp.
         /// </summary>
-        [DefaultValue(Actions.SocketProtocol.Tcp)]
+        [DefaultValue(BarTender.Services.Integrations.Actions.SocketProtocol.Tcp)]
         [XmlAttribute]
         public Actions.SocketProtocol Protocol
         {
