@@ -7,7 +7,8 @@ namespace Seagull.Librarian.Core
     /// </summary>
     public static class Constants
     {
-        public readonly static string VaultPrefix = "lib" + Path.VolumeSeparatorChar;
+        // The Windows volume separator, written out: Path.VolumeSeparatorChar is '/' on Mono.
+        public readonly static string VaultPrefix = "lib" + ':';
         public readonly static string VaultRootString = VaultPrefix + @"//";
         public readonly static int VaultRootLength = VaultRootString.Length;
     }

@@ -17,7 +17,11 @@ namespace Seagull.Librarian.Core
             /// <summary>
             /// off is the enum's zero value and therefore its default.
             /// </summary>
-            off, on
+            off, on,
+            /// <summary>
+            /// Names the other parts use: None and Full leave the UI on, Suppress and SuppressAll suppress it.
+            /// </summary>
+            None = off, Suppress = on, SuppressAll = on, Full = off
         };
 
         private bool _disposed = false;

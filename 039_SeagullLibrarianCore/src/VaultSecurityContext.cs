@@ -54,7 +54,14 @@ namespace Seagull.Librarian.Core
 		private VaultSecurityContext()
 		{
 			WindowsIdentity current = WindowsIdentity.GetCurrent();
-			userSID = current.User.Value.ToString();
+			try
+			{
+				userSID = current.User.Value.ToString();
+			}
+			catch (System.NotImplementedException)
+			{
+				// Mono does not implement WindowsIdentity.User; userSID is read nowhere, so it may stay null.
+			}
 		}
 
 		public override void SuppressUI()

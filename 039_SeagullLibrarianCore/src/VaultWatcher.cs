@@ -5,7 +5,6 @@ using System.Threading;
 using System.Data;
 using System.Data.Common;
 using System.Text.RegularExpressions;
-using Seagull.BarTender.Security;
 using Seagull.Librarian.Core;
 using Seagull.Librarian.Core.DataAccess;
 
