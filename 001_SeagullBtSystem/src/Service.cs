@@ -158,7 +158,7 @@ namespace Seagull.BtSystem
 					ipcProperties["authorizedGroup"] = _serviceProperties.DataServiceSettings.IpcAuthorizedGroupDataService;
 				}
 
-				m_IPCChannel = new IpcServerChannel(ipcProperties, binaryServerProvider, ipcSecurityDescriptor);
+				m_IPCChannel = CreateIpcServerChannel(ipcProperties, binaryServerProvider, ipcSecurityDescriptor);
 				ChannelServices.RegisterChannel(m_IPCChannel, false);
 			}
 			catch (Exception ex)
@@ -182,6 +182,13 @@ namespace Seagull.BtSystem
 			m_thread = new Thread(new ThreadStart(RunLanguageMonitor));
 			m_thread.IsBackground = true;
 			m_thread.Start();
+		}
+
+		// Kept apart so that a runtime without this constructor (Mono) fails at the call, inside the
+		// caller's try, rather than when OnStart is compiled.
+		private static IpcServerChannel CreateIpcServerChannel(IDictionary properties, IServerChannelSinkProvider sinkProvider, CommonSecurityDescriptor securityDescriptor)
+		{
+			return new IpcServerChannel(properties, sinkProvider, securityDescriptor);
 		}
 
 		protected override void OnStop()

@@ -93,6 +93,7 @@ namespace Seagull.BtSystem.Server
         {
           entity.Save();
         }
+        connection.CommitTransaction();
 
         bRetVal = Utils.IsValidID(entity.DataID);
       };

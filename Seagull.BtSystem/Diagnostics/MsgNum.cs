@@ -42,5 +42,7 @@ namespace Seagull.BtSystem.Diagnostics
 		IDS_JOB_SPOOLED,
 		IDS_JOB_STARTED,
 		IDS_JOB_STATUS_CHANGED,
+
+		WorkItemFailed = 300,
 	}
 }
