@@ -51,7 +51,7 @@ namespace Seagull.Repository
 
         public RepositoryFileCollection GetFiles()
         {
-            return GetFiles(null);
+            return GetFiles((CancellationToken?)null);
         }
 
         public RepositoryFileCollection GetFiles(IRepositoryFilter filter)
@@ -96,6 +96,11 @@ namespace Seagull.Repository
         #endregion
 
         #region [ Static Methods ]
+
+        public static RepositoryFolder FromPath(string uriString)
+        {
+            return FromPath(uriString, null);
+        }
 
         /// <summary>
         /// Picks the folder class from the path prefix, checked in this order. A path with no known

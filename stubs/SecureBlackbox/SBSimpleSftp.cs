@@ -194,6 +194,62 @@ namespace SBSimpleSftp
             });
         }
 
+        /// <summary>
+        /// Writes the remote file's content to the stream.
+        /// </summary>
+        public void DownloadStream(string remotePath, System.IO.Stream destination)
+        {
+            Run(() => Client.DownloadFile(remotePath, destination));
+        }
+
+        /// <summary>
+        /// Replaces the remote file's content with what is left of the stream.
+        /// </summary>
+        public void UploadStream(System.IO.Stream source, string remotePath)
+        {
+            Run(() => Client.UploadFile(source, remotePath, true));
+        }
+
+        public void RemoveFile(string remotePath)
+        {
+            Run(() => Client.DeleteFile(remotePath));
+        }
+
+        public void MakeDirectory(string remotePath)
+        {
+            Run(() => Client.CreateDirectory(remotePath));
+        }
+
+        public void RemoveDirectory(string remotePath)
+        {
+            Run(() => Client.DeleteDirectory(remotePath));
+        }
+
+        public void RenameFile(string oldPath, string newPath)
+        {
+            Run(() => Client.RenameFile(oldPath, newPath));
+        }
+
+        /// <summary>
+        /// True when a file or directory is at the remote path.
+        /// </summary>
+        public bool FileExists(string remotePath)
+        {
+            bool exists = false;
+            Run(() => exists = Client.Exists(remotePath));
+            return exists;
+        }
+
+        private SftpClient Client
+        {
+            get
+            {
+                if (!Active)
+                    throw new InvalidOperationException("The SFTP connection is not open.");
+                return _client;
+            }
+        }
+
         private void Run(Action action)
         {
             if (!ThreadSafe)

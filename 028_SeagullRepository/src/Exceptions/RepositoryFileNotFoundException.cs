@@ -12,6 +12,11 @@ namespace Seagull.Repository.Exceptions
         {
         }
 
+        public RepositoryFileNotFoundException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+
         /// <summary>
         /// The message is built with string.Format; literal braces in format must be doubled.
         /// </summary>

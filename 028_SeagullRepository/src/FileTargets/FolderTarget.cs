@@ -108,15 +108,15 @@ namespace Seagull.Repository.FileTargets
         {
             if(string.IsNullOrEmpty(Path)) return;
             
-            if (Repository.Path.HasLibPrefix(Path))
+            if (Seagull.Repository.Path.HasLibPrefix(Path))
             {
                 FileSystem = new LibrarianFileSystem();
             }
-            else if (Repository.Path.HasFTPPrefix(Path))
+            else if (Seagull.Repository.Path.HasFTPPrefix(Path))
             {
                 FileSystem = new FTPFileSystem();
             }
-            else if (Repository.Path.HasFilePrefix(Path))
+            else if (Seagull.Repository.Path.HasFilePrefix(Path))
             {
                 FileSystem = new LocalFileSystem();
             }

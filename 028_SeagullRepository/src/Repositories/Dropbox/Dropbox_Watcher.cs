@@ -1,6 +1,5 @@
 using SBDataStorage;
 using SBDropboxDataStorage;
-using SecureBlackbox.Cloud;
 using Seagull.CloudStorage;
 using Seagull.Repository.Exceptions;
 using Seagull.Repository.Properties;
@@ -404,7 +403,7 @@ namespace Seagull.Repository.Repositories.Dropbox
 
                 if (dsObj == null)
                     continue;
-                else if (dsObj.Exists())
+                else if (!dsObj.Exists())
                     continue;
                 
                 // The filter also applies to folders, so a non-matching subfolder is neither

@@ -1,0 +1,6 @@
+namespace Seagull.Repository
+{
+    public class RepositoryFolderCollection : RepositoryItemCollection<RepositoryFolder>
+    {
+    }
+}
