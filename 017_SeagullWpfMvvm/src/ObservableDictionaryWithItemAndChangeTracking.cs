@@ -209,6 +209,25 @@ namespace Seagull.Wpf.Mvvm
             return removed;
         }
 
+        public bool Remove(KeyValuePair<TKey, TValue> item)
+        {
+            // The key is removed only while it still holds an equal value.
+            var removed = false;
+            lock (_lock)
+            {
+                if (((ICollection<KeyValuePair<TKey, TValue>>)_dictionary).Remove(item))
+                {
+                    _collection.Remove(item.Value);
+                    NotifyOfPropertyChange(() => Keys);
+                    NotifyOfPropertyChange(() => Values);
+                    NotifyOfPropertyChange(() => Count);
+                    removed = true;
+                }
+            }
+
+            return removed;
+        }
+
         public bool TryGetValue(TKey key,
                                 out TValue value)
         {

@@ -37,8 +37,8 @@ namespace Seagull.Administration.Common
         /// <summary>
         /// Displays "System Database" wizard window in modal mode.
         /// </summary>
-        /// <param name="doUpgradeMode">Indicates whether wizard is triggered with or without automatic upgrade flag.</param>
-        public void ShowWizard(bool doUpgradeMode)
+        /// <param name="isUpgrade">Indicates whether wizard is triggered with or without automatic upgrade flag.</param>
+        public void ShowWizard(bool isUpgrade = false)
         {
             // Launch failures raised as SeagullMessageException are swallowed, so no wizard starts
             // and no Exited handler is attached.
@@ -46,7 +46,7 @@ namespace Seagull.Administration.Common
             {
                 // Building the arguments reads the WPF main window, so ShowWizard must run on the
                 // UI thread.
-                var wizardParams = PrepareWizardParams(doUpgradeMode).ToList();
+                var wizardParams = PrepareWizardParams(isUpgrade).ToList();
                 OnBeginWizard();
                 _wizardProcess = SeagullAppManager.LaunchDatabaseWizardProcess(wizardParams.ToArray());
 

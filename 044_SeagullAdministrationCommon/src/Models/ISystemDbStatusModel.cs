@@ -34,7 +34,23 @@ namespace Seagull.Administration.Common.Models
         /// The specified system database is accessible and at the expected
         /// upgrade level. The System Service is able to use it.
         /// </summary>
-        SystemDbConnected = 4
+        SystemDbConnected = 4,
+
+        // Other names the module pages use for the same states.
+        Error = SystemServiceError,
+        NotConfigured = SystemDbNotConfigured,
+        NotCreated = SystemDbNotConfigured,
+        NotInstalled = SystemDbNotConfigured,
+        Undefined = SystemDbNotConfigured,
+        ConnectionError = SystemDbConnectionFailure,
+        Inaccessible = SystemDbConnectionFailure,
+        NoConnection = SystemDbConnectionFailure,
+        UnableToConnect = SystemDbConnectionFailure,
+        UpgradeRequired = SystemDbUpgradeNeeded,
+        WrongVersion = SystemDbUpgradeNeeded,
+        Connected = SystemDbConnected,
+        Available = SystemDbConnected,
+        Ready = SystemDbConnected
     }
 
     /// <summary>

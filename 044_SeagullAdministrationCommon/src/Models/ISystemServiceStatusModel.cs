@@ -44,7 +44,16 @@ namespace Seagull.Administration.Common.Models
         /// <summary>
         /// The service is stopping.
         /// </summary>
-        StopPending = 7
+        StopPending = 7,
+
+        // Other names the module pages use for the same states.
+        Undefined = NotInstalled,
+        Uninstalled = NotInstalled,
+        Starting = StartPending,
+        Stopping = StopPending,
+        Started = Running,
+        Disabled = Running,
+        NoAccess = Running
     }
 
     /// <summary>
