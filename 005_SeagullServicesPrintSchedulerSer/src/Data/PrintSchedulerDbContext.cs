@@ -5,20 +5,20 @@ namespace Seagull.Services.PrintScheduler.Server.Data
 {
     public class PrintSchedulerDbContext : DbContext
     {
-        // To keep the configurations together in one place sql ce is passed to every
-        // method even though some configurations already know to use sql ce.
+        // To keep the configurations together in one place the database file is passed to every
+        // method even though some configurations already know it.
         private static readonly PrintSchedulerDbConfigurationSingleton _dbConfiguration = PrintSchedulerDbConfigurationSingleton.Instance;
 
         public PrintSchedulerDbContext()
         {
             // DefaultConnectionFactory is static. Setting it here changes the factory for every
             // context created afterwards in the process, not only this one.
-            Database.DefaultConnectionFactory = new SqlCeConnectionFactory("System.Data.SqlServerCe.4.0", "", _dbConfiguration.ConnectionString);
+            Database.DefaultConnectionFactory = new PrintSchedulerDbConnectionFactory(_dbConfiguration.ConnectionString);
         }
 
         public PrintSchedulerDbContext(string connectionString)
         {
-            Database.DefaultConnectionFactory = new SqlCeConnectionFactory("System.Data.SqlServerCe.4.0", "", connectionString);
+            Database.DefaultConnectionFactory = new PrintSchedulerDbConnectionFactory(connectionString);
         }
 
         /// <summary>
