@@ -3,8 +3,6 @@ namespace Seagull.Data.SAPIDocFileClient
     using System.Collections.Generic;
     using System.Xml.Serialization;
 
-    using Seagull.Data.Core;
-
     /// <summary>
     /// A rule that consists of several repeating segment rules. These are evaluated according to the specified combining operator.
     /// </summary>

@@ -325,12 +325,13 @@ namespace Seagull.Data.SAPIDocFileClient
 		}
 
 		/// <summary>
-		/// Only the non-disposing path clears the buffer and closes the connection.
+		/// Both paths clear the buffer and close the connection; the disposing one through the
+		/// base class, which calls Close.
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing)
-				base.Dispose();
+				base.Dispose(disposing);
 			else
 			{
 				Clear();
@@ -472,8 +473,14 @@ namespace Seagull.Data.SAPIDocFileClient
 			var ultimateParent = new IDocDataRecordNode("", "", 0, 0);
 
 			var min = (dataRecordNodeList.Count > 0) ? dataRecordNodeList[0].SEGNUM : 0;
+			var index = 0;
 			foreach (var dataRecordNode in dataRecordNodeList)
 			{
+				// Each IDoc in the file numbers its records again from its first one.
+				if (dataRecordNode.IsRootNode() && ParserSegment.SegmentsEqual(dataRecordNode.Name, _sectionDelimiterSegmentName))
+					min = dataRecordNode.SEGNUM - index;
+				++index;
+
 				IDocDataRecordNode parentToAssign;
 				if (dataRecordNode.PSGNUM == 0)
 					parentToAssign = ultimateParent;

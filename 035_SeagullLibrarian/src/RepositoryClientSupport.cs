@@ -24,7 +24,9 @@ namespace Seagull.Librarian
             File,
             Vault,
             Shortcut,
-            Unknown
+            Unknown,
+            // The name other parts use for a vault path.
+            Node = Vault
         }
 
         #endregion
@@ -154,6 +156,24 @@ namespace Seagull.Librarian
                 case PathType.Unknown:
                 default:
                     return path;
+            }
+        }
+
+        /// <summary>
+        /// As GetFileSystemPath(path), except that a shortcut is resolved only when
+        /// <paramref name="follow"/> is set, and a path of unknown kind is taken for a local file
+        /// (made a full path) only when <paramref name="assumeFile"/> is set.
+        /// </summary>
+        public string GetFileSystemPath(string path, bool follow, bool assumeFile)
+        {
+            switch (GetPathType(path))
+            {
+                case PathType.Shortcut:
+                    return follow ? SystemShortCut.GetRealFilePath(path) : path;
+                case PathType.Unknown:
+                    return assumeFile && !string.IsNullOrEmpty(path) ? Path.GetFullPath(path) : path;
+                default:
+                    return GetFileSystemPath(path);
             }
         }
 

@@ -280,6 +280,68 @@ namespace Seagull.Librarian.Core
 			}
 		}
 
+		/// <summary>
+		/// Checks the item out to the current user, logged as a CheckOut transaction; nothing
+		/// happens when the user has it already. Throws LockedByAnotherUser when someone else has.
+		/// </summary>
+		public static void CheckOut(string path)
+		{
+			string user = WindowsIdentity.GetCurrent().Name;
+			using (VaultConnection connection = new VaultConnection())
+			{
+				VaultItem item = FindItem(connection, path);
+				if (item.LockUser == null)
+				{
+					Execute(connection, "UPDATE LibItems SET LockUser = @User WHERE ItemID = @ItemID AND LockUser IS NULL; IF @@ROWCOUNT > 0 BEGIN " + LogTransaction + " END",
+						TransactionParameters(item, TransactionType.CheckOut, null).Concat(new object[] { "@User", user }).ToArray());
+					item = FindItem(connection, path);
+				}
+				if (!string.Equals(item.LockUser, user, StringComparison.OrdinalIgnoreCase))
+				{
+					throw new VaultException(path + " is checked out by " + item.LockUser + ".", VaultException.Code.LockedByAnotherUser, path);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Stores the data as the item's new head revision with the comment and workflow state
+		/// (none: null), logged as CheckIn; the current user must have the item checked out. A
+		/// path the vault does not hold yet is added, with its missing folders, logged as Add; a
+		/// deleted item of the path throws FileAlreadyExistsDeleted. Afterwards the item is checked
+		/// out to the user when <paramref name="keepCheckedOut"/>, else not, and not in draft.
+		/// </summary>
+		public static void CheckIn(string path, byte[] fileData, string comment, FileState state, bool keepCheckedOut)
+		{
+			string user = WindowsIdentity.GetCurrent().Name;
+			fileData = fileData ?? new byte[0];
+			using (VaultConnection connection = new VaultConnection())
+			{
+				VaultItem item = FindItem(connection, path, false);
+				TransactionType type = TransactionType.CheckIn;
+				if (item == null)
+				{
+					type = TransactionType.Add;
+					item = AddItem(connection, ParsePath(path, out int revision), false);
+				}
+				else if (item.IsDeleted)
+				{
+					throw new VaultException(path + " is in the recycle bin.", VaultException.Code.FileAlreadyExistsDeleted, path);
+				}
+				else if (!string.Equals(item.LockUser, user, StringComparison.OrdinalIgnoreCase))
+				{
+					throw new VaultException(path + " is not checked out to " + user + ".", VaultException.Code.LockedByAnotherUser, path);
+				}
+
+				item[VaultItem.Property.HeadRevision] = item.HeadRevision + 1;
+				Execute(connection,
+					"INSERT INTO LibRevisions (ItemID, Revision, FileData, Size, Comment, StateID) VALUES (@ItemID, @Revision, @FileData, @Size, @Comment, @StateID); " +
+					"UPDATE LibItems SET HeadRevision = @Revision, DraftRevision = NULL, LockUser = @LockUser WHERE ItemID = @ItemID; " + LogTransaction + "; " +
+					"UPDATE LibRevisions SET TransactionID = SCOPE_IDENTITY() WHERE ItemID = @ItemID AND Revision = @Revision",
+					TransactionParameters(item, type, comment).Concat(new object[] { "@FileData", fileData, "@Size", (long)fileData.Length,
+						"@StateID", state?.Id, "@LockUser", keepCheckedOut ? user : null }).ToArray());
+			}
+		}
+
 		#region Support
 
 		/// <summary>
@@ -297,6 +359,28 @@ namespace Seagull.Librarian.Core
 			return new object[] { "@ItemID", item.ItemID, "@Revision", item.HeadRevision, "@Type", (int)type, "@Path", item.Path, "@Comment", comment,
 				"@TimeLocal", now.Ticks, "@TimeUTC", now.ToUniversalTime().Ticks, "@UserName", Environment.UserName,
 				"@DomainUserName", WindowsIdentity.GetCurrent().Name, "@Computer", Environment.MachineName };
+		}
+
+		/// <summary>
+		/// Adds the item of the path (a folder, or a file without revisions yet) and the folders
+		/// above it that the vault lacks; the folders' additions are logged as Add transactions.
+		/// </summary>
+		private static VaultItem AddItem(VaultConnection connection, string itemPath, bool isDirectory)
+		{
+			string parent = GetParentPath(itemPath);
+			VaultItem folder = parent == null ? null : FindItem(connection, parent, false);
+			if (parent != null && (folder == null || folder.IsDeleted))
+			{
+				AddItem(connection, parent, true);
+			}
+			Execute(connection, "INSERT INTO LibItems (Path, Name, IsDirectory) VALUES (@Path, @Name, @IsDirectory)",
+				"@Path", itemPath, "@Name", itemPath.Substring(itemPath.LastIndexOf('/') + 1), "@IsDirectory", isDirectory);
+			VaultItem item = FindItem(connection, itemPath);
+			if (isDirectory)
+			{
+				Execute(connection, LogTransaction, TransactionParameters(item, TransactionType.Add, null));
+			}
+			return item;
 		}
 
 		private static void Execute(VaultConnection connection, string sql, params object[] parameters)
