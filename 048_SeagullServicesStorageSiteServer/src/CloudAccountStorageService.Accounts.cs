@@ -313,7 +313,7 @@ namespace Seagull.Services.StorageSite.Server
         {
           cloudStorageAccount.IsAuthenticated = false;
           cloudStorageAccount.AccessToken = string.Empty;
-          _accountCollection[cloudStorageAccount.AccountName] = account;
+          _accountCollection[request.AccountName] = account;
         }
 
 
@@ -351,7 +351,7 @@ namespace Seagull.Services.StorageSite.Server
       var accounts = new List<StorageAccount>();
       lock (_collectionLock)
       {
-        if (request.IsAuthenticated != null && !object.ReferenceEquals(request.AccountTypes, null) && request.AccountTypes.Contains(AccountType.FileStorage))
+        if (request.IsAuthenticated != null && !object.ReferenceEquals(request.AccountTypes, null) && request.AccountTypes.Contains(AccountType.Dropbox))
         {
           return new CloudAccountCollectionResponse()
           {
@@ -371,7 +371,7 @@ namespace Seagull.Services.StorageSite.Server
             switch (requestedType)
             {
 
-              case AccountType.SFtpStorage:
+              case AccountType.SFTP:
                 {
                   var storageAccounts = _accountCollection.Values.Where(account => account is SFtpStorageAccount).Select(account => account as SFtpStorageAccount);
                   foreach (SFtpStorageAccount account in storageAccounts)
@@ -380,7 +380,7 @@ namespace Seagull.Services.StorageSite.Server
                   }
                   break;
                 }
-              case AccountType.FtpStorage:
+              case AccountType.FTP:
                 {
                   var storageAccounts = _accountCollection.Values.Where(account => account is FtpStorageAccount).Select(account => account as FtpStorageAccount);
                   foreach (FtpStorageAccount account in storageAccounts)
@@ -389,9 +389,9 @@ namespace Seagull.Services.StorageSite.Server
                   }
                   break;
                 }
-              case AccountType.FileStorage:
+              case AccountType.Dropbox:
                 {
-                  var cloudAccounts = _accountCollection.Values.Where(account => account is CloudStorageAccount).Select(account => account as CloudStorageAccount).Where(account => account.Type == CloudStorageAccountType.FileStorage);
+                  var cloudAccounts = _accountCollection.Values.Where(account => account is CloudStorageAccount).Select(account => account as CloudStorageAccount).Where(account => account.Type == CloudStorageAccountType.Dropbox);
                   foreach (CloudStorageAccount account in cloudAccounts)
                   {
                     accounts.Add(account);

@@ -188,7 +188,7 @@ namespace Seagull.WindowsServices.Client
 
                                           try
                                           {
-                                              SendMessage(ServiceRequestType.QueryStatus);
+                                              SendMessage(ServiceRequestType.GetServiceStatus);
                                           }
                                           catch (Exception e)
                                           {
@@ -200,7 +200,7 @@ namespace Seagull.WindowsServices.Client
                                });
             // This runs right away, so a failure here goes straight to the caller instead of
             // through the catch above.
-            SendMessage(ServiceRequestType.StartMonitor);
+            SendMessage(ServiceRequestType.SubscribeToStatusUpdates);
             return cts;
         }
 

@@ -49,17 +49,16 @@ namespace NamedPipeWrapper
         }
 
         /// <summary>
-        /// Sends one message to the server. Throws InvalidOperationException while not connected.
+        /// Sends one message to the server. While not connected the message is dropped; callers
+        /// send again on <see cref="Connected"/>.
         /// </summary>
         public void PushMessage(TWrite message)
         {
             var connection = _connection;
-            if (connection == null || !connection.IsConnected)
+            if (connection != null && connection.IsConnected)
             {
-                throw new InvalidOperationException("The pipe '" + _pipeName + "' is not connected.");
+                connection.PushMessage(message);
             }
-
-            connection.PushMessage(message);
         }
 
         public void Stop()

@@ -9,6 +9,8 @@ using Seagull.Administration.Module.WindowsServices.Properties;
 using Seagull.WindowsServices.Common;
 using Seagull.Framework.OS;
 using Seagull.Framework.Utility;
+using Seagull.Security.Licensing;
+using Seagull.Security.SecurityCenter;
 using Seagull.Wpf.Mvvm;
 using NamedPipeClient = NamedPipeWrapper.NamedPipeClient<Seagull.WindowsServices.Common.ServiceResponse, Seagull.WindowsServices.Common.ServiceRequest>;
 
@@ -27,6 +29,28 @@ namespace Seagull.Administration.Module.WindowsServices.ViewModels
         readonly WindowsServiceControllerViewModelFactory _serviceControllerFactory;
         NamedPipeClient _pipeClient;
         readonly AutoNotifyProperty<bool> _isElevated;
+
+        /// <summary>
+        /// The "Services" page that other pages send the user to, offered in the editions of those
+        /// pages. The regional settings are conducted with it, so the language chosen counts as an
+        /// edit once shown.
+        /// </summary>
+        public MainViewModel(WindowsServiceControllerViewModelFactory serviceControllerFactory)
+        {
+            InitializationInProgress = true;
+            _serviceControllerFactory = serviceControllerFactory;
+            _isElevated = new AutoNotifyProperty<bool>(() => IsElevated, NotifyOfPropertyChange, true);
+            _regionalSettingsViewModel = new RegionalSettingsViewModel();
+            _regionalSettingsViewModel.PropertyChanged += _regionalSettingsViewModel_PropertyChanged;
+            _regionalSettingsViewModel.ConductWith(this);
+
+            DisplayName = Resources.ModuleTitle;
+            Editions = BarTenderEditions.SecurityCenter.OrAbove();
+            PageId = "Services";
+            IsRoot = true;
+            HelpPath = GetHelpPath();
+            InitializationInProgress = false;
+        }
 
         /// <summary>
         /// The property name is matched as a literal string. Renaming the child property would

@@ -7,6 +7,7 @@ using System.Windows;
 using Caliburn.Micro;
 using Seagull.WindowsServices;
 using Seagull.WindowsServices.Client;
+using Seagull.WindowsServices.Interfaces;
 using Seagull.Framework.Utility;
 using Seagull.Wpf.Mvvm;
 
@@ -24,6 +25,33 @@ namespace Seagull.Administration.Module.WindowsServices.ViewModels
         readonly AutoNotifyProperty<Visibility> _serviceVisibility;
         readonly AutoNotifyProperty<WindowsServiceControllerStatus> _serviceStatus;
         readonly AutoNotifyProperty<string> _serviceMessage;
+
+        /// <summary>
+        /// Status and message start as the client's; the row stays collapsed until the client
+        /// reports the service installed.
+        /// </summary>
+        public WindowsServiceControllerViewModel(string serviceName, string serviceTitle, string serviceDescription, ServiceControlClient client)
+        {
+            ServiceName = serviceName;
+            ServiceTitle = serviceTitle;
+            ServiceDescription = serviceDescription;
+            _client = client;
+            _propNames = new[]
+                             {
+                                 PropertyUtility.GetPropertyName(() => _client.StatusString),
+                                 PropertyUtility.GetPropertyName(() => _client.CanStartService),
+                                 PropertyUtility.GetPropertyName(() => _client.CanStopService),
+                                 PropertyUtility.GetPropertyName(() => _client.CanRestartService)
+                             };
+            _serviceVisibility = new AutoNotifyProperty<Visibility>(() => ServiceVisibility, NotifyOfPropertyChange, true);
+            _serviceStatus = new AutoNotifyProperty<WindowsServiceControllerStatus>(() => ServiceStatus, NotifyOfPropertyChange, true);
+            _serviceMessage = new AutoNotifyProperty<string>(() => ServiceMessage, NotifyOfPropertyChange, true);
+
+            ServiceStatus = _client.ServiceStatus;
+            ServiceMessage = _client.ServiceMessage;
+            ServiceVisibility = _client.IsServiceInstalled ? Visibility.Visible : Visibility.Collapsed;
+            _client.PropertyChanged += OnClientPropertyChanged;
+        }
 
         /// <summary>
         /// Names listed in _propNames are re-raised unchanged. Status, install and message changes

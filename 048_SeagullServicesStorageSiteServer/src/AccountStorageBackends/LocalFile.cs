@@ -52,7 +52,7 @@ namespace Seagull.Services.StorageSite.Server.AccountStorageBackends
             var accountsType = typeof(List<StorageAccount>);
             // The derived account types must be listed for their elements to be read; keep this
             // list matching Save.
-            var xmlSerializer = new XmlSerializer(accountsType, new[]{typeof(CloudStorageAccount), typeof(FtpStorageAccount), typeof(SFtpStorageAccount)});
+            var xmlSerializer = new XmlSerializer(accountsType, new[]{typeof(CloudStorageAccount), typeof(FtpStorageAccount), typeof(SFtpStorageAccount), typeof(AmazonS3StorageAccount), typeof(WebDavStorageAccount)});
 
             // A missing file yields an empty dictionary.
             if (File.Exists(_storageFilePath))
@@ -71,9 +71,9 @@ namespace Seagull.Services.StorageSite.Server.AccountStorageBackends
                     {
                         storageAccount.UrlAccountName = storageAccount.AccountName;
                     }
-                    // Keyed by the stored account name with no space removal; a repeated name
-                    // keeps the last account.
-                    accounts[storageAccount.AccountName] = storageAccount;
+                    // Keyed by the URL name, as the service adds accounts; a repeated name keeps
+                    // the last account.
+                    accounts[storageAccount.UrlAccountName] = storageAccount;
                 }
             }
 
@@ -83,7 +83,7 @@ namespace Seagull.Services.StorageSite.Server.AccountStorageBackends
         public void Save(ConcurrentDictionary<string, StorageAccount> accounts)
         {
             var accountsType = typeof(List<StorageAccount>);
-            var xmlSerializer = new XmlSerializer(accountsType, new[] { typeof(CloudStorageAccount), typeof(FtpStorageAccount), typeof(SFtpStorageAccount) }); 
+            var xmlSerializer = new XmlSerializer(accountsType, new[] { typeof(CloudStorageAccount), typeof(FtpStorageAccount), typeof(SFtpStorageAccount), typeof(AmazonS3StorageAccount), typeof(WebDavStorageAccount) }); 
 
             var storageFolder = Path.GetDirectoryName(_storageFilePath);
 
