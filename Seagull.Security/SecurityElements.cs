@@ -81,6 +81,11 @@ namespace Seagull.Security
 		}
 
 		public SecurityApplication Application { get; private set; }
+
+		/// <summary>
+		/// The actions covered: the bits of the application's rights (as in its Allow/Deny masks).
+		/// </summary>
+		public uint Actions { get; set; }
 	}
 
 	/// <summary>

@@ -160,8 +160,8 @@ namespace Seagull.Administration.Common
                     .SetAttribute("Created", key.CreationDate.ToString("o", CultureInfo.InvariantCulture));
             }
 
-            SaveApplications(Add(root, "Logging"), LoggingRights.Keys);
-            SaveApplications(Add(root, "ElectronicSignatures"), DigitalSignatureRights.Keys);
+            SaveApplications(Add(root, "Logging"), LoggingRights.Values);
+            SaveApplications(Add(root, "ElectronicSignatures"), DigitalSignatureRights.Values);
 
             Directory.CreateDirectory(Path.GetDirectoryName(_fileName));
             document.Save(_fileName);
@@ -245,15 +245,16 @@ namespace Seagull.Administration.Common
             foreach (XmlElement application in element.GetElementsByTagName("ApplicationActions"))
             {
                 var id = (SecurityApplication)uint.Parse(application.GetAttribute("Application"), CultureInfo.InvariantCulture);
-                applications[id] = new ApplicationActionElement(id);
+                applications[id] = new ApplicationActionElement(id) { Actions = ParseMask(application.GetAttribute("Actions")) };
             }
         }
 
-        private static void SaveApplications(XmlElement element, IEnumerable<SecurityApplication> applications)
+        private static void SaveApplications(XmlElement element, IEnumerable<ApplicationActionElement> applications)
         {
             foreach (var application in applications)
             {
-                Add(element, "ApplicationActions", "Application", ((uint)application).ToString(CultureInfo.InvariantCulture));
+                Add(element, "ApplicationActions", "Application", ((uint)application.Application).ToString(CultureInfo.InvariantCulture))
+                    .SetAttribute("Actions", application.Actions.ToString("X", CultureInfo.InvariantCulture));
             }
         }
 

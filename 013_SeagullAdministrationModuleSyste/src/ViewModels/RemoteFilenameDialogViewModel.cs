@@ -23,6 +23,16 @@ namespace Seagull.Administration.Module.SystemDb.ViewModels
 
 		private readonly AutoNotifyProperty<bool> _canAccept;
 
+		public RemoteFilenameDialogViewModel(IWindowManager windowManager, FileAndPathValidator fileAndPathValidator)
+		{
+			_windowManager = windowManager;
+			_fileAndPathValidator = fileAndPathValidator;
+			_canAccept = new AutoNotifyProperty<bool>(() => CanAccept, NotifyOfPropertyChange, false);
+			_fileName = new AutoNotifyProperty<string>(() => FileName, NotifyOfPropertyChange, false);
+			_operation = new AutoNotifyProperty<RemoteOperation>(() => Operation, NotifyOfPropertyChange, false);
+			DisplayName = Resources.RemoteFilenameDialogViewModel_DisplayName;
+		}
+
 		private readonly AutoNotifyProperty<string> _fileName;
 		public string FileName
 		{

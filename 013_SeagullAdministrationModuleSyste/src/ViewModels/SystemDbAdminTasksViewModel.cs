@@ -15,7 +15,10 @@ using System.Threading.Tasks;
 using Seagull.Framework.Threading;
 using Seagull.Framework.Utility;
 using Seagull.BtSystem.BtStringResources;
+using Seagull.IO;
 using Seagull.Security;
+using Seagull.Security.Licensing;
+using Seagull.Security.SecurityCenter;
 using Seagull.Wpf.Mvvm.Services;
 using Seagull.Wpf.Mvvm;
 
@@ -47,6 +50,52 @@ namespace Seagull.Administration.Module.SystemDb.ViewModels
         /// </summary>
         private AutoNotifyProperty<bool>                            _isMaintenanceInProgress;
         private readonly AutoNotifyProperty<SystemServiceStatus>    _systemServiceStatus;
+
+        /// <summary>
+        /// The page of the administrative tasks on the system database.
+        /// </summary>
+        public SystemDbAdminTasksViewModel(IAdminTasksModel adminTasksModel,
+                                           IConnectionStatusModel connectionStatusModel,
+                                           ISystemServiceStatusModel systemServiceStatusModel,
+                                           ISystemDbStatusModel systemDbStatusModel,
+                                           SystemDatabaseWizardHelper wizardHelper,
+                                           SharedDataModel sharedDataModel,
+                                           RemoteFilenameDialogViewModel remoteFilenameDialogViewModel,
+                                           SystemDbSizeViewModel sizeViewModel,
+                                           IFileNameService fileNameService,
+                                           INotification notification,
+                                           Caliburn.Micro.IEventAggregator eventAggregator)
+        {
+            InitializationInProgress = true;
+            _adminTasksModel = adminTasksModel;
+            _connectionStatusModel = connectionStatusModel;
+            _systemServiceStatusModel = systemServiceStatusModel;
+            _systemDbStatusModel = systemDbStatusModel;
+            _wizardHelper = wizardHelper;
+            _sharedDataModel = sharedDataModel;
+            _remoteFilenameDialogViewModel = remoteFilenameDialogViewModel;
+            _sizeViewModel = sizeViewModel;
+            _fileNameService = fileNameService;
+            _notification = notification;
+            _eventAggregator = eventAggregator;
+            _eventAggregator.Subscribe(this);
+
+            _isMaintenanceInProgress = new AutoNotifyProperty<bool>(() => IsMaintenanceInProgress, NotifyOfPropertyChange, true);
+            _systemServiceStatus = new AutoNotifyProperty<SystemServiceStatus>(() => SystemServiceStatus, NotifyOfPropertyChange, true);
+            SystemServiceStatus = _systemServiceStatusModel.Status;
+            PermissionDeniedMessage = SecurityMessage.GetDescription(SecurityMessage.MsgNum.SecurityPermissionDenied,
+                                                                     System.Security.Principal.WindowsIdentity.GetCurrent().Name,
+                                                                     SecurityManager.SecurityPermissionText(SecurityPermission.UpdateCallAccountingDataBase),
+                                                                     SecurityManager.SecurityApplicationText(SecurityPermission.UpdateCallAccountingDataBase));
+
+            DisplayName = Resources.SystemDbAdminTasksViewModel_DisplayName;
+            Editions = BarTenderEditions.SecurityCenter.OrAbove();
+            PageId = "SystemDatabase/AdminTasks";
+            SortKey = Resources.SystemDbAdminTasksViewModel_SortKey;
+            IsRoot = false;
+            HelpPath = GetHelpPath();
+            InitializationInProgress = false;
+        }
 
         #region Help
 

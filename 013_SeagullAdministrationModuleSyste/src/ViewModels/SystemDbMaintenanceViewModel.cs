@@ -16,6 +16,8 @@ using Seagull.Framework.Utility;
 using Seagull.BtSystem;
 using Seagull.BtSystem.BtStringResources;
 using Seagull.BtSystem.Support;
+using Seagull.Security.Licensing;
+using Seagull.Security.SecurityCenter;
 using Seagull.Wpf.Mvvm;
 using Seagull.Wpf.Mvvm.Services;
 using Seagull.IO;
@@ -67,6 +69,66 @@ namespace Seagull.Administration.Module.SystemDb.ViewModels
         private AutoNotifyProperty<string> _errorMessage;
         private readonly AutoNotifyProperty<SystemServiceStatus> _systemServiceStatus;
         private IEnumerable<Security.SecurityPermission> _currentUserPermissions;
+
+        /// <summary>
+        /// The maintenance page. Its settings count as edited while they differ from those the
+        /// setup model reports.
+        /// </summary>
+        public SystemDbMaintenanceViewModel(IMaintenanceSetupModel setupModel,
+                                            IMaintenanceStatusModel statusModel,
+                                            IConnectionStatusModel connectionStatusModel,
+                                            ISystemServiceStatusModel systemServiceStatusModel,
+                                            ISystemDbStatusModel systemDbStatusModel,
+                                            SystemDatabaseWizardHelper wizardHelper,
+                                            SharedDataModel sharedDataModel,
+                                            IFileNameService fileNameService,
+                                            INotification notificationService,
+                                            FileAndPathValidator fileAndPathValidator,
+                                            IEventAggregator eventAggregator)
+        {
+            InitializationInProgress = true;
+            _setupModel = setupModel;
+            _statusModel = statusModel;
+            _connectionStatusModel = connectionStatusModel;
+            _systemServiceStatusModel = systemServiceStatusModel;
+            _systemDbStatusModel = systemDbStatusModel;
+            _wizardHelper = wizardHelper;
+            _sharedDataModel = sharedDataModel;
+            _fileNameService = fileNameService;
+            _notificationService = notificationService;
+            _fileAndPathValidator = fileAndPathValidator;
+            _eventAggregator = eventAggregator;
+            _eventAggregator.Subscribe(this);
+
+            _isMaintenanceEnabled = TrackedSetting.Create(() => IsMaintenanceEnabled, () => _setupModel.IsMaintenanceEnabled, UpdateHasDataChanged);
+            _deleteAfterAge = TrackedSetting.Create(() => DeleteAfterAge, () => _setupModel.DeleteAfterAge, UpdateHasDataChanged);
+            _deleteAfterAgeUnit = TrackedSetting.Create(() => DeleteAfterAgeUnit, () => _setupModel.DeleteAfterAgeUnit, UpdateHasDataChanged);
+            _maintenanceRecurrence = TrackedSetting.Create(() => MaintenanceRecurrence, () => _setupModel.MaintenanceRecurrence, UpdateHasDataChanged);
+            _maintenanceStartTime = TrackedSetting.Create(() => MaintenanceStartTime, () => _setupModel.MaintenanceStartTime, UpdateHasDataChanged);
+            _maintenanceDayOfWeek = TrackedSetting.Create(() => MaintenanceDayOfWeek, () => _setupModel.MaintenanceDayOfWeek, UpdateHasDataChanged);
+            _archiveDeletedRecords = TrackedSetting.Create(() => ArchiveDeletedRecords, () => _setupModel.ArchiveDeletedRecords, UpdateHasDataChanged);
+            _archiveFile = TrackedSetting.Create(() => ArchiveFile, () => _setupModel.ArchiveFile, UpdateHasDataChanged);
+            _appendDateAndTimeToArchive = TrackedSetting.Create(() => AppendDateAndTimeToArchive, () => _setupModel.AppendDateAndTimeToArchive, UpdateHasDataChanged);
+            _properties = new IRevertibleChangeTracking[] { _isMaintenanceEnabled, _deleteAfterAge, _deleteAfterAgeUnit, _maintenanceRecurrence, _maintenanceStartTime, _maintenanceDayOfWeek, _archiveDeletedRecords, _archiveFile, _appendDateAndTimeToArchive };
+            _lastRunTime = new AutoNotifyProperty<DateTime?>(() => LastRunTime, NotifyOfPropertyChange, true);
+            _nextRunTime = new AutoNotifyProperty<DateTime?>(() => NextRunTime, NotifyOfPropertyChange, true);
+            _lastRunStatus = new AutoNotifyProperty<RunStatus?>(() => LastRunStatus, NotifyOfPropertyChange, true);
+            _errorMessage = new AutoNotifyProperty<string>(() => ErrorMessage, NotifyOfPropertyChange, true);
+            _systemServiceStatus = new AutoNotifyProperty<SystemServiceStatus>(() => SystemServiceStatus, NotifyOfPropertyChange, true);
+            SystemServiceStatus = _systemServiceStatusModel.Status;
+            PermissionDeniedMessage = Security.SecurityMessage.GetDescription(Security.SecurityMessage.MsgNum.SecurityPermissionDenied,
+                                                                              System.Security.Principal.WindowsIdentity.GetCurrent().Name,
+                                                                              Security.SecurityManager.SecurityPermissionText(Security.SecurityPermission.SysDbMaint),
+                                                                              Security.SecurityManager.SecurityApplicationText(Security.SecurityPermission.SysDbMaint));
+
+            DisplayName = Resources.SystemDbMaintenanceViewModel_DisplayName;
+            Editions = BarTenderEditions.SecurityCenter.OrAbove();
+            PageId = "SystemDatabase/Maintenance";
+            SortKey = Resources.SystemDbMaintenanceViewModel_SortKey;
+            IsRoot = false;
+            HelpPath = GetHelpPath();
+            InitializationInProgress = false;
+        }
 
         /// <summary>
         /// Reflects only maintenance started from this console. RunNow also checks

@@ -7,10 +7,13 @@ using Seagull.Administration.Interfaces;
 using Seagull.Administration.Messages;
 using Seagull.Administration.Module.SystemDb.Messages;
 using Seagull.Administration.Module.SystemDb.Models;
+using Seagull.Administration.Module.SystemDb.Properties;
 using Seagull.Administration.Module.SystemDb.ViewModels;
 using Seagull.Framework;
 using Seagull.Framework.Utility;
 using Seagull.Security;
+using Seagull.Security.Licensing;
+using Seagull.Security.SecurityCenter;
 using Seagull.Wpf.Mvvm;
 using System;
 using System.Collections.Generic;
@@ -49,6 +52,50 @@ namespace Seagull.Administration.Module.SystemDb.ViewModels
         private AutoNotifyPropertyWithChangeTracking<bool> _isCacheEnabled;
         private AutoNotifyPropertyWithChangeTracking<int> _cacheSize;
         private long _cacheMaximumSize;
+
+        /// <summary>
+        /// The top page of the system database pages, which the other pages send the user to. Its
+        /// settings count as edited while they differ from those the setup model reports.
+        /// </summary>
+        public SystemDbSetupViewModel(IConnectionStatusModel connectionModel,
+                                      ISystemDbSetupModel systemDbSetupModel,
+                                      ISystemServiceStatusModel systemServiceStatusModel,
+                                      ISystemDbStatusModel systemDbStatusModel,
+                                      SystemDatabaseWizardHelper wizardHelper,
+                                      SharedDataModel sharedDataModel,
+                                      IEventAggregator eventAggregator)
+        {
+            InitializationInProgress = true;
+            _connectionModel = connectionModel;
+            _systemDbSetupModel = systemDbSetupModel;
+            _systemServiceStatusModel = systemServiceStatusModel;
+            _systemDbStatusModel = systemDbStatusModel;
+            _wizardHelper = wizardHelper;
+            _sharedDataModel = sharedDataModel;
+            _eventAggregator = eventAggregator;
+            _eventAggregator.Subscribe(this);
+
+            _logToEventLog = TrackedSetting.Create(() => LogToEventLog, () => _systemDbSetupModel.LogToEventLog, UpdateHasDataChanged);
+            _logToSystemDb = TrackedSetting.Create(() => LogToSystemDb, () => _systemDbSetupModel.LogToSystemDb, UpdateHasDataChanged);
+            _systemDbTraceLevel = TrackedSetting.Create(() => SystemDbTraceLevel, () => _systemDbSetupModel.SystemDbTraceLevel, UpdateHasDataChanged);
+            _eventLogTraceLevel = TrackedSetting.Create(() => EventLogTraceLevel, () => _systemDbSetupModel.EventLogTraceLevel, UpdateHasDataChanged);
+            _isCacheEnabled = TrackedSetting.Create(() => IsCacheEnabled, () => _systemDbSetupModel.IsCacheEnabled, UpdateHasDataChanged);
+            _cacheSize = TrackedSetting.Create(() => CacheSize, () => _systemDbSetupModel.CacheSize, UpdateHasDataChanged);
+            _properties = new IRevertibleChangeTracking[] { _logToEventLog, _logToSystemDb, _systemDbTraceLevel, _eventLogTraceLevel, _isCacheEnabled, _cacheSize };
+            _databaseServerName = new AutoNotifyProperty<string>(() => DatabaseServerName, NotifyOfPropertyChange, true);
+            _databaseName = new AutoNotifyProperty<string>(() => DatabaseName, NotifyOfPropertyChange, true);
+            _databaseVersion = new AutoNotifyProperty<string>(() => DatabaseVersion, NotifyOfPropertyChange, true);
+            _systemServiceStatus = new AutoNotifyProperty<SystemServiceStatus>(() => SystemServiceStatus, NotifyOfPropertyChange, true);
+            SystemServiceStatus = _systemServiceStatusModel.Status;
+
+            DisplayName = Resources.SystemDbSizeViewModel_DisplayName;
+            Editions = BarTenderEditions.SecurityCenter.OrAbove();
+            PageId = "SystemDatabase";
+            SortKey = Resources.SystemDbSetupViewModel_SortKey;
+            IsRoot = true;
+            HelpPath = GetHelpPath();
+            InitializationInProgress = false;
+        }
 
         public SystemDatabaseStatus SystemDatabaseStatus
         {

@@ -9,6 +9,8 @@ namespace Seagull.Administration.Module.Security.ViewModels {
     using Seagull.Administration.Module.Security.Properties;
     using Seagull.Administration.Module.Security.Views;
     using Seagull.Security;
+    using Seagull.Security.Licensing;
+    using Seagull.Security.SecurityCenter;
     using Seagull.Wpf.Controls;
     using Seagull.Wpf.Mvvm;
     using Caliburn.Micro;
@@ -35,6 +37,34 @@ namespace Seagull.Administration.Module.Security.ViewModels {
 		private AutoNotifyProperty<string> _listCaption;
 		private readonly AutoNotifyProperty<bool> _isEnabled;
 		private IEnumerable<SecurityPermission> _currentUserPermissions;
+
+		/// <summary>
+		/// Takes the feature's rights per application (Dispatcher left out) as the page's list and
+		/// subscribes the page to the console's messages. The page is offered in the editions of
+		/// the security pages.
+		/// </summary>
+		protected ActionViewModel(SecurityFeatureLicensing.SecurityFeature securityFeature,
+		                          IDictionary<SecurityApplication, ApplicationActionElement> actionSource,
+		                          ISystemServiceStatusModel systemServiceStatusModel,
+		                          ISystemDbStatusModel systemDbStatusModel,
+		                          SystemDatabaseWizardHelper systemDatabaseWizardHelper,
+		                          IEventAggregator eventAggregator) {
+			InitializationInProgress = true;
+			_securityFeature = securityFeature;
+			_actionSource = actionSource;
+			_systemServiceStatusModel = systemServiceStatusModel;
+			_systemDbStatusModel = systemDbStatusModel;
+			_systemDatabaseWizardHelper = systemDatabaseWizardHelper;
+			_eventAggregator = eventAggregator;
+			_eventAggregator.Subscribe(this);
+			_listCaption = new AutoNotifyProperty<string>(() => ListCaption, NotifyOfPropertyChange, false);
+			_isEnabled = new AutoNotifyProperty<bool>(() => IsEnabled, NotifyOfPropertyChange, false);
+			Applications = new ObservableDictionaryWithItemAndChangeTracking<SecurityApplication, ActionPermissionsViewModel>();
+			Applications.ItemChanged += Applications_ItemChanged;
+			InitApplications();
+			Editions = BarTenderEditions.SecurityCenter.OrAbove();
+			InitializationInProgress = false;
+		}
 
 		/// <summary>
 		/// Called after any changes have been made to the modal notification properties.

@@ -16,6 +16,8 @@ using Seagull.Administration.Module.Security.Properties;
 using Seagull.Framework.Utility;
 using Seagull.Security;
 using Seagull.Security.Encryptor;
+using Seagull.Security.Licensing;
+using Seagull.Security.SecurityCenter;
 using Seagull.Wpf.Controls;
 using Seagull.Wpf.Mvvm;
 using Seagull.Wpf.Mvvm.Services;
@@ -44,6 +46,41 @@ namespace Seagull.Administration.Module.Security.ViewModels
         private AutoNotifyProperty<bool> _isEnabled;
         private IEnumerable<SecurityPermission> _currentUserPermissions;
         #endregion Fields
+
+        public SecurityEncryptionViewModel(SecurityModel securityModel,
+                                           NewEncryptionKeyViewModel newKeyViewModel,
+                                           ISystemServiceStatusModel systemServiceStatusModel,
+                                           ISystemDbStatusModel systemDbStatusModel,
+                                           SystemDatabaseWizardHelper systemDatabaseWizardHelper,
+                                           INotification notification,
+                                           IEventAggregator eventAggregator)
+        {
+            InitializationInProgress = true;
+            _securityModel = securityModel;
+            _newKeyViewModel = newKeyViewModel;
+            _systemServiceStatusModel = systemServiceStatusModel;
+            _systemDbStatusModel = systemDbStatusModel;
+            _systemDatabaseWizardHelper = systemDatabaseWizardHelper;
+            _notification = notification;
+            _eventAggregator = eventAggregator;
+            _eventAggregator.Subscribe(this);
+
+            _isEnabled = new AutoNotifyProperty<bool>(() => IsSecurityEnabled, NotifyOfPropertyChange, false);
+            InitKeyCollection();
+            SetActiveKey();
+            _securityModel.PropertyChanged += SecurityModel_PropertyChanged;
+            IsSecurityEnabled = _securityModel.IsSecurityEnabled;
+            RefreshModalNotifications();
+
+            DisplayName = Resources.SecurityEncryptionViewModel_DisplayName;
+            Category = AdministrationModuleCategories.SecurityCategory;
+            Editions = BarTenderEditions.SecurityCenter.OrAbove();
+            PageId = "Security/Encryption";
+            SortKey = Resources.SecurityEncryptionViewModel_SortKey;
+            IsRoot = false;
+            HelpPath = GetHelpPath();
+            InitializationInProgress = false;
+        }
 
         #region Private Methods
         /// <summary>
@@ -542,7 +579,7 @@ namespace Seagull.Administration.Module.Security.ViewModels
         {
             try
             {
-                var dialog = new EncryptorDialog();
+                var dialog = new EncryptionForm();
                 // The WPF main window's native handle is passed to the dialog as its owner.
                 IntPtr hwnd = new WindowInteropHelper(Application.Current.MainWindow).Handle;
                 dialog.Show(new WindowWrapper(hwnd));

@@ -20,7 +20,7 @@ namespace Seagull.Administration.Module.Security.ViewModels
     /// Settings page for security logging. Its rights come from the model's LoggingRights, and it
     /// reacts to service and system database status supplied by the base class.
     /// </summary>
-    public class SecurityLoggingViewModel : ActionViewModel<SecurityLoggingViewModel>, ISystemDatabaseWizardClient,
+    public class SecurityLoggingViewModel : ActionViewModel<SecurityLoggingViewModel>, IPageModalNotification, ISystemDatabaseWizardClient,
                                             IHandle<CurrentUserPermissionsChangedMessage>
     {
         private readonly SecurityModel _securityModel;

@@ -14,6 +14,8 @@ using Seagull.Administration.Module.Security.Properties;
 using Seagull.Framework.Extensions;
 using Seagull.Framework.Utility;
 using Seagull.Security;
+using Seagull.Security.Licensing;
+using Seagull.Security.SecurityCenter;
 using Seagull.Wpf.Controls;
 using Seagull.Wpf.Mvvm;
 using Seagull.Wpf.Mvvm.Services;
@@ -53,6 +55,43 @@ namespace Seagull.Administration.Module.Security.ViewModels
         private IEnumerable<SecurityPermission> _currentUserPermissions;
 
         #region Constructors and dependency injection
+
+        public SecurityPermissionsViewModel(SecurityModel securityModel,
+                                            UserSearchViewModel searchViewModel,
+                                            EffectivePermissionsViewModel effectivePermissionsViewModel,
+                                            ISystemServiceStatusModel systemServiceStatusModel,
+                                            ISystemDbStatusModel systemDbStatusModel,
+                                            Common.SystemDatabaseWizardHelper systemDatabaseWizardHelper,
+                                            INotification notification,
+                                            IEventAggregator eventAggregator)
+        {
+            // The principals are read from the model when the page is first shown (OnInitialize).
+            InitializationInProgress = true;
+            _securityModel = securityModel;
+            _searchViewModel = searchViewModel;
+            _effectivePermissionsViewModel = effectivePermissionsViewModel;
+            _systemServiceStatusModel = systemServiceStatusModel;
+            _systemDbStatusModel = systemDbStatusModel;
+            _systemDatabaseWizardHelper = systemDatabaseWizardHelper;
+            _notification = notification;
+            _eventAggregator = eventAggregator;
+            _eventAggregator.Subscribe(this);
+
+            SecurityPrincipals = new ObservableCollectionWithItemAndChangeTracking<SecurityPrincipalViewModel>();
+            ((INotifyPropertyChanged)SecurityPrincipals).PropertyChanged += SecurityPrincipals_PropertyChanged;
+            _securityModel.PropertyChanged += SecurityModel_PropertyChanged;
+            SystemServiceStatus = _systemServiceStatusModel.Status;
+            IsSecurityEnabled = _securityModel.IsSecurityEnabled;
+
+            DisplayName = Resources.SecurityPermissionsViewModel_DisplayName;
+            Category = AdministrationModuleCategories.SecurityCategory;
+            Editions = BarTenderEditions.SecurityCenter.OrAbove();
+            PageId = "Security/Permissions";
+            SortKey = Resources.SecurityPermissionsViewModel_SortKey;
+            IsRoot = false;
+            HelpPath = GetHelpPath();
+            InitializationInProgress = false;
+        }
 
         #region void SecurityModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         private void SecurityModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -144,6 +183,8 @@ namespace Seagull.Administration.Module.Security.ViewModels
                 var newUserVm = new SecurityPrincipalViewModel(user);
                 SecurityPrincipals.SafeAdd(newUserVm);
             }
+            // The loaded list is the baseline, so later edits raise IsChanged.
+            SecurityPrincipals.AcceptChanges();
             // The page opens with the first principal selected. With no user rights, the selection
             // stays null and Remove is disabled.
             if (SecurityPrincipals.Any())

@@ -22,6 +22,22 @@ namespace Seagull.Administration.Module.FileLocations.ViewModels
 		private readonly AutoNotifyProperty<bool> _isUsingDefault;
 		private readonly AutoNotifyProperty<SeagullDriveType> _driveType;
 
+		/// <summary>
+		/// A row of the location; its paths, status and drive type are filled in when it is
+		/// activated and again whenever the location's user value changes.
+		/// </summary>
+		public FileLocationViewModel(SetupLocation setupLocation, LocationResolution resolution)
+		{
+			_resolution = resolution;
+			_path = new AutoNotifyProperty<string>(() => Path, NotifyOfPropertyChange, false);
+			_actualPath = new AutoNotifyProperty<string>(() => ActualPath, NotifyOfPropertyChange, false);
+			_status = new AutoNotifyProperty<LocationStatus>(() => Status, NotifyOfPropertyChange, false);
+			_isUsingDefault = new AutoNotifyProperty<bool>(() => IsUsingDefault, NotifyOfPropertyChange, false);
+			_driveType = new AutoNotifyProperty<SeagullDriveType>(() => DriveType, NotifyOfPropertyChange, false);
+			SetupLocation = setupLocation;
+			SetupLocation.PropertyChanged += OnSetupLocationPropertyChanged;
+		}
+
 		protected override void OnActivate()
 		{
 			// Refreshes on activation, which the parent screen triggers through ConductWith.

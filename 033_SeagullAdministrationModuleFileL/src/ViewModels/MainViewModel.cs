@@ -7,6 +7,8 @@ namespace Seagull.Administration.Module.FileLocations.ViewModels
     using Seagull.Framework.Utility;
     using Seagull.Librarian;
     using Seagull.Librarian.LocationSetup;
+    using Seagull.Security.Licensing;
+    using Seagull.Security.SecurityCenter;
     using Seagull.Wpf.Mvvm;
     using Messages;
     using Properties;
@@ -39,6 +41,29 @@ namespace Seagull.Administration.Module.FileLocations.ViewModels
         #endregion Property Backers
 
         #endregion Private Fields
+
+        #region Constructors
+
+        /// <summary>
+        /// The "File Locations" page, offered in every edition; the location manager and the
+        /// resolution are the module's singletons (see <see cref="NinjectBindings"/>).
+        /// </summary>
+        public MainViewModel(DotNetLocationManager locationManager, LocationResolution locationResolution)
+        {
+            _locationManager = locationManager;
+            _locationResolution = locationResolution;
+            _folders = new AutoNotifyProperty<FileLocationsViewModel>(() => Folders, NotifyOfPropertyChange, false);
+            _files = new AutoNotifyProperty<FileLocationsViewModel>(() => Files, NotifyOfPropertyChange, false);
+
+            DisplayName = Resources.MainViewModel_DisplayName;
+            Editions = BarTenderEditions.Old.OrAbove();
+            PageId = "FileLocations";
+            SortKey = Resources.MainViewModel_SortKey;
+            IsRoot = true;
+            HelpPath = GetHelpPath();
+        }
+
+        #endregion Constructors
 
         #region Help Methods
 

@@ -1,9 +1,15 @@
 using System;
 
+using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Cache;
 
 using Seagull.Drawing.ClipArt.Collections.Cache;
 using System.Runtime.Serialization;
+using System.Runtime.Serialization.Json;
 
 namespace Seagull.Drawing.ClipArt.Collections.OpenClipArt
 {
@@ -39,6 +45,159 @@ namespace Seagull.Drawing.ClipArt.Collections.OpenClipArt
                 return _name + "_" + _id + "_" + _desiredSize.Width.ToString() + "x" + _desiredSize.Height.ToString();
             else
                 throw new System.Exception("ImageCacheItem: Could not generate key because both image and desiredSize are not valid");
+        }
+    }
+
+    /// <summary>
+    /// The clip art of the public Open Clip Art Library, searched through its JSON search service
+    /// one page of results at a time. Pictures are its PNG renderings of each SVG, fitted to the
+    /// size asked for and kept in memory unless a refresh is asked for.
+    /// </summary>
+    public class OpenClipArtCollection : IPictureCollection
+    {
+        private const string SearchAddress = "https://openclipart.org/search/json/?query={0}&page={1}&amount={2}";
+        private const int PageSize = 50;
+        // Sizes up to this use the small rendering.
+        private const int ThumbnailSize = 200;
+
+        private readonly Dictionary<string, Image> _cache = new Dictionary<string, Image>();
+
+        public event SearchResults OnUpdateResults;
+        public event EventHandler OnCancel;
+        public event OnFinishEventHandler OnFinish;
+
+        /// <summary>
+        /// Reports each page of results until the last page, a cancel or an error.
+        /// </summary>
+        public void StartSearch(object data)
+        {
+            object[] args = (object[])data;
+            string term = (string)args[0];
+            bool refresh = (bool)args[1];
+            ImageSearchCanceler canceler = (ImageSearchCanceler)args[2];
+            Exception error = null;
+            try
+            {
+                for (int page = 1, pages = 1; page <= pages && !canceler.IsCanceled; page++)
+                {
+                    OpenClipArtCollectionData result;
+                    using (MemoryStream json = new MemoryStream(Download(string.Format(SearchAddress, Uri.EscapeDataString(term), page, PageSize), refresh)))
+                    {
+                        result = (OpenClipArtCollectionData)new DataContractJsonSerializer(typeof(OpenClipArtCollectionData)).ReadObject(json);
+                    }
+                    pages = result.information == null ? 0 : result.information.Pages;
+                    List<PictureCollectionItem> items = (result.payload ?? new Payload[0]).Where(p => p.svg != null)
+                        .Select(p => (PictureCollectionItem)new OpenClipArtItem(p)).ToList();
+                    SearchResults results = OnUpdateResults;
+                    if (!canceler.IsCanceled && results != null)
+                        results(this, new OnSearchResultsEventArgs(term, refresh, items));
+                }
+            }
+            catch (Exception e) when (e is WebException || e is SerializationException)
+            {
+                error = e;
+            }
+
+            if (canceler.IsCanceled)
+            {
+                EventHandler cancel = OnCancel;
+                if (cancel != null)
+                    cancel(this, EventArgs.Empty);
+            }
+            else
+            {
+                OnFinishEventHandler finish = OnFinish;
+                if (finish != null)
+                    finish(this, new OnFinishEventArgs(term, error));
+            }
+        }
+
+        /// <summary>
+        /// Each caller gets its own copy, as the result images dispose theirs.
+        /// </summary>
+        public Image GetPreviewImage(PictureCollectionItem item, bool refresh, Size size)
+        {
+            OpenClipArtItem clipArt = item as OpenClipArtItem;
+            if (clipArt == null)
+                return null;
+
+            Image image;
+            lock (_cache)
+            {
+                if (!refresh && _cache.TryGetValue(new OpenClipArtImageCacheItem(item.Name, size, clipArt.Id).GetKey(), out image))
+                    return (Image)image.Clone();
+            }
+            try
+            {
+                string address = size.Width <= ThumbnailSize && size.Height <= ThumbnailSize ? item.ThumbnailUri : clipArt.PngUri;
+                using (Image downloaded = Image.FromStream(new MemoryStream(Download(address, refresh))))
+                {
+                    image = Fit(downloaded, size);
+                }
+            }
+            catch (Exception e) when (e is WebException || e is ArgumentException)
+            {
+                return null;
+            }
+            lock (_cache)
+            {
+                _cache[new OpenClipArtImageCacheItem(item.Name, image, clipArt.Id).GetKey()] = image;
+            }
+            return (Image)image.Clone();
+        }
+
+        public bool IsOfCollectionItemType(PictureCollectionItem item)
+        {
+            return item is OpenClipArtItem;
+        }
+
+        private static byte[] Download(string address, bool refresh)
+        {
+            using (WebClient client = new WebClient())
+            {
+                client.CachePolicy = new RequestCachePolicy(refresh ? RequestCacheLevel.Reload : RequestCacheLevel.Default);
+                return client.DownloadData(address);
+            }
+        }
+
+        /// <summary>
+        /// The image scaled, keeping its proportions, so that it just fits into the size.
+        /// </summary>
+        private static Image Fit(Image image, Size size)
+        {
+            double scale = Math.Min((double)size.Width / image.Width, (double)size.Height / image.Height);
+            Bitmap fitted = new Bitmap(Math.Max(1, (int)Math.Round(image.Width * scale)), Math.Max(1, (int)Math.Round(image.Height * scale)));
+            using (Graphics graphics = Graphics.FromImage(fitted))
+            {
+                graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+                graphics.DrawImage(image, 0, 0, fitted.Width, fitted.Height);
+            }
+            return fitted;
+        }
+
+        /// <summary>
+        /// A result: the SVG as its picture, the PNG renderings for the previews.
+        /// </summary>
+        private class OpenClipArtItem : PictureCollectionItem
+        {
+            public OpenClipArtItem(Payload payload)
+            {
+                int id;
+                int.TryParse(payload.ID, out id);
+                Id = id;
+                Name = payload.Title;
+                PreviewUri = payload.svg.ImageUri;
+                ThumbnailUri = payload.svg.ThumbnailUri;
+                PngUri = payload.svg.PngFullLossy ?? payload.svg.Png2400px;
+                MetaData["creator"] = payload.DrawnBy ?? payload.Uploader;
+                MetaData["pubDate"] = payload.Created;
+                MetaData["description"] = payload.Description;
+                MetaData["link"] = payload.DetailLink;
+            }
+
+            public int Id { get; private set; }
+
+            public string PngUri { get; private set; }
         }
     }
 
