@@ -25,10 +25,22 @@ namespace Seagull.BtSystem
 		public DataServiceSettings Settings = new DataServiceSettings();
 
 		/// <summary>
+		/// The scheduled maintenance of the database; null (left out of the document) until it is
+		/// set up.
+		/// </summary>
+		public DataServiceMaintenance Maintenance;
+
+		/// <summary>
 		/// Names ("Section.Member") of the members that differ from the document given to Diff;
 		/// null when Diff was not called, meaning every member counts as changed.
 		/// </summary>
 		private List<string> m_changed;
+
+		/// <summary>
+		/// The options file of the system data service of this computer: DataService.xml in the
+		/// Seagull\System folder of the common application data.
+		/// </summary>
+		public static string LocalFileName { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Seagull", "System", "DataService.xml");
 
 		public static string Serialize(XmlDataService dataService)
 		{

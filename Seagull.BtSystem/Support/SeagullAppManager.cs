@@ -16,7 +16,10 @@ namespace Seagull.BtSystem.Support
 		private const string SupportCollector = "SupportCollector.exe";
 		private const string SystemInfo = "SysInfo.exe";
 		private const string IntegrationBuilder = "IntegrationBuilder.exe";
-		private const string DatabaseWizard = "SystemDatabaseWizard.exe";
+		/// <summary>
+		/// The system database setup wizard (part 003), named after its assembly.
+		/// </summary>
+		private const string DatabaseWizard = "Seagull.BtSystem.Wizard.LogDb.exe";
 
 		/// <summary>
 		/// The lowest edition that includes each program; a program not listed needs a licence of
