@@ -23,4 +23,23 @@ namespace Seagull.BtSystem
 	public class DataServiceMaintenanceTasksTask
 	{
 	}
+
+	/// <summary>
+	/// How often a maintenance task runs.
+	/// </summary>
+	public enum DataServiceMaintenanceTasksTaskFrequencyType
+	{
+		Daily,
+		Weekly
+	}
+
+	/// <summary>
+	/// The unit of an age after which maintenance deletes records.
+	/// </summary>
+	public enum PeriodUnitType
+	{
+		Days,
+		Weeks,
+		Months
+	}
 }

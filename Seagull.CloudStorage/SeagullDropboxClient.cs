@@ -1,7 +1,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Configuration;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Security.Cryptography;
 using System.Text;
+using System.Threading.Tasks;
 using SBDataStorage;
 using SBDropboxDataStorage;
 using Seagull.Services.StorageSite.Accounts;
@@ -18,6 +24,96 @@ namespace Seagull.CloudStorage
         private const string ContentUrl = "https://content.dropboxapi.com/2/files/";
 
         public string AccountName { get; set; }
+
+        /// <summary>
+        /// Have the sign-in calls check Dropbox's certificates for revocation; the system checks by
+        /// CRL or OCSP as the certificate offers, so either flag asks for the check.
+        /// </summary>
+        public bool CheckCRL { get; set; }
+
+        public bool CheckOCSP { get; set; }
+
+        /// <summary>
+        /// The account owner's name as Dropbox shows it; set by <see cref="Authenticate"/>.
+        /// </summary>
+        public string DisplayName { get; private set; }
+
+        /// <summary>
+        /// Returns an access token for a Dropbox account: <paramref name="accessToken"/> when Dropbox
+        /// still accepts it, else one from a new sign-in in the web browser, which Dropbox sends back
+        /// to the loopback address of this program's Dropbox app (appSettings Dropbox.AppKey and
+        /// Dropbox.RedirectUri, e.g. "http://127.0.0.1:53682/"). Empty when access was denied or the
+        /// sign-in did not end within five minutes.
+        /// </summary>
+        public string Authenticate(string accessToken)
+        {
+            DisplayName = string.Empty;
+            if (!string.IsNullOrWhiteSpace(accessToken))
+            {
+                try
+                {
+                    DisplayName = CurrentAccountName(accessToken);
+                    return accessToken;
+                }
+                catch (IOException)
+                {
+                    // Expired or revoked: sign in again.
+                }
+            }
+
+            string appKey = ConfigurationManager.AppSettings["Dropbox.AppKey"];
+            string redirectUri = ConfigurationManager.AppSettings["Dropbox.RedirectUri"];
+            if (string.IsNullOrEmpty(appKey) || string.IsNullOrEmpty(redirectUri))
+            {
+                throw new InvalidOperationException("No Dropbox app is configured for sign-in (appSettings Dropbox.AppKey and Dropbox.RedirectUri).");
+            }
+
+            // PKCE: the token request proves that it comes from the program that opened the page.
+            string verifier = Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N");
+            string challenge;
+            using (var sha = SHA256.Create())
+            {
+                challenge = Convert.ToBase64String(sha.ComputeHash(Encoding.ASCII.GetBytes(verifier))).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+            }
+
+            string code;
+            using (var listener = new HttpListener())
+            {
+                listener.Prefixes.Add(redirectUri);
+                listener.Start();
+                Process.Start(string.Format("https://www.dropbox.com/oauth2/authorize?client_id={0}&response_type=code&code_challenge={1}&code_challenge_method=S256&redirect_uri={2}",
+                    Uri.EscapeDataString(appKey), challenge, Uri.EscapeDataString(redirectUri)));
+                Task<HttpListenerContext> back = listener.GetContextAsync();
+                if (!back.Wait(TimeSpan.FromMinutes(5)))
+                {
+                    return string.Empty;
+                }
+
+                // A denial comes back as error=access_denied, without a code.
+                code = back.Result.Request.QueryString["code"];
+                byte[] page = Encoding.UTF8.GetBytes(code == null ? "Access was not granted." : "Signed in. You may close this page.");
+                back.Result.Response.OutputStream.Write(page, 0, page.Length);
+                back.Result.Response.Close();
+            }
+            if (string.IsNullOrEmpty(code))
+            {
+                return string.Empty;
+            }
+
+            Dictionary<string, object> token = WebApi.PostForm("https://api.dropboxapi.com/oauth2/token", new Dictionary<string, string>
+            {
+                { "code", code }, { "grant_type", "authorization_code" }, { "client_id", appKey }, { "code_verifier", verifier }, { "redirect_uri", redirectUri }
+            }, CheckCRL || CheckOCSP);
+            accessToken = (string)token["access_token"];
+            DisplayName = CurrentAccountName(accessToken);
+            return accessToken;
+        }
+
+        private string CurrentAccountName(string accessToken)
+        {
+            Dictionary<string, object> account = WebApi.SendJson("POST", "https://api.dropboxapi.com/2/users/get_current_account", accessToken, null, CheckCRL || CheckOCSP);
+            return (string)((Dictionary<string, object>)account["name"])["display_name"];
+        }
 
         public static string GetAccountNameFromUriString(string uriString)
         {

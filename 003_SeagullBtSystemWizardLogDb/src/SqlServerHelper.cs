@@ -221,6 +221,9 @@ namespace Seagull.BtSystem.Wizard.LogDb
 				if (!bSuccess)
 				{
 					CleanupConnection(dbConn, command, false);
+					// Disposed by the cleanup, so the caller gets null as documented.
+					dbConn = null;
+					command = null;
 				}
 			}
 

@@ -9,6 +9,7 @@ using System.Globalization;
 using Microsoft.Win32;
 using Seagull.BtSystem.Support;
 using Seagull.Framework.Utility;
+using Seagull.Framework.Extensions;
 using Seagull.BtSystem.UI;
 using Seagull.BtSystem.BtStringResources;
 using Seagull.BtSystem.DataAccess.SqlClient;
@@ -65,7 +66,7 @@ namespace Seagull.BtSystem.Wizard.LogDb
 
         private static readonly String m_createDBSqlFile = String.Empty;
         private static readonly String m_upgradeDBSqlFile = String.Empty;
-        private static readonly String m_defaultLogPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\Seagull\System\";
+        private static readonly String m_defaultLogPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Seagull", "System") + Path.DirectorySeparatorChar;
         /// <summary>
         /// Backslash and space, for trimming a data source name typed with stray separators.
         /// </summary>
@@ -795,6 +796,8 @@ namespace Seagull.BtSystem.Wizard.LogDb
                         using (RegistryKey instances = localMachine.OpenSubKey(@"SOFTWARE\Microsoft\Microsoft SQL Server\Instance Names\SQL"))
                         {
                             string bartenderKey = "BARTENDER";
+                            if (instances == null)
+                                return; //NO SQL Server instance at all, not installed!
                             string bartenderInstance = (string)instances.GetValue(bartenderKey);
 
                             if (string.IsNullOrWhiteSpace(bartenderInstance))

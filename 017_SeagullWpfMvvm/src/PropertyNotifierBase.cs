@@ -40,5 +40,26 @@ namespace Seagull.Wpf.Mvvm
 
             return true;
         }
+
+        /// <summary>
+        /// Sets the property and notifies under the name of the calling property.
+        /// </summary>
+        /// <returns>
+        /// True if value changed.
+        /// </returns>
+        public bool SetProperty<T>(ref T property,
+                                   T value,
+                                   [CallerMemberName] string propertyName = null)
+        {
+            if (property != null && property.Equals(value))
+            {
+                return false;
+            }
+
+            property = value;
+            NotifyOfPropertyChange(propertyName);
+
+            return true;
+        }
     }
 }

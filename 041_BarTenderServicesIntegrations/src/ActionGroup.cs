@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
@@ -63,6 +65,99 @@ namespace BarTender.Services.Integrations
         {
             get { return Actions.Count; }
         }
+
+        /// <summary>
+        /// Enumerates the child actions (foreach over the group).
+        /// </summary>
+        public IEnumerator<IntegrationAction> GetEnumerator()
+        {
+            return Actions.GetEnumerator();
+        }
+
+        #region Run
+
+        [NonSerialized]
+        private int _loopIterationsCompleted;
+
+        /// <summary>
+        /// Adds the group's variables to the context, then runs the child actions LoopIterations times,
+        /// one after the other or all at once by RunMethod. A child that fails ends the group unless the
+        /// child ignores errors.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            context.Variables.MergeFrom(Private_VariableDictionary);
+            _loopIterationsCompleted = 0;
+
+            for (int iteration = 0; iteration < Math.Max(1, LoopIterations); iteration++)
+            {
+                if (RunMethod == ActionGroupRunMethod.Parallel)
+                {
+                    Parallel.ForEach(Actions, action => action.Execute(context, token));
+                }
+
+                foreach (IntegrationAction action in Actions)
+                {
+                    if (RunMethod == ActionGroupRunMethod.Sequential)
+                    {
+                        action.Execute(context, token);
+                    }
+
+                    token.ThrowIfCancellationRequested();
+                    if (action.Status == IntegrationActionStatus.Faulted && !action.IgnoreErrors)
+                    {
+                        throw new ChildActionFailedException(action.LastErrorMessage);
+                    }
+                }
+
+                _loopIterationsCompleted++;
+            }
+        }
+
+        /// <summary>
+        /// Plain groups (and requests and file groups) run; group types with a run of their own (loops,
+        /// cases) are not run by this engine. Every child is checked too.
+        /// </summary>
+        internal override void Validate()
+        {
+            if (GetType() != typeof(ActionGroup) && !(this is IntegrationActionRequest) && !(this is IntegrationFileActionGroup))
+            {
+                throw NotSupported(GetType().Name);
+            }
+
+            base.Validate();
+            foreach (IntegrationAction action in Actions)
+            {
+                action.Validate();
+            }
+        }
+
+        /// <summary>
+        /// The response of the last run, with the responses of the child actions.
+        /// </summary>
+        internal override ActionResponse CreateResponse()
+        {
+            var response = new ActionGroupResponse();
+            FillGroupResponse(response);
+            return response;
+        }
+
+        /// <summary>
+        /// Writes the outcome of the last run and the responses of the child actions into a response.
+        /// </summary>
+        internal void FillGroupResponse(ActionGroupResponse response)
+        {
+            FillResponse(response);
+            response.RunMethod = RunMethod;
+            response.LoopIterationsCompleted = _loopIterationsCompleted;
+            response.ActionResponses = new List<ActionResponse>();
+            foreach (IntegrationAction action in Actions)
+            {
+                response.ActionResponses.Add(action.CreateResponse());
+            }
+        }
+
+        #endregion
 
         /// <summary>
         /// Returning null is what IXmlSerializable expects when no schema is supplied.

@@ -2,7 +2,10 @@ using Seagull.Framework.Serialization;
 using System;
 using System.ComponentModel;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Xml.Serialization;
+using Seagull.Performance.CounterDataSets;
 
 namespace BarTender.Services.Integrations
 {
@@ -96,6 +99,104 @@ namespace BarTender.Services.Integrations
             get;
             set;
         }
+
+        #region Run
+
+        /// <summary>
+        /// Waits for each trigger event and runs the actions for it, each event with its own copy of the
+        /// context's variables and the integration's own. Ends when the trigger has no more events, after
+        /// MaxTriggerCount events or MaxFailedTriggerCount failed ones (-1: no limit), or when canceled. A
+        /// failed event ends it only when the integration does not ignore errors.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            int eventCount = 0;
+            int failedEventCount = 0;
+
+            while ((MaxTriggerCount < 0 || eventCount < MaxTriggerCount) && (MaxFailedTriggerCount < 0 || failedEventCount < MaxFailedTriggerCount))
+            {
+                var eventContext = new ActionContext(context);
+                eventContext.Variables.MergeFrom(Private_VariableDictionary);
+                if (!WaitForEvent(eventContext, eventCount, token))
+                {
+                    break;
+                }
+
+                eventCount++;
+                Actions.Execute(eventContext, token);
+                token.ThrowIfCancellationRequested();
+                CountEvent();
+
+                if (Actions.Status == IntegrationActionStatus.Faulted)
+                {
+                    failedEventCount++;
+                    if (!IgnoreErrors)
+                    {
+                        throw new ChildActionFailedException(Actions.LastErrorMessage);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Waits for the next trigger event and adds its data to the event's variables; false when there
+        /// is none. An integration without a trigger of its own has one event, at once.
+        /// </summary>
+        protected virtual bool WaitForEvent(ActionContext context, int eventCount, CancellationToken token)
+        {
+            return eventCount == 0;
+        }
+
+        /// <summary>
+        /// Adds the event to the integration's performance counter, when its file created one.
+        /// </summary>
+        private void CountEvent()
+        {
+            try
+            {
+                CounterDataSetManager.GetCounterDataSet(GUID.ToString()).Increment();
+            }
+            catch
+            {
+                // No counter for this integration.
+            }
+        }
+
+        /// <summary>
+        /// A disabled integration, or one whose trigger type has no wait of its own, cannot run; its
+        /// actions are checked too.
+        /// </summary>
+        internal override void Validate()
+        {
+            base.Validate();
+
+            if (StartupType == IntegrationStartupType.Disabled)
+            {
+                throw NotSupported("a disabled integration");
+            }
+
+            if (GetType() != typeof(Integration) &&
+                GetType().GetMethod("WaitForEvent", BindingFlags.Instance | BindingFlags.NonPublic).DeclaringType == typeof(Integration))
+            {
+                throw NotSupported(GetType().Name);
+            }
+
+            Actions.Validate();
+        }
+
+        /// <summary>
+        /// Replays one event: runs the actions, in the background, with the integration's variables and
+        /// those recorded in the state.
+        /// </summary>
+        public override void Playback(IntegrationActionState integrationActionState)
+        {
+            var context = new ActionContext();
+            context.Variables.MergeFrom(Private_VariableDictionary);
+            context.Variables.MergeFrom(CreatePlaybackContext(integrationActionState).Variables);
+            Actions.Run(context, true);
+        }
+
+        #endregion
 
         /// <summary>
         /// For Serialization

@@ -8,6 +8,11 @@ using Seagull.Framework.Serialization;
 using Seagull.Framework.Utility;
 using System.ServiceModel.Web;
 using System.Threading;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading.Tasks;
+using Seagull.Framework.Extensions;
+using Seagull.Framework.Logging;
 
 
 namespace BarTender.Services.Integrations
@@ -136,7 +141,7 @@ namespace BarTender.Services.Integrations
         /// <summary>
         /// Gets the variables.
         /// </summary>
-        public object Variables
+        public dynamic Variables
         {
             get { return _variables; }
         }
@@ -256,6 +261,294 @@ namespace BarTender.Services.Integrations
             // Specifically for integration actions, we want to run once,
             // but never retry 
             return 1; 
+        }
+
+        #endregion
+
+        #region Run
+
+        /// <summary>
+        /// Receives the messages of the runs; the integration service forwards its entries to messaging.
+        /// </summary>
+        private static readonly Log _log = new Log();
+
+        [NonSerialized]
+        private Task _runTask;
+
+        [NonSerialized]
+        private CancellationTokenSource _cancellationTokenSource;
+
+        [NonSerialized]
+        private List<ActionMessage> _runMessages;
+
+        /// <summary>
+        /// The context of the last run, whose variables a response returns.
+        /// </summary>
+        [NonSerialized]
+        private ActionContext _runContext;
+
+        /// <summary>
+        /// Gets the status of the last run; Created until the action runs.
+        /// </summary>
+        [XmlIgnore]
+        public IntegrationActionStatus Status { get; private set; }
+
+        /// <summary>
+        /// Gets the error that ended the last run; empty when none did.
+        /// </summary>
+        [XmlIgnore]
+        public string LastErrorMessage { get; private set; }
+
+        /// <summary>
+        /// The messages of the last run.
+        /// </summary>
+        internal List<ActionMessage> RunMessages
+        {
+            get { return _runMessages ?? (_runMessages = new List<ActionMessage>()); }
+        }
+
+        /// <summary>
+        /// Runs this action with the variables of the context: on a background task when asynchronous is
+        /// true (Wait waits for it), else on the calling thread. A run still going on is left alone.
+        /// </summary>
+        /// <exception cref="InvalidIntegrationActionException">This action, or one it holds, cannot be run.</exception>
+        public void Run(ActionContext context, bool asynchronous)
+        {
+            Validate();
+
+            Task runTask = _runTask;
+            if (runTask != null && !runTask.IsCompleted)
+            {
+                return;
+            }
+
+            var cancellationTokenSource = new CancellationTokenSource();
+            _cancellationTokenSource = cancellationTokenSource;
+            Status = IntegrationActionStatus.WaitingToRun;
+
+            if (asynchronous)
+            {
+                _runTask = Task.Factory.StartNew(() => Execute(context, cancellationTokenSource.Token), TaskCreationOptions.LongRunning);
+            }
+            else
+            {
+                _runTask = null;
+                Execute(context, cancellationTokenSource.Token);
+            }
+        }
+
+        /// <summary>
+        /// Asks the running action to stop; it ends Canceled.
+        /// </summary>
+        public void Cancel()
+        {
+            CancellationTokenSource cancellationTokenSource = _cancellationTokenSource;
+            if (cancellationTokenSource != null)
+            {
+                cancellationTokenSource.Cancel();
+            }
+        }
+
+        /// <summary>
+        /// Blocks until the run has ended.
+        /// </summary>
+        public WaitStatus Wait()
+        {
+            return Wait(System.Threading.Timeout.Infinite);
+        }
+
+        /// <summary>
+        /// Blocks until the run has ended or the timeout (milliseconds, -1 for none) has passed.
+        /// </summary>
+        /// <returns>Timedout, or how the run ended: Completed, Canceled or Faulted; None when it never ran.</returns>
+        public WaitStatus Wait(int timeout)
+        {
+            Task runTask = _runTask;
+            if (runTask != null && !runTask.Wait(timeout))
+            {
+                return WaitStatus.Timedout;
+            }
+
+            switch (Status)
+            {
+                case IntegrationActionStatus.RanToCompletion:
+                    return WaitStatus.Completed;
+                case IntegrationActionStatus.Canceled:
+                    return WaitStatus.Canceled;
+                case IntegrationActionStatus.Faulted:
+                    return WaitStatus.Faulted;
+                default:
+                    return WaitStatus.None;
+            }
+        }
+
+        /// <summary>
+        /// Runs this action again, in the background, with the variables recorded in a state.
+        /// </summary>
+        public virtual void Playback(IntegrationActionState integrationActionState)
+        {
+            Run(CreatePlaybackContext(integrationActionState), true);
+        }
+
+        /// <summary>
+        /// A context holding the variables recorded in the state.
+        /// </summary>
+        internal static ActionContext CreatePlaybackContext(IntegrationActionState integrationActionState)
+        {
+            var context = new ActionContext();
+            if (integrationActionState != null)
+            {
+                context.Variables.MergeFrom(integrationActionState.Fields);
+            }
+
+            return context;
+        }
+
+        /// <summary>
+        /// Runs the action on the calling thread and records how it ended. An error ends it Faulted, with
+        /// the error as its last error message and as an error message of the run.
+        /// </summary>
+        internal void Execute(ActionContext context, CancellationToken token)
+        {
+            lock (RunMessages)
+            {
+                RunMessages.Clear();
+            }
+            LastErrorMessage = string.Empty;
+            _runContext = context;
+
+            if (RunType == ActionRunType.Never)
+            {
+                Status = IntegrationActionStatus.Created;
+                return;
+            }
+
+            Status = IntegrationActionStatus.Running;
+            try
+            {
+                token.ThrowIfCancellationRequested();
+                OnRun(context, token);
+                Status = IntegrationActionStatus.RanToCompletion;
+            }
+            catch (OperationCanceledException) when (token.IsCancellationRequested)
+            {
+                Status = IntegrationActionStatus.Canceled;
+            }
+            catch (Exception ex)
+            {
+                LastErrorMessage = ex.FlattenMessage();
+                // A failed child has reported its error already.
+                if (!(ex is ChildActionFailedException))
+                {
+                    AddMessage(ActionMessageLevel.Error, ShowStackTraceOnError ? ex.ToString() : LastErrorMessage);
+                }
+                Status = IntegrationActionStatus.Faulted;
+            }
+        }
+
+        /// <summary>
+        /// What the action does when it runs. Action types that do not override it cannot be run.
+        /// </summary>
+        protected virtual void OnRun(ActionContext context, CancellationToken token)
+        {
+        }
+
+        /// <summary>
+        /// Checks, before anything runs, that this action can be run: its type has a run of its own and
+        /// it runs always or never (conditions are not evaluated by this engine).
+        /// </summary>
+        /// <exception cref="InvalidIntegrationActionException">It cannot.</exception>
+        internal virtual void Validate()
+        {
+            if (RunType == ActionRunType.Never)
+            {
+                return;
+            }
+
+            if (RunType != ActionRunType.Always)
+            {
+                throw NotSupported("run conditions");
+            }
+
+            if (GetType().GetMethod("OnRun", BindingFlags.Instance | BindingFlags.NonPublic).DeclaringType == typeof(IntegrationAction))
+            {
+                throw NotSupported(GetType().Name);
+            }
+        }
+
+        /// <summary>
+        /// The validation error for a feature this engine does not run.
+        /// </summary>
+        internal InvalidIntegrationActionException NotSupported(string feature)
+        {
+            return new InvalidIntegrationActionException(string.Format("{0}: {1} cannot be run by this service.", Name, feature));
+        }
+
+        /// <summary>
+        /// Adds a message to the run. It is logged (for messaging) when messaging is enabled or its level
+        /// reaches the minimum message level.
+        /// </summary>
+        protected internal void AddMessage(ActionMessageLevel level, string text)
+        {
+            lock (RunMessages)
+            {
+                RunMessages.Add(new ActionMessage { ActionName = Name, Level = level, Text = text });
+            }
+
+            if (MessagingEnabled || level >= MinimumMessageLevel)
+            {
+                var properties = new Dictionary<string, object>
+                {
+                    { "ActionGUID", GUID },
+                    { "ActionName", Name },
+                    { "MessageTimestampTicks", DateTime.Now.Ticks }
+                };
+                _log.Write((LogLevel)(int)level, properties, "{0}", text);
+            }
+        }
+
+        /// <summary>
+        /// The response of the last run.
+        /// </summary>
+        internal virtual ActionResponse CreateResponse()
+        {
+            var response = new ActionResponse();
+            FillResponse(response);
+            return response;
+        }
+
+        /// <summary>
+        /// Writes the outcome and the messages of the last run into a response, and its variables when
+        /// they are to be returned.
+        /// </summary>
+        internal void FillResponse(ActionResponse response)
+        {
+            response.Name = Name;
+            response.ID = GUID;
+            response.ActionStatus = Status;
+            response.LastErrorMessage = LastErrorMessage ?? string.Empty;
+            response.Validated = true;
+            lock (RunMessages)
+            {
+                response.Messages = new List<ActionMessage>(RunMessages);
+            }
+
+            ActionContext runContext = _runContext;
+            if (ReturnVariablesInResponse && runContext != null)
+            {
+                response.VariablesDictionary.MergeFrom(runContext.Variables);
+            }
+        }
+
+        /// <summary>
+        /// Ends the run of a group whose child failed; the child holds the error message.
+        /// </summary>
+        internal class ChildActionFailedException : Exception
+        {
+            public ChildActionFailedException(string message)
+                : base(message)
+            {
+            }
         }
 
         #endregion

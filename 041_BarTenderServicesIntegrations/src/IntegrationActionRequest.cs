@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.ComponentModel;
 using System.Xml;
@@ -55,6 +56,34 @@ namespace BarTender.Services.Integrations
 		[XmlAttribute]
 		[DefaultValue(-1)]
 		public int WaitForResponseTimeout { get; set; }
+
+		#region Run
+
+		/// <summary>
+		/// Runs the requested actions, in the background when asynchronous is true. The response is
+		/// completed by GetResponse once the run has ended (or the caller stopped waiting).
+		/// </summary>
+		/// <exception cref="InvalidIntegrationActionException">An action of the request cannot be run.</exception>
+		public void Run(IntegrationActionResponse response, bool asynchronous)
+		{
+			Run(new ActionContext(), asynchronous);
+		}
+
+		/// <summary>
+		/// Writes the outcome of the run into the response: its status, the responses of the actions and
+		/// all their messages.
+		/// </summary>
+		public IntegrationActionResponse GetResponse(IntegrationActionResponse response)
+		{
+			FillGroupResponse(response);
+
+			var messages = new List<ActionMessage>();
+			response.ForEachActionResponseRecursively(actionResponse => messages.AddRange(actionResponse.Messages));
+			response.Messages = messages;
+			return response;
+		}
+
+		#endregion
 
 		#region Initialization
 

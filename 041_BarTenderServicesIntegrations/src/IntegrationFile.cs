@@ -1,6 +1,8 @@
 using System;
 using System.ComponentModel;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml;
@@ -9,6 +11,7 @@ using System.Xml.Xsl;
 using BarTender.Services.Integrations.Properties;
 using Seagull.Framework.CodeContracts;
 using Seagull.Framework.Serialization;
+using Seagull.Performance.CounterDataSets;
 
 namespace BarTender.Services.Integrations
 {
@@ -251,6 +254,109 @@ namespace BarTender.Services.Integrations
             integrationFile.Metadata.PropertiesDictionary.VariableTagName = "Properties";
 
             return integrationFile;
+        }
+
+        /// <summary>
+        ///     Loads an integration file from a document on disk. A file that names no source path gets
+        ///     the document's path.
+        /// </summary>
+        public static IntegrationFile LoadDocument(string fileName)
+        {
+            IntegrationFile integrationFile = FromXML(File.ReadAllText(fileName));
+            if (string.IsNullOrEmpty(integrationFile.SourcePath))
+            {
+                integrationFile.SourcePath = fileName;
+            }
+
+            return integrationFile;
+        }
+
+        /// <summary>
+        ///     Finds an action by its ID within the integration with the given ID (the integration itself
+        ///     included), or within the whole file when that ID is empty; null when there is none.
+        /// </summary>
+        public IntegrationAction FindAction(Guid integrationGUID, Guid actionGUID)
+        {
+            IntegrationAction scope = integrationGUID == Guid.Empty ? Actions : (IntegrationAction)FindIntegration(integrationGUID);
+            return scope == null ? null : FindAction(scope, actionGUID);
+        }
+
+        /// <summary>
+        ///     Finds an integration of the file by its ID; null when there is none.
+        /// </summary>
+        public Integration FindIntegration(Guid integrationGUID)
+        {
+            return FindAction(Actions, integrationGUID) as Integration;
+        }
+
+        private static IntegrationAction FindAction(IntegrationAction action, Guid actionGUID)
+        {
+            if (action.GUID == actionGUID)
+            {
+                return action;
+            }
+
+            IEnumerable<IntegrationAction> children = action is ActionGroup ? ((ActionGroup)action).Actions
+                : action is Integration ? new IntegrationAction[] { ((Integration)action).Actions }
+                : Enumerable.Empty<IntegrationAction>();
+            return children.Select(child => FindAction(child, actionGUID)).FirstOrDefault(found => found != null);
+        }
+
+        /// <summary>
+        ///     Puts the integration in the place of the file's integration with the same ID, which is
+        ///     stopped first; false when the file has no such integration.
+        /// </summary>
+        public bool Replace(Integration integration)
+        {
+            int index = Actions.Actions.FindIndex(action => action.GUID == integration.GUID);
+            if (index < 0)
+            {
+                return false;
+            }
+
+            IntegrationAction replaced = Actions.Actions[index];
+            replaced.Cancel();
+            replaced.Wait();
+            Actions.Actions[index] = integration;
+            return true;
+        }
+
+        /// <summary>
+        ///     Inserts an action into the file's actions at the index; a negative or too large index adds it
+        ///     at the end.
+        /// </summary>
+        public void Add(IntegrationAction action, int index)
+        {
+            if (index < 0 || index > Actions.Actions.Count)
+            {
+                index = Actions.Actions.Count;
+            }
+
+            Actions.Actions.Insert(index, action);
+        }
+
+        /// <summary>
+        ///     Creates the performance counter of each integration of the file (the events it has
+        ///     processed), named by the integration's ID, and writes one line per counter to the log.
+        /// </summary>
+        public void CreatePerformanceCounters(StringBuilder log)
+        {
+            foreach (Integration integration in Actions.Actions.OfType<Integration>())
+            {
+                CounterDataSetManager.CreateNewCounterDataSet(integration.GUID.ToString());
+                log.AppendFormat("{0}: events processed ({1})", integration.Name, integration.GUID).AppendLine();
+            }
+        }
+
+        /// <summary>
+        ///     Removes the performance counters of the file's integrations.
+        /// </summary>
+        public void RemovePerformanceCounters()
+        {
+            foreach (Integration integration in Actions.Actions.OfType<Integration>())
+            {
+                CounterDataSetManager.RemoveCounterDataSet(integration.GUID.ToString());
+            }
         }
 
         /// <summary>

@@ -5,7 +5,7 @@ using System.ServiceModel.Activation;
 using Seagull.Services.Integration.Contracts;
 using Seagull.Framework.Logging;
 using Seagull.Framework.Extensions;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Log = Seagull.Framework.Logging.Log;
 using LoggerConfiguration = Seagull.Framework.Logging.LoggerConfiguration;
 using Seagull.Services.Integration.Server.Properties;
@@ -39,7 +39,7 @@ namespace Seagull.Services.Integration.Server
         {
             // Declared outside the outer try so the outer catch can report it. It stays NoWait
             // unless a wait was requested and reached.
-            WaitStatus waitStatus = WaitStatus.NoWait;
+            WaitStatus waitStatus = WaitStatus.None;
 
             try
             {
@@ -66,7 +66,7 @@ namespace Seagull.Services.Integration.Server
                     // wait; otherwise NoWait is kept.
                     if (actionRequest.WaitForResponse)
                     {
-                        waitStatus = WaitStatus.Failed;
+                        waitStatus = WaitStatus.Faulted;
                     }
                 }
 
@@ -91,7 +91,7 @@ namespace Seagull.Services.Integration.Server
                 var response = new IntegrationActionResponse()
                 {
                     WaitStatus = waitStatus,
-                    ActionStatus = IntegrationActionStatus.Failed,                    
+                    ActionStatus = IntegrationActionStatus.Faulted,                    
                 };
 
                 response.Messages.Add(new ActionMessage() { Level = ActionMessageLevel.Error, Text = ex.FlattenMessage() });

@@ -10,7 +10,8 @@ using Seagull.Framework.Extensions;
 using Seagull.Framework.Logging;
 using Seagull.Framework.Logging.Targets;
 using Seagull.Framework.Services.Host;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
+using Integrations = BarTender.Services.Integrations;
 using Seagull.Librarian.Core;
 using Seagull.Services.Integration.Client.Messaging;
 using Seagull.Services.Integration.Server.Core.Data;
@@ -294,7 +295,7 @@ namespace Seagull.Services.Integration.Server
 
             if (integration == null)
             {
-                var errorString = string.Format(IntegrationResources.Msg_CanNotStartTriggerNotFound, actionGUID.ToString());
+                var errorString = string.Format(IntegrationResources.Msg_CanNotStartTriggerNotFound, integrationFileGUID.ToString(), actionGUID.ToString());
 
                 // ThrowException always throws, so RunIntegration below is never reached with a
                 // null integration.
@@ -330,7 +331,7 @@ namespace Seagull.Services.Integration.Server
 
             if (integration == null)
             {
-                var errorString = string.Format(IntegrationResources.Msg_CanNotStopTriggerNotFound, actionGUID.ToString());
+                var errorString = string.Format(IntegrationResources.Msg_CanNotStopTriggerNotFound, integrationFileGUID.ToString(), actionGUID.ToString());
 
                 ThrowException(errorString);
             }
@@ -685,6 +686,13 @@ namespace Seagull.Services.Integration.Server
                 return;
             }
 
+            // Entries written by this handler carry LoggerCalledFromMethod=true. Skipping them stops a
+            // failed send from logging an error that would be forwarded and fail again, without end.
+            if (IntegrationDb.ConvertField<bool>("'${event-context:item=LoggerCalledFromMethod}'", logEventArg.Fields))
+            {
+                return;
+            }
+
             AutomationMessage automationMessage = new AutomationMessage();
 
             try
@@ -763,8 +771,8 @@ namespace Seagull.Services.Integration.Server
 
                         // The warning is written on a separate task so that it doesn't re-enter
                         // this handler on the same call stack. At Warning level it passes the Info
-                        // floor of the method target, so it is forwarded through this handler
-                        // again.
+                        // floor of the method target, but its LoggerCalledFromMethod flag makes this
+                        // handler skip it.
                         Task.Factory.StartNew(() => _log.Write(LogLevel.Warning, 
                             new Dictionary<string, object> { { "LoggerCalledFromMethod", true } },
                             "Variable state for this message has been disabled because the message size limit has been reached."));
@@ -945,7 +953,7 @@ namespace Seagull.Services.Integration.Server
                                     // Only integrations with StartupType Startup run at load.
                                     // Others wait for an explicit StartIntegration call. Test
                                     // instances run none of them.
-                                    if (integration != null && integration.StartupType == IntegrationStartupType.Startup)
+                                    if (integration != null && integration.StartupType == IntegrationStartupType.Automatic)
                                     {
                                         RunIntegration(integration, newIntegrationFile);
                                     }
@@ -954,7 +962,7 @@ namespace Seagull.Services.Integration.Server
                         }
                         break;
                     }
-                case DeployMethod.Merge:
+                case DeployMethod.Update:
                     {
                         currentIntegrationFile.Actions.Variables.Clear();
                         currentIntegrationFile.Actions.Variables.MergeFrom(newIntegrationFile.Actions.Variables);
@@ -968,7 +976,7 @@ namespace Seagull.Services.Integration.Server
 
                             if (result2 && isTestInstance == false)
                             {
-                                if (newIntegration.StartupType == IntegrationStartupType.Startup)
+                                if (newIntegration.StartupType == IntegrationStartupType.Automatic)
                                 {
                                     RunIntegration(newIntegration, currentIntegrationFile);
                                 }
@@ -979,7 +987,7 @@ namespace Seagull.Services.Integration.Server
                                 currentIntegrationFile.Add(newIntegration, -1);
                             }
                         }
-                        result = DeployMethod.Merge;
+                        result = DeployMethod.Update;
                         break;
                     }
             }

@@ -113,7 +113,9 @@ namespace Seagull.WindowsServices.Client.Tests
             var raised = new List<string>();
             client.PropertyChanged += (s, e) => raised.Add(e.PropertyName);
             _helper.IsElevated = false;
-            Assert.Equal(new[] { "CanStartService", "CanStopService", "CanRestartService" }, raised);
+            // The status notifications of the pipe's thread may still come in among these.
+            foreach (string name in new[] { "CanStartService", "CanStopService", "CanRestartService" })
+                Assert.Contains(name, raised);
             Assert.False(client.CanStartService);
         }
 

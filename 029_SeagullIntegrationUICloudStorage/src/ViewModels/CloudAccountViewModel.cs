@@ -439,7 +439,7 @@ namespace Seagull.IntegrationUI.CloudStorage.ViewModels
             try
             {
                 CloudAccountVault vault = new CloudAccountVault();
-                vault.UnAuthorizeAccount(_accountData.AccountName);
+                vault.UnAuthorizeAccount(_accountData.UrlAccountName);
             }
             catch (EndpointNotFoundException exEndpointNotFound)
             {

@@ -252,11 +252,11 @@ namespace Seagull.IntegrationUI.CloudStorage.ViewModels
 
                     if (idx == 0)
                     {
-                        var next = Items[idx++];
+                        ActivateItem(Items[idx + 1]);
                     }
                     else
                     {
-                        var next = Items[idx--];
+                        ActivateItem(Items[idx - 1]);
                     }
                 }
                 else

@@ -6,7 +6,7 @@ namespace Seagull.IntegrationUI.CloudStorage.Views
     public partial class OAuthLoginFormView : UserControl
     {
         /// <summary>
-        /// InitializeComponent loads the markup; this view holds only an empty Grid.
+        /// InitializeComponent loads the markup: the sign-in browser, bound to Url and AuthorizationCode.
         /// </summary>
         public OAuthLoginFormView()
         {

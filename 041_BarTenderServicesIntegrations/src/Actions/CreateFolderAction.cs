@@ -1,6 +1,8 @@
 namespace BarTender.Services.Integrations.Actions
 {
     using System;
+    using System.IO;
+    using System.Threading;
     using System.Xml.Serialization;
     using BarTender.Services.Integrations.Properties;
 
@@ -28,6 +30,27 @@ namespace BarTender.Services.Integrations.Actions
         /// <summary>
         /// Method to initialize variables to their default values.
         /// </summary>
+        /// <summary>
+        /// Creates the folder, with any missing parent folders; variable references in its path are
+        /// replaced by the values they name.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            Directory.CreateDirectory(context.Resolve(this.Folder.Path));
+        }
+
+        /// <summary>
+        /// Only folders of the local file system are created.
+        /// </summary>
+        internal override void Validate()
+        {
+            base.Validate();
+            if (!(this.Folder.FileSystem is LocalFileSystem))
+            {
+                throw NotSupported(this.Folder.FileSystem.GetType().Name);
+            }
+        }
+
         public void InitializeProperties_CreateFolderAction()
         {
             // A new FolderTarget points at the local file system with an empty path.

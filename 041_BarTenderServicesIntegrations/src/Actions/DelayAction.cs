@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.ComponentModel;
 using System.Xml.Serialization;
 
@@ -41,6 +42,15 @@ namespace BarTender.Services.Integrations.Actions
         {
             get;
             set;
+        }
+
+        /// <summary>
+        /// Waits the delay (none when it is not positive); canceling the run ends the wait.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            token.WaitHandle.WaitOne(Math.Max(0, DelayMilliseconds));
+            token.ThrowIfCancellationRequested();
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Xml.Serialization;
 
 namespace BarTender.Services.Integrations.Actions
@@ -47,6 +48,27 @@ namespace BarTender.Services.Integrations.Actions
         /// </summary>
         [XmlElement]
         public DataTarget Message { get; set; }
+
+        /// <summary>
+        /// Adds the message text, with its variables substituted when asked, to the run's messages.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            string text = Message.Value;
+            AddMessage(Level, Message.SubstituteVariables ? context.Resolve(text) : text);
+        }
+
+        /// <summary>
+        /// Only message text held in the action itself is read (not a file's or a web page's).
+        /// </summary>
+        internal override void Validate()
+        {
+            base.Validate();
+            if (Message.DataSystem.GetType() != typeof(DataSystem))
+            {
+                throw NotSupported(Message.DataSystem.GetType().Name);
+            }
+        }
     }
 
 }

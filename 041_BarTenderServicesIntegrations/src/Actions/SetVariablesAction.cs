@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Xml.Serialization;
 using BarTender.Services.Integrations.Helpers;
 using BarTender.Services.Integrations.Integrations;
@@ -21,6 +22,19 @@ namespace BarTender.Services.Integrations.Actions
     public SetVariablesAction()
     {
       Name = Resources.DefaultValue_SetVariablesAction_Name;
+    }
+
+    /// <summary>
+    /// Sets each of the action's variables in the context; variable references in text values are
+    /// replaced by the values they name.
+    /// </summary>
+    protected override void OnRun(ActionContext context, CancellationToken token)
+    {
+      foreach (var variable in Private_VariableDictionary.Dictionary)
+      {
+        string text = variable.Value as string;
+        context.Variables[variable.Key] = text != null ? context.Resolve(text) : variable.Value;
+      }
     }
   }
 }

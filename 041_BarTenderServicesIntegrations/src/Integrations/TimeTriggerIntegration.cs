@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Xml.Serialization;
 using Seagull.Framework.Controls.Design;
 using BarTender.Services.Integrations.Properties;
@@ -47,5 +48,19 @@ namespace BarTender.Services.Integrations.Integrations
     [XmlAttribute]
     public int IntervalCount { get; set; }
     #endregion //Public Properties (2) 
+
+    #region -- Run
+
+    /// <summary>
+    /// Each event comes one interval after the previous one, the first one interval after the start.
+    /// </summary>
+    protected override bool WaitForEvent(ActionContext context, int eventCount, CancellationToken token)
+    {
+      token.WaitHandle.WaitOne(Math.Max(0, IntervalMilliseconds));
+      token.ThrowIfCancellationRequested();
+      return true;
+    }
+
+    #endregion
   } //class TimeTriggerIntegration
 }

@@ -60,7 +60,7 @@ namespace Seagull.Services.Integration.Server.Data
 				var builder = new StringBuilder();
 				foreach (var eve in e.EntityValidationErrors)
 				{
-					builder.AppendFormat(LoggingResource.Msg_EntityValidationFailure, eve.Entry.Entity.GetType());
+					builder.AppendFormat(LoggingResource.Msg_EntityValidationFailure, eve.Entry.Entity.GetType(), eve.Entry.State);
 
 					foreach (var error in eve.ValidationErrors)
 					{

@@ -71,7 +71,7 @@ namespace Seagull.IntegrationUI.CloudStorage.ViewModels.Controls
                 Name = Properties.Resources.CloudAccountName_Dropbox,
                 Description = Properties.Resources.CloudAccountType_Dropbox_Description,
                 Image = "pack://application:,,,/Seagull.Framework;component/Images/Repository/Dropbox_48x48.png",
-                Account = new CloudStorageAccount(CloudStorageAccountType.DropBox)
+                Account = new CloudStorageAccount(CloudStorageAccountType.Dropbox)
             };
 
             this._locationItems.Add(dropbox);

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 
 namespace Seagull.Services.Integration.Server.Core.Data
 {

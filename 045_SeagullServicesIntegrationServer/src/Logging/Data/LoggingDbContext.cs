@@ -46,7 +46,7 @@ namespace Seagull.Services.Integration.Server.Logging.Data
                 StringBuilder errors = new StringBuilder();
                 foreach (var validationErrors in dbEx.EntityValidationErrors)
                 {
-                    errors.AppendFormat(LoggingResource.Msg_EntityValidationFailure, validationErrors.Entry.Entity.GetType());
+                    errors.AppendFormat(LoggingResource.Msg_EntityValidationFailure, validationErrors.Entry.Entity.GetType(), validationErrors.Entry.State);
                     foreach (var validationError in validationErrors.ValidationErrors)
                     {
                         errors.AppendFormat(@" - {0} : {1}",
