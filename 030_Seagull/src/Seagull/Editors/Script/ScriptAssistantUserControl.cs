@@ -385,7 +385,7 @@ namespace Seagull.Editors.Script
         private void AddScriptLibrariesFolder(ScriptAssistantFolder rootFolder)
         {
             // Script Library Scripts are not available in Developer Mode, so do not add the ScriptLibraries node
-            if (CommonPropertiesUtility.EmulatedEditionLevel <= EditionLevel.Developer)
+            if (CommonPropertiesUtility.EmulatedEditionLevel <= CommonProperties.EditionLevel.Developer)
             {
                 return;
             }

@@ -17,6 +17,12 @@ namespace Seagull.Editors.Script
         Light,
         Dark,
         Monochrome,
+
+        /// <summary>
+        /// Read-only variants of Light and Dark, used by the editor and never stored.
+        /// </summary>
+        LightDisabled,
+        DarkThemeDisabled,
     }
 
     /// <summary>
@@ -24,7 +30,7 @@ namespace Seagull.Editors.Script
     /// </summary>
     public class ViewOptions
     {
-        private const string _scriptEditorKey = "SOFTWARE\\Seagull Scientific\\BarTender\\ScriptEditor";
+        internal const string _scriptEditorKey = "SOFTWARE\\Seagull Scientific\\BarTender\\ScriptEditor";
 
         #region Properties
 
