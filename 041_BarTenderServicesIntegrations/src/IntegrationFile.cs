@@ -11,6 +11,7 @@ using System.Xml.Xsl;
 using BarTender.Services.Integrations.Properties;
 using Seagull.Framework.CodeContracts;
 using Seagull.Framework.Serialization;
+using Seagull.Framework.Utility;
 using Seagull.Performance.CounterDataSets;
 
 namespace BarTender.Services.Integrations
@@ -230,6 +231,15 @@ namespace BarTender.Services.Integrations
 
         [XmlElement]
         public string SourcePath { get; set; }
+
+        /// <summary>
+        ///     Hash of the serialized file: equal checksums mean equal content.
+        /// </summary>
+        [XmlIgnore]
+        public string Checksum
+        {
+            get { return StringUtility.ComputeHash(ToXML()); }
+        }
 
         /// <summary>
         ///     Creates and initializes a new IntegrationFile from an XML String.

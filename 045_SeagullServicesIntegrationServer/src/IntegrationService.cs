@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security.Principal;
 using System.ServiceModel;
 using BarTender.Services.Integrations;
 using Seagull.Services.Integration.Contracts.Management;
@@ -15,10 +17,48 @@ namespace Seagull.Services.Integration.Server
     {
         private readonly IntegrationServer _server = new IntegrationServer();
 
-        public List<IntegrationFileContract> GetIntegrationFileCollection()
+        public bool IsAlive()
+        {
+            return true;
+        }
+
+        public string GetServiceAccountName()
+        {
+            return WindowsIdentity.GetCurrent().Name;
+        }
+
+        public List<IntegrationFileContract> GetIntegrationFileCollection(bool includeContextXml)
         {
             List<IntegrationFile> integrationFiles = _server.IntegrationFiles.ToList();
-            return integrationFiles.Select(file => new IntegrationFileContract { GUID = file.GUID, Name = _server.GetNameOfIntegration(file) }).ToList();
+            return integrationFiles.Select(file => new IntegrationFileContract
+            {
+                GUID = file.GUID,
+                Name = _server.GetNameOfIntegration(file),
+                Checksum = file.Checksum,
+                ContextXml = includeContextXml ? file.ToXML() : null
+            }).ToList();
+        }
+
+        public int DeployIntegrationFileFromContent(string xmlContent, string sourcePath, bool isTest)
+        {
+            DeployMethod deployMethod;
+            _server.DeployIntegrationFile(xmlContent, sourcePath, isTest, true, out deployMethod);
+            return (int)deployMethod;
+        }
+
+        public void RemoveIntegrationFile(Guid integrationFileGUID)
+        {
+            _server.RemoveIntegrationFile(integrationFileGUID);
+        }
+
+        public void StartIntegration(Guid integrationFileGUID, Guid integrationGUID)
+        {
+            _server.StartIntegration(integrationFileGUID, integrationGUID, integrationGUID);
+        }
+
+        public void StopIntegration(Guid integrationFileGUID, Guid integrationGUID)
+        {
+            _server.StopIntegration(integrationFileGUID, integrationGUID, integrationGUID);
         }
     }
 }

@@ -14,5 +14,12 @@ namespace Seagull.Services.Integration.Contracts.Management
 
 		[DataMember]
 		public string Name { get; set; }
+
+		[DataMember]
+		public string Checksum { get; set; }
+
+		/// <summary>The file's content (XML); null unless asked for.</summary>
+		[DataMember]
+		public string ContextXml { get; set; }
 	}
 }

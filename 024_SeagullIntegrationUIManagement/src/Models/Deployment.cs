@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using BarTender.Services.Integrations;
 using Seagull.Services.Deployment;
 using Seagull.Wpf.Mvvm;
 using Seagull.Framework;
@@ -8,6 +9,7 @@ using System.IO;
 using Seagull.Framework.Utility;
 using Seagull.Repository;
 using Seagull.Framework.Services;
+using Path = Seagull.Repository.Path;
 
 namespace Seagull.IntegrationUI.Management.Models
 {

@@ -26,7 +26,7 @@ namespace Seagull.IntegrationUI.Management.Models
         {
             get
             {
-                if (!Any())
+                if (Count == 0)
                 {
                     return null;
                 }

@@ -10,6 +10,7 @@ using System.Security.Principal;
 using Seagull.Framework.Logging;
 using Seagull.IntegrationUI.Management.ViewModels;
 using System.Text;
+using IntegrationDeploymentSettings = BarTender.Services.Integrations.IntegrationDeploymentSettings;
 
 namespace Seagull.IntegrationUI.Management.Utilities
 {

@@ -15,6 +15,12 @@ using Seagull.Services.Deployment;
 using Seagull.Wpf.Mvvm.Services;
 using Seagull.Framework.Logging;
 using Seagull.IntegrationUI.Management.Models;
+using DeploymentPlan = BarTender.Services.Integrations.DeploymentPlan;
+using DeploymentRetrySettings = BarTender.Services.Integrations.DeploymentRetrySettings;
+using DeploymentSchedule = BarTender.Services.Integrations.DeploymentSchedule;
+using DeploymentScheduleMethod = BarTender.Services.Integrations.DeploymentScheduleMethod;
+using IntegrationDeploymentSettings = BarTender.Services.Integrations.IntegrationDeploymentSettings;
+using IntegrationFile = Seagull.Services.Integration.Management.IntegrationFile;
 
 namespace Seagull.IntegrationUI.Management.ViewModels
 {
@@ -57,7 +63,7 @@ namespace Seagull.IntegrationUI.Management.ViewModels
             _eventAggregator = IoC.Get<IEventAggregator>();
             _notification = IoC.Get<INotification>();
             DeploymentScheduleOptionsViewModel = new DeploymentScheduleOptionsViewModel();
-            DeploymentScheduleOptionsViewModel.DeploymentScheduleMethod = DeploymentScheduleMethod.RunNowOnce;
+            DeploymentScheduleOptionsViewModel.DeploymentScheduleMethod = DeploymentScheduleMethod.Immediately;
             DeploymentSchedule = new DeploymentSchedule();
             DeploymentRetrySettings = new DeploymentRetrySettings();
 
@@ -128,9 +134,9 @@ namespace Seagull.IntegrationUI.Management.ViewModels
                     // For recurring methods only the stored time of day is kept. It is placed on
                     // the date the options model already holds, so a stored 14:30:05 becomes
                     // 14:30:05 on that date.
-                    if (settings.DeploymentSchedule.DeploymentScheduleMethod != DeploymentScheduleMethod.RunNowOnce)
+                    if (settings.DeploymentSchedule.DeploymentScheduleMethod != DeploymentScheduleMethod.Immediately)
                     {
-                        if (settings.DeploymentSchedule.DeploymentScheduleMethod == DeploymentScheduleMethod.RunOnceOnSpecifiedDate)
+                        if (settings.DeploymentSchedule.DeploymentScheduleMethod == DeploymentScheduleMethod.OnSpecifiedDate)
                             DeploymentScheduleOptionsViewModel.StartTime = (DateTime)settings.DeploymentSchedule.Schedule.StartTime;
                         else
                         {
@@ -363,7 +369,7 @@ namespace Seagull.IntegrationUI.Management.ViewModels
                 if (DeploymentScheduleOptionsViewModel != null)
                 {
                     DeploymentSchedule.DeploymentScheduleMethod = DeploymentScheduleOptionsViewModel.DeploymentScheduleMethod;
-                    if (DeploymentSchedule.DeploymentScheduleMethod != DeploymentScheduleMethod.RunNowOnce)
+                    if (DeploymentSchedule.DeploymentScheduleMethod != DeploymentScheduleMethod.Immediately)
                     {
                         DeploymentSchedule.Schedule.StartTime = DeploymentScheduleOptionsViewModel.StartTime;
                         DeploymentSchedule.Schedule.WeeksInterval = DeploymentScheduleOptionsViewModel.WeeksInterval;
@@ -371,15 +377,15 @@ namespace Seagull.IntegrationUI.Management.ViewModels
                         DeploymentSchedule.Schedule.RunOnLastDayOfMonth = DeploymentScheduleOptionsViewModel.RunOnLastDayOfMonth;
                         switch (DeploymentSchedule.DeploymentScheduleMethod)
                         {
-                            case DeploymentScheduleMethod.RunDailyAtSpecifiedTime:
+                            case DeploymentScheduleMethod.OnSpecifiedDayOfWeek:
                                 DeploymentSchedule.Schedule.DaysOfWeek = DeploymentScheduleOptionsViewModel.DaysOfWeek;
                                 break;
 
-                            case DeploymentScheduleMethod.RunMonthlyAtSpecifiedTimeOnCertainDays0fMonth:
+                            case DeploymentScheduleMethod.OnSpecifiedDayOfMonth:
                                 DeploymentSchedule.Schedule.DaysOfMonth = DeploymentScheduleOptionsViewModel.DaysOfMonth;
                                 break;
 
-                            case DeploymentScheduleMethod.RunMonthlyAtSpecifiedTimeOnCertainWeekdaysOfTheMonth:
+                            case DeploymentScheduleMethod.OnSpecifiedWeekDayOfMonth:
                                 DeploymentSchedule.Schedule.WeeksOfMonth = DeploymentScheduleOptionsViewModel.WeeksOfMonth;
                                 DeploymentSchedule.Schedule.DaysOfWeek = DeploymentScheduleOptionsViewModel.DaysOfWeek;
                                 break;
@@ -558,22 +564,22 @@ namespace Seagull.IntegrationUI.Management.ViewModels
             // day, not the date.
             switch (DeploymentScheduleOptionsViewModel.DeploymentScheduleMethod)
             {
-                case DeploymentScheduleMethod.RunOnceOnSpecifiedDate:
+                case DeploymentScheduleMethod.OnSpecifiedDate:
                     DateTime dayTime = DeploymentScheduleOptionsViewModel.StartTime;
                     if (dayTime.CompareTo(originalDeployment.DeploymentSchedule.Schedule.StartTime) != 0)
                         hasChanged = true;
                     break;
-                case DeploymentScheduleMethod.RunDailyAtSpecifiedTime:
+                case DeploymentScheduleMethod.OnSpecifiedDayOfWeek:
                     if ((DeploymentScheduleOptionsViewModel.DaysOfWeek != originalDeployment.DeploymentSchedule.Schedule.DaysOfWeek) ||
                         (this.DeploymentScheduleOptionsViewModel.StartTime.TimeOfDay.CompareTo(originalDeployment.DeploymentSchedule.Schedule.StartTime.TimeOfDay) != 0))
                         hasChanged = true;
                     break;
-                case DeploymentScheduleMethod.RunMonthlyAtSpecifiedTimeOnCertainDays0fMonth:
+                case DeploymentScheduleMethod.OnSpecifiedDayOfMonth:
                     if ((DeploymentScheduleOptionsViewModel.DayOfMonth != (MonthDays)originalDeployment.DeploymentSchedule.Schedule.DaysOfMonth[0]) ||
                         (this.DeploymentScheduleOptionsViewModel.StartTime.TimeOfDay.CompareTo(originalDeployment.DeploymentSchedule.Schedule.StartTime.TimeOfDay) != 0))
                         hasChanged = true;
                     break;
-                case DeploymentScheduleMethod.RunMonthlyAtSpecifiedTimeOnCertainWeekdaysOfTheMonth:
+                case DeploymentScheduleMethod.OnSpecifiedWeekDayOfMonth:
                     if ((DeploymentScheduleOptionsViewModel.WeeksOfMonth != originalDeployment.DeploymentSchedule.Schedule.WeeksOfMonth) ||
                         (DeploymentScheduleOptionsViewModel.DaysOfWeek != originalDeployment.DeploymentSchedule.Schedule.DaysOfWeek) ||
                         (this.DeploymentScheduleOptionsViewModel.StartTime.TimeOfDay.CompareTo(originalDeployment.DeploymentSchedule.Schedule.StartTime.TimeOfDay) != 0))
@@ -587,7 +593,7 @@ namespace Seagull.IntegrationUI.Management.ViewModels
             {
                 if (originalDeployment.DeploymentSchedule.Schedule.StartTime.TimeOfDay.CompareTo(((DateTime)startTime).TimeOfDay) != 0)
                     hasChanged = true;
-                else if (this.DeploymentScheduleOptionsViewModel.DeploymentScheduleMethod == DeploymentScheduleMethod.RunOnceOnSpecifiedDate)
+                else if (this.DeploymentScheduleOptionsViewModel.DeploymentScheduleMethod == DeploymentScheduleMethod.OnSpecifiedDate)
                 {
                     if (this.DeploymentScheduleOptionsViewModel.StartTime.CompareTo(originalDeployment.DeploymentSchedule.Schedule.StartTime) != 0)
                         hasChanged = true;

@@ -13,6 +13,7 @@ using Seagull.IntegrationUI.Management.Models;
 using Seagull.IntegrationUI.Management.Utilities;
 using Seagull.IntegrationUI.Management.ViewModels.Messages;
 using Seagull.Performance.CounterDataSets;
+using IntegrationActionStatus = BarTender.Services.Integrations.IntegrationActionStatus;
 
 namespace Seagull.IntegrationUI.Management.ViewModels
 {

@@ -16,7 +16,7 @@ namespace Seagull.IntegrationUI.Management.Views.Controls
         public MultipleSelectCombo()
         {
             this.CustomDisplayText += OnCustomDisplayText;
-            DisplaySelectAll = Resources.Deployment_ScheduleOption_SelectAll;
+            DisplaySelectAll = Properties.Resources.Deployment_ScheduleOption_SelectAll;
         }
 
         public string DisplaySelectAll { get; set; }

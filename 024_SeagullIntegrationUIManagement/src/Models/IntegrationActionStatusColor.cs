@@ -1,0 +1,12 @@
+namespace Seagull.IntegrationUI.Management.Models
+{
+    /// <summary>
+    /// The color a status is shown in.
+    /// </summary>
+    public enum IntegrationActionStatusColor
+    {
+        Gray,
+        Green,
+        Red
+    }
+}
