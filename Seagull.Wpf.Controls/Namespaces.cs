@@ -4,3 +4,9 @@ namespace Seagull.Wpf.Controls.AttachedProperties { internal static class Namesp
 namespace Seagull.Wpf.Controls.Calendar { internal static class NamespaceMarker { } }
 namespace Seagull.Wpf.Controls.Components { internal static class NamespaceMarker { } }
 namespace Seagull.Wpf.Controls.DataGridExtensions { internal static class NamespaceMarker { } }
+namespace Seagull.Wpf.Extensions { internal static class NamespaceMarker { } }
+namespace Seagull.Wpf.FilteredTreeView { internal static class NamespaceMarker { } }
+namespace Seagull.Wpf.FilteredTreeView.Filtration { internal static class NamespaceMarker { } }
+namespace Seagull.Wpf.FilteredTreeView.Interfaces { internal static class NamespaceMarker { } }
+namespace Seagull.UI.FilteredTreeView { internal static class NamespaceMarker { } }
+namespace Seagull.UI.FilteredTreeView.Interfaces { internal static class NamespaceMarker { } }

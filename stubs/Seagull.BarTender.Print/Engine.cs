@@ -1,7 +1,9 @@
 // Stand-in for the label print engine SDK: the engine and its open documents.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace Seagull.BarTender.Print
 {
@@ -55,12 +57,13 @@ namespace Seagull.BarTender.Print
 
     /// <summary>
     /// The documents open in an engine. Opening a file that is already open returns the open
-    /// document, with the changes made to it so far.
+    /// document, with the changes made to it so far. Enumerating lists the open documents.
     /// </summary>
-    public class Documents
+    public class Documents : IEnumerable<LabelFormatDocument>
     {
         private readonly Engine _engine;
         private readonly List<LabelFormatDocument> _open = new List<LabelFormatDocument>();
+        private readonly Dictionary<LabelFormatDocument, DateTime> _lastUse = new Dictionary<LabelFormatDocument, DateTime>();
 
         internal Documents(Engine engine)
         {
@@ -79,10 +82,51 @@ namespace Seagull.BarTender.Print
                 if (document == null)
                 {
                     document = new LabelFormatDocument(this, fullPath);
+                    CloseUnused();
                     _open.Add(document);
                 }
 
+                _lastUse[document] = DateTime.Now;
                 return document;
+            }
+        }
+
+        /// <summary>
+        /// The most documents kept open; opening one more closes the one used longest ago, without
+        /// saving. 0 for no limit.
+        /// </summary>
+        public int Limit { get; set; }
+
+        /// <summary>
+        /// Documents not used for this many minutes are closed, without saving, when another
+        /// document is opened. 0 keeps them open.
+        /// </summary>
+        public int IdleMinutes { get; set; }
+
+        public IEnumerator<LabelFormatDocument> GetEnumerator()
+        {
+            lock (_open)
+            {
+                return _open.ToList().GetEnumerator();
+            }
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        /// <summary>
+        /// Makes room for one more document as Limit and IdleMinutes say.
+        /// </summary>
+        private void CloseUnused()
+        {
+            List<LabelFormatDocument> byUse = _open.OrderBy(d => _lastUse[d]).ToList();
+            int toClose = Limit > 0 ? Math.Max(0, byUse.Count + 1 - Limit) : 0;
+            DateTime idleSince = DateTime.Now.AddMinutes(-IdleMinutes);
+            foreach (LabelFormatDocument document in byUse.Where((d, i) => i < toClose || (IdleMinutes > 0 && _lastUse[d] < idleSince)))
+            {
+                document.Close(SaveOptions.DoNotSaveChanges);
             }
         }
 
@@ -111,6 +155,7 @@ namespace Seagull.BarTender.Print
             lock (_open)
             {
                 _open.Remove(document);
+                _lastUse.Remove(document);
             }
         }
 

@@ -132,6 +132,25 @@ namespace Seagull.BarTender.PrintServer
         public TaskQueue TaskQueue { get; private set; }
 
         /// <summary>
+        /// The most documents the engine keeps open; 0 for no limit (see Documents.Limit).
+        /// </summary>
+        public int MaximumOpenDocuments
+        {
+            get { return _engine.Documents.Limit; }
+            set { _engine.Documents.Limit = value; }
+        }
+
+        /// <summary>
+        /// Minutes after which an unused document is closed; 0 keeps documents open (see
+        /// Documents.IdleMinutes).
+        /// </summary>
+        public int DocumentIdleMinutes
+        {
+            get { return _engine.Documents.IdleMinutes; }
+            set { _engine.Documents.IdleMinutes = value; }
+        }
+
+        /// <summary>
         /// Raised after each task has run, with the task as sender.
         /// </summary>
         public event EventHandler<TaskEventArgs> TaskCompleted;

@@ -652,7 +652,7 @@ namespace PrintStation.Commands
     /// </summary>
     private void DisplayPrintMessages(Messages messages, string labelFormatName)
     {
-      string labelFormatNameMessage = string.Format(Properties.Resources.Control_LabelFormat, Path.GetFileName(labelFormatName));
+      string labelFormatNameMessage = string.Format(Properties.Resources.Control_LabelFormat, System.IO.Path.GetFileName(labelFormatName));
 
       MessagesWindow printMessagesWindow = new MessagesWindow(labelFormatNameMessage, messages, _appData);
 

@@ -30,8 +30,8 @@ namespace PrintStation.Support
             // Both paths come from the ApplicationName field value at construction, e.g.
             // "<CommonApplicationData>\Seagull\Print Station\Settings.config". Setting
             // ApplicationName later does not move the files.
-            _allUsersAppDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), this.ApplicationName + "\\" + FileName);
-            _thisUserAppDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), this.ApplicationName + "\\" + FileName);
+            _allUsersAppDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), this.ApplicationName.Replace('\\', Path.DirectorySeparatorChar), FileName);
+            _thisUserAppDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), this.ApplicationName.Replace('\\', Path.DirectorySeparatorChar), FileName);
 
             _applicationSettings = LoadOrCreateSettingsDocument(_allUsersAppDataPath);
             _userSettings = LoadOrCreateSettingsDocument(_thisUserAppDataPath);

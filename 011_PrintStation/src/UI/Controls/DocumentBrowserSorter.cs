@@ -2,6 +2,7 @@ using System.Windows;
 using System.Collections.Generic;
 using PrintStation.Controls.LabelBrowser.Core;
 using PrintStation.DocumentLibrary.FileTypes;
+using Seagull.Framework.Utility;
 using Seagull.Repository;
 
 namespace PrintStation.UI.Controls
