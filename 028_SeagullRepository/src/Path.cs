@@ -214,6 +214,28 @@ namespace Seagull.Repository
             return other != null && string.Equals(Normalized, other.Normalized, StringComparison.CurrentCultureIgnoreCase);
         }
 
+        /// <summary>
+        /// Whether the path names the same place as the text, ignoring case and separators.
+        /// </summary>
+        public bool Equals(string path)
+        {
+            return Equals(path, StringComparison.CurrentCultureIgnoreCase);
+        }
+
+        public bool Equals(string path, StringComparison comparison)
+        {
+            return path != null && string.Equals(Normalized, new Path(path).Normalized, comparison);
+        }
+
+        /// <summary>
+        /// True when the path is the other path or lies below it, ignoring case: "C:\Labels\A"
+        /// contains "C:\Labels".
+        /// </summary>
+        public bool Contains(Path other)
+        {
+            return Equals(other) || Normalized.StartsWith(other.Normalized + "/", StringComparison.CurrentCultureIgnoreCase);
+        }
+
         public override int GetHashCode()
         {
             return Normalized.ToUpperInvariant().GetHashCode();

@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 using IOPath = System.IO.Path;
 
@@ -66,6 +67,10 @@ namespace Seagull.Repository.Tests
             Assert.Equal(new Path("lib://Labels/In/"), new Path("LIB://labels/in"));
             Assert.NotEqual(new Path("lib://Labels/In"), new Path("lib://Labels/Out"));
             Assert.Equal(new Path("lib://a").GetHashCode(), new Path("LIB://A/").GetHashCode());
+            Assert.True(new Path("lib://Labels/In").Equals("LIB://labels/in/"));
+            Assert.False(new Path("lib://Labels/In").Equals("lib://labels/in", StringComparison.Ordinal));
+            Assert.True(new Path("lib://Labels/In/A").Contains(new Path("lib://labels/in")));
+            Assert.False(new Path("lib://Labels/Inbox").Contains(new Path("lib://Labels/In")));
         }
     }
 }
