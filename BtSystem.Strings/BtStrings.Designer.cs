@@ -342,6 +342,15 @@ namespace Seagull.BtSystem.BtStringResources {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to Database maintenance is currently underway..
+        /// </summary>
+        public static string IDS_DB_MAINTENANCE_RUNNING {
+            get {
+                return ResourceManager.GetString("IDS_DB_MAINTENANCE_RUNNING", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to The database operation '{0}' failed: no SQL command was built..
         /// </summary>
         public static string IDS_DB_OP_FAIL_NO_SQL {

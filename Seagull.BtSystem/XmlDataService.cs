@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -122,8 +123,8 @@ namespace Seagull.BtSystem
 	}
 
 	/// <summary>
-	/// Settings of the data service: where its remoting channels listen, and its print job status
-	/// tracking.
+	/// Settings of the data service: where its remoting channels listen, its print job status
+	/// tracking, where its messages are logged, and its cache.
 	/// </summary>
 	[Serializable]
 	public class DataServiceSettings
@@ -154,6 +155,21 @@ namespace Seagull.BtSystem
 		/// </summary>
 		[XmlArrayItem("Printer")]
 		public DataServiceSettingsPrinter[] IgnoreStatusPrinters;
+
+		public bool LogToEventLog = true;
+
+		public TraceLevel EventLogTraceLevel = TraceLevel.Warning;
+
+		public bool LogToSystemDb = true;
+
+		public TraceLevel SystemDbTraceLevel = TraceLevel.Warning;
+
+		public bool EnableCache;
+
+		/// <summary>
+		/// The size of the cache in MB.
+		/// </summary>
+		public int CacheSize = 100;
 	}
 
 	[Serializable]

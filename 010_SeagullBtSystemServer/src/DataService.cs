@@ -20,5 +20,11 @@ namespace Seagull.BtSystem.Server
     {
       return new SystemData();
     }
+
+
+    public IDbMaintenance GetDbMaintenance()
+    {
+      return new DbMaintenance();
+    }
   }
 }

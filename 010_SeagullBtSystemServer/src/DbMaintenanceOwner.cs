@@ -27,6 +27,26 @@ namespace Seagull.BtSystem.Server
 
 
     /// <summary>
+    /// Whether a computer holds the lock. Database errors throw.
+    /// </summary>
+    public bool IsLocked
+    {
+      get
+      {
+        using (EntityConnection connection = EntityFactory.CreateConnection(false))
+        {
+          connection.Open();
+
+          SystemDataEntity entity = EntityFactory.CreateEntity<SystemDataEntity>(connection);
+          entity.Name = cnsOwnerEntry;
+          entity.Find(false, true, ETableLockType.None);
+          return entity.Value != null && Encoding.Unicode.GetString(entity.Value).Length > 0;
+        }
+      }
+    }
+
+
+    /// <summary>
     /// Takes (<paramref name="bLock"/>) or gives up the lock for this computer. A lock held by
     /// another computer is changed only with <paramref name="bForce"/>, else false is returned.
     /// Database errors throw.

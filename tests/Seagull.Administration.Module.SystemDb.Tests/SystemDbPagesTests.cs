@@ -23,8 +23,8 @@ using Xunit;
 namespace Seagull.Administration.Module.SystemDb.Tests
 {
     /// <summary>
-    /// The system database pages over models played by the test (the models that reach the
-    /// system service and its database are not in the code base).
+    /// The system database pages over models played by the test (the module's own models, which
+    /// the console gets from its bindings, reach the system service and its database).
     /// </summary>
     public class SystemDbPagesTests : IDisposable
     {
@@ -61,10 +61,6 @@ namespace Seagull.Administration.Module.SystemDb.Tests
             kernel.Bind<IFileNameService>().ToConstant(_files);
             kernel.Bind<ISystemServiceStatusModel>().ToConstant(_service);
             kernel.Bind<ISystemDbStatusModel>().ToConstant(_database);
-            kernel.Bind<ISystemDbSetupModel>().ToConstant(new SetupModel());
-            kernel.Bind<IMaintenanceSetupModel>().ToConstant(new MaintenanceSetupModel());
-            kernel.Bind<IMaintenanceStatusModel>().ToConstant(new MaintenanceStatusModel());
-            kernel.Bind<IAdminTasksModel>().ToConstant(new AdminTasksModel());
             Assert.Same(kernel.Get<SharedDataModel>(), kernel.Get<SharedDataModel>());
             var pages = new IAdminModuleMenuItem[] { kernel.Get<SystemDbSetupViewModel>(), kernel.Get<SystemDbMaintenanceViewModel>(), kernel.Get<SystemDbAdminTasksViewModel>() };
             var security = kernel.Get<SecurityStorageViewModel>();
