@@ -30,6 +30,7 @@ using Seagull.Librarian;
 using Seagull.Repository;
 using Seagull.Security;
 using Seagull.Services.Integration.Client.Messaging;
+using Seagull.IntegrationUI.Messaging;
 using Seagull.Wpf.Mvvm.CaliburnUtilities;
 using Seagull.IO.Extensions;
 using Seagull.IntegrationUI.Builder.Main.Properties;

@@ -12,11 +12,11 @@ namespace Seagull.IntegrationUI.Builder.Main
     public interface IViewModelFactory
     {
         IScreen GetActionViewModelInstance(string name,
-            Seagull.Integrations.IntegrationAction integrationAction,
+            global::BarTender.Services.Integrations.IntegrationAction integrationAction,
             ActionGroupViewModel parentActionGroupViewModel,
             IntegrationViewModelBase integrationViewModel,
             ViewModels.OptionsPageContainerBase optionsPageContainer);
 
-        IScreen GetIntegrationViewModelInstance(string name, Seagull.Integrations.Integration integration);
+        IScreen GetIntegrationViewModelInstance(string name, global::BarTender.Services.Integrations.Integration integration);
     }
 }

@@ -1,7 +1,7 @@
 using Caliburn.Micro;
 using Seagull.IntegrationUI.Builder.Main.ViewModels;
-using Seagull.Integrations.Integrations;
-using Seagull.Integrations;
+using BarTender.Services.Integrations.Integrations;
+using BarTender.Services.Integrations;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main

@@ -1,28 +1,21 @@
+using System.Collections.ObjectModel;
+using Caliburn.Micro;
 using Ninject.Modules;
 using Ninject.Extensions.Factory;
 using Seagull.IntegrationUI.Builder.Main.Events;
-using Seagull.IntegrationUI.Builder.Main.Utility;
 using Seagull.IntegrationUI.Builder.Main.ViewModels;
 using Seagull.IntegrationUI.Builder.Main.DataSources;
 using Seagull.IntegrationUI.Builder.Core.Variables;
 using Seagull.Model.IntegrationBuilder;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Actions;
-using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations.DatabaseIntegration;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls.Special;
 using Ninject.Parameters;
 using System.Linq;
 using System.Reflection;
-using Seagull.IntegrationUI.Builder.Main.ViewModels.Help;
-using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations.FileTriggerIntegration;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations.WatchServiceIntegration;
-using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations.ScheduledEventIntegration;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations.TaskSchedulerIntegration;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations.EmailTriggerIntegration;
-using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations.MessageQueueIntegration;
-using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations.SerialPortIntegration;
-using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations.SocketIntegration;
-using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations.WebRequestIntegration;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations.KeyboardIntegration;
 
@@ -152,6 +145,43 @@ namespace Seagull.IntegrationUI.Builder.Main
         /// </summary>
         public NinjectBindings()
         {
+        }
+
+        /// <summary>
+        /// Binds the application's services, the shell and its tab pages, the view model factory
+        /// and the views. The kernel calls this once when the bootstrapper loads this assembly.
+        /// </summary>
+        public override void Load()
+        {
+            // One event aggregator and window manager for the whole application.
+            Bind<IEventAggregator>().To<EventAggregator>().InSingletonScope();
+            Bind<IWindowManager>().To<WindowManager>().InSingletonScope();
+
+            // The open document, the shell and the integration service connections are shared by
+            // everything that asks for them. UndoRedoOperation is bound by the shell to the
+            // active page.
+            Bind<Models.Core.DocumentModel>().ToSelf().InSingletonScope();
+            Bind<ShellViewModel>().ToSelf().InSingletonScope();
+            Bind<BuilderIntegrationServices>().ToSelf().InSingletonScope();
+
+            // The shell's tab pages in the order it indexes them: the start page is page 0 and
+            // the edit page is page 1.
+            Bind<ITabPageViewModel>().To<StartPageViewModel>().InSingletonScope();
+            Bind<ITabPageViewModel>().To<EditPageViewModel>().InSingletonScope();
+            Bind<ITabPageViewModel>().To<DeployPageViewModel>().InSingletonScope();
+            Bind<ObservableCollection<ITabPageViewModel>>().ToMethod(context => new ObservableCollection<ITabPageViewModel>(context.Kernel.GetAll<ITabPageViewModel>()));
+
+            // The factory resolves the integration and action view models by name: the name is
+            // the model's type name followed by "ViewModel", the name of the view model class.
+            Bind<IViewModelFactory>().ToFactory(() => new UseFirstArgumentAsNameInstanceProvider());
+            var viewModelTypes = typeof(NinjectBindings).Assembly.GetTypes().Where(type => !type.IsAbstract &&
+                (typeof(IntegrationViewModelBase).IsAssignableFrom(type) || typeof(ActionViewModelBase).IsAssignableFrom(type)));
+            foreach (var viewModelType in viewModelTypes)
+            {
+                Bind<IScreen>().To(viewModelType).Named(viewModelType.Name);
+            }
+
+            BindViewAsSingleton();
         }
     }
 }

@@ -269,5 +269,15 @@ namespace BarTender.Services.Integrations
         }
 
         #endregion
+
+        /// <summary>
+        /// Determines whether the target is missing or has no path.
+        /// </summary>
+        /// <param name="fileTarget">The file target, or null.</param>
+        /// <returns><c>true</c> if <paramref name="fileTarget"/> is null or its path is empty or white space.</returns>
+        public static bool IsPathNullOrWhiteSpace(FileTarget fileTarget)
+        {
+            return fileTarget == null || string.IsNullOrWhiteSpace(fileTarget.Path);
+        }
     }        
 }

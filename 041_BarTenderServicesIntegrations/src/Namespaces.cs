@@ -11,3 +11,8 @@ namespace BarTender.Services.Integrations.Printer { internal static class Namesp
 namespace BarTender.Services.Integrations.Queue { internal static class NamespaceMarker { } }
 namespace BarTender.Services.Integrations.TargetOperations { internal static class NamespaceMarker { } }
 namespace BarTender.Services.Integrations.Util { internal static class NamespaceMarker { } }
+namespace BarTender.Services.Integrations.Converter { internal static class NamespaceMarker { } }
+namespace BarTender.Services.Integrations.Data { internal static class NamespaceMarker { } }
+namespace BarTender.Services.Integrations.Integrations.MultiInput { internal static class NamespaceMarker { } }
+namespace BarTender.Services.Integrations.Procedures { internal static class NamespaceMarker { } }
+namespace BarTender.Services.Integrations.Triggers { internal static class NamespaceMarker { } }

@@ -5,7 +5,7 @@ using System.Text;
 
 using Seagull.Framework.Utility;
 using Seagull.Framework.Extensions;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 
 using Seagull.IntegrationUI.Builder.Main.Properties;
 

@@ -3,7 +3,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Seagull.Integrations;
+    using global::BarTender.Services.Integrations;
 
     /// <summary>
     /// Common utility methods to work with the backend

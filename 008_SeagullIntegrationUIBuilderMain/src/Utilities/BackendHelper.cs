@@ -1,4 +1,4 @@
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -18,7 +18,7 @@ using Seagull.Data.XmlSerialization.XmlSerializationUtility;
 using Seagull.Framework.Collections;
 using Seagull.Framework.Serialization;
 using Seagull.IntegrationUI.Builder.Main.Properties;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations.Integrations;
 using Seagull.Wpf;
 using Seagull.Wpf.Settings;
 using System.Windows;

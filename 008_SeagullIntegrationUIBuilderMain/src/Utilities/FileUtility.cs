@@ -6,13 +6,13 @@ using Caliburn.Micro;
 using Seagull.Repository;
 using Seagull.Wpf.Mvvm;
 using Seagull.Wpf.Mvvm.Services;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using DevExpress.Xpf.Core;
 using Seagull.Wpf.Controls;
 using Seagull.Framework.Logging;
 using Seagull.Framework.Extensions;
 using Seagull.IntegrationUI.Builder.Main.Properties;
-using Seagull.Integrations.Converter;
+using BarTender.Services.Integrations.Converter;
 using Path = Seagull.Repository.Path;
 
 namespace Seagull.IntegrationUI.Builder.Main.Utilities

@@ -1,6 +1,6 @@
 using System;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 
 namespace Seagull.IntegrationUI.Builder.Main.Utilities

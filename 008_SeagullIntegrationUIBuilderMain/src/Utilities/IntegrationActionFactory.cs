@@ -1,7 +1,7 @@
 namespace Seagull.IntegrationUI.Builder.Main.Utilities
 {
-    using Seagull.Integrations;
-    using Seagull.Integrations.Actions;
+    using global::BarTender.Services.Integrations;
+    using global::BarTender.Services.Integrations.Actions;
     using Seagull.IntegrationUI.Builder.Main.Properties;
     using Seagull.IntegrationUI.Builder.Main.Models.Core;
 

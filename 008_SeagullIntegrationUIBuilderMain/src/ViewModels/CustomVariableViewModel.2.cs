@@ -4,7 +4,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
     using System.Linq.Expressions;
     using Caliburn.Micro;
     using Seagull.Framework.Undo;
-    using Seagull.Integrations;
+    using global::BarTender.Services.Integrations;
     using Seagull.IntegrationUI.Builder.Main.Models.Core;
     using Seagull.IntegrationUI.Builder.Main.Properties;
     using Seagull.Wpf.Mvvm.Services;

@@ -1,6 +1,7 @@
 using Caliburn.Micro;
 using Seagull.Framework.Undo;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
+using VariableDataType = global::BarTender.Services.Integrations.VariableDataType;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
@@ -22,7 +23,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
         /// </summary>
         private List<string> ReservedVariablePrefixList = new List<string>() { "System:", "Global:", "Local:" };
 
-        private Integrations.VariableDictionary _variableDictionary;
+        private global::BarTender.Services.Integrations.VariableDictionary _variableDictionary;
 
         private VariableListProvider _variableListProvider;
 
@@ -55,7 +56,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
             _name = variableName;
             // Every new variable starts as String, whatever the runtime type of the value passed
             // in.
-            _type = VariableDataType.String;
+            _type = VariableDataType.Text;
 
             _value = variableValue;
 

@@ -11,8 +11,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
     using Properties;
     using Seagull.Framework.Logging;
     using Seagull.Framework.Undo;
-    using Seagull.Integrations;
-    using Seagull.Integrations.Actions;
+    using global::BarTender.Services.Integrations;
+    using global::BarTender.Services.Integrations.Actions;
     using Seagull.IntegrationUI.Builder.Main.Utilities;
     using Seagull.IntegrationUI.Builder.Main.ViewModels.Messages;
     using Seagull.IntegrationUI.Builder.Main.ViewModels.Wizards.NewIntegrationWizard;
@@ -509,7 +509,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
                 if (integration != null)
                 {
                     // Create placeholder actions and add to the integration
-                    if (integration is Seagull.Integrations.Integrations.DatabaseIntegration)
+                    if (integration is global::BarTender.Services.Integrations.Integrations.DatabaseIntegration)
                     {
                         var actionGroup = IntegrationActionFactory.CreateIntegrationAction(IntegrationActionFactory.ActionTypeId.ForEachDatabaseRecord) as ActionGroup;
                         var printAction = IntegrationActionFactory.CreateIntegrationAction(IntegrationActionFactory.ActionTypeId.Print) as PrintAction;

@@ -9,10 +9,10 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
     using Seagull.Framework.Logging;
     using Seagull.Framework.Undo;
     using Seagull.Framework.Utilities;
-    using Seagull.Integrations;
-    using Seagull.Integrations.Actions;
-    using Seagull.Integrations.Integrations;
-    using Seagull.Integrations.Integrations.MultiInput;
+    using global::BarTender.Services.Integrations;
+    using global::BarTender.Services.Integrations.Actions;
+    using global::BarTender.Services.Integrations.Integrations;
+    using global::BarTender.Services.Integrations.Integrations.MultiInput;
     using Seagull.IntegrationUI.Builder.Main.Models.Interfaces;
     using Seagull.IntegrationUI.Builder.Main.Utilities;
     using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;

@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using Caliburn.Micro;
 using Seagull.Framework.Encryption;
 using Seagull.Framework.Undo;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Models.Interfaces;
 using Seagull.IntegrationUI.Builder.Main.Properties;

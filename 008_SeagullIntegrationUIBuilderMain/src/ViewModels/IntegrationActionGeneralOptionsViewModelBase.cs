@@ -6,7 +6,7 @@ using Caliburn.Micro;
 using Seagull.IO;
 using Seagull.Wpf.Mvvm.Services;
 using Seagull.Librarian.Core;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Seagull.Framework.Extensions;
 using Seagull.Framework.Core;
 using Seagull.IntegrationUI.Builder.Main.Models;

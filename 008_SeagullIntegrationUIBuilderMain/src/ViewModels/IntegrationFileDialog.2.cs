@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using Ninject;
 
 using Seagull.Framework.Extensions;
-using Seagull.Integrations.Fluent;
+using BarTender.Services.Integrations.Fluent;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Mvvm.Services;
 using Seagull.IntegrationUI.Builder.Main.Properties;

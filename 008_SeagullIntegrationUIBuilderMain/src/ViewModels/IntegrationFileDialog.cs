@@ -6,6 +6,7 @@ using Caliburn.Micro;
 using Seagull.Framework.Extensions;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.Librarian;
+using FileDialog = Seagull.Librarian.FileDialog;
 using Seagull.Wpf;
 using Seagull.Wpf.Mvvm.Services;
 using Resources = Seagull.IntegrationUI.Builder.Main.Properties.Resources;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Models.Repositories;
 using Seagull.IntegrationUI.Builder.Main.Services.Interfaces;

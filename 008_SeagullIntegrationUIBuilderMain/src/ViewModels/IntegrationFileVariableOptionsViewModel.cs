@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Caliburn.Micro;
 using Seagull.BarTender.Print;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Seagull.Framework.Serialization;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Properties;

@@ -9,7 +9,7 @@ using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Logging.ActionLog;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Wizards.NewActionWizard;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Seagull.Wpf;
 using Seagull.Wpf.Mvvm.Services;
 

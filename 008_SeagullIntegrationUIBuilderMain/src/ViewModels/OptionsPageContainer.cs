@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Seagull.Framework.Undo;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Actions;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 

@@ -5,7 +5,7 @@ using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 using Caliburn.Micro;
 using System.Collections.Generic;
 using Seagull.Framework.Undo;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels
 {

@@ -5,7 +5,7 @@ using Caliburn.Micro;
 using DevExpress.XtraEditors.DXErrorProvider;
 using Seagull.Framework;
 using Seagull.Framework.Undo;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Messages;

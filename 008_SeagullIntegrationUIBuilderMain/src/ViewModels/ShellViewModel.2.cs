@@ -1003,7 +1003,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
 		}
 
 		// Actual save functionality
-		private bool SaveDocumentCore(string documentFileName, Seagull.Integrations.IntegrationFile integrationFile, bool saveAs)
+		private bool SaveDocumentCore(string documentFileName, global::BarTender.Services.Integrations.IntegrationFile integrationFile, bool saveAs)
 		{
 			var saveSuccess = false;
 
@@ -1072,8 +1072,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
 
 					// convert to XML and back so we have a new integration file instance for use in Save As
 					string xmlStringCopy = _document.MainIntegartionFile.ToXML();
-					Seagull.Integrations.IntegrationFile integrationFileCopy =
-						Seagull.Integrations.IntegrationFile.FromXML(xmlStringCopy);
+					global::BarTender.Services.Integrations.IntegrationFile integrationFileCopy =
+						global::BarTender.Services.Integrations.IntegrationFile.FromXML(xmlStringCopy);
 					integrationFileCopy.SourcePath = selectedFileName;
 
 					// The Save As file gets new GUIDs.

@@ -8,7 +8,6 @@ using Seagull.Framework;
 using Seagull.Framework.Applications;
 using Seagull.Framework.IO.Events;
 using Seagull.Framework.TextHandling;
-using ApplicationArea = Seagull.Framework.Eventing.ApplicationArea;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels
 {

@@ -24,6 +24,7 @@ using Seagull.IntegrationUI.Management.Models;
 using Seagull.IntegrationUI.Management.ViewModels;
 using Seagull.IntegrationUI.Messaging;
 using Seagull.Services.Integration.Management;
+using IntegrationFile = Seagull.Services.Integration.Management.IntegrationFile;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels
 {

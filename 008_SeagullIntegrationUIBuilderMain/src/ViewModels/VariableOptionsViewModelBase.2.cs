@@ -9,7 +9,7 @@ using Caliburn.Micro;
 using Seagull.Framework.Collections;
 using Seagull.Framework.Undo;
 using Seagull.Framework.Utility;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 using Seagull.IntegrationUI.Builder.Main.Utilities;

@@ -6,7 +6,7 @@ using Caliburn.Micro;
 using Seagull.Framework.Undo;
 using Seagull.Framework.Collections;
 using Seagull.Framework.Utility;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 

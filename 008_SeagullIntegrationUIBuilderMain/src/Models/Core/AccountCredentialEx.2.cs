@@ -1,6 +1,6 @@
 using Seagull.Framework.Encryption;
 using Seagull.Framework.WPF.MVVM;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.Models.Core
 {

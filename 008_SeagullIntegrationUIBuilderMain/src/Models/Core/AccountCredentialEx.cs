@@ -1,6 +1,6 @@
 using System;
 using System.Security;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.Models.Core
 {

@@ -5,7 +5,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Models.Core
     using System.Text;
     using Caliburn.Micro;
     using Seagull.Framework.Undo;
-    using Seagull.Integrations;
+    using global::BarTender.Services.Integrations;
     using Seagull.IntegrationUI.Builder.Main.ViewModels.Messages;
     using Seagull.Repository;
     using Seagull.IntegrationUI.Builder.Main.Properties;

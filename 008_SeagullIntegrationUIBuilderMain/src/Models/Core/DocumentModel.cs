@@ -6,7 +6,7 @@ using Seagull.Framework.Undo;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Messages;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Wizards.NewIntegrationWizard;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Seagull.Repository;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Wizards.NewActionWizard;

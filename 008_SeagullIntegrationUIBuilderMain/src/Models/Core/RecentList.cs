@@ -7,6 +7,7 @@ using System.IO;
 using System.Xml.Serialization;
 
 using Caliburn.Micro;
+using Action = System.Action;
 
 using Seagull.Framework.Serialization;
 using Seagull.Framework.Logging;

@@ -1,6 +1,6 @@
 using DevExpress.Data.Filtering;
 using Seagull.Framework.Utility;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using System.Collections.Generic;
 
 namespace Seagull.IntegrationUI.Builder.Main.Models.Core
@@ -49,10 +49,10 @@ namespace Seagull.IntegrationUI.Builder.Main.Models.Core
             }
 
             var variableNames = CollectOperandPropertyVariables(CriteriaOperator);
-            var variableNameTypePair = new List<KeyValuePair<string, VariableDataType>>();
+            var variableNameTypePair = new List<KeyValuePair<string, global::BarTender.Services.Integrations.VariableDataType>>();
             foreach (string vn in variableNames)
             {
-                variableNameTypePair.Add(new KeyValuePair<string, VariableDataType>(vn, variableListProvider.GetVariableType(vn).ToVariableDataType()));
+                variableNameTypePair.Add(new KeyValuePair<string, global::BarTender.Services.Integrations.VariableDataType>(vn, variableListProvider.GetVariableType(vn).ToVariableDataType()));
             }
 
             VariableDataTypeString = ActionConditionExpression.ToVariableDataTypeString(variableNameTypePair);

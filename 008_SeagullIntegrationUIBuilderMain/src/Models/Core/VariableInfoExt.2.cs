@@ -1,7 +1,7 @@
 namespace Seagull.IntegrationUI.Builder.Main.Models.Core
 {
   using System;
-  using Seagull.Integrations;
+  using global::BarTender.Services.Integrations;
   using Seagull.IntegrationUI.Builder.Main.Properties;
   using Seagull.IntegrationUI.Builder.Main.Utilities;
   using Seagull.Repository;

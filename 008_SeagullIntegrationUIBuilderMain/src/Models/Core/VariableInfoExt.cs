@@ -4,7 +4,7 @@ using System.Linq.Expressions;
 using Caliburn.Micro;
 using Seagull.Framework.Collections;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.Models.Core
 {

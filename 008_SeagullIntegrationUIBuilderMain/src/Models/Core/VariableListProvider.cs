@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Caliburn.Micro;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.Models.Core
 {

@@ -5,6 +5,7 @@ using Seagull.Repository.FileTargets;
 
 namespace Seagull.IntegrationUI.Builder.Main.Models.FileSystem
 {
+    using FileSystem = Seagull.Repository.FileTargets.FileSystem;
     /// <summary>
     /// Simple class that holds the file system items in an ObservableCollection
     /// </summary>

@@ -4,6 +4,7 @@ using Seagull.Repository.FileTargets;
 
 namespace Seagull.IntegrationUI.Builder.Main.Models.FileSystem
 {
+    using FileSystem = Seagull.Repository.FileTargets.FileSystem;
     /// <summary>
     /// A file source item
     /// </summary>

@@ -1,6 +1,6 @@
 using Seagull.Framework;
 using Seagull.Framework.Undo;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 {

@@ -3,7 +3,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
     using Caliburn.Micro;
     using Framework;
     using Utilities;
-    using Seagull.Integrations;
+    using global::BarTender.Services.Integrations;
     using System.Windows;
     using DevExpress.Data.Filtering;
     using Models.Core;

@@ -5,7 +5,7 @@ using Caliburn.Micro;
 using Seagull.Framework;
 using Seagull.Framework.Logging;
 using Seagull.Framework.Undo;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Messages;

@@ -7,7 +7,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
     using Seagull.BarTender.Print;
     using Seagull.Framework.Logging;
     using Seagull.Framework.Undo;
-    using Seagull.Integrations;
+    using global::BarTender.Services.Integrations;
     using Seagull.IntegrationUI.Builder.Main.Properties;
     using Seagull.IntegrationUI.Builder.Main.Utilities;
     using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;

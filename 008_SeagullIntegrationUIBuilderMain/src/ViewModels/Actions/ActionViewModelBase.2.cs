@@ -8,8 +8,8 @@ using System.Threading.Tasks;
 using Caliburn.Micro;
 using Seagull.Framework.Logging;
 using Seagull.Framework.Undo;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Main.Behaviors;
 using Seagull.IntegrationUI.Builder.Main.Messaging;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
@@ -371,7 +371,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 
         public bool IsExpanded { get; set; }
 
-        public Seagull.Integrations.IntegrationAction Action
+        public global::BarTender.Services.Integrations.IntegrationAction Action
         {
             get
             {

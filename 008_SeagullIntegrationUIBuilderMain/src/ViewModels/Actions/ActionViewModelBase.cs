@@ -9,8 +9,8 @@ using System.Windows;
 using Caliburn.Micro;
 using Seagull.Framework.Logging;
 using Seagull.Framework.Undo;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Main.Behaviors;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Properties;
@@ -1207,7 +1207,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
         }
         #endregion Help
 
-        private Seagull.Integrations.IntegrationAction _integrationAction;
+        private global::BarTender.Services.Integrations.IntegrationAction _integrationAction;
         private Task _testTask;
         protected VariableListProvider _variableListProvider;
         private ActionGroupViewModel _parentActionGroupViewModel;

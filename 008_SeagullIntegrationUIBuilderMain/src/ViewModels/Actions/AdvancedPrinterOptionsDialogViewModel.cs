@@ -2,7 +2,7 @@ using System.Linq.Expressions;
 
 using Caliburn.Micro;
 
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 using Seagull.Framework.Utility;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 

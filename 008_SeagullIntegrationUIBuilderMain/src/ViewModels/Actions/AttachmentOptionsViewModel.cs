@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
 using Seagull.IntegrationUI.Builder.Main.Models.Actions;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
 using Caliburn.Micro;
 using Seagull.Framework.Undo;
 using Seagull.IntegrationUI.Builder.Main.Utilities;

@@ -1,7 +1,7 @@
 using System.Linq.Expressions;
 using Seagull.Framework;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;

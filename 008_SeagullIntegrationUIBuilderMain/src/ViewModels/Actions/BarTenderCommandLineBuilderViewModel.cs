@@ -2,8 +2,8 @@ using Caliburn.Micro;
 using Seagull.Framework;
 using Seagull.Framework.Extensions;
 using Seagull.Framework.Utility;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Models.Interfaces;
 using Seagull.IntegrationUI.Builder.Main.Properties;
@@ -1573,7 +1573,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 
             // This walks up the parent chain until it finds a file trigger or reaches a null
             // parent.
-            if (action.Parent is Seagull.Integrations.Integrations.FileTriggerIntegration)
+            if (action.Parent is global::BarTender.Services.Integrations.Integrations.FileTriggerIntegration)
             {
                 return true;
             }

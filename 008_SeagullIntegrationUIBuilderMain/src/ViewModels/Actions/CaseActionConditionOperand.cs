@@ -2,9 +2,9 @@ using System.Dynamic;
 
 using Caliburn.Micro;
 using Seagull.Framework.Undo;
-using Seagull.Integrations;
-using Seagull.Integrations.Data;
-using Seagull.Integrations.Procedures;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Data;
+using BarTender.Services.Integrations.Procedures;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 

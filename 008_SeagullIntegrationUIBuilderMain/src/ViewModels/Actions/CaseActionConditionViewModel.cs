@@ -6,7 +6,7 @@ using System.ComponentModel;
 using System.Linq;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Caliburn.Micro;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 using Seagull.Framework.Undo;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Dialogs.EditConditionOperandsDialog;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Dialogs;

@@ -1,5 +1,5 @@
 using System;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using System.ComponentModel;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;

@@ -1,13 +1,14 @@
 using Caliburn.Micro;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
 using Seagull.Repository;
 using Seagull.Repository.FileTargets;
+using FileTarget = global::BarTender.Services.Integrations.FileTarget;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 {

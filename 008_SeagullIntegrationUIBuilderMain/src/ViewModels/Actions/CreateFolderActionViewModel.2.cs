@@ -1,9 +1,9 @@
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 {
     using System.IO;
-    using Seagull.Integrations;
-    using Seagull.Integrations.Actions;
-    using Seagull.Integrations.Integrations;
+    using global::BarTender.Services.Integrations;
+    using global::BarTender.Services.Integrations.Actions;
+    using global::BarTender.Services.Integrations.Integrations;
     using Seagull.IntegrationUI.Builder.Main.Properties;
     using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
     using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;

@@ -1,5 +1,5 @@
-using Seagull.Integrations.Actions;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations.Actions;
+using BarTender.Services.Integrations.Integrations;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 using Seagull.Repository.FileTargets;
@@ -22,7 +22,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
         /// <summary>
         /// Sets the default folder directly, without going through UndoRedoOperation.
         /// </summary>
-        public override void InitializeAfterWizard(Seagull.Integrations.Integration parentIntegtration)
+        public override void InitializeAfterWizard(global::BarTender.Services.Integrations.Integration parentIntegtration)
         {
             base.InitializeAfterWizard(parentIntegtration);
 

@@ -2,7 +2,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 {
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
-    using Seagull.Integrations;
+    using global::BarTender.Services.Integrations;
     using Seagull.IntegrationUI.Builder.Main.Models.Core;
 
     /// <summary>

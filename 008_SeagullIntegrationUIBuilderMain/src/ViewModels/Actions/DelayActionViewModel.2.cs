@@ -1,4 +1,4 @@
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 
@@ -26,7 +26,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
             this._delayAction = integrationAction;
         }
 
-        public override void InitializeAfterWizard(Seagull.Integrations.Integration parentIntegtration)
+        public override void InitializeAfterWizard(global::BarTender.Services.Integrations.Integration parentIntegtration)
         {
             base.InitializeAfterWizard(parentIntegtration);
 

@@ -2,8 +2,8 @@ using System;
 using Caliburn.Micro;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Common.ViewModels;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions

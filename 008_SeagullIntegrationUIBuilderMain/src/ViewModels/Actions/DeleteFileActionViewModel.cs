@@ -1,9 +1,10 @@
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
+using BarTender.Services.Integrations.Integrations;
 using Seagull.Repository.FileTargets;
+using FileTarget = global::BarTender.Services.Integrations.FileTarget;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 {

@@ -1,9 +1,9 @@
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
-using Seagull.Integrations.Conditions;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
+using BarTender.Services.Integrations.Conditions;
+using BarTender.Services.Integrations.Integrations;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 using Seagull.Repository.FileTargets;
 using Seagull.Repository;

@@ -5,9 +5,9 @@ using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 using Seagull.Framework.Logging;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
-using LoopIntegration = Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
+using LoopIntegration = BarTender.Services.Integrations.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 {

@@ -5,8 +5,8 @@ using Caliburn.Micro;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 {
@@ -177,7 +177,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
             get
             {
                 // Can use if database integration
-                return (_forEachDBRecordAction.FindRootIntegration() is Seagull.Integrations.Integrations.DatabaseIntegration);
+                return (_forEachDBRecordAction.FindRootIntegration() is global::BarTender.Services.Integrations.Integrations.DatabaseIntegration);
             }
         }
 

@@ -6,8 +6,9 @@ using System.Windows;
 using Caliburn.Micro;
 using Seagull.Framework.Collections;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
-using Seagull.Integrations.Actions;
-using Seagull.Integrations;
+using BarTender.Services.Integrations.Actions;
+using BarTender.Services.Integrations;
+using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 {

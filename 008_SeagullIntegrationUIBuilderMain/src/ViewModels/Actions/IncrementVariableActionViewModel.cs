@@ -1,4 +1,4 @@
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions

@@ -1,8 +1,8 @@
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 {
     using Seagull.Framework.Undo;
-    using Seagull.Integrations;
-    using Seagull.Integrations.Actions;
+    using global::BarTender.Services.Integrations;
+    using global::BarTender.Services.Integrations.Actions;
     using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
     using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 

@@ -5,8 +5,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 
     using Caliburn.Micro;
     using Seagull.Framework.Serialization;
-    using Seagull.Integrations;
-    using Seagull.Integrations.Actions;
+    using global::BarTender.Services.Integrations;
+    using global::BarTender.Services.Integrations.Actions;
     using Seagull.IntegrationUI.Builder.Main.Properties;
     using Seagull.IntegrationUI.Builder.Main.Utilities;
     using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;

@@ -1,8 +1,8 @@
 using System.Linq.Expressions;
 using Caliburn.Micro;
 using Seagull.Framework.Setting;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;

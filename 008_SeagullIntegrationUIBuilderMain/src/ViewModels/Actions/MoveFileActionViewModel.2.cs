@@ -1,7 +1,7 @@
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
 using Seagull.Framework.Undo;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 using Seagull.Repository.FileTargets;
 

@@ -8,7 +8,7 @@ using Seagull.Framework;
 using Seagull.Framework.Serialization;
 using Seagull.Framework.Undo;
 using Seagull.Framework.Utility;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using PropertyChangedBase = Caliburn.Micro.PropertyChangedBase;

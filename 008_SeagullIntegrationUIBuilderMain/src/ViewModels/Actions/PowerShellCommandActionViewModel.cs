@@ -1,6 +1,6 @@
 using Caliburn.Micro;
 using Seagull.Framework;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
@@ -39,7 +39,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
         /// Assigned through the property, so this default also passes through UndoRedoOperation
         /// like a user edit.
         /// </summary>
-        public override void InitializeAfterWizard(Seagull.Integrations.Integration parentIntegtration)
+        public override void InitializeAfterWizard(global::BarTender.Services.Integrations.Integration parentIntegtration)
         {
             base.InitializeAfterWizard(parentIntegtration);
             SendCommandOutputToMessageLog = false;

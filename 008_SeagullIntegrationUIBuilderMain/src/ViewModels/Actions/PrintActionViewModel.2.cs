@@ -8,8 +8,8 @@ using Seagull.Framework.Extensions;
 using Seagull.Framework.Serialization;
 using Seagull.Framework.Undo;
 using Seagull.Framework.Utility;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Main.Models;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Properties;
@@ -31,7 +31,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using DelimitationType = Seagull.Integrations.Actions.DelimitationType;
+using DelimitationType = BarTender.Services.Integrations.Actions.DelimitationType;
 using Printer = Seagull.IntegrationUI.Builder.Main.Utilities.Printer;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
@@ -997,7 +997,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
         {
             get
             {
-                return BackendHelper.FindRootIntegration(_printAction) is Seagull.Integrations.Integrations.DatabaseIntegration;
+                return BackendHelper.FindRootIntegration(_printAction) is global::BarTender.Services.Integrations.Integrations.DatabaseIntegration;
             }
         }
 
@@ -1005,7 +1005,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
         {
             get
             {
-                return _printAction.Parent is Seagull.Integrations.Actions.ForEachDatabaseRecordAction;
+                return _printAction.Parent is global::BarTender.Services.Integrations.Actions.ForEachDatabaseRecordAction;
             }
         }
 
@@ -1016,7 +1016,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                 IntegrationAction integrationAction = _printAction.Parent;
                 while (integrationAction != null)
                 {
-                    if (integrationAction is Seagull.Integrations.Actions.ForEachDatabaseRecordAction)
+                    if (integrationAction is global::BarTender.Services.Integrations.Actions.ForEachDatabaseRecordAction)
                     {
                         return true;
                     }

@@ -18,9 +18,9 @@ using Seagull.Framework.Serialization;
 using Seagull.Framework.Undo;
 using Seagull.Framework.Utility;
 using Seagull.Data.TextFileClient;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
+using BarTender.Services.Integrations.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
@@ -30,14 +30,16 @@ using Seagull.Librarian;
 using Seagull.Librarian.LocationSetup;
 using Seagull.Repository;
 using Seagull.Repository.FileTargets;
+using FileTarget = global::BarTender.Services.Integrations.FileTarget;
 using Seagull.Wpf;
 using Seagull.Wpf.Mvvm.Services;
 using DevExpress.Xpf.Grid;
-using DelimitationType = Seagull.Integrations.Actions.DelimitationType;
+using DelimitationType = BarTender.Services.Integrations.Actions.DelimitationType;
 using Printer = Seagull.IntegrationUI.Builder.Main.Utilities.Printer;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 {
+    using Performance = Seagull.BarTender.Print.Performance;
     public class PrintActionViewModel : PrintActionViewModelBase
     {
         /// <summary>

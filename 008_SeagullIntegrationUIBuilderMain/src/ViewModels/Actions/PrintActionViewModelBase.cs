@@ -1,6 +1,6 @@
 using System;
 using Seagull.Framework.Undo;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions

@@ -1,4 +1,5 @@
 using Caliburn.Micro;
+using Action = System.Action;
 using System;
 using System.Threading.Tasks;
 

@@ -3,8 +3,8 @@ using Caliburn.Micro;
 using DevExpress.XtraEditors.DXErrorProvider;
 using Seagull.Framework.Undo;
 using Seagull.IntegrationUI.Builder.Main.Properties;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 {

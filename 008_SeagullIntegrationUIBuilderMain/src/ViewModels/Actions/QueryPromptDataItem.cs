@@ -1,6 +1,6 @@
 using Caliburn.Micro;
 using Seagull.IntegrationUI.Builder.Main.Properties;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 using System.Linq.Expressions;
 using System.Windows;
 using DevExpress.XtraEditors.DXErrorProvider;

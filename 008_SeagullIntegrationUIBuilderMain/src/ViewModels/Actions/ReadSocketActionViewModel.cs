@@ -8,9 +8,9 @@ using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Management.BuilderActionViewModel;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
+using BarTender.Services.Integrations.Integrations;
 using Seagull.Framework.Serialization;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
@@ -118,7 +118,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
         /// listener and take the parent's text encoding. Any other parent gets outbound reading
         /// with the action's own protocol. Both paths go through the undoable setters.
         /// </summary>
-        public override void InitializeAfterWizard(Seagull.Integrations.Integration parentIntegtration)
+        public override void InitializeAfterWizard(global::BarTender.Services.Integrations.Integration parentIntegtration)
         {
             var socketIntegration = parentIntegtration as SocketIntegration;
             if (socketIntegration != null && socketIntegration.Protocol != SocketProtocol.UDP)

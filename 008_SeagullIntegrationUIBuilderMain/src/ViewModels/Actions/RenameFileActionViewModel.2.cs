@@ -1,8 +1,8 @@
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
 using Seagull.Framework.Undo;
-using Seagull.Integrations.Actions;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations.Actions;
+using BarTender.Services.Integrations.Integrations;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 using Seagull.Repository.FileTargets;
 using Seagull.Repository;

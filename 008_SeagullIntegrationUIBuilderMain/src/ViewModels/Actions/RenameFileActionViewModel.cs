@@ -1,9 +1,9 @@
 using System.Linq;
 using Seagull.BarTender.Print;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
-using Seagull.Integrations.Data;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
+using BarTender.Services.Integrations.Data;
+using BarTender.Services.Integrations.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Attributes;
@@ -11,6 +11,7 @@ using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 using Seagull.Repository;
 using Seagull.Repository.FileTargets;
+using FileTarget = global::BarTender.Services.Integrations.FileTarget;
 using Font = System.Drawing.Font;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions

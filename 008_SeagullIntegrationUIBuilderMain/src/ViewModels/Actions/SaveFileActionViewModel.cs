@@ -1,9 +1,10 @@
 using System.ComponentModel;
 using System.Linq;
+using Caliburn.Micro;
 using Seagull.Framework;
 using Seagull.Framework.Undo;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Utilities;

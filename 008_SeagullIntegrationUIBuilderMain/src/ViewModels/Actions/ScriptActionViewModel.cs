@@ -4,7 +4,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using Caliburn.Micro;
-    using Seagull.Integrations.Actions;
+    using global::BarTender.Services.Integrations.Actions;
     using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
     using Seagull.IntegrationUI.Builder.Main.ViewModels.Dialogs.AddAssemblyReferenceDialog;
     using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;

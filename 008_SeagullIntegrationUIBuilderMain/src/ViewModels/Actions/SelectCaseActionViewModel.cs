@@ -6,8 +6,8 @@ using Seagull.IntegrationUI.Builder.Main.Properties;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Wizards.NewActionWizard;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
 using Seagull.Wpf.Mvvm;
 using Seagull.Wpf.Mvvm.Services;
 

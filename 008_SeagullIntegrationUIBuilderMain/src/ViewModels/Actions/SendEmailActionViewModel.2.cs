@@ -16,8 +16,8 @@ using Seagull.IntegrationUI.Builder.Main.ViewModels.Interfaces;
 using Seagull.IntegrationUI.Builder.Main.VariableLibrary;
 using Seagull.IntegrationUI.Builder.Main.Views.Controls;
 using Seagull.IntegrationUI.Builder.Main.Views.Shared;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
 using Seagull.Text.Symbols;
 
 

@@ -1,6 +1,6 @@
 using Seagull.Framework.Encryption;
 using Seagull.Framework.Undo;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Models.Interfaces;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
@@ -10,7 +10,7 @@ using Seagull.IntegrationUI.Builder.Main.Properties;
 using Seagull.Wpf;
 using System.Collections.Generic;
 using System.Linq;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Caliburn.Micro;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 {
@@ -13,14 +13,14 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
     {
         #region Private Variables
 
-        private Seagull.Integrations.Actions.SendMessageQueueAction _sendMessageQueueAction;
+        private global::BarTender.Services.Integrations.Actions.SendMessageQueueAction _sendMessageQueueAction;
 
         #endregion
 
         #region Constructor
 
         public SendMessageQueueActionViewModel(
-                        Seagull.Integrations.Actions.SendMessageQueueAction integrationAction,
+                        global::BarTender.Services.Integrations.Actions.SendMessageQueueAction integrationAction,
                         ActionGroupViewModel parentActionGroupViewModel,
                         Integrations.IntegrationViewModelBase integrationViewModel,
                         OptionsPageContainerBase optionsPageContainer)
@@ -155,12 +155,12 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
             }
         }
 
-        public Seagull.Integrations.Actions.QueueMessageFormat SelectedQueueMessageFormat
+        public global::BarTender.Services.Integrations.Actions.QueueMessageFormat SelectedQueueMessageFormat
         {
             get { return _sendMessageQueueAction.QueueMessageFormat; }
             set
             {
-                this.UndoRedoOperation.SubmitAndExecute<Seagull.Integrations.Actions.QueueMessageFormat>
+                this.UndoRedoOperation.SubmitAndExecute<global::BarTender.Services.Integrations.Actions.QueueMessageFormat>
                     (
                         this.SelectedQueueMessageFormat,
                         value,

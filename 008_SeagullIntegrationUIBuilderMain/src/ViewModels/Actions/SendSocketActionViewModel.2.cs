@@ -8,9 +8,9 @@ using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Views.Actions.SendSocket;
 using Seagull.IntegrationUI.BusinessLogic.Presenter.Actions;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
+using BarTender.Services.Integrations.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 {

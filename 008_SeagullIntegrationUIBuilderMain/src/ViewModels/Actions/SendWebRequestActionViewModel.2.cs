@@ -2,8 +2,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 {
     using System.Collections.Generic;
     using Caliburn.Micro;
-    using Seagull.Integrations;
-    using Seagull.Integrations.Actions;
+    using global::BarTender.Services.Integrations;
+    using global::BarTender.Services.Integrations.Actions;
 
     using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
     using Seagull.IntegrationUI.Builder.Main.Utilities;

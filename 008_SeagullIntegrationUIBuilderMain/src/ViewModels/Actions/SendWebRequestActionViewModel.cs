@@ -7,8 +7,8 @@ using Seagull.IntegrationUI.Builder.Main.Models.Interfaces;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
 using System.Collections.Generic;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions

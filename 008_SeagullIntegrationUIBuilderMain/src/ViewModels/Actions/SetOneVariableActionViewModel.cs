@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions

@@ -1,6 +1,6 @@
 #region Using Directives
 
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 

@@ -1,7 +1,7 @@
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Caliburn.Micro;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Main.Models.Options;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions

@@ -3,7 +3,7 @@ using System.Linq.Expressions;
 using Caliburn.Micro;
 using Seagull.Framework.Serialization;
 using Seagull.Framework.Undo;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
@@ -36,8 +36,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 
         #region Constructor
 
-        public StringTransformActionViewModel(StringTransformAction integrationAction, ActionGroupViewModel parentActionGroupViewModel, IntegrationViewModelBase integrationViewModel, OptionsPageContainerBase optionsPageContainer)
-            : base(integrationAction, parentActionGroupViewModel, integrationViewModel, optionsPageContainer)
+        public StringTransformActionViewModel(StringTransformAction integrationAction, IntegrationViewModelBase integrationViewModel)
+            : base(integrationAction, integrationViewModel)
         {
             _stringTransformAction = integrationAction;
             // Default spin count used when the loaded step is All or FirstOnly, so choosing

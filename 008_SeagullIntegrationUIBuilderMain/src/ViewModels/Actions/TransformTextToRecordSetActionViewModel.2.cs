@@ -5,7 +5,7 @@ using Caliburn.Micro;
 
 using Seagull.Data.Core;
 using Seagull.Framework.Serialization;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;

@@ -2,10 +2,10 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 {
     using Caliburn.Micro;
     using Seagull.BarTender.Print;
-    using Seagull.Integrations;
+    using global::BarTender.Services.Integrations;
     using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
     using Seagull.IntegrationUI.Builder.Main.Utilities;
-    using Seagull.Integrations.Actions;
+    using global::BarTender.Services.Integrations.Actions;
     using System.Windows;
     using Seagull.Wpf.Mvvm.Services;
     using Main.Properties;

@@ -10,13 +10,13 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
     {
         #region Defines
 
-        private Seagull.Integrations.Actions.WaitForFileAction _waitForFileAction;
+        private global::BarTender.Services.Integrations.Actions.WaitForFileAction _waitForFileAction;
 
         #endregion
 
         #region Constructors
     
-        public WaitForFileActionViewModel(Seagull.Integrations.Actions.WaitForFileAction integrationAction,
+        public WaitForFileActionViewModel(global::BarTender.Services.Integrations.Actions.WaitForFileAction integrationAction,
                                           ActionGroupViewModel parentActionGroupViewModel,
                                           Integrations.IntegrationViewModelBase integrationViewModel,
                                           OptionsPageContainerBase optionsPageContainer)

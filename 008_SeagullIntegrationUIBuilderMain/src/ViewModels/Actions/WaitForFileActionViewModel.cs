@@ -1,7 +1,7 @@
 using Caliburn.Micro;
 using Seagull.Framework.Serialization;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions

@@ -1,7 +1,7 @@
 using Caliburn.Micro;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 {

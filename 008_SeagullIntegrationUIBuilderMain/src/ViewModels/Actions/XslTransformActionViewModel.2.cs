@@ -1,7 +1,7 @@
 using System.Windows;
 using Caliburn.Micro;
 using Seagull.Framework.Undo;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;

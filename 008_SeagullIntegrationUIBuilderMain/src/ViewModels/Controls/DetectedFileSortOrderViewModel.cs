@@ -1,5 +1,5 @@
 using Caliburn.Micro;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations.Integrations;
 using System.Collections.Generic;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using Caliburn.Micro;
 using Seagull.Framework.Collections;
 using Seagull.Framework.Undo;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Models.FileSystem;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 using Seagull.IntegrationUI.Builder.Main.Utilities;

@@ -1,6 +1,6 @@
 using Caliburn.Micro;
 using Seagull.Framework.Undo;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Models.FileSystem;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 using Seagull.IntegrationUI.CloudStorage.Model;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Caliburn.Micro;
+using Action = System.Action;
 using Ninject;
 using Seagull.Framework.Undo;
 using Seagull.IntegrationUI.Builder.Main.Models.FileSystem;
@@ -9,6 +10,7 @@ using Seagull.IntegrationUI.Builder.Main.ViewModels.AccountSetup;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 using Seagull.IntegrationUI.CloudStorage.Model;
 using Seagull.Repository.FileTargets;
+using FileTarget = global::BarTender.Services.Integrations.FileTarget;
 using Seagull.Services.StorageSite.Accounts;
 using Seagull.Wpf;
 

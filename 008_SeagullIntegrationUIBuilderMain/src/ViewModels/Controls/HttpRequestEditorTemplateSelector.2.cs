@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Grid;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using System.ComponentModel;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls

@@ -4,7 +4,7 @@ using Seagull.Framework;
 using Seagull.Framework.ObjectModel;
 using Seagull.Framework.Undo;
 using Seagull.Framework.Undo.Data;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations.Integrations;
 using IntegrationBuilderResources = Seagull.IntegrationUI.Builder.Main.Properties.Resources;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls

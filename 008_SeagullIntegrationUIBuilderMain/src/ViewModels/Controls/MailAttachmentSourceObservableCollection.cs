@@ -12,7 +12,7 @@ using Caliburn.Micro;
 using DevExpress.Xpf.Grid;
 using Seagull.Framework.Undo;
 
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Utilities;

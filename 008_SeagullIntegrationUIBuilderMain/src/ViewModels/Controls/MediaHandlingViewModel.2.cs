@@ -3,8 +3,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
     using Caliburn.Micro;
     using Seagull.Framework.Undo;
     using Seagull.Framework.Utility;
-    using Seagull.Integrations;
-    using Seagull.Integrations.Actions;
+    using global::BarTender.Services.Integrations;
+    using global::BarTender.Services.Integrations.Actions;
     using Seagull.IntegrationUI.Builder.Main.Models.Core;
     using Seagull.IntegrationUI.Builder.Main.Properties;
     using System;
@@ -112,7 +112,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
             {
                 // Print here means "use driver settings"; every other action enables the media
                 // handling options.
-                return this.MediaHandlingAction != Seagull.Integrations.Actions.MediaHandlingAction.Print;
+                return this.MediaHandlingAction != global::BarTender.Services.Integrations.Actions.MediaHandlingAction.Print;
             }
         }
 

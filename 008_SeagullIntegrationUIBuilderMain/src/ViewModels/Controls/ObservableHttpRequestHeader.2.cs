@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Seagull.Framework;
 using Seagull.Framework.Extensions;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Seagull.Framework.Extensions;

@@ -9,10 +9,10 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
     using Seagull.IntegrationUI.Builder.Main.Utilities;
     using Seagull.IntegrationUI.Builder.Main.ViewModels.Dialogs;
     using Seagull.Framework.Undo;
-    using Seagull.Integrations.Actions;
+    using global::BarTender.Services.Integrations.Actions;
     using Seagull.Repository.FileTargets;
     using Seagull.Framework.Serialization;
-    using Seagull.Integrations;
+    using global::BarTender.Services.Integrations;
 
     #endregion Using Directives
 

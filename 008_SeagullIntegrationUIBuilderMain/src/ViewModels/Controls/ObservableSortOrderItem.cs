@@ -2,7 +2,7 @@ using System;
 using Caliburn.Micro;
 using Seagull.BarTender.Print;
 using Seagull.Framework.Undo;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
 {

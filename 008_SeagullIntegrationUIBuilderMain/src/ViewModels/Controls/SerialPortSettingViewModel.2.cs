@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Caliburn.Micro;
-using PortInterface = Seagull.Integrations.Integrations.SerialInterfacePort;
+using PortInterface = BarTender.Services.Integrations.Integrations.SerialInterfacePort;
 using UndoRedoOperation = Seagull.Framework.Undo.UndoRedoOperation;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls

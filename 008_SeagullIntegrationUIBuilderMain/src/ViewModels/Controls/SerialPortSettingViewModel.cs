@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using Caliburn.Micro;
 using System.IO.Ports;
-using Seagull.Integrations;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
 {

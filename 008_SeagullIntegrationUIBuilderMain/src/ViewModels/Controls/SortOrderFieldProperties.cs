@@ -1,6 +1,6 @@
 using Caliburn.Micro;
 
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
 {

@@ -2,7 +2,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations.Integrations;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using Seagull.IntegrationUI.Builder.Main.Properties;

@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using DevExpress.Xpf.Core;
 using Caliburn.Micro;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations.Integrations;
 using Seagull.Framework.Undo;
 using System;
 using System.Collections.Specialized;

@@ -5,7 +5,7 @@ using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Dialogs;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 using Seagull.Wpf.Mvvm;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls

@@ -1,5 +1,5 @@
 using System;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
 {

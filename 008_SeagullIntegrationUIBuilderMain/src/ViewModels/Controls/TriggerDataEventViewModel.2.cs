@@ -3,7 +3,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Seagull.IntegrationUI.Builder.Main.Properties;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations.Integrations;
 using Seagull.Framework.Serialization;
 using Seagull.Framework.Undo;
 

@@ -6,7 +6,7 @@ using Caliburn.Micro;
 using Seagull.Framework.Caliburn.Actions;
 using Seagull.Framework.Undo;
 using Seagull.Framework.Serialization;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls

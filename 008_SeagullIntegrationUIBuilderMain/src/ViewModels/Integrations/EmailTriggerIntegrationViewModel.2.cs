@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Caliburn.Micro;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Models.Interfaces;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations.Integrations;
 using Seagull.Repository.FileTargets;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
@@ -21,7 +21,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
     {
         #region Private Members
 
-        private readonly Seagull.Integrations.Integrations.EmailTriggerIntegration _emailTriggerIntegration;
+        private readonly global::BarTender.Services.Integrations.Integrations.EmailTriggerIntegration _emailTriggerIntegration;
         private IWindowManager _windowManager;
         private Dictionary<EmailArrivalAction, string> _emailArrivalActionDictionary = null;
         private Dictionary<MailContentSource, string> _mailContentSourceDictionary = null;
@@ -45,7 +45,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
         /// Ninject uses this constructor. The event aggregator is accepted but not kept.
         /// </summary>
         [Ninject.InjectAttribute()]
-        public EmailTriggerIntegrationViewModel(Seagull.Integrations.Integrations.EmailTriggerIntegration integration, IWindowManager windowManager, IEventAggregator eventAggregator) : base(integration)
+        public EmailTriggerIntegrationViewModel(global::BarTender.Services.Integrations.Integrations.EmailTriggerIntegration integration, IWindowManager windowManager, IEventAggregator eventAggregator) : base(integration)
         {
             _windowManager = windowManager;
 

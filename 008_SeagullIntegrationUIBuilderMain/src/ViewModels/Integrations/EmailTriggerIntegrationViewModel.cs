@@ -2,9 +2,9 @@ using Caliburn.Micro;
 using Ninject;
 using Seagull.Framework.Encryption;
 using Seagull.Framework.Undo;
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
+using BarTender.Services.Integrations.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Models.Interfaces;
 using Seagull.IntegrationUI.Builder.Main.Properties;
@@ -13,6 +13,7 @@ using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations.EmailTriggerIntegration;
 using Seagull.IntegrationUI.Builder.Main.Views.Integrations.EmailTriggerIntegration;
 using Seagull.Repository.FileTargets;
+using FileTarget = global::BarTender.Services.Integrations.FileTarget;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -26,7 +27,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
 	/// </summary>
 	public class EmailTriggerIntegrationViewModel : IntegrationViewModelBase
 	{
-		private Seagull.Integrations.Integrations.EmailTriggerIntegration _emailTriggerIntegration;
+		private global::BarTender.Services.Integrations.Integrations.EmailTriggerIntegration _emailTriggerIntegration;
 		private IWindowManager _windowManager;
 		private Dictionary<EmailArrivalAction, string> _emailArrivalActionDictionary;
 		private Dictionary<MailContentSource, string> _mailContentSourceDictionary;
@@ -43,7 +44,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
 		private Dictionary<object, string> _attachmentInputEncodingNameDictionary;
 
 		[Inject]
-		public EmailTriggerIntegrationViewModel(Seagull.Integrations.Integrations.EmailTriggerIntegration integration, IWindowManager windowManager, IEventAggregator eventAggregator)
+		public EmailTriggerIntegrationViewModel(global::BarTender.Services.Integrations.Integrations.EmailTriggerIntegration integration, IWindowManager windowManager, IEventAggregator eventAggregator)
 			: base(integration)
 		{
 			_windowManager = windowManager;

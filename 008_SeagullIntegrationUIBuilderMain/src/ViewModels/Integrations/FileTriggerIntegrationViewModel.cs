@@ -7,8 +7,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
     using Seagull.IntegrationUI.Builder.Main.Utilities;
     using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
     using Seagull.IntegrationUI.Builder.Main.Views.Integrations.FileTriggerIntegration;
-    using Seagull.Integrations.Integrations;
-    using Seagull.Integrations;
+    using global::BarTender.Services.Integrations.Integrations;
+    using global::BarTender.Services.Integrations;
     using Seagull.Librarian;
     using Seagull.Repository.FileTargets;
     using IOPath = System.IO.Path;
@@ -373,7 +373,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
         private void UpdateMoveToFolderPath()
         {
             //Update moveToFolder according to its FileSystem
-            if (DetectionAction == Seagull.Integrations.Integrations.FileAction.Move)
+            if (DetectionAction == global::BarTender.Services.Integrations.Integrations.FileAction.Move)
             {
                 var targetSet = GetFileSystemTargetPath(FileSystem);
                 MoveToFolder = targetSet.MoveFolder;
@@ -387,7 +387,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
         private void UpdateFailureMoveToFolderPath()
         {
             //Update failureMoveToFolder according to its FileSystem
-            if (FailureAction == Seagull.Integrations.Integrations.FileAction.Move)
+            if (FailureAction == global::BarTender.Services.Integrations.Integrations.FileAction.Move)
             {
                 var targetSet = GetFileSystemTargetPath(FileSystem);
                 FailureMoveToFolder = targetSet.FailureFolder;

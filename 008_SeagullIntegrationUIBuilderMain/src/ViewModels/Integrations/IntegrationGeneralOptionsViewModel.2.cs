@@ -1,6 +1,6 @@
 using System.Windows;
 using Caliburn.Micro;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 

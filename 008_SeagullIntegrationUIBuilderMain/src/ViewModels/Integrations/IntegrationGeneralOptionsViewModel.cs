@@ -1,6 +1,6 @@
 using System;
 using System.Linq.Expressions;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
 {

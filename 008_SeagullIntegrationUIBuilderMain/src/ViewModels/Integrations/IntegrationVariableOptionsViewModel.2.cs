@@ -4,7 +4,7 @@ using Caliburn.Micro;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Views.Controls;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Seagull.Wpf.Mvvm.Services;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations

@@ -12,7 +12,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
     using Seagull.IntegrationUI.Builder.Main.ViewModels.Actions;
     using Seagull.IntegrationUI.Builder.Main.ViewModels.Messages;
     using Seagull.IntegrationUI.Builder.Main.Views.Integrations;
-    using Seagull.Integrations;
+    using global::BarTender.Services.Integrations;
 
     public abstract class IntegrationViewModelBase : Conductor<IScreen>, IOptionsPageViewModel, IHandle<IntegrationServiceStatusChangedMessage>
     {

@@ -1,6 +1,6 @@
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
+using BarTender.Services.Integrations.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.Views.Integrations.MessageQueueIntegration;
 using System;

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using DevExpress.XtraScheduler;
 using Seagull.Framework.Undo;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.Views.Integrations.ScheduledEventIntegration;

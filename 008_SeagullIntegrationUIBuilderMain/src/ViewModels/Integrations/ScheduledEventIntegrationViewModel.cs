@@ -13,7 +13,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations {
     using Seagull.IntegrationUI.Builder.Main.Properties;
     using Seagull.IntegrationUI.Builder.Main.Utilities;
     using Seagull.IntegrationUI.Builder.Main.Views.Integrations.ScheduledEventIntegration;
-    using Seagull.Integrations.Integrations;
+    using global::BarTender.Services.Integrations.Integrations;
+    using global::BarTender.Services.Integrations;
 
     /// <summary>
     /// Provides the integration settings of a scheduled integration.

@@ -6,8 +6,8 @@ using System.IO.Ports;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
 using Seagull.IntegrationUI.Builder.Main.Views.Integrations.SerialPortIntegration;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
-using Seagull.Integrations;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
 {

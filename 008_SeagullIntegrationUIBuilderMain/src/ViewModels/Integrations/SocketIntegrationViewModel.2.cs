@@ -12,9 +12,9 @@ using DevExpress.Xpf.Core;
 using Seagull.Framework.Serialization;
 using Seagull.Framework.Undo;
 
-using Seagull.Integrations;
-using Seagull.Integrations.Actions;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
+using BarTender.Services.Integrations.Integrations;
 
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Actions;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;

@@ -10,8 +10,8 @@ using DevExpress.Xpf.Editors;
 
 using Seagull.Framework.Serialization;
 using Seagull.Framework.Undo;
-using Seagull.Integrations.Actions;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations.Actions;
+using BarTender.Services.Integrations.Integrations;
 
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Properties;
@@ -24,8 +24,8 @@ using Seagull.IntegrationUI.Builder.Main.Views.Integrations.SocketIntegration;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
 {
-    using Seagull.Integrations;
-    using Seagull.Integrations.Triggers;
+    using global::BarTender.Services.Integrations;
+    using global::BarTender.Services.Integrations.Triggers;
 
     /// <summary>
     /// Edits a SocketIntegration through undoable setters. Shadow fields keep values the user typed

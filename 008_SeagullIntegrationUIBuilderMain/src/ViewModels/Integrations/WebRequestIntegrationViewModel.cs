@@ -12,8 +12,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
     using System.Windows;
     using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
     using Seagull.IntegrationUI.Builder.Main.Views.Controls;
-    using Seagull.Integrations;
-    using Seagull.Integrations.Integrations;
+    using global::BarTender.Services.Integrations;
+    using global::BarTender.Services.Integrations.Integrations;
 
     /// <summary>
     /// ViewModel for WebRequestIntegrationView

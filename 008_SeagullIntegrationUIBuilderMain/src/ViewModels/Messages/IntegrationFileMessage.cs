@@ -1,7 +1,7 @@
 using Caliburn.Micro;
 using Seagull.Repository;
 using Seagull.Wpf.Mvvm;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using DevExpress.Xpf.Core;
 using Seagull.Wpf.Controls;

@@ -1,5 +1,5 @@
 using System;
-using Seagull.Integrations.Actions;
+using BarTender.Services.Integrations.Actions;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Messages
 {

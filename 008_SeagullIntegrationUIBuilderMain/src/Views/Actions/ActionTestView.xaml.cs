@@ -3,7 +3,6 @@ using Seagull.Wpf.Mvvm;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using ICommand = Seagull.Framework.Queues.ICommand;
 
 namespace Seagull.IntegrationUI.Builder.Main.Views.Actions
 {

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Linq.Expressions;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Seagull.Wpf.Mvvm.Views;
 using Seagull.Framework.Utility;
 using Seagull.Wpf.Mvvm.Services;

@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Dynamic;
 using Seagull.Wpf.Mvvm;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Seagull.Framework;
 using Seagull.Wpf.Mvvm.Views;
 using Seagull.IntegrationUI.Builder.Main;

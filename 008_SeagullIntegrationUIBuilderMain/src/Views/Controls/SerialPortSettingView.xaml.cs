@@ -1,7 +1,6 @@
 using System.Windows;
 
 using DevExpress.Xpf.LayoutControl;
-using Seagull.IntegrationUI.Builder.Main.ViewModels.Options;
 using Seagull.Services.Integration.Management;
 namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
 {

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using Caliburn.Micro;
+using Action = System.Action;
 using Ninject;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations.Integrations;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Messages;
-using Seagull.IntegrationUI.Builder.Main.ViewModels.Shell;
 using Seagull.IntegrationUI.Builder.Main.Support.Messages.Events;
 using Seagull.Wpf;
 using Seagull.Wpf.Mvvm;
@@ -19,7 +19,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations.EmailTrigge
 	/// </summary>
 	public class InternetMailSetupTestViewModel : IntegrationViewModelBase {
 		#region Fields
-		private Seagull.Integrations.Integrations.EmailTriggerIntegration _emailTriggerIntegration;
+		private global::BarTender.Services.Integrations.Integrations.EmailTriggerIntegration _emailTriggerIntegration;
 		private CancellationTokenSource _cancelTokenSource;
 		private CancellationToken _cancelToken = CancellationToken.None;
 		private TestingStep _currentStep;
@@ -35,7 +35,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations.EmailTrigge
 
 		#region Constructors
 		[Inject]
-		public InternetMailSetupTestViewModel(Seagull.Integrations.Integration integration)
+		public InternetMailSetupTestViewModel(global::BarTender.Services.Integrations.Integration integration)
 			: base(integration) {
 			// Cancel and close are told apart by comparing this text, so it must hold the close
 			// text until a test is running.
@@ -49,15 +49,15 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations.EmailTrigge
 		/// Returns null when there is no Integration, and also when Integration is not an
 		/// EmailTriggerIntegration, in which case the test actions throw and the step fails.
 		/// </summary>
-		private Seagull.Integrations.Integrations.EmailTriggerIntegration EmailTriggerIntegrationEntity {
+		private global::BarTender.Services.Integrations.Integrations.EmailTriggerIntegration EmailTriggerIntegrationEntity {
 			get {
 				if (null == this.Integration)
 					return null;
 				if (null == _emailTriggerIntegration)
-					_emailTriggerIntegration = this.Integration as Seagull.Integrations.Integrations.EmailTriggerIntegration;
+					_emailTriggerIntegration = this.Integration as global::BarTender.Services.Integrations.Integrations.EmailTriggerIntegration;
 				// Re-casts when Integration has been replaced since the cached cast.
 				if (_emailTriggerIntegration.Equals(this.Integration) == false)
-					_emailTriggerIntegration = this.Integration as Seagull.Integrations.Integrations.EmailTriggerIntegration;
+					_emailTriggerIntegration = this.Integration as global::BarTender.Services.Integrations.Integrations.EmailTriggerIntegration;
 
 				return _emailTriggerIntegration;
 			}

@@ -4,7 +4,7 @@ using System.Linq;
 using Caliburn.Micro;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using BuilderHelpers = Seagull.IntegrationUI.Builder.Main.Utilities.HelpHelper;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Wizards.NewActionWizard

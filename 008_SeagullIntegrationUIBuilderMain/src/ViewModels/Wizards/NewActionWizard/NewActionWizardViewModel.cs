@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Caliburn.Micro;
 

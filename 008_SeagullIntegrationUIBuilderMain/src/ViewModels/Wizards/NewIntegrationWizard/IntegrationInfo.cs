@@ -1,5 +1,5 @@
-using Seagull.Integrations;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Integrations;
 using System;
 using System.Collections.Generic;
 using Seagull.IntegrationUI.Builder.Main.Properties;
@@ -40,7 +40,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Wizards.NewIntegrationWi
                         new IntegrationInfo()
                         { Name = Resources.NewIntegrationWizard_SelectIntegration_FileTriggerIntegration_Name,
                           Description = Resources.NewIntegrationWizard_SelectIntegration_FileTriggerIntegration_Description,
-                          Type = typeof(FileTriggerIntegration)
+                          Type = typeof(global::BarTender.Services.Integrations.Integrations.FileTriggerIntegration)
                         },
                         new IntegrationInfo()
                         { Name = Resources.NewIntegrationWizard_SelectIntegration_WebRequestIntegration_Name,

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 using Seagull.IntegrationUI.Builder.Main.Views;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;

@@ -4,7 +4,7 @@ using Caliburn.Micro;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 using Seagull.Wpf.Mvvm;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Wizards.NewIntegrationWizard

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Seagull.IntegrationUI.Builder.Main.Properties;
-using Seagull.Integrations;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Wizards.NewIntegrationWizard
 {
@@ -62,7 +62,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Wizards.NewIntegrationWi
                             // constructor for CreateIntegration to work.
                             Name = Resources.NewIntegrationWizard_SelectIntegration_FileTriggerIntegration_Name,
                             Description = Resources.NewIntegrationWizard_SelectIntegration_FileTriggerIntegration_Description,
-                            Type = typeof(FileTriggerIntegration)
+                            Type = typeof(global::BarTender.Services.Integrations.Integrations.FileTriggerIntegration)
                         },
                         new IntegrationInfo
                         {

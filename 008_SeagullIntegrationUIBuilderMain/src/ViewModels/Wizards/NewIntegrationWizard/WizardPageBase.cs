@@ -1,5 +1,5 @@
 using Caliburn.Micro;
-using Seagull.Integrations;
+using BarTender.Services.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Wizards.NewIntegrationWizard
 {

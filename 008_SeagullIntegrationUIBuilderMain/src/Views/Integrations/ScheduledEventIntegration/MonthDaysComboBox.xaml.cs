@@ -5,8 +5,8 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
-using Seagull.Integrations.Integrations;
-using Seagull.Integrations;
+using BarTender.Services.Integrations.Integrations;
+using BarTender.Services.Integrations;
 using DevExpress.XtraScheduler;
 
 namespace Seagull.IntegrationUI.Builder.Main.Views.Integrations.ScheduledEventIntegration
@@ -17,8 +17,8 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Integrations.ScheduledEventIn
             DependencyProperty.Register("Days", typeof(MonthDays), typeof(MonthDaysComboBox),
                 new UIPropertyMetadata(MonthDays.Day01, OnDaysChanged));
         public static readonly DependencyProperty SelectedMonthsProperty =
-            DependencyProperty.Register("SelectedMonths", typeof(Seagull.Integrations.Integrations.Months), typeof(MonthDaysComboBox),
-                new UIPropertyMetadata(Seagull.Integrations.Integrations.Months.Jan, OnMonthsChanged));
+            DependencyProperty.Register("SelectedMonths", typeof(global::BarTender.Services.Integrations.Integrations.Months), typeof(MonthDaysComboBox),
+                new UIPropertyMetadata(global::BarTender.Services.Integrations.Integrations.Months.Jan, OnMonthsChanged));
 
         /// <summary>
         /// This is the largest day any selected month can have; it decides whether 29, 30 and 31
@@ -45,9 +45,9 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Integrations.ScheduledEventIn
             }
         }
 
-        public Seagull.Integrations.Integrations.Months SelectedMonths
+        public global::BarTender.Services.Integrations.Integrations.Months SelectedMonths
         {
-            get { return (Seagull.Integrations.Integrations.Months)GetValue(SelectedMonthsProperty); }
+            get { return (global::BarTender.Services.Integrations.Integrations.Months)GetValue(SelectedMonthsProperty); }
             set
             {
                 SetValue(SelectedMonthsProperty, value);

@@ -1,7 +1,6 @@
 using System.Windows.Controls;
 using System.Windows;
 using Caliburn.Micro;
-using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations.ScheduledEventIntegration;
 using Seagull.Wpf.Controls.Calendar;
 using Seagull.IntegrationUI.Builder.Main.MetaData.DevExApis;
 

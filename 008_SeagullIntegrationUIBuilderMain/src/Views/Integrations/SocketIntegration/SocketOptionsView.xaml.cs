@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.Views.Integrations.SocketIntegration
 {

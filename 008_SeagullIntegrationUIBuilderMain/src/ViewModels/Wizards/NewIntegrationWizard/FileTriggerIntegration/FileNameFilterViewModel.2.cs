@@ -1,6 +1,6 @@
 using System.Linq.Expressions;
-using Seagull.Integrations;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Integrations;
 using Seagull.IntegrationUI.Builder.Main.Properties;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Wizards.NewIntegrationWizard.FileTriggerIntegration
@@ -11,9 +11,9 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Wizards.NewIntegrationWi
     /// </summary>
     public class FileNameFilterViewModel: WizardPageBase
     {
-        private Seagull.Integrations.Integrations.FileTriggerIntegration _fileIntegration;
+        private global::BarTender.Services.Integrations.Integrations.FileTriggerIntegration _fileIntegration;
 
-        public FileNameFilterViewModel(Seagull.Integrations.Integrations.FileTriggerIntegration fileIntegration)
+        public FileNameFilterViewModel(global::BarTender.Services.Integrations.Integrations.FileTriggerIntegration fileIntegration)
         {
             _fileIntegration = fileIntegration;
             // An empty filter becomes "*.txt", so the page starts out able to finish.

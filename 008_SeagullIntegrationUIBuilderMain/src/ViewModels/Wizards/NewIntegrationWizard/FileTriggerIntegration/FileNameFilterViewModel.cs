@@ -1,6 +1,6 @@
 using Seagull.IntegrationUI.Builder.Main.Properties;
-using Seagull.Integrations;
-using Seagull.Integrations.Integrations;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Integrations;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Wizards.NewIntegrationWizard.FileTriggerIntegration
 {
@@ -10,9 +10,9 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Wizards.NewIntegrationWi
     /// </summary>
     public class FileNameFilterViewModel : WizardPageBase
     {
-        private Seagull.Integrations.Integrations.FileTriggerIntegration _fileIntegration;
+        private global::BarTender.Services.Integrations.Integrations.FileTriggerIntegration _fileIntegration;
 
-        public FileNameFilterViewModel(Seagull.Integrations.Integrations.FileTriggerIntegration fileIntegration)
+        public FileNameFilterViewModel(global::BarTender.Services.Integrations.Integrations.FileTriggerIntegration fileIntegration)
         {
             _fileIntegration = fileIntegration;
 
