@@ -418,7 +418,9 @@ namespace Seagull.Forms.Controls
     {
       get
       {
-        return _activeControl.Font;
+        // Mono scales a container control on ResumeLayout, while InitializeComponent runs and
+        // before _activeControl is set.
+        return _activeControl == null ? base.Font : _activeControl.Font;
       }
       set
       {

@@ -216,10 +216,10 @@ namespace Seagull.Scales.Configuration
                 colorThemeComboBox.SelectedItem = selectedColorTheme;
             }
 
-            // Puts the preview in the stable view with the buttons the saved settings ask for,
-            // before the gauge is built.
+            // Puts the preview in the preview view, which shows the gauge, with the buttons the
+            // saved settings ask for, before the gauge is built.
             _scaleInput.SetViewMode(
-                ScaleInput.ViewMode.Stable,
+                ScaleInput.ViewMode.Preview,
                 _appearanceSettings.ShowCaptureButton,
                 _appearanceSettings.ShowTareButton,
                 _appearanceSettings.ShowClearTareWeightButton);

@@ -1024,8 +1024,8 @@ namespace Seagull.Scales.Configuration
         private void PopulateUnitsComboBox()
         {
             // Set up our Use Scale Units.
-            unitsOfMeasureComboBox.Items.Add(new WeightUnitsItem(Weight.WeightUnits.None, 
-                Weight.GetLocalizedUnitName(Weight.WeightUnits.None)));
+            unitsOfMeasureComboBox.Items.Add(new WeightUnitsItem(global::Weight.WeightUnits.None, 
+                Weight.GetLocalizedUnitName(global::Weight.WeightUnits.None)));
 
             // Enumerate the rest of the units and add them.
             unitsOfMeasureComboBox.Items.AddRange(Weight.EnumerateWeightUnits());

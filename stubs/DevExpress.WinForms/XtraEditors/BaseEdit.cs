@@ -87,6 +87,24 @@ namespace DevExpress.XtraEditors
 		/// <summary>True once the value has changed since the flag was cleared.</summary>
 		public bool IsModified { get; set; }
 
+		/// <summary>An editor's font and text colour are its own or its appearance's, not its
+		/// parent's, so a parent that reports the editor's as its own does not loop.</summary>
+		public override Font Font
+		{
+			get { return _font ?? _properties.Appearance.GetFont(null); }
+			set { _font = value; base.Font = value; }
+		}
+
+		public override Color ForeColor
+		{
+			get { return !_foreColor.IsEmpty ? _foreColor : !_properties.Appearance.ForeColor.IsEmpty ? _properties.Appearance.ForeColor : SystemColors.WindowText; }
+			set { _foreColor = value; base.ForeColor = value; }
+		}
+
+		private Font _font;
+
+		private Color _foreColor;
+
 		public bool EnterMoveNextControl { get; set; }
 
 		/// <summary>The bar manager or ribbon whose look the editor's menus follow.</summary>
