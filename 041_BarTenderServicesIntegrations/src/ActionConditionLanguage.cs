@@ -8,6 +8,8 @@ namespace BarTender.Services.Integrations
 		/// <summary>
 		/// The condition is expressed as criteria.
 		/// </summary>
-		Criteria = 0
+		Criteria = 0,
+		/// <summary>The Integration Builder's name for <see cref="Criteria"/>; XML keeps that one.</summary>
+		Default = Criteria,
 	}
 }

@@ -1,5 +1,3 @@
-using System.Text.RegularExpressions;
-
 namespace BarTender.Services.Integrations
 {
     /// <summary>
@@ -8,11 +6,6 @@ namespace BarTender.Services.Integrations
     /// </summary>
     public class ActionContext
     {
-        /// <summary>
-        /// A variable named in text: its name between percent signs, e.g. %FileName%.
-        /// </summary>
-        private static readonly Regex _variableReference = new Regex(@"%([^%\s]+)%");
-
         /// <summary>
         /// Initializes a new context with no variables.
         /// </summary>
@@ -41,16 +34,7 @@ namespace BarTender.Services.Integrations
         /// </summary>
         internal string Resolve(string text)
         {
-            if (string.IsNullOrEmpty(text))
-            {
-                return text;
-            }
-
-            return _variableReference.Replace(text, match =>
-            {
-                object value = Variables[match.Groups[1].Value];
-                return value == null ? match.Value : value.ToString();
-            });
+            return Variables.Substitute(text);
         }
     }
 }

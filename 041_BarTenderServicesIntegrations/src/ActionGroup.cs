@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Threading;
 using System.Threading.Tasks;
@@ -19,7 +21,7 @@ namespace BarTender.Services.Integrations
     /// </summary>
     [Serializable]
     [XmlRoot("ActionGroup")]
-    public class ActionGroup : IntegrationAction, IXmlSerializable
+    public class ActionGroup : IntegrationAction, IXmlSerializable, IEnumerable<IntegrationAction>
     {
         public ActionGroup()
         {
@@ -72,6 +74,100 @@ namespace BarTender.Services.Integrations
         public IEnumerator<IntegrationAction> GetEnumerator()
         {
             return Actions.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        /// <summary>
+        /// Gets the child action at the index.
+        /// </summary>
+        public IntegrationAction this[int index]
+        {
+            get { return Actions[index]; }
+        }
+
+        /// <summary>
+        /// Adds the action as the last child; the group becomes its parent.
+        /// </summary>
+        public void Add(IntegrationAction action)
+        {
+            Add(action, -1);
+        }
+
+        /// <summary>
+        /// Inserts the action as a child at the index (at the end when the index is negative or past
+        /// the end); the group becomes its parent.
+        /// </summary>
+        public void Add(IntegrationAction action, int index)
+        {
+            Actions.Insert(index < 0 || index > Actions.Count ? Actions.Count : index, action);
+            action.Parent = this;
+        }
+
+        /// <summary>
+        /// Removes the child action; false when it is not a child of the group.
+        /// </summary>
+        public bool Remove(IntegrationAction action)
+        {
+            if (!Actions.Remove(action))
+            {
+                return false;
+            }
+
+            if (action.Parent == this)
+            {
+                action.Parent = null;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Whether the group may take the action as a child: not an integration, and neither the group
+        /// itself nor a group holding it (that would make a loop).
+        /// </summary>
+        public virtual bool CanAcceptNewChild(IntegrationAction action)
+        {
+            if (action == null || action is Integration)
+            {
+                return false;
+            }
+
+            for (IntegrationAction node = this; node != null; node = node.Parent)
+            {
+                if (node == action)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Calls the visitor for the group and for every action within it, depth first.
+        /// </summary>
+        public void ForEach(Action<IntegrationAction> visitor)
+        {
+            foreach (IntegrationAction action in SelfAndDescendants())
+            {
+                visitor(action);
+            }
+        }
+
+        /// <summary>
+        /// The variables all the actions within the group set (with those they hold themselves), each
+        /// name once, in the order of the actions.
+        /// </summary>
+        public List<VariableInfo> GetAllActionsOutputVariableInfoList()
+        {
+            var list = new List<VariableInfo>();
+            foreach (IntegrationAction action in SelfAndDescendants().Skip(1))
+            {
+                VariableInfo.AddNew(list, action.GetOutputVariableInfoList(true));
+            }
+            return list;
         }
 
         #region Run
@@ -534,7 +630,7 @@ namespace BarTender.Services.Integrations
                 // A result that is not an IntegrationAction is silently left out of Actions.
                 if (action != null)
                 {
-                    Actions.Add(action);
+                    Add(action);
                 }
             }
             finally

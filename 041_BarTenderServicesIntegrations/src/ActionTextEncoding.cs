@@ -206,6 +206,8 @@ namespace BarTender.Services.Integrations
 		/// Don't convert.
 		/// </summary>
 		[XmlEnum]
-		Binary = -899
+		Binary = -899,
+		/// <summary>The Integration Builder's name for <see cref="WindowsDefault"/>; XML keeps that one.</summary>
+		None = WindowsDefault,
 	}
 }

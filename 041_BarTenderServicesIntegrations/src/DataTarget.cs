@@ -102,6 +102,36 @@ namespace BarTender.Services.Integrations
         }
 
         /// <summary>
+        /// Gets whether the data is text: a file read with a text encoding, or a value that is not held
+        /// as raw bytes.
+        /// </summary>
+        [XmlIgnore]
+        public bool IsText
+        {
+            get
+            {
+                var fileDataSystem = DataSystem as FileDataSystem;
+                return fileDataSystem != null ? fileDataSystem.Encoding != ActionTextEncoding.Binary : ValueBytes == null;
+            }
+        }
+
+        /// <summary>
+        /// A target holding the value (text, typically a variable such as %EventData%).
+        /// </summary>
+        public static DataTarget CreateDataTarget(string value)
+        {
+            return new DataTarget { Value = value };
+        }
+
+        /// <summary>
+        /// A target that reads its data from a file (a local file with no path yet).
+        /// </summary>
+        public static DataTarget CreateFileDataTarget()
+        {
+            return new DataTarget { DataSystem = new FileDataSystem() };
+        }
+
+        /// <summary>
         /// A static method that converts an XML string to an object of the given type.
         /// </summary>
         public static T FromXML<T>(string xml) where T : new()

@@ -1,5 +1,6 @@
 using Seagull.Framework.Serialization;
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
@@ -52,9 +53,19 @@ namespace BarTender.Services.Integrations
         [XmlElement("ActionGroup")]
         public ActionGroup Actions
         {
-            get;
-            set;
+            get { return _actions; }
+            set
+            {
+                // The group's parent is the integration.
+                _actions = value;
+                if (_actions != null)
+                {
+                    _actions.Parent = this;
+                }
+            }
         }
+
+        private ActionGroup _actions;
 
         /// <summary>
         /// How many trigger events can a single service inform us of.
@@ -99,6 +110,64 @@ namespace BarTender.Services.Integrations
             get;
             set;
         }
+
+        #region Variables
+
+        /// <summary>
+        /// The variables the integration sets itself: its name and description, and once a trigger
+        /// event has arrived the event's time and date and the trigger's own variables.
+        /// </summary>
+        public List<VariableInfo> GetBuiltInVariableInfoList(bool triggerEventArrived)
+        {
+            var list = new List<VariableInfo>
+            {
+                new VariableInfo(VariableNames.IntegrationName, typeof(string), Name),
+                new VariableInfo(VariableNames.IntegrationDescription, typeof(string), Description)
+            };
+            if (triggerEventArrived)
+            {
+                list.Add(new VariableInfo(VariableNames.EventTime, typeof(string), DateTime.Now.ToLongTimeString()));
+                list.Add(new VariableInfo(VariableNames.EventDate, typeof(string), DateTime.Now.ToShortDateString()));
+                VariableInfo.AddNew(list, TriggerVariableNames);
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// The variables the trigger sets for each event; the event data for a trigger that does not
+        /// name its own.
+        /// </summary>
+        protected virtual string[] TriggerVariableNames
+        {
+            get { return new[] { VariableNames.EventData }; }
+        }
+
+        /// <summary>
+        /// The variables defined on the integration.
+        /// </summary>
+        public List<VariableInfo> GetCustomVariableInfoList()
+        {
+            return VariableInfo.FromDictionary(Private_VariableDictionary);
+        }
+
+        /// <summary>
+        /// The first action of the integration that is not a group (depth first); null when it has only
+        /// groups.
+        /// </summary>
+        public IntegrationAction FindFirstIntegrationAction()
+        {
+            return Actions == null ? null : Actions.SelfAndDescendants().FirstOrDefault(action => !(action is ActionGroup));
+        }
+
+        /// <summary>
+        /// An integration belongs only into the action group of an integration file.
+        /// </summary>
+        public override bool CanAcceptNewParent(ActionGroup parent)
+        {
+            return parent is IntegrationFileActionGroup;
+        }
+
+        #endregion
 
         #region Run
 

@@ -9,6 +9,7 @@ using Seagull.Framework.Utility;
 using System.ServiceModel.Web;
 using System.Threading;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using Seagull.Framework.Extensions;
@@ -575,6 +576,254 @@ namespace BarTender.Services.Integrations
         {
             return string.Format(Properties.Resources.Action_TypeName_Template, name);
         }
+        #endregion
+
+        #region Hierarchy
+
+        /// <summary>
+        /// Gets the group or integration that holds this action; null for a file's action group and
+        /// for an action that is not in a group. Groups set it when they take the action in.
+        /// </summary>
+        [XmlIgnore]
+        public IntegrationAction Parent
+        {
+            get { return _parent; }
+            internal set { _parent = value; }
+        }
+
+        [NonSerialized]
+        private IntegrationAction _parent;
+
+        /// <summary>
+        /// Gets whether this is the root action group of an integration (or a group in no integration).
+        /// </summary>
+        [XmlIgnore]
+        public bool IsRootActionGroup
+        {
+            get { return this is ActionGroup && (Parent == null || Parent is Integration); }
+        }
+
+        /// <summary>
+        /// Gets the name shown for the action: its name, or its type name when it has none.
+        /// </summary>
+        [XmlIgnore]
+        public string DisplayName
+        {
+            get { return string.IsNullOrEmpty(Name) ? TypeName : Name; }
+        }
+
+        /// <summary>
+        /// The nearest group or integration holding the action that is a <typeparamref name="T"/> and
+        /// matches the predicate (any, when it is null); null when there is none.
+        /// </summary>
+        public static T FindAncestor<T>(IntegrationAction action, Func<T, bool> predicate) where T : IntegrationAction
+        {
+            for (IntegrationAction ancestor = action == null ? null : action.Parent; ancestor != null; ancestor = ancestor.Parent)
+            {
+                T found = ancestor as T;
+                if (found != null && (predicate == null || predicate(found)))
+                {
+                    return found;
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// The integration this action belongs to (itself for an integration); null when it is in none.
+        /// </summary>
+        public Integration FindRootIntegration()
+        {
+            return this as Integration ?? FindAncestor<Integration>(this, null);
+        }
+
+        /// <summary>
+        /// The root action group of the integration holding this action (the topmost group above it, or
+        /// the action itself when it is a group in none).
+        /// </summary>
+        internal ActionGroup FindRootActionGroup()
+        {
+            IntegrationAction node = this;
+            while (!node.IsRootActionGroup && node.Parent is ActionGroup && !(node.Parent is IntegrationFileActionGroup))
+            {
+                node = node.Parent;
+            }
+
+            return node as ActionGroup;
+        }
+
+        /// <summary>
+        /// The action followed by the actions it holds, depth first (an integration holds its action
+        /// group).
+        /// </summary>
+        internal IEnumerable<IntegrationAction> SelfAndDescendants()
+        {
+            yield return this;
+            var group = this as ActionGroup;
+            var integration = this as Integration;
+            IEnumerable<IntegrationAction> children = group != null ? group.Actions
+                : integration != null && integration.Actions != null ? new IntegrationAction[] { integration.Actions }
+                : Enumerable.Empty<IntegrationAction>();
+            foreach (IntegrationAction child in children.ToList())
+            {
+                foreach (IntegrationAction action in child.SelfAndDescendants())
+                {
+                    yield return action;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Whether the action may be put into the group: any group but a select case (which holds only
+        /// cases) and a file's action group (which holds only integrations).
+        /// </summary>
+        public virtual bool CanAcceptNewParent(ActionGroup parent)
+        {
+            return parent != null && !(parent is Actions.SelectCaseAction) && !(parent is IntegrationFileActionGroup);
+        }
+
+        /// <summary>
+        /// A deep copy made through XML: same settings and IDs, in no group.
+        /// </summary>
+        public IntegrationAction Clone()
+        {
+            return Serializer.Clone(this);
+        }
+
+        /// <summary>
+        /// The name of this action made of its holder's name and a short name, e.g. "Select Case (1)";
+        /// the short name alone when the holder has no name, empty when the short name is empty.
+        /// </summary>
+        public string GetCompoundName(string shortName)
+        {
+            if (string.IsNullOrEmpty(shortName))
+            {
+                return string.Empty;
+            }
+
+            return Parent == null || string.IsNullOrEmpty(Parent.Name) ? shortName : string.Format("{0} ({1})", Parent.Name, shortName);
+        }
+
+        /// <summary>
+        /// The short name within a name made by <see cref="GetCompoundName"/>; any other name as it is.
+        /// </summary>
+        public string GetShortNameFromCompoundName(string compoundName)
+        {
+            if (compoundName == null || Parent == null || string.IsNullOrEmpty(Parent.Name))
+            {
+                return compoundName;
+            }
+
+            string prefix = Parent.Name + " (";
+            return compoundName.StartsWith(prefix, StringComparison.Ordinal) && compoundName.EndsWith(")", StringComparison.Ordinal) && compoundName.Length > prefix.Length + 1
+                ? compoundName.Substring(prefix.Length, compoundName.Length - prefix.Length - 1)
+                : compoundName;
+        }
+
+        #endregion
+
+        #region Variables
+
+        /// <summary>
+        /// The variables the action sets when it runs; with includeCustomVariables also the variables it
+        /// holds itself (those it returns).
+        /// </summary>
+        public virtual List<VariableInfo> GetOutputVariableInfoList(bool includeCustomVariables)
+        {
+            return includeCustomVariables ? VariableInfo.FromDictionary(Private_VariableDictionary) : new List<VariableInfo>();
+        }
+
+        /// <summary>
+        /// The variables the actions before this one set: those of the groups holding it (their own and
+        /// their loop variables) and of the actions that come before it in each of them, nearest first.
+        /// The variables of the integration and of the file are not in it.
+        /// </summary>
+        public List<VariableInfo> GetInputVariableInfoList()
+        {
+            var list = new List<VariableInfo>();
+            for (IntegrationAction node = this; !(node is Integration) && node.Parent is ActionGroup; node = node.Parent)
+            {
+                var group = (ActionGroup)node.Parent;
+                foreach (IntegrationAction previous in group.Actions.TakeWhile(action => action != node).Reverse())
+                {
+                    VariableInfo.AddNew(list, previous.GetOutputVariableInfoList(true));
+                    var previousGroup = previous as ActionGroup;
+                    if (previousGroup != null)
+                    {
+                        VariableInfo.AddNew(list, previousGroup.GetAllActionsOutputVariableInfoList());
+                    }
+                }
+
+                if (!(group is IntegrationFileActionGroup))
+                {
+                    VariableInfo.AddNew(list, group.GetOutputVariableInfoList(true));
+                }
+            }
+
+            return list;
+        }
+
+        /// <summary>
+        /// The variable the action reads by default; empty when the action has none of its own.
+        /// </summary>
+        public virtual string GetDefaultInputVariableName()
+        {
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// The type of a variable the action can read: one set before it, or one of its integration;
+        /// text for any other.
+        /// </summary>
+        public Type GetVariableType(string variableName)
+        {
+            var variables = GetInputVariableInfoList();
+            Integration integration = FindRootIntegration();
+            if (integration != null)
+            {
+                VariableInfo.AddNew(variables, integration.GetBuiltInVariableInfoList(true));
+                VariableInfo.AddNew(variables, integration.GetCustomVariableInfoList());
+            }
+
+            VariableInfo variable = variables.FirstOrDefault(v => string.Equals(v.VariableName, variableName, StringComparison.OrdinalIgnoreCase));
+            return variable == null ? typeof(string) : variable.VariableType;
+        }
+
+        /// <summary>
+        /// The values the action's variables have at design time, to show them or to run a test: those
+        /// of the integration file, of the integration, of the variables set before the action, and its
+        /// own. Variables with no value are left out.
+        /// </summary>
+        public VariableDictionary GetDesignTimeVariables()
+        {
+            var variableInfos = new List<VariableInfo>();
+            Integration integration = FindRootIntegration();
+            var fileGroup = integration == null ? null : integration.Parent as IntegrationFileActionGroup;
+            if (fileGroup != null && fileGroup.IntegrationFile != null)
+            {
+                variableInfos.AddRange(fileGroup.IntegrationFile.GetBuiltInVariableInfoList());
+                variableInfos.AddRange(fileGroup.IntegrationFile.GetCustomVariableInfoList());
+            }
+
+            if (integration != null)
+            {
+                variableInfos.AddRange(integration.GetBuiltInVariableInfoList(false));
+                variableInfos.AddRange(integration.GetCustomVariableInfoList());
+            }
+
+            variableInfos.AddRange(GetInputVariableInfoList());
+            variableInfos.AddRange(VariableInfo.FromDictionary(Private_VariableDictionary));
+
+            var variables = new VariableDictionary();
+            foreach (VariableInfo variableInfo in variableInfos.Where(v => v.SampleValue != null))
+            {
+                variables[variableInfo.VariableName] = variableInfo.SampleValue;
+            }
+
+            return variables;
+        }
+
         #endregion
 
         #region XML Serialization

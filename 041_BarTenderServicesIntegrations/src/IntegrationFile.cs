@@ -328,6 +328,7 @@ namespace BarTender.Services.Integrations
             replaced.Cancel();
             replaced.Wait();
             Actions.Actions[index] = integration;
+            integration.Parent = Actions;
             return true;
         }
 
@@ -337,12 +338,82 @@ namespace BarTender.Services.Integrations
         /// </summary>
         public void Add(IntegrationAction action, int index)
         {
-            if (index < 0 || index > Actions.Actions.Count)
-            {
-                index = Actions.Actions.Count;
-            }
+            Actions.Add(action, index);
+        }
 
-            Actions.Actions.Insert(index, action);
+        /// <summary>
+        ///     Removes an integration from the file; false when the file does not hold it.
+        /// </summary>
+        public bool Remove(Integration integration)
+        {
+            return Actions.Remove(integration);
+        }
+
+        /// <summary>
+        ///     Closes the file: every run of its actions still going on is asked to stop.
+        /// </summary>
+        public void Close()
+        {
+            Actions.ForEach(action => action.Cancel());
+        }
+
+        /// <summary>
+        ///     Gives the file and every action in it a new ID, so that a copy is told apart from its
+        ///     source.
+        /// </summary>
+        public void GenerateNewGUIDs()
+        {
+            GUID = Guid.NewGuid();
+            GenerateNewGUIDs(Actions);
+        }
+
+        /// <summary>
+        ///     Gives the action and every action within it a new ID.
+        /// </summary>
+        public static void GenerateNewGUIDs(IntegrationAction action)
+        {
+            foreach (IntegrationAction each in action.SelfAndDescendants())
+            {
+                each.GUID = Guid.NewGuid();
+            }
+        }
+
+        /// <summary>
+        ///     The variables the file gives every integration: its name, path and folder (from the
+        ///     source path) and the variables the service sets at run time, with design-time values.
+        /// </summary>
+        public List<VariableInfo> GetBuiltInVariableInfoList()
+        {
+            string path = SourcePath ?? string.Empty;
+            DateTime now = DateTime.Now;
+            var values = new Dictionary<string, object>
+            {
+                { VariableNames.IntegrationFileName, System.IO.Path.GetFileName(path) },
+                { VariableNames.IntegrationFileNameWithoutExtension, System.IO.Path.GetFileNameWithoutExtension(path) },
+                { VariableNames.IntegrationFilePath, path },
+                { VariableNames.IntegrationFileFolder, path.Length == 0 ? string.Empty : System.IO.Path.GetDirectoryName(path) },
+                { VariableNames.CurrentTime, now.ToLongTimeString() },
+                { VariableNames.CurrentTimeHour, now.Hour.ToString() },
+                { VariableNames.CurrentTimeMinute, now.Minute.ToString() },
+                { VariableNames.CurrentTimeSeconds, now.Second.ToString() },
+                { VariableNames.CurrentDate, now.ToShortDateString() },
+                { VariableNames.CurrentDateDay, now.Day.ToString() },
+                { VariableNames.CurrentDateMonth, now.Month.ToString() },
+                { VariableNames.CurrentDateYear, now.Year.ToString() },
+                { VariableNames.DefaultPrinterName, string.Empty },
+                { VariableNames.ComputerName, Environment.MachineName },
+                { VariableNames.UserName, Environment.UserName },
+                { VariableNames.ApplicationName, AppDomain.CurrentDomain.FriendlyName }
+            };
+            return values.Select(pair => new VariableInfo(pair.Key, typeof(string), pair.Value)).ToList();
+        }
+
+        /// <summary>
+        ///     The variables defined on the file.
+        /// </summary>
+        public List<VariableInfo> GetCustomVariableInfoList()
+        {
+            return VariableInfo.FromDictionary(Actions.Private_VariableDictionary);
         }
 
         /// <summary>

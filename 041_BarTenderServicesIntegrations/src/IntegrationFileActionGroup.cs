@@ -15,5 +15,13 @@ namespace BarTender.Services.Integrations
     /// </summary>
     [XmlIgnore]
     public IntegrationFile IntegrationFile { get; set; }
+
+    /// <summary>
+    /// A file's action group holds integrations only.
+    /// </summary>
+    public override bool CanAcceptNewChild(IntegrationAction action)
+    {
+      return action is Integration;
+    }
   }
 }

@@ -430,5 +430,30 @@ namespace BarTender.Services.Integrations
     public const string RecordSetRecordCount = "RecordCount";
     // A dictionary representing the current record.
     public const string CurrentRecordSet = "CurrentRecord";
+
+    /// <summary>
+    /// The variable as it is referred to in text: its name between percent signs ("FilePath" gives
+    /// "%FilePath%"); a name that has them already is kept as it is, and an empty one gives empty.
+    /// The tags set the name apart from any text around it, whether or not splitVariableWithTags is set.
+    /// </summary>
+    public static string GetVariableWithTags(string variableName, bool splitVariableWithTags = false)
+    {
+      if (string.IsNullOrEmpty(variableName))
+      {
+        return string.Empty;
+      }
+
+      return variableName.Length > 1 && variableName.StartsWith("%") && variableName.EndsWith("%") ? variableName : "%" + variableName + "%";
+    }
+
+    /// <summary>
+    /// Whether the name is one of the variable names above (names ignore case).
+    /// </summary>
+    public static bool IsPredefinedVariableName(string variableName)
+    {
+      return typeof(VariableNames).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static)
+        .Where(field => field.IsLiteral)
+        .Any(field => string.Equals((string)field.GetRawConstantValue(), variableName, StringComparison.OrdinalIgnoreCase));
+    }
   }
 }

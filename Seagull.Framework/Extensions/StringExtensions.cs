@@ -23,12 +23,12 @@ namespace Seagull.Framework.Extensions
 		/// Splits at runs of white space outside double quotes; quoted parts keep their quotes,
 		/// so <c>a "b c"</c> gives <c>a</c> and <c>"b c"</c>.
 		/// </summary>
-		public static IEnumerable<string> SplitByWhitespace(this string value)
+		public static string[] SplitByWhitespace(this string value)
 		{
 			List<string> parts = new List<string>();
 			if (value == null)
 			{
-				return parts;
+				return parts.ToArray();
 			}
 			StringBuilder current = new StringBuilder();
 			bool quoted = false;
@@ -53,7 +53,7 @@ namespace Seagull.Framework.Extensions
 			{
 				parts.Add(current.ToString());
 			}
-			return parts;
+			return parts.ToArray();
 		}
 
 		/// <summary>

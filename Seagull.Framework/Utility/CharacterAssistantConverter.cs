@@ -22,7 +22,7 @@ namespace Seagull.Framework.Utility
 		/// With <paramref name="autoAdjustPrefix"/>, a literal '&lt;' is doubled so that text which looks
 		/// like a name stays text when converted back.
 		/// </summary>
-		public static string EscapeControlChars(string value, char[] skipChars, bool autoAdjustPrefix)
+		public static string EscapeControlChars(this string value, char[] skipChars = null, bool autoAdjustPrefix = false)
 		{
 			if (string.IsNullOrEmpty(value))
 			{
@@ -60,7 +60,7 @@ namespace Seagull.Framework.Utility
 		/// Replaces control character names by the characters. With <paramref name="autoAdjustPrefix"/>,
 		/// a doubled '&lt;' becomes a single one.
 		/// </summary>
-		public static string UnescapseControlChars(string value, bool autoAdjustPrefix)
+		public static string UnescapseControlChars(this string value, bool autoAdjustPrefix = false)
 		{
 			if (string.IsNullOrEmpty(value))
 			{

@@ -216,6 +216,25 @@ namespace DevExpress.Xpf.Editors.Helpers
         }
     }
 
+    /// <summary>The modifier keys held during a key event.</summary>
+    public static class ModifierKeysHelper
+    {
+        public static ModifierKeys GetKeyboardModifiers(KeyEventArgs e)
+        {
+            return e.KeyboardDevice.Modifiers;
+        }
+
+        public static bool IsAltPressed(ModifierKeys modifiers)
+        {
+            return (modifiers & ModifierKeys.Alt) != 0;
+        }
+
+        public static bool IsShiftPressed(ModifierKeys modifiers)
+        {
+            return (modifiers & ModifierKeys.Shift) != 0;
+        }
+    }
+
     /// <summary>A value typed into a lookup editor that is not among its items.</summary>
     public class LookUpEditableItem
     {

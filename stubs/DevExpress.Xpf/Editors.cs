@@ -161,6 +161,8 @@ namespace DevExpress.Xpf.Editors
 
         public static readonly DependencyProperty ValidationErrorProperty = Dp.Register<BaseEdit, object>("ValidationError");
 
+        public static readonly DependencyProperty AllowNullInputProperty = Dp.Register<BaseEdit, bool>("AllowNullInput");
+
         public static readonly RoutedEvent EditValueChangedEvent = EventManager.RegisterRoutedEvent("EditValueChanged",
             RoutingStrategy.Direct, typeof(EditValueChangedEventHandler), typeof(BaseEdit));
 
@@ -188,6 +190,13 @@ namespace DevExpress.Xpf.Editors
         {
             get { return (bool)GetValue(ShowBorderProperty); }
             set { SetValue(ShowBorderProperty, value); }
+        }
+
+        /// <summary>Whether the user may clear the value (Ctrl+Del, Ctrl+0).</summary>
+        public bool AllowNullInput
+        {
+            get { return (bool)GetValue(AllowNullInputProperty); }
+            set { SetValue(AllowNullInputProperty, value); }
         }
 
         /// <summary>Standalone, or the inactive/active state of an editor shown in a grid cell or filter clause.</summary>
@@ -326,12 +335,30 @@ namespace DevExpress.Xpf.Editors
 
         public static readonly DependencyProperty ShowFocusedGlyphProperty = Dp.Register<TextEditBase, bool>("ShowFocusedGlyph");
 
+        public static readonly DependencyProperty ValidateOnTextInputProperty = Dp.Register<TextEditBase, bool>("ValidateOnTextInput", true);
+
+        public static readonly DependencyProperty ValidateOnEnterKeyPressedProperty = Dp.Register<TextEditBase, bool>("ValidateOnEnterKeyPressed", true);
+
         private readonly Locker _syncLocker = new Locker();
 
         public string Text
         {
             get { return (string)GetValue(TextProperty); }
             set { SetValue(TextProperty, value); }
+        }
+
+        /// <summary>Whether typing validates the text as it is entered. The stand-in validates every change of the edit value.</summary>
+        public bool ValidateOnTextInput
+        {
+            get { return (bool)GetValue(ValidateOnTextInputProperty); }
+            set { SetValue(ValidateOnTextInputProperty, value); }
+        }
+
+        /// <summary>Whether Enter validates the text. The stand-in validates every change of the edit value.</summary>
+        public bool ValidateOnEnterKeyPressed
+        {
+            get { return (bool)GetValue(ValidateOnEnterKeyPressedProperty); }
+            set { SetValue(ValidateOnEnterKeyPressedProperty, value); }
         }
 
         /// <summary>Shown greyed while the editor is empty.</summary>
@@ -631,6 +658,8 @@ namespace DevExpress.Xpf.Editors
         public static readonly DependencyProperty StyleSettingsProperty = Dp.Register<LookUpEditBase, BaseEditStyleSettings>("StyleSettings", null,
             (d, e) => ((BaseEditStyleSettings)e.NewValue)?.ApplyToEdit((BaseEdit)d));
 
+        public static readonly DependencyProperty ItemContainerStyleProperty = Dp.Register<LookUpEditBase, Style>("ItemContainerStyle");
+
         private readonly ObservableCollection<object> _items = new ObservableCollection<object>();
 
         private readonly Locker _selectionLocker = new Locker();
@@ -645,6 +674,13 @@ namespace DevExpress.Xpf.Editors
         public ObservableCollection<object> Items
         {
             get { return _items; }
+        }
+
+        /// <summary>Style of the rows (<see cref="ComboBoxEditItem"/>) of the popup list.</summary>
+        public Style ItemContainerStyle
+        {
+            get { return (Style)GetValue(ItemContainerStyleProperty); }
+            set { SetValue(ItemContainerStyleProperty, value); }
         }
 
         public string DisplayMember

@@ -270,6 +270,8 @@ namespace DevExpress.Xpf.Grid
 
         public static readonly DependencyProperty CellTemplateProperty = Dp.Register<GridColumn, DataTemplate>("CellTemplate");
 
+        public static readonly DependencyProperty CellTemplateSelectorProperty = Dp.Register<GridColumn, DataTemplateSelector>("CellTemplateSelector");
+
         public static readonly DependencyProperty EditSettingsProperty = Dp.Register<GridColumn, BaseEditSettings>("EditSettings");
 
         public string FieldName
@@ -337,6 +339,13 @@ namespace DevExpress.Xpf.Grid
         {
             get { return (DataTemplate)GetValue(CellTemplateProperty); }
             set { SetValue(CellTemplateProperty, value); }
+        }
+
+        /// <summary>Picks the cell template per cell (the item given to it is the cell's GridCellData); used instead of <see cref="CellTemplate"/>.</summary>
+        public DataTemplateSelector CellTemplateSelector
+        {
+            get { return (DataTemplateSelector)GetValue(CellTemplateSelectorProperty); }
+            set { SetValue(CellTemplateSelectorProperty, value); }
         }
 
         public BaseEditSettings EditSettings

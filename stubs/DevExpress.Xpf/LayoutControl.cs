@@ -134,6 +134,8 @@ namespace DevExpress.Xpf.LayoutControl
 
         public static readonly DependencyProperty LabelPositionProperty = Dp.Register<LayoutItem, LayoutItemLabelPosition>("LabelPosition");
 
+        public static readonly DependencyProperty ElementSpaceProperty = Dp.Register<LayoutItem, double>("ElementSpace", 6d);
+
         public LayoutItem()
         {
             Loaded += (s, e) => OnLoaded();
@@ -155,6 +157,13 @@ namespace DevExpress.Xpf.LayoutControl
         {
             get { return (LayoutItemLabelPosition)GetValue(LabelPositionProperty); }
             set { SetValue(LabelPositionProperty, value); }
+        }
+
+        /// <summary>Space between the label and the content.</summary>
+        public double ElementSpace
+        {
+            get { return (double)GetValue(ElementSpaceProperty); }
+            set { SetValue(ElementSpaceProperty, value); }
         }
 
         /// <summary>Called each time the item is loaded.</summary>

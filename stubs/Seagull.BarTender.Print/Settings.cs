@@ -17,6 +17,16 @@ namespace Seagull.BarTender.Print
         public int NumberOfSerializedLabels { get; set; }
 
         /// <summary>
+        /// True when the document prints identical copies without a set number.
+        /// </summary>
+        public bool IsIdenticalCopiesUnlimited { get; set; }
+
+        /// <summary>
+        /// True when the document prints serialized labels without a set number.
+        /// </summary>
+        public bool IsNumberSerializedLabelsUnlimited { get; set; }
+
+        /// <summary>
         /// False when the document's design has no identical copies setting.
         /// </summary>
         public bool SupportsIdenticalCopies { get; internal set; }

@@ -100,6 +100,30 @@ namespace BarTender.Services.Integrations.Actions {
         [System.Xml.Serialization.XmlEnumAttribute()]
         [UserStringAttribute("image/tiff")]
         ImageTiff,
+        /// <summary>The Integration Builder's name for <see cref="TextPlain"/>; XML keeps that one.</summary>
+        PlainText = TextPlain,
+        /// <summary>The Integration Builder's name for <see cref="TextHtml"/>; XML keeps that one.</summary>
+        Html = TextHtml,
+        /// <summary>The Integration Builder's name for <see cref="TextRichText"/>; XML keeps that one.</summary>
+        RichText = TextRichText,
+        /// <summary>The Integration Builder's name for <see cref="TextXml"/>; XML keeps that one.</summary>
+        Xml = TextXml,
+        /// <summary>The Integration Builder's name for <see cref="ApplicationOctet"/>; XML keeps that one.</summary>
+        OctetStream = ApplicationOctet,
+        /// <summary>The Integration Builder's name for <see cref="ApplicationPdf"/>; XML keeps that one.</summary>
+        Pdf = ApplicationPdf,
+        /// <summary>The Integration Builder's name for <see cref="ApplicationRtf"/>; XML keeps that one.</summary>
+        Rtf = ApplicationRtf,
+        /// <summary>The Integration Builder's name for <see cref="ApplicationSoap"/>; XML keeps that one.</summary>
+        SoapXml = ApplicationSoap,
+        /// <summary>The Integration Builder's name for <see cref="ApplicationZip"/>; XML keeps that one.</summary>
+        Zip = ApplicationZip,
+        /// <summary>The Integration Builder's name for <see cref="ImageGif"/>; XML keeps that one.</summary>
+        Gif = ImageGif,
+        /// <summary>The Integration Builder's name for <see cref="ImageJpeg"/>; XML keeps that one.</summary>
+        Jpeg = ImageJpeg,
+        /// <summary>The Integration Builder's name for <see cref="ImageTiff"/>; XML keeps that one.</summary>
+        Tiff = ImageTiff,
     }
     
     /// <summary>
@@ -369,6 +393,18 @@ namespace BarTender.Services.Integrations.Actions {
         /// </summary>
         [System.Xml.Serialization.XmlEnumAttribute()]
         Failed,
+
+        /// <summary>
+        /// E-mail attachments only: the duplicate file is renamed with an incremental number.
+        /// </summary>
+        [System.Xml.Serialization.XmlEnumAttribute()]
+        Incremental,
+
+        /// <summary>
+        /// E-mail attachments only: incremental renaming without an index.
+        /// </summary>
+        [System.Xml.Serialization.XmlEnumAttribute()]
+        IncrementalNoIndex,
     }
     
     /// <summary>
@@ -479,6 +515,8 @@ namespace BarTender.Services.Integrations.Actions {
         [System.Xml.Serialization.XmlEnumAttribute()]
         [UserStringAttribute("btVariableName")]
         VariableName,
+        /// <summary>The Integration Builder's name for <see cref="VariableName"/>; XML keeps that one.</summary>
+        DataSource = VariableName,
     }
     
     /// <summary>
@@ -544,6 +582,16 @@ namespace BarTender.Services.Integrations.Actions {
         /// </summary>
         [System.Xml.Serialization.XmlEnumAttribute()]
         Udp = 17,
+
+        /// <summary>
+        /// HTTP server: the integration answers HTTP requests on the port.
+        /// </summary>
+        [System.Xml.Serialization.XmlEnumAttribute()]
+        HttpServer,
+        /// <summary>The Integration Builder's name for <see cref="Tcp"/>; XML keeps that one.</summary>
+        TCPListener = Tcp,
+        /// <summary>The Integration Builder's name for <see cref="Udp"/>; XML keeps that one.</summary>
+        UDP = Udp,
     }
     
     /// <summary>
@@ -644,6 +692,18 @@ namespace BarTender.Services.Integrations.Actions {
         /// </summary>
         [System.Xml.Serialization.XmlEnumAttribute()]
         Append,
+        /// <summary>The Integration Builder's name for <see cref="DeleteEverythingBefore"/>; XML keeps that one.</summary>
+        DeleteBefore = DeleteEverythingBefore,
+        /// <summary>The Integration Builder's name for <see cref="DeleteEverythingAfter"/>; XML keeps that one.</summary>
+        DeleteAfter = DeleteEverythingAfter,
+        /// <summary>The Integration Builder's name for <see cref="Prepend"/>; XML keeps that one.</summary>
+        InsertPrefix = Prepend,
+        /// <summary>The Integration Builder's name for <see cref="Append"/>; XML keeps that one.</summary>
+        InsertSuffix = Append,
+        /// <summary>The Integration Builder's name for <see cref="Prepend"/>; XML keeps that one.</summary>
+        InsertBeforeStartOfSourceText = Prepend,
+        /// <summary>The Integration Builder's name for <see cref="Append"/>; XML keeps that one.</summary>
+        InsertAfterEndOfSourceText = Append,
     }
     
     /// <summary>
@@ -727,5 +787,27 @@ namespace BarTender.Services.Integrations.Actions {
         /// </summary>
         [System.Xml.Serialization.XmlEnumAttribute()]
         SAP_To_BTXML,
+        /// <summary>The Integration Builder's name for <see cref="Custom"/>; XML keeps that one.</summary>
+        Generic = Custom,
+        /// <summary>The Integration Builder's name for <see cref="BTXML_To_IBMWebSphere"/>; XML keeps that one.</summary>
+        ResponseToSensorEvents = BTXML_To_IBMWebSphere,
+        /// <summary>The Integration Builder's name for <see cref="BTXML_To_IBMWebSphere"/>; XML keeps that one.</summary>
+        BTXMLPrintResult_To_Websphere = BTXML_To_IBMWebSphere,
+        /// <summary>The Integration Builder's name for <see cref="IBMWebSphere_To_BTXML"/>; XML keeps that one.</summary>
+        SensorEventsToBarTender = IBMWebSphere_To_BTXML,
+        /// <summary>The Integration Builder's name for <see cref="IBMWebSphere_To_BTXML"/>; XML keeps that one.</summary>
+        Websphere_To_BTXML = IBMWebSphere_To_BTXML,
+        /// <summary>The Integration Builder's name for <see cref="IBMWebSphere_To_BTXMLWithPrintStatus"/>; XML keeps that one.</summary>
+        SensorEventsToBarTenderWithPrintStatus = IBMWebSphere_To_BTXMLWithPrintStatus,
+        /// <summary>The Integration Builder's name for <see cref="IBMWebSphere_To_BTXMLWithPrintStatus"/>; XML keeps that one.</summary>
+        Websphere_To_BTXMLPrintResult = IBMWebSphere_To_BTXMLWithPrintStatus,
+        /// <summary>The Integration Builder's name for <see cref="OracleWMS_To_BTXML"/>; XML keeps that one.</summary>
+        GenericSensorEventsToBarTender = OracleWMS_To_BTXML,
+        /// <summary>The Integration Builder's name for <see cref="OracleWMS_To_BTXML"/>; XML keeps that one.</summary>
+        MSCAToOracleWarehouseManagementSystem = OracleWMS_To_BTXML,
+        /// <summary>The Integration Builder's name for <see cref="SAP_To_BTXML"/>; XML keeps that one.</summary>
+        SapAiiToBarTender = SAP_To_BTXML,
+        /// <summary>The Integration Builder's name for <see cref="SAP_To_BTXML"/>; XML keeps that one.</summary>
+        SAP_AII_To_BTXML = SAP_To_BTXML,
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml;
 using System.Xml.Serialization;
@@ -93,5 +94,13 @@ namespace BarTender.Services.Integrations.Actions
     [XmlAttribute, DefaultValue(typeof(bool), "true")]
     public bool ResendFailedJobs { get; set; }
     #endregion
+
+    /// <summary>
+    /// The variables the action sets when it runs, with those of the base.
+    /// </summary>
+    public override List<VariableInfo> GetOutputVariableInfoList(bool includeCustomVariables)
+    {
+      return VariableInfo.AddNew(base.GetOutputVariableInfoList(includeCustomVariables), PrintResponseVariable);
+    }
   }
 }

@@ -1,6 +1,7 @@
 #region
 
 using System;
+using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.ComponentModel;
 
@@ -147,5 +148,12 @@ namespace BarTender.Services.Integrations.Actions
 
 		#endregion
 
+		/// <summary>
+		/// The variables the action sets when it runs, with those of the base.
+		/// </summary>
+		public override List<VariableInfo> GetOutputVariableInfoList(bool includeCustomVariables)
+		{
+			return VariableInfo.AddNew(base.GetOutputVariableInfoList(includeCustomVariables), CommandResponseVariable);
+		}
 	}
 }

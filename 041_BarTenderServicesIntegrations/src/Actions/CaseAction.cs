@@ -27,6 +27,13 @@ namespace BarTender.Services.Integrations.Actions
         public CaseActionCondition CaseActionCondition { get; set; }
 
         /// <summary>
+        /// Gets or sets whether this is the case that runs when no other case of its select case
+        /// matches.
+        /// </summary>
+        [XmlIgnore]
+        public bool IsDefaultCase { get; set; }
+
+        /// <summary>
         /// Method to initialize variables to their default values.
         /// </summary>
         public void InitializeProperties_CaseAction()
@@ -48,6 +55,28 @@ namespace BarTender.Services.Integrations.Actions
         /// </summary>
         /// <param name="reader">Supplies a typical XmlReader instance used to parse the XML action file.</param>
         /// <returns><c>true</c> if the reader left the content at the element node it sotred, <c>false</c> otherwise.</returns>
+        protected override void OnSerializeReadDerivedXmlAttributes(XmlReader reader)
+        {
+            IsDefaultCase = ReadBooleanAttribute(reader, "IsDefaultCase", false);
+        }
+
+        protected override void OnSerializeWriteDerivedXmlAttributes(XmlWriter writer)
+        {
+            // Written only for the default case; a missing attribute reads back as false.
+            if (IsDefaultCase)
+            {
+                writer.WriteAttributeString("IsDefaultCase", "true");
+            }
+        }
+
+        /// <summary>
+        /// A case belongs only into a select case.
+        /// </summary>
+        public override bool CanAcceptNewParent(ActionGroup parent)
+        {
+            return parent is SelectCaseAction;
+        }
+
         protected override bool ReadMore(XmlReader reader)
         {
             // Parse a case action condition type.

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using Seagull.Framework.Serialization;
 
@@ -66,6 +68,66 @@ namespace BarTender.Services.Integrations.Actions
         public void ToXml(XmlWriter writer)
         {
             Serializer.WriteObject(writer, this);
+        }
+
+        /// <summary>
+        /// Gets the kind of comparison; None for a condition of no kind.
+        /// </summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public virtual CaseActionConditionType ConditionType
+        {
+            get { return CaseActionConditionType.None; }
+        }
+
+        /// <summary>
+        /// The values the condition compares with, in order.
+        /// </summary>
+        public virtual IEnumerable<string> GetOperands()
+        {
+            return new string[0];
+        }
+
+        /// <summary>
+        /// The condition as shown to the user, e.g. "1", "1 - 10" or "1, 2, 3" (the list separator of the
+        /// current culture).
+        /// </summary>
+        public override string ToString()
+        {
+            return ToRepresentation(CultureInfo.CurrentCulture.TextInfo.ListSeparator + " ");
+        }
+
+        /// <summary>
+        /// The condition as text that does not depend on the culture (lists joined by ", "), to store
+        /// and to compare.
+        /// </summary>
+        public string ToCultureInvariantRepresentation()
+        {
+            return ToRepresentation(", ");
+        }
+
+        /// <summary>
+        /// The operands joined by the list separator.
+        /// </summary>
+        protected virtual string ToRepresentation(string listSeparator)
+        {
+            return string.Join(listSeparator, GetOperands());
+        }
+
+        /// <summary>
+        /// Compares an operand (its text) with a number; false when the operand is not a number in the
+        /// current culture.
+        /// </summary>
+        public static bool TryCompareNumber(object operand, decimal value, out int comparison)
+        {
+            decimal number;
+            if (operand != null && decimal.TryParse(operand.ToString(), NumberStyles.Number, CultureInfo.CurrentCulture, out number))
+            {
+                comparison = number.CompareTo(value);
+                return true;
+            }
+
+            comparison = 0;
+            return false;
         }
     }
 }

@@ -35,6 +35,17 @@ namespace BarTender.Services.Integrations.Actions
     [XmlAttribute]
     public string Value { get; set; }
 
+    [XmlIgnore]
+    public override CaseActionConditionType ConditionType
+    {
+      get { return CaseActionConditionType.Equals; }
+    }
+
+    public override System.Collections.Generic.IEnumerable<string> GetOperands()
+    {
+      return new[] { Value };
+    }
+
     #endregion
 
   }

@@ -42,5 +42,24 @@ namespace BarTender.Services.Integrations.Actions
 
         [XmlAttribute]
         public string EndRange { get; set; }
+
+        [XmlIgnore]
+        public override CaseActionConditionType ConditionType
+        {
+            get { return CaseActionConditionType.InBetween; }
+        }
+
+        public override System.Collections.Generic.IEnumerable<string> GetOperands()
+        {
+            return new[] { StartRange, EndRange };
+        }
+
+        /// <summary>
+        /// The range, e.g. "1 - 10".
+        /// </summary>
+        protected override string ToRepresentation(string listSeparator)
+        {
+            return StartRange + " - " + EndRange;
+        }
     }
 }

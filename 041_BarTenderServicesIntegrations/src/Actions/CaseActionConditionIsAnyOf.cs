@@ -50,5 +50,16 @@ namespace BarTender.Services.Integrations.Actions
                 return _operands;
             }
         }
+
+        [XmlIgnore]
+        public override CaseActionConditionType ConditionType
+        {
+            get { return CaseActionConditionType.IsAnyOf; }
+        }
+
+        public override IEnumerable<string> GetOperands()
+        {
+            return _operands;
+        }
     }
 }

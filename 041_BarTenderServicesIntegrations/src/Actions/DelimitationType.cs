@@ -49,6 +49,14 @@ namespace BarTender.Services.Integrations.Actions
 		/// </summary>
 		[XmlEnum]
 		[UserString("btDelimCustom")]
-		Custom
+		Custom,
+		/// <summary>The Integration Builder's name for <see cref="Comma"/>; XML keeps that one.</summary>
+		Commas = Comma,
+		/// <summary>The Integration Builder's name for <see cref="Tab"/>; XML keeps that one.</summary>
+		Tabs = Tab,
+		/// <summary>The Integration Builder's name for <see cref="QuoteAndComma"/>; XML keeps that one.</summary>
+		QuotesAndCommas = QuoteAndComma,
+		/// <summary>The Integration Builder's name, for a delimiter found in a text file, for <see cref="Custom"/> (the delimiter is given apart); XML keeps that one.</summary>
+		Consecutive = Custom,
 	}
 }

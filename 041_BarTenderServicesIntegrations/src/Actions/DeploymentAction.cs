@@ -3,6 +3,7 @@ using Seagull.Framework.Extensions;
 using Seagull.Framework.Serialization;
 using Seagull.Framework.Services;
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Xml.Serialization;
@@ -197,6 +198,14 @@ namespace BarTender.Services.Integrations.Actions
         {
             get;
             set;
+        }
+
+        /// <summary>
+        /// The variables the action sets when it runs, with those of the base.
+        /// </summary>
+        public override List<VariableInfo> GetOutputVariableInfoList(bool includeCustomVariables)
+        {
+            return VariableInfo.AddNew(base.GetOutputVariableInfoList(includeCustomVariables), VariableNames.StatusCode, VariableNames.DeployedIntegrationFile, VariableNames.DeploymentTimeStamp);
         }
     }
 }

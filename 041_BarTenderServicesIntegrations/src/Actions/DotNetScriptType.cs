@@ -23,6 +23,8 @@ namespace BarTender.Services.Integrations.Actions
 		/// Indicates that the script to be executed is in C#.
 		/// </summary>
 		[XmlEnum]
-		CSharp
+		CSharp,
+		/// <summary>The Integration Builder's name for <see cref="VB"/>; XML keeps that one.</summary>
+		VisualBasic = VB,
 	}
 }

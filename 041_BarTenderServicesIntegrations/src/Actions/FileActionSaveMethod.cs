@@ -50,6 +50,12 @@ namespace BarTender.Services.Integrations.Actions
         /// If the file already exists, the action will fail and an error message will be thrown. The file will not be overwritten.
         /// </summary>
         [XmlEnum]
-        Failed
+        Failed,
+        /// <summary>The Integration Builder's name for <see cref="Append"/>; XML keeps that one.</summary>
+        AppendToFile = Append,
+        /// <summary>The Integration Builder's name for <see cref="Timestamp"/>: every save makes a new file; XML keeps that one.</summary>
+        CreateNewFileAlways = Timestamp,
+        /// <summary>The Integration Builder's name for <see cref="SerializedSuffix"/>: a new file is made when the file exists; XML keeps that one.</summary>
+        CreateNewFileIfNecessary = SerializedSuffix,
 	}
 }

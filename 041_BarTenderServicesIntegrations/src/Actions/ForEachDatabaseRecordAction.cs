@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml;
 using System.Xml.Serialization;
@@ -122,6 +123,14 @@ namespace BarTender.Services.Integrations.Actions
             {
                 writer.WriteAttributeString(FieldVariableNamePostfixTag, FieldVariableNamePostfix);
             }
+        }
+
+        /// <summary>
+        /// The variables the action sets when it runs, with those of the base.
+        /// </summary>
+        public override List<VariableInfo> GetOutputVariableInfoList(bool includeCustomVariables)
+        {
+            return VariableInfo.AddNew(base.GetOutputVariableInfoList(includeCustomVariables), VariableNames.CurrentRecordSet, VariableNames.RecordSetRecordCount);
         }
     }
 }

@@ -1,6 +1,7 @@
 #region
 
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 
 using System.Diagnostics.CodeAnalysis;
@@ -213,5 +214,13 @@ namespace BarTender.Services.Integrations.Actions
 
 		}
 		#endregion
+
+		/// <summary>
+		/// The variables the action sets when it runs, with those of the base.
+		/// </summary>
+		public override List<VariableInfo> GetOutputVariableInfoList(bool includeCustomVariables)
+		{
+			return VariableInfo.AddNew(base.GetOutputVariableInfoList(includeCustomVariables), LoopVariable);
+		}
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Xml.Serialization;
 using BarTender.Services.Integrations.Properties;
 using Seagull.Framework.Extensions;
@@ -68,6 +69,59 @@ namespace BarTender.Services.Integrations.Actions
         /// True the <see cref="TargetActionName"/> should be serialized.
         /// False if it should not be serialized.
         /// </returns>
+        /// <summary>
+        /// The action of the goto's root action group with the name ("Actions" stands for the root
+        /// group itself); null when there is none.
+        /// </summary>
+        public IntegrationAction FindTargetAction(string targetActionName)
+        {
+            ActionGroup rootActionGroup = FindRootActionGroup();
+            if (rootActionGroup == null)
+            {
+                return null;
+            }
+
+            return targetActionName == ActionGroup.RootActionGroupCultureInvariantName
+                ? rootActionGroup
+                : rootActionGroup.SelfAndDescendants().FirstOrDefault(action => action.Name == targetActionName);
+        }
+
+        /// <summary>
+        /// The case of the select case whose condition, in its culture-invariant form, is the given
+        /// one; null when there is none (or no select case).
+        /// </summary>
+        public CaseAction FindCaseAction(SelectCaseAction selectCaseAction, string condition)
+        {
+            return selectCaseAction == null
+                ? null
+                : selectCaseAction.Actions.OfType<CaseAction>().FirstOrDefault(caseAction =>
+                    caseAction.CaseActionCondition != null && caseAction.CaseActionCondition.ToCultureInvariantRepresentation() == condition);
+        }
+
+        /// <summary>
+        /// Whether the goto may jump to the action: one of the groups holding the goto, or an action
+        /// directly in one of them (the goto's siblings and those of its groups) up to the root action
+        /// group. Actions inside other groups cannot be jumped into.
+        /// </summary>
+        public bool IsReachable(IntegrationAction action)
+        {
+            if (action == null || action == this)
+            {
+                return false;
+            }
+
+            for (IntegrationAction node = this; node.Parent is ActionGroup && !node.IsRootActionGroup; node = node.Parent)
+            {
+                var group = (ActionGroup)node.Parent;
+                if (group == action || group.Actions.Contains(action))
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
         public bool ShouldSerializeTargetActionName()
         {
             // XmlSerializer calls ShouldSerializeTargetActionName. In any other mode the name is

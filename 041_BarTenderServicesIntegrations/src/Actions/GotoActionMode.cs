@@ -35,6 +35,10 @@ namespace BarTender.Services.Integrations.Actions
 		/// The destination is a case within a SelectCaseAction object.
 		/// </summary>
 		[XmlEnum]
-		SpecifySelectCase
+		SpecifySelectCase,
+		/// <summary>The Integration Builder's name for <see cref="SpecifyTargetAction"/>; XML keeps that one.</summary>
+		Goto = SpecifyTargetAction,
+		/// <summary>The Integration Builder's name for <see cref="SpecifySelectCase"/>; XML keeps that one.</summary>
+		SelectCase = SpecifySelectCase,
 	}
 }

@@ -1,6 +1,7 @@
 namespace BarTender.Services.Integrations.Actions
 {
     using System;
+    using System.Collections.Generic;
     using System.ComponentModel;
     using System.Xml.Serialization;
     using BarTender.Services.Integrations.Properties;
@@ -45,6 +46,14 @@ namespace BarTender.Services.Integrations.Actions
             this.Name = Resources.DefaultValue_IncrementVariableAction_Name;
             this.VariableName = string.Empty;
             this.ValueForCalculation = 1m;
+        }
+
+        /// <summary>
+        /// The variables the action sets when it runs, with those of the base.
+        /// </summary>
+        public override List<VariableInfo> GetOutputVariableInfoList(bool includeCustomVariables)
+        {
+            return VariableInfo.AddNew(base.GetOutputVariableInfoList(includeCustomVariables), VariableName);
         }
     }
 }

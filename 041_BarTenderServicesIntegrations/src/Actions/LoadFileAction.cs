@@ -1,6 +1,7 @@
 using BarTender.Services.Integrations.Integrations;
 using Seagull.Framework.Serialization;
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Text;
 using System.Xml.Serialization;
@@ -127,6 +128,14 @@ namespace BarTender.Services.Integrations.Actions
     {
       get;
       set;
+    }
+
+    /// <summary>
+    /// The variables the action sets when it runs, with those of the base.
+    /// </summary>
+    public override List<VariableInfo> GetOutputVariableInfoList(bool includeCustomVariables)
+    {
+      return VariableInfo.AddNew(base.GetOutputVariableInfoList(includeCustomVariables), FileContentsVariableName, FileContentsBytesVariableName);
     }
   }
 }

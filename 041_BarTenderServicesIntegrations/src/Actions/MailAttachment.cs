@@ -22,6 +22,19 @@ namespace BarTender.Services.Integrations.Actions
         }
 
         /// <summary>
+        /// Initializes a new instance with the content type, name and encodings of another one.
+        /// </summary>
+        protected MailAttachmentSource(MailAttachmentSource copy)
+            : this()
+        {
+            ContentType = copy.ContentType;
+            Name = copy.Name;
+            NameEncoding = copy.NameEncoding;
+            ContentEncoding = copy.ContentEncoding;
+            TransferEncoding = copy.TransferEncoding;
+        }
+
+        /// <summary>
         /// Initializes the properties to their default values.
         /// </summary>
         /// <remarks>Must be public for <see cref="System.Runtime.Serialization.DataContractSerializer"/>.</remarks>
@@ -83,6 +96,52 @@ namespace BarTender.Services.Integrations.Actions
         [DefaultValue(TransferEncoding.Base64)]
         public TransferEncoding TransferEncoding { get; set; }
         #endregion
+
+        /// <summary>
+        /// A deep copy made through XML.
+        /// </summary>
+        public MailAttachmentSource Clone()
+        {
+            return Seagull.Framework.Serialization.Serializer.Clone(this);
+        }
+
+        /// <summary>
+        /// The file system the attachment is read from: that of the folder, or of the file of a file
+        /// source; null for any other source.
+        /// </summary>
+        public FileSystem GetFileSystem()
+        {
+            var folderTarget = this as MailAttachmentFolderTarget;
+            if (folderTarget != null)
+            {
+                return folderTarget.Folder == null ? null : folderTarget.Folder.FileSystem;
+            }
+
+            var dataTarget = this as MailAttachmentDataTarget;
+            var fileDataSystem = dataTarget == null || dataTarget.Source == null ? null : dataTarget.Source.DataSystem as FileDataSystem;
+            return fileDataSystem == null || fileDataSystem.File == null ? null : fileDataSystem.File.FileSystem;
+        }
+
+        /// <summary>
+        /// Sets the file system the folder or the file is read from; other sources have none and are
+        /// left as they are.
+        /// </summary>
+        public void SetFileSystem(FileSystem fileSystem)
+        {
+            var folderTarget = this as MailAttachmentFolderTarget;
+            if (folderTarget != null && folderTarget.Folder != null)
+            {
+                folderTarget.Folder.FileSystem = fileSystem;
+                return;
+            }
+
+            var dataTarget = this as MailAttachmentDataTarget;
+            var fileDataSystem = dataTarget == null || dataTarget.Source == null ? null : dataTarget.Source.DataSystem as FileDataSystem;
+            if (fileDataSystem != null && fileDataSystem.File != null)
+            {
+                fileDataSystem.File.FileSystem = fileSystem;
+            }
+        }
     }
 
     /// <summary>
@@ -102,6 +161,15 @@ namespace BarTender.Services.Integrations.Actions
             // InitializeProperties_MailAttachmentSource, so the Binary set here replaces
             // WindowsDefault.
             InitializeProperties_MailAttachmentFolderTarget();
+        }
+
+        /// <summary>
+        /// A folder source (a new folder) with the content type, name and encodings of another source.
+        /// </summary>
+        public MailAttachmentFolderTarget(MailAttachmentSource copy)
+            : base(copy)
+        {
+            Folder = new FolderTarget();
         }
 
         /// <summary>

@@ -35,6 +35,42 @@ namespace BarTender.Services.Integrations.Actions
         /// It is used by the default constructor, but never called at all for the built-in
         /// types after they are deserialized. This approach improves deserialization performance.
         /// </summary>
+        /// <summary>
+        /// A data source: a file (with no path yet) or a value.
+        /// </summary>
+        public MailAttachmentDataTarget(bool isFile)
+            : this()
+        {
+            if (isFile)
+            {
+                Source = DataTarget.CreateFileDataTarget();
+            }
+        }
+
+        /// <summary>
+        /// A data source, a file or a value, with the content type, name and encodings of another source.
+        /// </summary>
+        public MailAttachmentDataTarget(MailAttachmentSource copy, bool isFile)
+            : base(copy)
+        {
+            InitializeProperties_MailAttachmentDataTarget();
+            if (isFile)
+            {
+                Source = DataTarget.CreateFileDataTarget();
+            }
+        }
+
+        /// <summary>
+        /// The content type an attachment starts with: chosen by the mail from the file for a file
+        /// source, plain text for a value.
+        /// </summary>
+        public static MailContentType GetDefaultMailContentType(MailAttachmentDataTarget dataTarget)
+        {
+            return dataTarget != null && dataTarget.Source != null && dataTarget.Source.DataSystem is FileDataSystem
+                ? MailContentType.Auto
+                : MailContentType.TextPlain;
+        }
+
         public void InitializeProperties_MailAttachmentDataTarget()
         {
             // Source is never null after construction. A fresh DataTarget writes no Value,

@@ -1,6 +1,7 @@
 namespace BarTender.Services.Integrations.Actions
 {
     using System;
+    using System.Collections.Generic;
     using System.ComponentModel;
     using System.Xml.Serialization;
     using BarTender.Services.Integrations.Properties;
@@ -95,5 +96,13 @@ namespace BarTender.Services.Integrations.Actions
         [DefaultValue("ShellCommandExceptions")]
         [XmlAttribute]
         public string CommandExceptionVariable { get; set; }
+
+        /// <summary>
+        /// The variables the action sets when it runs, with those of the base.
+        /// </summary>
+        public override List<VariableInfo> GetOutputVariableInfoList(bool includeCustomVariables)
+        {
+            return VariableInfo.AddNew(base.GetOutputVariableInfoList(includeCustomVariables), CommandOutputVariable, CommandErrorVariable, CommandExceptionVariable);
+        }
     }
 }

@@ -38,5 +38,16 @@ namespace BarTender.Services.Integrations.Actions
         [DefaultValue(false)]
         [XmlAttribute]
         public bool Asynchronous { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether the action waits until the print is done: the opposite of
+        /// <see cref="Asynchronous"/>, which is what the XML holds.
+        /// </summary>
+        [XmlIgnore]
+        public bool WaitForCompletion
+        {
+            get { return !Asynchronous; }
+            set { Asynchronous = !value; }
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using BarTender.Services.Integrations.Integrations;
@@ -67,5 +68,13 @@ namespace BarTender.Services.Integrations.Actions
         public string DataContentVariable { get; set; }
 
         #endregion
+
+        /// <summary>
+        /// The variables the action sets when it runs, with those of the base.
+        /// </summary>
+        public override List<VariableInfo> GetOutputVariableInfoList(bool includeCustomVariables)
+        {
+            return VariableInfo.AddNew(base.GetOutputVariableInfoList(includeCustomVariables), DataContentVariable);
+        }
     }
 }

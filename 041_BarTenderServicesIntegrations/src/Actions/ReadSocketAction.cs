@@ -1,6 +1,7 @@
 namespace BarTender.Services.Integrations.Actions
 {
     using System;
+    using System.Collections.Generic;
     using System.ComponentModel;
     using System.Xml.Serialization;
     using BarTender.Services.Integrations.Integrations;
@@ -191,6 +192,14 @@ namespace BarTender.Services.Integrations.Actions
         public bool ShouldSerializeResponseMessage()
         {
             return !string.IsNullOrEmpty((string)this.ResponseMessage);
+        }
+
+        /// <summary>
+        /// The variables the action sets when it runs, with those of the base.
+        /// </summary>
+        public override List<VariableInfo> GetOutputVariableInfoList(bool includeCustomVariables)
+        {
+            return VariableInfo.AddNew(base.GetOutputVariableInfoList(includeCustomVariables), DataContentVariable);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.ComponentModel;
 using System.Xml;
@@ -117,6 +118,14 @@ namespace BarTender.Services.Integrations.Actions
         {
             // Same rule as WelcomeMessage: an empty response writes no element.
             return !string.IsNullOrEmpty((string)ResponseMessage);
+        }
+
+        /// <summary>
+        /// The variables the action sets when it runs, with those of the base.
+        /// </summary>
+        public override List<VariableInfo> GetOutputVariableInfoList(bool includeCustomVariables)
+        {
+            return VariableInfo.AddNew(base.GetOutputVariableInfoList(includeCustomVariables), DataContentVariable);
         }
     }
 }

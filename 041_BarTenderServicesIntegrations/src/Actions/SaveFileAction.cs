@@ -1,6 +1,7 @@
 namespace BarTender.Services.Integrations.Actions
 {
     using System;
+    using System.Collections.Generic;
     using System.ComponentModel;
     using System.Xml.Serialization;
     using BarTender.Services.Integrations.Properties;
@@ -93,6 +94,14 @@ namespace BarTender.Services.Integrations.Actions
             // on the output file.
             this.LockedFileTimeout = 30000;
             this.TypeName = MakeActionTypeName(this.Name);
+        }
+
+        /// <summary>
+        /// The variables the action sets when it runs, with those of the base.
+        /// </summary>
+        public override List<VariableInfo> GetOutputVariableInfoList(bool includeCustomVariables)
+        {
+            return VariableInfo.AddNew(base.GetOutputVariableInfoList(includeCustomVariables), PathVariableName);
         }
     }
 }

@@ -1,6 +1,7 @@
 #region
 
 using System;
+using System.Linq;
 using System.Xml.Serialization;
 using System.Xml;
 using System.ComponentModel;
@@ -66,6 +67,32 @@ namespace BarTender.Services.Integrations.Actions
 		[XmlElement]
 		[DefaultValue("")]
 		public string ConditionVariableName { get; set; }
+
+		/// <summary>
+		/// Gets the case that runs when no other case matches; null when there is none.
+		/// </summary>
+		[XmlIgnore]
+		public CaseAction DefaultCase
+		{
+			get { return Actions.OfType<CaseAction>().FirstOrDefault(caseAction => caseAction.IsDefaultCase); }
+		}
+
+		/// <summary>
+		/// Gets the index of the default case among the child actions; -1 when there is none.
+		/// </summary>
+		[XmlIgnore]
+		public int DefaultCaseIndex
+		{
+			get { return Actions.FindIndex(action => action is CaseAction && ((CaseAction)action).IsDefaultCase); }
+		}
+
+		/// <summary>
+		/// A select case holds cases only.
+		/// </summary>
+		public override bool CanAcceptNewChild(IntegrationAction action)
+		{
+			return action is CaseAction && base.CanAcceptNewChild(action);
+		}
 
 		#endregion
 

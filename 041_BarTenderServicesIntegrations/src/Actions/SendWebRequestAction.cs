@@ -1,6 +1,7 @@
 namespace BarTender.Services.Integrations.Actions
 {
     using System;
+    using System.Collections.Generic;
     using System.ComponentModel;
     using System.Xml.Serialization;
     using BarTender.Services.Integrations.Properties;
@@ -162,5 +163,13 @@ namespace BarTender.Services.Integrations.Actions
         [DefaultValue("Response")]
         [XmlAttribute]
         public string HTTPRequestResponseVariable { get; set; }
+
+        /// <summary>
+        /// The variables the action sets when it runs, with those of the base.
+        /// </summary>
+        public override List<VariableInfo> GetOutputVariableInfoList(bool includeCustomVariables)
+        {
+            return VariableInfo.AddNew(base.GetOutputVariableInfoList(includeCustomVariables), HTTPRequestResponseVariable, HTTPRequestRawResponseVariable);
+        }
     }
 }

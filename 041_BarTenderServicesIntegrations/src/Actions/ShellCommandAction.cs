@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml.Serialization;
@@ -105,5 +106,13 @@ namespace BarTender.Services.Integrations.Actions
         public string CommandErrorVariable { get; set; }
 
         #endregion
+
+        /// <summary>
+        /// The variables the action sets when it runs, with those of the base.
+        /// </summary>
+        public override List<VariableInfo> GetOutputVariableInfoList(bool includeCustomVariables)
+        {
+            return VariableInfo.AddNew(base.GetOutputVariableInfoList(includeCustomVariables), CommandOutputVariable, CommandErrorVariable);
+        }
     }
 }

@@ -236,6 +236,12 @@ namespace BarTender.Services.Integrations.Actions
             set;
         }
 
-
+        /// <summary>
+        /// The variables the action sets when it runs, with those of the base.
+        /// </summary>
+        public override List<VariableInfo> GetOutputVariableInfoList(bool includeCustomVariables)
+        {
+            return VariableInfo.AddNew(base.GetOutputVariableInfoList(includeCustomVariables), OutputVariableName);
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using System.Xml.Xsl;
@@ -75,5 +76,13 @@ namespace BarTender.Services.Integrations.Actions
       return XSL.ShouldSerializeDataSystem() || XSL.ShouldSerializeValue() || XSL.ShouldSerializeValueBytes();
     }
     #endregion // Public Methods (2)
+
+    /// <summary>
+    /// The variables the action sets when it runs, with those of the base.
+    /// </summary>
+    public override List<VariableInfo> GetOutputVariableInfoList(bool includeCustomVariables)
+    {
+      return VariableInfo.AddNew(base.GetOutputVariableInfoList(includeCustomVariables), TransformOutputVariable);
+    }
   } //class XslTransformAction
 }

@@ -224,6 +224,12 @@ namespace BarTender.Services.Integrations.Integrations {
         /// </summary>
         [System.Xml.Serialization.XmlEnumAttribute()]
         RegularExpression,
+        /// <summary>The Integration Builder's name for <see cref="RegularExpression"/>; XML keeps that one.</summary>
+        RegEx = RegularExpression,
+        /// <summary>The Integration Builder's name for <see cref="Wildcard"/>; XML keeps that one.</summary>
+        DosPattern = Wildcard,
+        /// <summary>The Integration Builder's name for <see cref="Wildcard"/>; XML keeps that one.</summary>
+        PlainText = Wildcard,
     }
     
     /// <summary>
@@ -243,6 +249,8 @@ namespace BarTender.Services.Integrations.Integrations {
         /// </summary>
         [System.Xml.Serialization.XmlEnumAttribute()]
         Attachments,
+        /// <summary>The Integration Builder's name for <see cref="Attachments"/>; XML keeps that one.</summary>
+        Attachment = Attachments,
     }
     
     /// <summary>
@@ -364,6 +372,17 @@ namespace BarTender.Services.Integrations.Integrations {
         [System.Xml.Serialization.XmlEnumAttribute()]
         [UserStringAttribute("text/plain")]
         PlainText,
+
+        /// <summary>
+        /// application/octet-stream
+        /// </summary>
+        [System.Xml.Serialization.XmlEnumAttribute()]
+        [UserStringAttribute("application/octet-stream")]
+        OctetStream,
+        /// <summary>The Integration Builder's name for <see cref="Json"/>; XML keeps that one.</summary>
+        JSON = Json,
+        /// <summary>The Integration Builder's name for <see cref="Xml"/>; XML keeps that one.</summary>
+        XML = Xml,
     }
     
     /// <summary>
@@ -407,6 +426,18 @@ namespace BarTender.Services.Integrations.Integrations {
         /// </summary>
         [System.Xml.Serialization.XmlEnumAttribute()]
         Weekly,
+        /// <summary>The Integration Builder's name for <see cref="Immediately"/>; XML keeps that one.</summary>
+        StartImmediately = Immediately,
+        /// <summary>The Integration Builder's name for <see cref="OneTime"/>; XML keeps that one.</summary>
+        StartOnDate = OneTime,
+        /// <summary>The Integration Builder's name for <see cref="Daily"/>; XML keeps that one.</summary>
+        EveryDay = Daily,
+        /// <summary>The Integration Builder's name for <see cref="Weekly"/>; XML keeps that one.</summary>
+        EveryWeek = Weekly,
+        /// <summary>The Integration Builder's name for <see cref="Monthly"/>; XML keeps that one.</summary>
+        EveryMonthOnDay = Monthly,
+        /// <summary>The Integration Builder's name for <see cref="MonthlyDayOfWeek"/>; XML keeps that one.</summary>
+        EveryMonthOnWeek = MonthlyDayOfWeek,
     }
     
     /// <summary>

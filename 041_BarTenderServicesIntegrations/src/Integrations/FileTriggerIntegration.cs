@@ -227,5 +227,24 @@ namespace BarTender.Services.Integrations.Integrations
     }
 
     #endregion //Public Methods (1)
+
+    /// <summary>
+    /// The detected file: its contents (the event data), name, path, folder and file storage site.
+    /// </summary>
+    protected override string[] TriggerVariableNames
+    {
+      get
+      {
+        return new[]
+        {
+          VariableNames.EventData,
+          VariableNames.FileName,
+          VariableNames.FileNameWithoutExtension,
+          VariableNames.FilePath,
+          VariableNames.FileFolder,
+          VariableNames.FileStorageSite,
+        };
+      }
+    }
   } //class FileTriggerIntegration
 }

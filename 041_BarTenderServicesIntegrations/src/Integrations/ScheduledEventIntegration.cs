@@ -129,5 +129,13 @@ namespace BarTender.Services.Integrations.Integrations
     DefaultValue(typeof(bool), "false")]
     public bool StopActionsAtDurationEnd { get; set; }
     #endregion //Public Properties (13) 
+
+    /// <summary>
+    /// A timed trigger brings no data: only the event's time and date.
+    /// </summary>
+    protected override string[] TriggerVariableNames
+    {
+      get { return new string[0]; }
+    }
   } //class ScheduledEventIntegration
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO.Ports;
 using System.Xml.Serialization;
 
@@ -71,6 +72,22 @@ namespace BarTender.Services.Integrations.Integrations
 		public System.IO.Ports.Handshake Handshake { get; set; }
 
 		#endregion
+
+		/// <summary>
+		/// Gets the baud rates a port can be set to, lowest first.
+		/// </summary>
+		public static List<int> ValidBaudRateList
+		{
+			get { return new List<int> { 110, 300, 600, 1200, 2400, 4800, 9600, 14400, 19200, 38400, 57600, 115200, 128000, 256000 }; }
+		}
+
+		/// <summary>
+		/// Gets the numbers of data bits a port can be set to (5 to 8).
+		/// </summary>
+		public static List<int> ValidDataBitsList
+		{
+			get { return new List<int> { 5, 6, 7, 8 }; }
+		}
 
 	}
 }

@@ -117,5 +117,21 @@ namespace BarTender.Services.Integrations.Integrations
       // Same rule as the welcome message: an empty or null message is omitted.
       return !string.IsNullOrEmpty(ResponseMessage);
     }
+
+    /// <summary>
+    /// The data received (as text and as bytes) and the port name.
+    /// </summary>
+    protected override string[] TriggerVariableNames
+    {
+      get
+      {
+        return new[]
+        {
+          VariableNames.EventData,
+          VariableNames.SerialPortContentsBytes,
+          VariableNames.SerialPortName,
+        };
+      }
+    }
   }
 }

@@ -235,5 +235,22 @@ namespace BarTender.Services.Integrations.Integrations
             // Same rule as WelcomeMessage: an empty response message is not written.
             return !String.IsNullOrEmpty(ResponseMessage);
         }
+
+        /// <summary>
+        /// The data received (as text and as bytes), the client's address and the port.
+        /// </summary>
+        protected override string[] TriggerVariableNames
+        {
+            get
+            {
+                return new[]
+                {
+                    VariableNames.EventData,
+                    VariableNames.SocketContentsBytes,
+                    VariableNames.SocketClientIPAddress,
+                    VariableNames.SocketPort,
+                };
+            }
+        }
     }
 }

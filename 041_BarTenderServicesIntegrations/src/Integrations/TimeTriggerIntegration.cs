@@ -62,5 +62,13 @@ namespace BarTender.Services.Integrations.Integrations
     }
 
     #endregion
+
+    /// <summary>
+    /// A timed trigger brings no data: only the event's time and date.
+    /// </summary>
+    protected override string[] TriggerVariableNames
+    {
+      get { return new string[0]; }
+    }
   } //class TimeTriggerIntegration
 }

@@ -78,6 +78,15 @@ namespace BarTender.Services.Integrations.Integrations
         [XmlAttribute, DefaultValue(true)]
         public bool SendResponseToClient { get; set; }
 
+        /// <summary>
+        /// The path of the URL the integration answers requests at, e.g. "/Integration/Orders/" for the
+        /// service name "Orders" (the name is escaped for the URL).
+        /// </summary>
+        public static string GetUrlPathPrefix(string serviceName)
+        {
+            return string.Format("/Integration/{0}/", Uri.EscapeDataString((serviceName ?? string.Empty).Trim('/')));
+        }
+
         #endregion
 
         /// <summary>
@@ -114,6 +123,34 @@ namespace BarTender.Services.Integrations.Integrations
             Name = Resources.DefaultValue_WebRequestIntegration_Name;
             TypeName = MakeIntegrationTypeName(Name);
             SendResponseToClient = true;
+        }
+
+        /// <summary>
+        /// The request received: its body (the event data), the client, the user and the URL.
+        /// </summary>
+        protected override string[] TriggerVariableNames
+        {
+            get
+            {
+                return new[]
+                {
+                    VariableNames.EventData,
+                    VariableNames.UserAgent,
+                    VariableNames.UserHostAddress,
+                    VariableNames.UserHostName,
+                    VariableNames.BodyContentType,
+                    VariableNames.HttpMethod,
+                    VariableNames.Url,
+                    VariableNames.UrlHost,
+                    VariableNames.UrlAbsolutePath,
+                    VariableNames.UrlAbsoluteUri,
+                    VariableNames.UrlPort,
+                    VariableNames.UrlPathAndQuery,
+                    VariableNames.ClientAddress,
+                    VariableNames.ClientPort,
+                    VariableNames.HttpUserName,
+                };
+            }
         }
     }
 }
