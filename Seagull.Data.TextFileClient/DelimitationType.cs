@@ -5,12 +5,24 @@ namespace Seagull.Data.TextFileClient
 	/// </summary>
 	public enum DelimitationType
 	{
-		Comma,
-		Tab,
-		SpaceBar,
+		/// <summary>
+		/// Commas, with no field in quotes.
+		/// </summary>
+		Commas,
+
+		/// <summary>
+		/// Tabs.
+		/// </summary>
+		Tabs,
+
+		/// <summary>
+		/// Commas, with fields in double quotes (a comma in quotes is part of the field).
+		/// </summary>
+		QuotesAndCommas,
+
 		/// <summary>
 		/// Another character, given apart.
 		/// </summary>
-		Custom
+		Consecutive
 	}
 }

@@ -8,7 +8,8 @@ namespace Seagull.Data.TextFileClient
 	/// Finds the delimiter of a text file and its number of fields from its first lines: the delimiter is
 	/// the first character, of comma, tab, the other punctuation of the first line and space, that splits
 	/// every line read into the same number (two or more) of fields. Delimiters between double quotes do not
-	/// count.
+	/// count. Commas give QuotesAndCommas when a line read has a double quote, else Commas; a tab gives Tabs,
+	/// any other delimiter Consecutive.
 	/// </summary>
 	public class TextFileAnalyzer
 	{
@@ -16,8 +17,8 @@ namespace Seagull.Data.TextFileClient
 		private readonly int _maxLines;
 
 		/// <param name="fileName">The text file.</param>
-		/// <param name="maxLines">How many of the file's non-empty lines are read at most.</param>
-		public TextFileAnalyzer(string fileName, int maxLines)
+		/// <param name="maxLines">How many of the file's non-empty lines are read at most; all by default.</param>
+		public TextFileAnalyzer(string fileName, int maxLines = int.MaxValue)
 		{
 			_fileName = fileName;
 			_maxLines = maxLines;
@@ -57,10 +58,9 @@ namespace Seagull.Data.TextFileClient
 
 				Delimiter = delimiter;
 				FieldCount = fieldCount;
-				Delimitation = delimiter == ',' ? DelimitationType.Comma
-							   : delimiter == '\t' ? DelimitationType.Tab
-							   : delimiter == ' ' ? DelimitationType.SpaceBar
-							   : DelimitationType.Custom;
+				Delimitation = delimiter == ',' ? (lines.Any(line => line.Contains('"')) ? DelimitationType.QuotesAndCommas : DelimitationType.Commas)
+							   : delimiter == '\t' ? DelimitationType.Tabs
+							   : DelimitationType.Consecutive;
 				return true;
 			}
 

@@ -15,7 +15,9 @@ namespace Seagull.IntegrationUI.Builder.Main.Responsibilities { internal static 
 namespace Seagull.IntegrationUI.Builder.Main.Services.Core { internal static class NamespaceMarker { } }
 namespace Seagull.IntegrationUI.Builder.Main.Support.Messages.Events { internal static class NamespaceMarker { } }
 namespace Seagull.IntegrationUI.Builder.Main.Utilities.Converters { internal static class NamespaceMarker { } }
+namespace Seagull.IntegrationUI.Builder.Main.Utilities.InterfaceImplementations.DataProviders.Client { internal static class NamespaceMarker { } }
 namespace Seagull.IntegrationUI.Builder.Main.Utilities.InterfaceImplementations.Utilities { internal static class NamespaceMarker { } }
+namespace Seagull.IntegrationUI.Builder.Main.Utilities.InterfaceImplementations.ValueConverters { internal static class NamespaceMarker { } }
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.AccountSetup { internal static class NamespaceMarker { } }
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Attributes { internal static class NamespaceMarker { } }
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls.Special { internal static class NamespaceMarker { } }
@@ -28,6 +30,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Logging.ActionLog { inte
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Manager { internal static class NamespaceMarker { } }
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Manager.Messages { internal static class NamespaceMarker { } }
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Wizards.NewIntegrationWizard.BasicFileTrigger { internal static class NamespaceMarker { } }
+namespace BarTender.Services.Integrations.References.Nomenclature { internal static class NamespaceMarker { } }
 namespace Seagull.IntegrationUI.Builder.Core.Variables { internal static class NamespaceMarker { } }
 namespace Seagull.Model.IntegrationBuilder { internal static class NamespaceMarker { } }
 namespace Seagull.HelperObjects.Caliburn.Micro { internal static class NamespaceMarker { } }

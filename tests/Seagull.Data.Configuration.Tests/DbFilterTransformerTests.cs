@@ -4,6 +4,7 @@ using Irony.Parsing;
 using Seagull.Data.Configuration.DataAccess;
 using Seagull.Data.Configuration.Interfaces;
 using Seagull.Data.Configuration.Model;
+using Seagull.Data.Configuration.Model.SchemaProviders;
 using Seagull.Data.Core;
 using Seagull.Data.GrammarTransformer.Grammars;
 using Seagull.Data.GrammarTransformer.Processor;
@@ -23,6 +24,10 @@ namespace Seagull.Data.Configuration.Tests
 			public ConnectionType DbConnectionType { get; set; }
 
 			public string ConnectionString { get; set; }
+
+			public string DataSource { get; set; }
+
+			public SchemaProvider SchemaProvider { get; set; }
 		}
 
 		private static RecordSetDescriptor RecordSet(ConnectionType type, string beginQuote = "[", string endQuote = "]")
@@ -84,8 +89,8 @@ namespace Seagull.Data.Configuration.Tests
 		}
 
 		[Theory]
-		[InlineData(ConnectionType.MySql)]
-		[InlineData(ConnectionType.Sqlite)]
+		[InlineData(ConnectionType.CustomDot_NET)]
+		[InlineData(ConnectionType.ODataSetup)]
 		public void SqlOfOtherConnectionTypesIsNotRead(ConnectionType type)
 		{
 			Assert.Null(ToCriteria("Name = 'x'", RecordSet(type)));

@@ -29,16 +29,17 @@ namespace Seagull.Data.Configuration.Tests
 			var analyzer = Analyzer("Name,City,Qty\r\n\r\n\"Smith, J\",\"Paris\",3\r\n\"Doe, A\",Rome,12\r\n");
 
 			Assert.True(analyzer.AnalyzeFile());
-			Assert.Equal(DelimitationType.Comma, analyzer.Delimitation);
+			Assert.Equal(DelimitationType.QuotesAndCommas, analyzer.Delimitation);
 			Assert.Equal(',', analyzer.Delimiter);
 			Assert.Equal(3, analyzer.FieldCount);
 		}
 
 		[Theory]
-		[InlineData("a\tb, c\tc\n1\t2\t3\n", DelimitationType.Tab, '\t', 3)]
-		[InlineData("a;b;c;d\n1;2,5;3;4\n", DelimitationType.Custom, ';', 4)]
-		[InlineData("a-b|c\n1|2\n", DelimitationType.Custom, '|', 2)]
-		[InlineData("a b\n1 2\n", DelimitationType.SpaceBar, ' ', 2)]
+		[InlineData("a,b\n1,2\n", DelimitationType.Commas, ',', 2)]
+		[InlineData("a\tb, c\tc\n1\t2\t3\n", DelimitationType.Tabs, '\t', 3)]
+		[InlineData("a;b;c;d\n1;2,5;3;4\n", DelimitationType.Consecutive, ';', 4)]
+		[InlineData("a-b|c\n1|2\n", DelimitationType.Consecutive, '|', 2)]
+		[InlineData("a b\n1 2\n", DelimitationType.Consecutive, ' ', 2)]
 		public void DelimiterSplittingEveryLineAlikeIsFound(string text, DelimitationType delimitation, char delimiter, int fieldCount)
 		{
 			var analyzer = Analyzer(text);

@@ -2,11 +2,11 @@ using System;
 
 namespace Seagull.IntegrationUI.Builder.Main.Utilities
 {
-    public class CheckCanExecuteNewActionHelper
+    public class CheckCanExecuteNewActionHelper<T>
     {
-        public Func<string, bool> Checker { get; set; }
+        public Func<T, bool> Checker { get; set; }
 
-        public bool this[string category]
+        public bool this[T category]
         {
             // With no Checker set, every category reports false.
             get { return Checker != null && Checker(category); }

@@ -15,7 +15,7 @@ using Seagull.Data.Configuration.Model;
 using Seagull.Data.Configuration.Model.SchemaProviders;
 using Seagull.Data.Configuration.Utility;
 using Seagull.Data.Databases;
-using Seagull.Data.RecordSet;
+using Seagull.Data.RecordSets;
 using Seagull.Data.XmlSerialization;
 using Seagull.Data.XmlSerialization.XmlSerializationUtility;
 using Seagull.Framework.Collections;

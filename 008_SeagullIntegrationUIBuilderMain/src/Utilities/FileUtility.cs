@@ -48,7 +48,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
             }
             else
             {
-                integrationFile = IntegrationFile.FromXML(file.ReadAllText(Encoding.UTF8, true));
+                integrationFile = IntegrationFile.FromXML(file.ReadAllText(Encoding.UTF8, null, true));
             }
 
             return integrationFile;
@@ -99,7 +99,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                 if (Librarian.RepositoryClientSupport.GetPathType(fileName) == Librarian.RepositoryClientSupport.PathType.Node)
                 {
                     return LibrarianClientSupport.SubmitFile(fileName, integrationFile.ToXML(), Encoding.UTF8,
-                        checkInLibrarinFile ? Librarian.SubmitType.CheckIn : Librarian.SubmitType.Submit);
+                        checkInLibrarinFile ? Librarian.SubmitType.Revision : Librarian.SubmitType.Draft);
                 }
 
                 return SaveIntegrationFile(RepositoryFile.FromPath(fileName, new RepositorySettings
@@ -173,7 +173,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
         /// </summary>
         /// <param name="folderName">folder path to be validated</param>
         /// <returns>empty string if folder not exist otherwise folderName will return</returns>
-        public static string ValidatePathExistence(string folderName)
+        public static string ValidatePathExistence(this string folderName)
         {
             try
             {

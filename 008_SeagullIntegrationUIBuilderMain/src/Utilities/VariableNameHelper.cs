@@ -12,7 +12,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
         /// </summary>
         /// <param name="input">Raw user name to be validated.</param>
         /// <returns>Validated name with the variable tag.</returns>
-        public static string ValidateVariableFormat(string input)
+        public static string ValidateVariableFormat(this string input)
         {
             // Strips %, space, quotes, semicolons and commas, so "my var;" becomes "myvar", which
             // is returned as "%myvar%".
@@ -38,7 +38,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
         /// </summary>
         /// <param name="input">Raw user name to be validated.</param>
         /// <returns>Validated name without the variable tag.</returns>
-        public static string ValidateVariableName(string input)
+        public static string ValidateVariableName(this string input)
         {
             // Check the entered input for invalid characters and omit them.
             return Regex.Replace(input, @"[% ""';,]", "");
@@ -68,7 +68,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
         /// </summary>
         /// <param name="variableName">Name of the variable.</param>
         /// <returns>Variable name without the tags.</returns>
-        public static string RemoveTags(string variableName)
+        public static string RemoveTags(this string variableName)
         {
             if (!string.IsNullOrEmpty(variableName))
             {

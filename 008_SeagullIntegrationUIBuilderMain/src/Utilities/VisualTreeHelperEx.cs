@@ -15,7 +15,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities {
         /// <param name="parent">The parent element to search children.</param>
         /// <param name="childName">The name of the child to search.</param>
         /// <returns>The first matching child, or null if none found.</returns>
-        public static T FindChild<T>(DependencyObject parent, string childName)
+        public static T FindChild<T>(this DependencyObject parent, string childName)
            where T : DependencyObject {
             // A null or empty name disables the name filter, so the first descendant of type T
             // matches.
@@ -33,7 +33,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities {
         /// <param name="parent">The parent element to search children.</param>
         /// <param name="predicate">The predicate to match the child element.</param>
         /// <returns>The first matching child, or null if none found.</returns>
-        public static T FindChild<T>(DependencyObject parent, Func<T, bool> predicate)
+        public static T FindChild<T>(this DependencyObject parent, Func<T, bool> predicate = null)
         where T : DependencyObject {
             // A null parent returns null, so recursing into a leaf needs no guard.
             if (parent is null) {
@@ -87,7 +87,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities {
         /// <param name="child">The child element to search parents.</param>
         /// <param name="predicate">The predicate to match the parent element.</param>
         /// <returns>The first matching parent, or null if none found.</returns>
-        public static T FindParent<T>(DependencyObject child, Func<T, bool> predicate = null)
+        public static T FindParent<T>(this DependencyObject child, Func<T, bool> predicate = null)
            where T : DependencyObject {
             // The starting element itself is never tested; only its ancestors are.
             if (child is null) {

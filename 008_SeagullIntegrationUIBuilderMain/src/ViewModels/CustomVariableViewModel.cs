@@ -185,7 +185,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
 
                         NotifyOfPropertyChange(() => Name);
                     },
-                    isSoftChange: true);
+                    updateCurrentValues: true);
             }
         }
 
@@ -207,7 +207,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
                         _type = settingValue;
                         NotifyOfPropertyChange(() => Type);
                     },
-                    isSoftChange: true);
+                    updateCurrentValues: true);
             }
         }
 
@@ -238,7 +238,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
 
                         _value = settingValue;
                         NotifyOfPropertyChange(() => Value);
-                    }, isSoftChange: true);
+                    }, updateCurrentValues: true);
             }
         }
 

@@ -498,7 +498,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
                     }
 
                     // Add to MRU
-                    Models.Core.DocumentModel.AddMostRecentlyUsedIntegration(Wizards.NewIntegrationWizard.IntegrationInfo.GetIntegrationInfo(finalIntegration), save: true);
+                    Models.Core.DocumentModel.AddMostRecentlyUsedIntegration(Wizards.NewIntegrationWizard.IntegrationInfo.GetIntegrationInfo(finalIntegration), addToFirst: true);
                 }
             }
         }

@@ -18,7 +18,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
 		/// optionsPageName must be non-empty. viewModel and viewContext are stored as given, even
 		/// when null.
 		/// </summary>
-		public IntegrationOptionsPage(string optionsPageName, IOptionsPageViewModel viewModel, string viewContext)
+		public IntegrationOptionsPage(string optionsPageName, IOptionsPageViewModel viewModel, string viewContext = null)
 		{
 			if (string.IsNullOrEmpty(optionsPageName))
 				throw new ArgumentNullException("OptionsPageName");

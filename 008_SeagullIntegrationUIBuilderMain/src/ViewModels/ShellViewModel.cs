@@ -26,6 +26,7 @@ using Seagull.Services.Integration.Management;
 using Seagull.Wpf;
 using Seagull.Wpf.Mvvm.Services;
 using Seagull.Framework.Logging;
+using IntegrationFile = BarTender.Services.Integrations.IntegrationFile;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels
 {
@@ -538,7 +539,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
             {
                 // The integration is added without starting a new document; HasIntegrations is
                 // notified so commands that depend on it refresh.
-                EditPageViewModel.NewIntegration(info, isStartingNew: false);
+                EditPageViewModel.NewIntegration(info, showWizard: false);
                 // New integrations can only be added when showing the Edit page.
                 NotifyOfPropertyChange(() => HasIntegrations);
 
@@ -642,6 +643,43 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
             {
                 return HasIntegrations;
             }
+        }
+
+        public void ExecuteNewTransformAction()
+        {
+            // Opens the new action wizard on the transform actions of the selected integration.
+            EditPageViewModel.SelectedIntegration.ExecuteNewAction(NewActionWizardViewModel.ActionCategoryKeyTransform);
+        }
+
+        public bool CanExecuteNewTransformAction
+        {
+            get
+            {
+                return EditPageViewModel != null && EditPageViewModel.SelectedIntegration != null
+                    && EditPageViewModel.SelectedIntegration.CanExecuteNewAction[NewActionWizardViewModel.ActionCategoryKeyTransform];
+            }
+        }
+
+        public void ExecuteManageIntegrations()
+        {
+            // The admin console's integrations page (its PageId).
+            ExecuteLaunchApplication("AdminConsole.exe /startpage=Integrations");
+        }
+
+        public bool CanExecuteManageIntegrations
+        {
+            get { return CanExecuteLaunchApplication["AdminConsole.exe"]; }
+        }
+
+        public void ExecuteManageDeployments()
+        {
+            // The admin console's deployment page (its PageId).
+            ExecuteLaunchApplication(@"AdminConsole.exe /startpage=Integrations\Deployment");
+        }
+
+        public bool CanExecuteManageDeployments
+        {
+            get { return CanExecuteLaunchApplication["AdminConsole.exe"]; }
         }
 
         //This method will launch an administrative application from Builder.
@@ -830,7 +868,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
 
                     if (EditPageViewModel != null)
                     {
-                        EditPageViewModel.NewIntegration(null, isStartingNew: true);
+                        EditPageViewModel.NewIntegration(null, showWizard: true);
                     }
 
                     ShowMainView = true;

@@ -25,6 +25,7 @@ using Seagull.IntegrationUI.Management.ViewModels;
 using Seagull.IntegrationUI.Messaging;
 using Seagull.Services.Integration.Management;
 using IntegrationFile = Seagull.Services.Integration.Management.IntegrationFile;
+using DeployMethod = BarTender.Services.Integrations.DeployMethod;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels
 {

@@ -54,6 +54,21 @@ namespace Seagull.IntegrationUI.Builder.Main.Views
         public static readonly RoutedUICommand NewPrintDocumentAction = new RoutedUICommand("NewPrintDocumentAction", "NewPrintDocumentAction", typeof(CustomCommands));
 
         /// <summary>
+        /// The ribbon's "Transform" button. Has no gesture; its text is the name literal.
+        /// </summary>
+        public static readonly RoutedUICommand NewTransformAction = new RoutedUICommand("NewTransformAction", "NewTransformAction", typeof(CustomCommands));
+
+        /// <summary>
+        /// The ribbon's "Integrations" button. Has no gesture; its text is the name literal.
+        /// </summary>
+        public static readonly RoutedUICommand ManageIntegrations = new RoutedUICommand("ManageIntegrations", "ManageIntegrations", typeof(CustomCommands));
+
+        /// <summary>
+        /// The ribbon's "Deployments" button. Has no gesture; its text is the name literal.
+        /// </summary>
+        public static readonly RoutedUICommand ManageDeployments = new RoutedUICommand("ManageDeployments", "ManageDeployments", typeof(CustomCommands));
+
+        /// <summary>
         /// Takes a <see cref="global::System.String"/> that points to the LibraryRelativeFilePath of the file to open.
         /// </summary>
         /// <value>The most recently used file path to open.</value>

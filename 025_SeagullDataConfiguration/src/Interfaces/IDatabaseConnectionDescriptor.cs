@@ -1,5 +1,6 @@
 namespace Seagull.Data.Configuration.Interfaces
 {
+    using Seagull.Data.Configuration.Model.SchemaProviders;
     using Seagull.Data.Core;
 
     /// <summary>   Describes the database connection of a record set. </summary>
@@ -10,5 +11,11 @@ namespace Seagull.Data.Configuration.Interfaces
 
         /// <summary>   Gets the connection string. </summary>
         string ConnectionString { get; }
+
+        /// <summary>   Gets the data source the connection string names (server, file or data source name). </summary>
+        string DataSource { get; }
+
+        /// <summary>   Gets the reader of the connection's tables. </summary>
+        SchemaProvider SchemaProvider { get; }
     }
 }

@@ -191,7 +191,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Models.Core
                     // Update the list of most recently used integrations and actions
                     if (_mainIntegrationFile != null)
                     {
-                        var integrationInfoList = SelectIntegrationViewModel.IntegrationInfoList;
+                        var integrationInfoList = IntegrationInfo.IntegrationInfoList;
                         var actionTypeInfoList = NewActionWizardViewModel.GetActionTypeInfoList("All");
 
                         // Entries are appended rather than moved to the front, so existing entries

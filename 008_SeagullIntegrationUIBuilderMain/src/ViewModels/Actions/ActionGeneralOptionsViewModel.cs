@@ -213,7 +213,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 
             switch (_action.RunType)
             {
-                case ActionRunType.ExecuteWhenLineConditionIsTrue:
+                case ActionRunType.UseSingleLineCondition:
                     // Create a default conditional expression the first time.
                     if (_singleLineConditionCriteria == null)
                     {
@@ -231,7 +231,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                     }
                     NotifyOfPropertyChange(() => SingleLineConditionCriteria);
                     break;
-                case ActionRunType.ExecuteWhenMultiLineConditionIsTrue:
+                case ActionRunType.UseMultiLineCondition:
                     // Create a default conditional expression the first time.
                     if (_multiLineConditionCriteria == null)
                     {
@@ -266,8 +266,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
         {
             // Actions whose run type has no condition are left untouched, and both criteria stay
             // null.
-            if (_action.RunType != ActionRunType.ExecuteWhenLineConditionIsTrue
-                && _action.RunType != ActionRunType.ExecuteWhenMultiLineConditionIsTrue)
+            if (_action.RunType != ActionRunType.UseSingleLineCondition
+                && _action.RunType != ActionRunType.UseMultiLineCondition)
                 return;
 
             if (_action.ConditionExpression == null)
@@ -289,7 +289,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
             }
             switch (_action.RunType)
             {
-                case ActionRunType.ExecuteWhenLineConditionIsTrue:
+                case ActionRunType.UseSingleLineCondition:
                     _singleLineConditionCriteria =
                         (VariableCriteria)_action.ConditionExpression;
                     // Expressions saved without a data type get the provider's default. It is
@@ -301,7 +301,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                             _singleLineConditionCriteria.VariableDataTypeString;
                     }
                     break;
-                case ActionRunType.ExecuteWhenMultiLineConditionIsTrue:
+                case ActionRunType.UseMultiLineCondition:
                     _multiLineConditionCriteria =
                         (VariableCriteria)_action.ConditionExpression;
                     if (string.IsNullOrWhiteSpace(_multiLineConditionCriteria.VariableDataTypeString))

@@ -27,7 +27,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
     /// Base view model for one action page in the options tree. It keeps the view-model tree in
     /// step with the backend action tree and routes edits through undo/redo.
     /// </summary>
-    public abstract class ActionViewModelBase : Screen, IOptionsPage, IDragable, IDropable, IHandle<IntegrationServiceStatusChangedMessage>
+    public abstract class ActionViewModelBase : Screen, IOptionsPage, IDragable, IDropable, IOptionsPageViewModel, IHandle<IntegrationServiceStatusChangedMessage>
     {
         #region Constructor
         public ActionViewModelBase(IntegrationAction integrationAction, IntegrationViewModelBase integrationViewModel)
@@ -546,7 +546,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                     // New GUIDs keep the pasted copy apart from its source. Log messages during a
                     // test are matched by GUID.
                     IntegrationFile.GenerateNewGUIDs(action);
-                    parentGroup.AddNewAction(action);
+                    parentGroup.AddNewAction(action, false);
                 }
             }
         }

@@ -158,7 +158,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                         NotifyOfPropertyChange(() => SelectedContentEncoding);
 
                     },
-                    isFirstDo: true, exceptionOccurredOnDo: false
+                    updateCurrentValues: true, isMinor: false
                     );
             }
         }
@@ -235,7 +235,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                     NotifyOfPropertyChange(() => SelectedMailContentType);
                     // EnableContentEncoding derives from ContentType, so it must be refreshed too.
                     NotifyOfPropertyChange(() => EnableContentEncoding);
-                }, isFirstDo: true, exceptionOccurredOnDo: false);
+                }, updateCurrentValues: true, isMinor: false);
             }
         }
 

@@ -65,7 +65,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 
             // Parsing must run before the media handling view model is created, because that view
             // model is given _mediaHandling and _printerName as filled in by the parse.
-            ParseBarTenderCommandLine(_btCommandlineAction.CommandLine);
+            ParseBarTenderCommandLine(_btCommandlineAction.CommandLine.Value);
 
             MediaHandlingViewModel = new Seagull.IntegrationUI.Builder.Main.ViewModels.Controls.MediaHandlingViewModel(_mediaHandling, _printerName, null)
                 {
@@ -1118,15 +1118,15 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
             {
                 var mediaHandlingString = new StringBuilder();
                 mediaHandlingString.AppendFormat("Action={0};Occurrence={1}", _mediaHandling.Action, _mediaHandling.Occurrence);
-                // Data item fields are written only for WaitForExecute with a non-blank name.
-                // NumberLabels is written only for WaitForPositionCheck. For example,
-                // Occurrence=WaitForPositionCheck with 3 labels gives
-                // "Action=...;Occurrence=WaitForPositionCheck;NumberLabels=3".
-                if (_mediaHandling.Occurrence == MediaHandlingOccurrence.WaitForExecute && !string.IsNullOrWhiteSpace(_mediaHandling.DataItemName))
+                // Data item fields are written only for AfterDataChange with a non-blank name.
+                // NumberLabels is written only for AfterNumberOfLabels. For example,
+                // Occurrence=AfterNumberOfLabels with 3 labels gives
+                // "Action=...;Occurrence=AfterNumberOfLabels;NumberLabels=3".
+                if (_mediaHandling.Occurrence == MediaHandlingOccurrence.AfterDataChange && !string.IsNullOrWhiteSpace(_mediaHandling.DataItemName))
                 {
                     mediaHandlingString.AppendFormat(";DataItemType={0};DataItemName={1};IgnoreCase={2}", _mediaHandling.DataItemType, _mediaHandling.DataItemName, _mediaHandling.IgnoreCase.ToString().ToLower());
                 }
-                else if (_mediaHandling.Occurrence == MediaHandlingOccurrence.WaitForPositionCheck)
+                else if (_mediaHandling.Occurrence == MediaHandlingOccurrence.AfterNumberOfLabels)
                 {
                     mediaHandlingString.AppendFormat(";NumberLabels={0}", _mediaHandling.NumberLables);
                 }

@@ -232,7 +232,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                         }
                         Condition = new CaseActionConditionIsAnyOf(list);
                         break;
-                    case CaseActionConditionType.Undefined:
+                    case CaseActionConditionType.None:
                         Condition = new CaseActionCondition();
                         break;
                 }

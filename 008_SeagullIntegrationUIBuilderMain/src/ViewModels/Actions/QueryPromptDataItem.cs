@@ -5,6 +5,7 @@ using System.Linq.Expressions;
 using System.Windows;
 using DevExpress.XtraEditors.DXErrorProvider;
 using Seagull.Framework.Undo;
+using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 {

@@ -172,7 +172,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                 {
                     // UTF-8 is used only when the root integration cannot be read as a serial port
                     // integration.
-                    ActionTextEncoding inBoundConnectionEncoding = ActionTextEncoding.Unicode_UTF8;
+                    ActionTextEncoding inBoundConnectionEncoding = ActionTextEncoding.UnicodeUTF8;
                     SerialPortIntegration serialPortIntegration = BackendHelper.FindRootIntegration(_action) as SerialPortIntegration;
                     if (serialPortIntegration != null)
                     {

@@ -17,7 +17,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
             : base(integrationAction, integrationViewModel)
         {
             _scriptAction = integrationAction;           
-            DataTargetSourceViewModel = new DataTargetSourceViewModel(_scriptAction.Script, _variableListProvider, isTextInput : true);
+            DataTargetSourceViewModel = new DataTargetSourceViewModel(_scriptAction.Script, _variableListProvider);
 
             // Null lists are replaced on the action itself, so the add, delete and lazy load below
             // can use them without null checks.

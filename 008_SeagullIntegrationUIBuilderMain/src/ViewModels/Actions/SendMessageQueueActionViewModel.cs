@@ -176,7 +176,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                 {
                     // The fallback writes UTF8 straight to the model, bypassing undo, so merely
                     // reading this property can change the action.
-                    _sendMessageQueueAction.QueueMessageEncoding = ActionTextEncoding.UTF8;
+                    _sendMessageQueueAction.QueueMessageEncoding = ActionTextEncoding.UnicodeUTF8;
                     return EncodingList.Single(p => p.Key == _sendMessageQueueAction.QueueMessageEncoding);
                 }
             }

@@ -35,7 +35,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                     Utility.GetPropertyName(() => _sendWebRequestAction.UserName),
                     Utility.GetPropertyName(() => _sendWebRequestAction.Password),
                     Utility.GetPropertyName(() => _sendWebRequestAction.Domain));
-            this.DataTargetSourceViewModel = new DataTargetSourceViewModel(_sendWebRequestAction.Source, _variableListProvider, isOptional: true, isInputSource: false);
+            this.DataTargetSourceViewModel = new DataTargetSourceViewModel(_sendWebRequestAction.Source, _variableListProvider, true, false);
             // Runs before the header view model is built, so that view model never sees case-only
             // duplicate keys.
             NormalizeSerializableStringDictionary(_sendWebRequestAction.Headers);

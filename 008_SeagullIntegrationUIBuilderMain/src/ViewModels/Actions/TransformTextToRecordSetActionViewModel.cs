@@ -22,7 +22,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
             : base(integrationAction, integrationViewModel)
         {            
             _textToRecordSetAction = integrationAction;                        
-            TextSourceViewModel = new DataTargetSourceViewModel(_textToRecordSetAction.Text, _variableListProvider, isTextInput: true);
+            TextSourceViewModel = new DataTargetSourceViewModel(_textToRecordSetAction.Text, _variableListProvider);
         }
 
         public PropertyChangedBase TextSourceViewModel { get; private set; }

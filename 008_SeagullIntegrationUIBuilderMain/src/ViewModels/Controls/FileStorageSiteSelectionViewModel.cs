@@ -154,7 +154,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
             }
             catch
             {
-               return FileEncodingList.Single(p => p.Key == ActionTextEncoding.UTF8);
+               return FileEncodingList.Single(p => p.Key == ActionTextEncoding.UnicodeUTF8);
             }
          }
          set

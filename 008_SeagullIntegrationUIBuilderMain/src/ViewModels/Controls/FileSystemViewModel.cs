@@ -542,7 +542,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
                         dropboxFileSystem.AccountName = cloudAccount.AccountName;
                         dropboxFileSystem.UrlAccountName = cloudAccount.UrlAccountName;
                         return dropboxFileSystem;
-                    case CloudStorageAccountType.Onedrive:
+                    case CloudStorageAccountType.OneDrive:
                         var onedriveFileSystem = new OneDriveFileSystem();
                         onedriveFileSystem.AccountName = cloudAccount.AccountName;
                         onedriveFileSystem.UrlAccountName = cloudAccount.UrlAccountName;

@@ -1,5 +1,6 @@
 using System;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
+using Seagull.IntegrationUI.Builder.Main.ViewModels.Actions;
 using System.ComponentModel;
 using Caliburn.Micro;
 using Seagull.Framework.Undo;

@@ -14,7 +14,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
         /// <summary>
         /// Get the value of property "Header Name".
         /// </summary>
-        public static string GetHeaderName(this global::BarTender.Services.Integrations.HttpClients.HttpRequestHeaderType value)
+        public static string GetHeaderName(this HttpRequestHeaderType value)
         {
             List<string> values = value.ToUserString().Split(',').ToList();
             // Split always returns at least one element, so index 0 exists even when there is no
@@ -25,7 +25,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
         /// <summary>
         /// Get Control Type for Property "DefaultValue".
         /// </summary>
-        public static HttpRequestHeaderControlType GetControlType(this global::BarTender.Services.Integrations.HttpClients.HttpRequestHeaderType value)
+        public static HttpRequestHeaderControlType GetControlType(this HttpRequestHeaderType value)
         {
             List<string> values = value.ToUserString().Split(',').ToList();
             if (values.Count > 1)
@@ -43,7 +43,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
         /// <summary>
         /// Get the value of property "DefaultValue". 
         /// </summary>
-        public static string GetDefaultValue(this global::BarTender.Services.Integrations.HttpClients.HttpRequestHeaderType value)
+        public static string GetDefaultValue(this HttpRequestHeaderType value)
         {
             List<string> values = value.ToUserString().Split(',').ToList();
             // An explicit third part wins over the control-type default, even when it is empty.
@@ -66,9 +66,9 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
             }
         }
 
-        public static global::BarTender.Services.Integrations.HttpClients.HttpRequestHeaderType? StringToHttpRequestHeaderType(string str)
+        public static HttpRequestHeaderType? StringToHttpRequestHeaderType(this string str)
         {
-            foreach (global::BarTender.Services.Integrations.HttpClients.HttpRequestHeaderType type in Enum.GetValues(typeof(global::BarTender.Services.Integrations.HttpClients.HttpRequestHeaderType)))
+            foreach (HttpRequestHeaderType type in Enum.GetValues(typeof(HttpRequestHeaderType)))
             {
                 // Only the header name is compared, with case sensitivity. The first enum value
                 // that matches wins, and null is returned if none matches.

@@ -72,7 +72,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
                         NotifyOfPropertyChange(() => MediaHandlingAction);
                         // CanUseMediaHandling depends on the action, so it is re-notified with it.
                         NotifyOfPropertyChange(() => CanUseMediaHandling);
-                    }, isSoftChange: true);
+                    }, updateCurrentValues: true);
             }
         }
 
@@ -90,7 +90,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
                         // Only swaps the list and notifies; the current action is not checked
                         // against the new list.
                         SetMediaHandlingActionCollection(settingValue);
-                    }, isSoftChange: true);
+                    }, updateCurrentValues: true);
             }
         }
 
@@ -117,7 +117,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
                     {
                         _mediaHandling.Occurrence = settingValue;
                         NotifyOfPropertyChange(() => MediaHandlingOccurrence);
-                    }, isSoftChange: true);
+                    }, updateCurrentValues: true);
             }
         }
 
@@ -135,7 +135,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
                     {
                         _mediaHandling.DataItemType = settingValue;
                         NotifyOfPropertyChange(() => MediaHandlingItemType);
-                    }, isSoftChange: true
+                    }, updateCurrentValues: true
                 );
             }
         }
@@ -154,7 +154,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
                     {
                         _mediaHandling.DataItemName = settingValue;
                         NotifyOfPropertyChange(() => MediaHandlingItemName);
-                    }, isSoftChange: true
+                    }, updateCurrentValues: true
                 );
             }
         }
@@ -173,7 +173,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
                     {
                         _mediaHandling.IgnoreCase = settingValue;
                         NotifyOfPropertyChange(() => CanIgnoreCase);
-                    }, isSoftChange: true
+                    }, updateCurrentValues: true
                 );
             }
         }
@@ -192,7 +192,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
                     {
                         _mediaHandling.NumberLables = settingValue;
                         NotifyOfPropertyChange(() => MediaHandlingPrintedItems);
-                    }, isSoftChange: true
+                    }, updateCurrentValues: true
                 );
             }
         }

@@ -111,7 +111,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
                     UpdateMoveToFolderPath();
                     NotifyOfPropertyChange(() => DetectionAction);
                 },
-                    applyChange: true);
+                    updateCurrentValues: true);
             }
         }
 
@@ -128,7 +128,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
                     _fileTriggerIntegration.DetectionExtension = settingValue;
                     NotifyOfPropertyChange(() => DetectionExtension);
                 },
-                    applyChange: true);
+                    updateCurrentValues: true);
             }
         }
 
@@ -145,7 +145,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
                     _fileTriggerIntegration.DetectionActionFileOperation = settingValue;
                     NotifyOfPropertyChange(() => DetectionActionFileOperation);
                 },
-                    applyChange: true);
+                    updateCurrentValues: true);
             }
         }
 
@@ -185,7 +185,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
 
                     NotifyOfPropertyChange(() => MoveToFolder);
                 },
-                    applyChange: true);
+                    updateCurrentValues: true);
             }
         }
 
@@ -205,7 +205,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
                         UpdateFailureMoveToFolderPath();
                         NotifyOfPropertyChange(() => FailureAction);
                     },
-                    applyChange: true);
+                    updateCurrentValues: true);
 
             }
         }
@@ -223,7 +223,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
                     _fileTriggerIntegration.FailureRenameExtension = settingValue;
                     NotifyOfPropertyChange(() => FailureRenameExtension);
                 },
-                    applyChange: true);
+                    updateCurrentValues: true);
             }
         }
 
@@ -240,7 +240,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
                     _fileTriggerIntegration.FailureActionFileOperation = settingValue;
                     NotifyOfPropertyChange(() => FailureActionFileOperation);
                 },
-                    applyChange: true);
+                    updateCurrentValues: true);
             }
         }
 
@@ -272,7 +272,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
 
                     NotifyOfPropertyChange(() => FailureMoveToFolder);
                 },
-                    applyChange: true);
+                    updateCurrentValues: true);
             }
         }
 
@@ -297,8 +297,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
                         _fileTriggerIntegration.Encoding = settingValue;
                         NotifyOfPropertyChange(() => Encoding);
                     },
-                            applyChange: true,
-                            refreshUI: false);
+                            updateCurrentValues: true,
+                            isMinor: false);
             }
         }
         #endregion
@@ -362,7 +362,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
                     }
 
                 },
-                applyChange: true);
+                updateCurrentValues: true);
             }
         }
 

@@ -369,10 +369,10 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations {
         /// Gets or sets which day of the week to run this integration.
         /// </summary>
         public WeekDays DaysOfWeek {
-            get { return ScheduledEventIntegrationEntity.DaysOfWeek; }
+            get { return (WeekDays)ScheduledEventIntegrationEntity.DaysOfWeek; }
             set {
                 UndoRedoOperation.SubmitAndExecute( DaysOfWeek, value, settingValue => {
-                    ScheduledEventIntegrationEntity.DaysOfWeek = settingValue;
+                    ScheduledEventIntegrationEntity.DaysOfWeek = (DaysOfTheWeek)settingValue;
 
                     NotifyOfPropertyChange( () => DaysOfWeek );
                 } );

@@ -142,7 +142,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
             var responseOptionsView = view as ResponseOptionsView;
             if (responseOptionsView != null)
             {
-                Views.Controls.InsertVariableControl.SetVariableListProvider(responseOptionsView, _responseVariableListProvider);
+                Seagull.IntegrationUI.Builder.Main.Views.Controls.InsertVariableControl.SetVariableListProvider(responseOptionsView, _responseVariableListProvider);
             }
         }
 

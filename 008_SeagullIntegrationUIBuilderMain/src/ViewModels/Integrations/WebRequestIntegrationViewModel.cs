@@ -57,9 +57,9 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
             // property's setter, and the two must stay identical.
             _responseVariableListProvider = new VariableListProvider(integration)
             {
-                Filter = _webRequestIntegration.ResponseWaitForCompletion ? VariableListProvider.VariableAvailableWhen.AfterOpenDataFileBeforeAction: VariableListProvider.VariableAvailableWhen.AfterOpenDataFile
+                Filter = _webRequestIntegration.ResponseWaitForCompletion ? VariableListProvider.VariableAvailableWhen.TriggerEventCompleted : VariableListProvider.VariableAvailableWhen.TriggerEventArrived
             };
-            ResponseDataSourceViewModel = new DataTargetSourceViewModel(_webRequestIntegration.ResponseData, _responseVariableListProvider, showTheDataFileItem: true, showGeneratedTemplateItem: false);
+            ResponseDataSourceViewModel = new DataTargetSourceViewModel(_webRequestIntegration.ResponseData, _responseVariableListProvider, false, false);
             // Seeds the list for the stored format; the ResponseFormat setter swaps it afterwards.
             SourceTypes = GetSourceItemList(_webRequestIntegration.ResponseFormat);
         }
@@ -257,7 +257,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
                     _webRequestIntegration.ResponseWaitForCompletion = settingValue;
                     // Keeps the variables offered in the response view in step with this setting.
                     // It is the same mapping as in the constructor.
-                    _responseVariableListProvider.Filter = settingValue ? VariableListProvider.VariableAvailableWhen.AfterOpenDataFileBeforeAction : VariableListProvider.VariableAvailableWhen.AfterOpenDataFile;
+                    _responseVariableListProvider.Filter = settingValue ? VariableListProvider.VariableAvailableWhen.TriggerEventCompleted : VariableListProvider.VariableAvailableWhen.TriggerEventArrived;
                     NotifyOfPropertyChange(() => ResponseWaitForCompletion);
                 });
             }

@@ -13,8 +13,17 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Messages {
 			_integrationGUID = integrationGUID;
 		}
 
+		/// <summary>
+		/// An update naming the property of the integration that changed.
+		/// </summary>
+		public IntegrationChangeMessage(ChangeType changeType, Guid integrationGUID, string updatedPropertyName)
+			: this(changeType, integrationGUID) {
+			UpdatedPropertyName = updatedPropertyName;
+		}
+
 		public Guid IntegrationGUID { get { return _integrationGUID; } }
 		public ChangeType Type { get { return _changeType; } }
+		public string UpdatedPropertyName { get; private set; }
 
 		/// <summary>
 		/// New starts at 0; the others follow in declaration order.

@@ -40,7 +40,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Actions
     private void MailAttachmentSource_NewItemInserted(object sender, MailAttachmentSourceInsertedEventArgs e)
     {
       // Only file attachments open the editor straight away.
-      if (e.NewItem.AttachmentSourceType != MailAttachmentSourceType.File)
+      if (e.NewItem.AttachmentSourceType != MailAttachmentSourceType.ExternalFile)
         return;
 
       // The column is looked up by property name, so it must match the ContentValue FieldName

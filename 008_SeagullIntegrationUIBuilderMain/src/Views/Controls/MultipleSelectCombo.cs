@@ -16,7 +16,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
       public MultipleSelectCombo()
       {
          CustomDisplayText += OnCustomDisplayText;
-         DisplaySelectAll = Resources.ScheduledEventIntegration_SelectAll;
+         DisplaySelectAll = Properties.Resources.ScheduledEventIntegration_SelectAll;
       }
 
       public string DisplaySelectAll { get; set; }

@@ -95,6 +95,19 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
         /// last non-blank value if the user leaves the box blank.
         /// </summary>
         public bool AllowNullSelectedVariable { get; set; }
+
+        /// <summary>
+        /// Type of the variable the box is meant for, as the views name it ("String",
+        /// "DoubleWord"). The drop-down list is built by UpdateItemsSource and does not filter on it.
+        /// </summary>
+        public static readonly DependencyProperty VariableTypeProperty =
+            DependencyProperty.Register("VariableType", typeof(string), typeof(VariableComboBox), new PropertyMetadata(null));
+
+        public string VariableType
+        {
+            get { return (string)GetValue(VariableTypeProperty); }
+            set { SetValue(VariableTypeProperty, value); }
+        }
         #endregion
         /// <summary>
         /// One drop-down item. A null Name marks a separator line, and IsToOpenVariableDialog marks

@@ -324,7 +324,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
         private void UpdateCriteria()
         {
             var criteriaOperatorView = new NodeToCriteriaProcessorNoGroupCombine().Process(RootNode);
-            string variableDataTypeString = GetVariableDataTypeString(criteriaOperatorView).ToVariableDataTypeString();
+            string variableDataTypeString = ActionConditionExpression.ToVariableDataTypeString(GetVariableDataTypeString(criteriaOperatorView));
             if (!object.Equals(VariableCriteria.CriteriaOperator, criteriaOperatorView) || VariableCriteria.VariableDataTypeString != variableDataTypeString)
             {
                 VariableCriteria = new VariableCriteria(CriteriaOperator.Clone(criteriaOperatorView), variableDataTypeString);
@@ -474,7 +474,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
             }
 
             ObservableObject<VariableDataType> variableDataType;
-            foreach (var pair in variableDataTypeString.ToVariableDataTypeEnumerable())
+            foreach (var pair in ActionConditionExpression.ToVariableDataTypeEnumerable(variableDataTypeString))
             {
                 variableDataType = null;
                 this._variableDataTypeDictionary.TryGetValue(pair.Key, out variableDataType);

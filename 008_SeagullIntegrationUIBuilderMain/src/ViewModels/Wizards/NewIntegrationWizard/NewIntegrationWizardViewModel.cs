@@ -32,9 +32,11 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Wizards.NewIntegrationWi
         {
             var selectIntegrationViewModel = new SelectIntegrationViewModel()
             {
-                SelectedIntegrationInfo = selectedIntegrationInfo, 
                 FinishEventTrigger = () => Finish()
             };
+            // The page lists its own entries; the one of the same integration type is selected.
+            selectIntegrationViewModel.SelectedIntegrationInfo = selectIntegrationViewModel.IntegrationInfoList.Find(
+                info => selectedIntegrationInfo != null && info.Type == selectedIntegrationInfo.Type);
 
             _wizardPages.Add(selectIntegrationViewModel);
         }

@@ -18,7 +18,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Integrations.ScheduledEventIn
                 new UIPropertyMetadata(MonthDays.Day01, OnDaysChanged));
         public static readonly DependencyProperty SelectedMonthsProperty =
             DependencyProperty.Register("SelectedMonths", typeof(global::BarTender.Services.Integrations.Integrations.Months), typeof(MonthDaysComboBox),
-                new UIPropertyMetadata(global::BarTender.Services.Integrations.Integrations.Months.Jan, OnMonthsChanged));
+                new UIPropertyMetadata(global::BarTender.Services.Integrations.Integrations.Months.January, OnMonthsChanged));
 
         /// <summary>
         /// This is the largest day any selected month can have; it decides whether 29, 30 and 31

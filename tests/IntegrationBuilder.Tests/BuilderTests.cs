@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Caliburn.Micro;
+using Seagull.IntegrationUI.Builder.Main.Models.Core;
+using Seagull.IntegrationUI.Builder.Main.Utilities;
+using Seagull.IntegrationUI.Builder.Main.ViewModels;
+using Seagull.Security;
+using Seagull.Wpf.Mvvm.Services;
+using Xunit;
+
+namespace IntegrationBuilder.Tests
+{
+    /// <summary>
+    /// What of the integration builder runs without WPF: the program's command line, the rules of
+    /// the command line print action, the month days of scheduled integrations, the web request
+    /// status codes, default names and member names, and the recent file list. Screens are followed
+    /// through the code only.
+    /// </summary>
+    public class BuilderTests
+    {
+        private class Notifications : INotification
+        {
+            public readonly List<string> Messages = new List<string>();
+
+            public NotificationResult Notify(string notificationMessage, string title = null, NotificationResultOption option = NotificationResultOption.Ok,
+                                             NotificationImage resultImage = NotificationImage.None, NotificationResult defaultResult = NotificationResult.None)
+            {
+                Messages.Add(notificationMessage);
+                return defaultResult;
+            }
+        }
+
+        [Fact]
+        public void DeployOnScheduleOpensTheConsoleOnlyForUsersAllowedToAdministerIntegrations()
+        {
+            // The shell opens the administration console only when the deploy page agrees.
+            string securityFile = SecurityManager.LocalSecurityFile;
+            string saved = File.Exists(securityFile) ? File.ReadAllText(securityFile) : null;
+            var notifications = new Notifications();
+            IoC.GetInstance = (service, key) => service == typeof(INotification) ? notifications : null;
+            try
+            {
+                // Security not set up: every right is granted.
+                File.Delete(securityFile);
+                Assert.True(new DeployPageViewModel().DeployOnSchedule());
+                Assert.Empty(notifications.Messages);
+
+                // Security on, no right granted to anyone: the page says why and refuses.
+                Directory.CreateDirectory(Path.GetDirectoryName(securityFile));
+                File.WriteAllText(securityFile, "<Security Enabled=\"True\"><SecurityOptions AllowLoginOverride=\"False\" /><UserRights /></Security>");
+                File.SetLastWriteTimeUtc(securityFile, DateTime.UtcNow.AddMinutes(1));
+                Assert.False(new DeployPageViewModel().DeployOnSchedule());
+                Assert.Contains(notifications.Messages, message => !string.IsNullOrEmpty(message));
+            }
+            finally
+            {
+                File.Delete(securityFile);
+                if (saved != null)
+                {
+                    File.WriteAllText(securityFile, saved);
+                }
+            }
+        }
+
+        [Fact]
+        public void StartupCommandLineReadsTheFileHandedOnToANewInstance()
+        {
+            // As AppBootstrapper hands a further file to a new instance and then parses its arguments.
+            IDictionary<string, string[]> args = CommandLine.ParseCommandLineArgs(
+                new[] { @"IntegrationFile=C:\Jobs\Orders.btin", "/nosplash" }, "/", true);
+
+            Assert.True(args.ContainsKey("NoSplash"));
+            Assert.Equal(@"C:\Jobs\Orders.btin", args["integrationfile"].Single().Trim());
+        }
+
+        [Fact]
+        public void StartupCommandLineKeepsLibraryPathsAndTheFirstOfRepeatedSwitches()
+        {
+            IDictionary<string, string[]> args = CommandLine.ParseCommandLineArgs(
+                new[] { "/IntegrationFile=lib://Orders.btin", "/INTEGRATIONFILE=second.btin" }, "/", true);
+
+            Assert.Equal("lib://Orders.btin", args["IntegrationFile"].Single().Trim());
+        }
+
+        [Theory]
+        [InlineData("/F=\"C:\\Labels\\Box Label.btw\" /P /C=3 /S=2 /CLOSE")]
+        [InlineData("/S /X @more.txt")]
+        [InlineData("/MediaHandling=\"Action=PageBreak;Occurrence=AfterEveryPage;NumberLabels=5;IgnoreCase=true\"")]
+        [InlineData("")]
+        public void PrintCommandLineAcceptsKnownParameters(string commandLine)
+        {
+            BTCommandLineParameters.Validate(commandLine);
+            Assert.True(BTCommandLineParameters.TryValidate(commandLine));
+        }
+
+        [Theory]
+        [InlineData("/XYZ=1")]
+        [InlineData("/P=3")]
+        [InlineData("/C")]
+        [InlineData("Labels.btw")]
+        [InlineData("/MediaHandling=\"NumberLabels=five\"")]
+        [InlineData("/MediaHandling=\"Color=Red\"")]
+        public void PrintCommandLineRefusesUnknownOrMalformedParameters(string commandLine)
+        {
+            Assert.False(BTCommandLineParameters.TryValidate(commandLine));
+        }
+
+        [Fact]
+        public void PrintCommandLineParameterKeepsTheQuotesOfItsValue()
+        {
+            KeyValuePair<string, string> parameter = BTCommandLineParameters.ParseOneParameter("/PRN=\"Office \"\"A\"\"\"");
+
+            Assert.Equal("PRN", parameter.Key);
+            Assert.Equal("\"Office \"\"A\"\"\"", parameter.Value);
+        }
+
+        [Fact]
+        public void MonthDaysConvertToTheStoredDayNumbersAndBack()
+        {
+            MonthDays days = TimeUnitsHelp.ConvertToMonthDays(new[] { 31, 1, 15, 32, 0, 40 });
+
+            Assert.Equal(MonthDays.Day01 | MonthDays.Day15 | MonthDays.Day31 | MonthDays.DayLast, days);
+            Assert.Equal(new[] { 1, 15, 31, 32 }, days.ConvertToIntegerDays());
+            Assert.Empty(MonthDays.None.ConvertToIntegerDays());
+        }
+
+        [Theory]
+        [InlineData("200-206,300,305-307", true)]
+        [InlineData(" 200 , 404 ", true)]
+        [InlineData("", true)]
+        [InlineData("206-200", false)]
+        [InlineData("200,,300", false)]
+        [InlineData("OK", false)]
+        [InlineData("99", false)]
+        [InlineData("200-300-400", false)]
+        public void WebRequestSuccessfulStatusCodes(string codes, bool valid)
+        {
+            Assert.Equal(valid, HttpStatusCodes.IsSuccessfulStatusCodesValid(codes));
+        }
+
+        [Fact]
+        public void DefaultNamesSkipTheNamesTaken()
+        {
+            var taken = new HashSet<string> { "Accept", "Accept (2)" };
+
+            Assert.Equal("Accept (3)", Utility.GetNextDefaultName("Accept", "Accept ({0})", taken.Contains));
+            Assert.Equal("Age", Utility.GetNextDefaultName("Age", "Age ({0})", taken.Contains));
+        }
+
+        private class Page
+        {
+            public string Title { get; set; }
+
+            public void ExecuteCopyIntegration()
+            {
+            }
+        }
+
+        [Fact]
+        public void MemberNamesComeFromExpressions()
+        {
+            var page = new Page();
+
+            Assert.Equal("Title", Utility.GetPropertyName(() => page.Title));
+            Assert.Equal("ExecuteCopyIntegration", Utility.GetMethodName<Page>(x => x.ExecuteCopyIntegration()));
+        }
+
+        [Fact]
+        public void RecentListKeepsEachFileOnceNewestFirstAndDropsOldUnpinnedFilesWhenRead()
+        {
+            var list = new RecentList();
+            list.AddItem(@"C:\Jobs\a.btin");
+            list.AddItem(@"C:\Jobs\b.btin");
+            list.AddItem(@"C:\Jobs\a.btin");
+            Assert.Equal(new[] { @"C:\Jobs\b.btin", @"C:\Jobs\a.btin" }, list.Select(item => item.Path));
+
+            for (int index = 0; index < 30; index++)
+            {
+                list.AddItem(@"C:\Jobs\" + index + ".btin");
+            }
+            list.Single(item => item.Path == @"C:\Jobs\a.btin").IsPinned = true;
+
+            RecentList read = RecentList.FromXML(list.ToXML());
+
+            Assert.Equal(25, read.Count);
+            Assert.Contains(read.PinnedItems, item => item.Path == @"C:\Jobs\a.btin");
+            Assert.Equal(@"C:\Jobs\29.btin", read.First().Path);
+            Assert.DoesNotContain(read, item => item.Path == @"C:\Jobs\b.btin");
+        }
+    }
+}
