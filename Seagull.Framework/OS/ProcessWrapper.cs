@@ -106,6 +106,8 @@ namespace Seagull.Framework.OS
 			process.Exited += OnProcessExited;
 			_jobObject?.AddProcess(process);
 			IsStarted = true;
+			// Tells listeners the rights the program now runs with, also when they did not change.
+			OnPropertyChanged("IsElevated");
 		}
 
 		/// <summary>
