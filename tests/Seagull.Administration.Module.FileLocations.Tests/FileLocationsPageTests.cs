@@ -14,8 +14,6 @@ using Seagull.Administration.ViewModels;
 using Seagull.Librarian.LocationSetup;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Seagull.Administration.Module.FileLocations.Tests
 {
     /// <summary>

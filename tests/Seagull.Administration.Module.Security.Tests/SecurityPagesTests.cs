@@ -17,8 +17,6 @@ using Seagull.Wpf.Controls;
 using Seagull.Wpf.Mvvm.Services;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Seagull.Administration.Module.Security.Tests
 {
     /// <summary>

@@ -18,8 +18,6 @@ using Seagull.IO;
 using Seagull.Wpf.Mvvm.Services;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Seagull.Administration.Module.SystemDb.Tests
 {
     /// <summary>

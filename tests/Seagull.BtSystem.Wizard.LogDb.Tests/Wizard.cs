@@ -5,9 +5,6 @@ using Microsoft.Win32;
 using Seagull.BtSystem.DataAccess.SqlClient;
 using Xunit;
 
-// The wizard keeps its state in singletons, as the program does: one test at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Seagull.BtSystem.Wizard.LogDb.Tests
 {
     /// <summary>

@@ -14,7 +14,7 @@ namespace Seagull.Data.Configuration.Tests
 {
 	/// <summary>
 	/// The filter of a record set, turned from the filter editor's criteria into the connection's SQL and
-	/// back. No database server runs here, so the providers cannot be asked and the connections' literal delimiters are the defaults; the
+	/// back. No database server runs here, so the connections have no connection string, their providers are not asked and their literal delimiters are the defaults; the
 	/// providers' own delimiters are taken through the grammar as DbFilterTransformer builds it.
 	/// </summary>
 	public class DbFilterTransformerTests
@@ -34,7 +34,7 @@ namespace Seagull.Data.Configuration.Tests
 		{
 			return new RecordSetDescriptor
 			{
-				Connection = new Connection { DbConnectionType = type, ConnectionString = "Data Source=127.0.0.1,1;Connect Timeout=1" },
+				Connection = new Connection { DbConnectionType = type },
 				SyntaxHelper = new SyntaxHelper { BeginQuote = beginQuote, EndQuote = endQuote }
 			};
 		}

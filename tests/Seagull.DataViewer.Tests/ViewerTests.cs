@@ -11,9 +11,6 @@ using Seagull.BtSystem.Support;
 using Seagull.Security;
 using Xunit;
 
-// The viewer's settings (options file, registry key, licence) are one per process.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Seagull.DataViewer.Tests
 {
     /// <summary>

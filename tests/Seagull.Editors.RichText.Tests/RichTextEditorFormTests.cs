@@ -7,8 +7,6 @@ using System.Windows.Forms;
 using DevExpress.XtraBars;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Seagull.Editors.RichText.Tests
 {
 	/// <summary>

@@ -9,8 +9,6 @@ using Microsoft.Win32;
 using Seagull.BtSystem.Support;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Seagull.Editors.Script.Tests
 {
 	/// <summary>

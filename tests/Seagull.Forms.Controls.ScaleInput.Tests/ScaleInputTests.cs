@@ -7,9 +7,6 @@ using Seagull.Forms.Controls.ScaleStyles;
 using Xunit;
 using ScaleInputControl = Seagull.Forms.Controls.ScaleInput;
 
-// Mono's WinForms runs one message loop per X connection, so the form tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Seagull.Forms.Controls.Gauges.Tests
 {
 	public class ScaleInputTests

@@ -7,9 +7,6 @@ using DevExpress.XtraGrid.Views.Grid;
 using Seagull.Data;
 using Xunit;
 
-// Mono's WinForms runs one message loop per X connection, so the form tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Seagull.Forms.Controls.Tests
 {
 	public class RecordPickerTests

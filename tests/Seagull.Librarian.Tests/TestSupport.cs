@@ -7,8 +7,6 @@ using Seagull.Librarian.LocationSetup;
 using Seagull.Security;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Seagull.Librarian.Tests
 {
 	[CollectionDefinition("Machine files")]

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 
-// The tests answer the dialogs a form opens by looking at every open form, so they run one at a time.
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Seagull.Scales.Configuration.Tests
 {
 	/// <summary>Depots as the host would hand them over, and helpers to answer the dialogs a form opens.</summary>

@@ -5,8 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Seagull.Security.Configuration.Tests
 {
 	/// <summary>

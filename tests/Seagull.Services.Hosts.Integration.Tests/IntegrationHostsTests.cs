@@ -12,8 +12,6 @@ using Seagull.Services.Integration.Contracts.Messaging;
 using Seagull.Services.Integration.Server;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Seagull.Services.Hosts.Integration.Tests
 {
 	/// <summary>

@@ -13,8 +13,6 @@ using Seagull.Services.PrintScheduler.Contracts;
 using Seagull.Services.PrintScheduler.Server.Data;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Seagull.Services.Hosts.PrintScheduler.Tests
 {
     /// <summary>

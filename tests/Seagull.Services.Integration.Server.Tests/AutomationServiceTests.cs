@@ -5,8 +5,6 @@ using BarTender.Services.Integrations.Actions;
 using Seagull.Services.Integration.Contracts;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Seagull.Services.Integration.Server.Tests
 {
 	/// <summary>

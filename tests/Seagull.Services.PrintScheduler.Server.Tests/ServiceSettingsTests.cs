@@ -3,8 +3,6 @@ using System.IO;
 using Seagull.Services.PrintScheduler.Server.Data;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Seagull.Services.PrintScheduler.Server.Tests
 {
     /// <summary>

@@ -8,9 +8,6 @@ using Seagull.Services.StorageSite.Contracts;
 using Seagull.Services.StorageSite.Server.AccountStorageBackends;
 using Xunit;
 
-// The account file path of LocalFile is shared by all its instances.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Seagull.Services.StorageSite.Server.Tests
 {
     /// <summary>
