@@ -56,11 +56,6 @@ namespace Seagull.IntegrationUI.Messaging
 
         public List<string> ServiceSourcesToWatch { get; private set; }
 
-        public bool IsStarted
-        {
-            get { return _host != null; }
-        }
-
         /// <summary>
         /// Opens the message queue of this watcher and subscribes; does nothing when started.
         /// A server that does not answer is subscribed to by a later ping.

@@ -87,24 +87,6 @@ namespace Seagull.Editors.RichText
             set { ribbonGroupDimensions_Columns.EditValue = value; }
         }
 
-        public decimal ObjectWidth
-        {
-            get { return Convert.ToDecimal(ribbonGroupDimensions_Width.EditValue ?? 0, CultureInfo.InvariantCulture); }
-            set { ribbonGroupDimensions_Width.EditValue = value; }
-        }
-
-        public decimal ObjectHeight
-        {
-            get { return Convert.ToDecimal(ribbonGroupDimensions_Height.EditValue ?? 0, CultureInfo.InvariantCulture); }
-            set { ribbonGroupDimensions_Height.EditValue = value; }
-        }
-
-        public decimal ColumnSpacing
-        {
-            get { return Convert.ToDecimal(ribbonGroupDimensions_ColumnSpacing.EditValue ?? 0, CultureInfo.InvariantCulture); }
-            set { ribbonGroupDimensions_ColumnSpacing.EditValue = value; }
-        }
-
         /// <summary>
         /// True when the object keeps a fixed size (height, columns and column spacing apply);
         /// otherwise it grows with its text.

@@ -29,11 +29,6 @@ namespace Seagull.Librarian.Core.DataAccess
 			}
 		}
 
-		public DbConnection Connection
-		{
-			get { return _connection; }
-		}
-
 		/// <summary>
 		/// A command on this connection; <paramref name="parameters"/> are pairs of name and value
 		/// (null is sent as DBNull).

@@ -59,11 +59,6 @@ namespace Seagull.Editors.Script
         public event EventHandler<EditorCaratPositionChangedEventArgs> EditorCaratPositionChanged;
         public event EventHandler ScriptLibraryStatusChanged;
 
-        /// <summary>
-        /// Raised by the editor's Test Script command (F7) for the host to check the script.
-        /// </summary>
-        public event EventHandler<ScriptEditorEventArgs> TestScriptClicked;
-
         #endregion
 
         #region Constructor
@@ -81,7 +76,6 @@ namespace Seagull.Editors.Script
             _editor.DocumentChanged += Editor_DocumentChanged;
             _editor.CaratPositionChanged += (sender, e) => Raise(EditorCaratPositionChanged, e);
             _editor.ProtectedChanged += (sender, e) => IsProtected = e.IsProtected;
-            _editor.TestScriptClicked += (sender, e) => Raise(TestScriptClicked, e);
 
             _libraryOptions = new ScriptLibrariesFolderOptionsUserControl(this);
             _libraryOptions.Visible = false;
