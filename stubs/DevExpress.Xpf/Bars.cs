@@ -28,12 +28,6 @@ namespace DevExpress.Xpf.Bars
 
     public class ItemClickEventArgs : RoutedEventArgs
     {
-        public ItemClickEventArgs(BarItem item, BarItemLink link)
-        {
-            Item = item;
-            Link = link;
-        }
-
         public BarItem Item { get; private set; }
 
         public BarItemLink Link { get; private set; }
@@ -41,7 +35,7 @@ namespace DevExpress.Xpf.Bars
 
     public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
 
-    /// <summary>A command shown in bars, menus and ribbons through links; clicking runs <see cref="Command"/> and raises ItemClick.</summary>
+    /// <summary>A command shown in bars, menus and ribbons through links.</summary>
     public abstract class BarItem : FrameworkContentElement
     {
         public static readonly DependencyProperty ContentProperty = Dp.Register<BarItem, object>("Content");
@@ -104,22 +98,6 @@ namespace DevExpress.Xpf.Bars
         }
 
         public event ItemClickEventHandler ItemClick;
-
-        /// <summary>Clicks the item: raises ItemClick here and on the bar manager holding it, then runs the command.</summary>
-        public void PerformClick()
-        {
-            var args = new ItemClickEventArgs(this, null);
-            if (ItemClick != null)
-                ItemClick(this, args);
-            var manager = LogicalTreeHelper.GetParent(this) as BarManager;
-            if (manager != null)
-                manager.RaiseItemClick(args);
-            var routed = Command as RoutedCommand;
-            if (routed != null)
-                routed.Execute(CommandParameter, Parent as IInputElement);
-            else if (Command != null && Command.CanExecute(CommandParameter))
-                Command.Execute(CommandParameter);
-        }
     }
 
     public class BarButtonItem : BarItem
@@ -222,8 +200,7 @@ namespace DevExpress.Xpf.Bars
     }
 
     /// <summary>
-    /// Holds the bar items of the element it wraps (<see cref="Items"/>) and raises ItemClick for any of them;
-    /// DXContextMenu attaches a popup menu to an element.
+    /// Holds the bar items of the element it wraps (<see cref="Items"/>); DXContextMenu attaches a popup menu to an element.
     /// </summary>
     public class BarManager : Decorator
     {
@@ -263,12 +240,6 @@ namespace DevExpress.Xpf.Bars
         public static void SetDXContextMenu(UIElement element, PopupMenu value)
         {
             element.SetValue(DXContextMenuProperty, value);
-        }
-
-        internal void RaiseItemClick(ItemClickEventArgs args)
-        {
-            if (ItemClick != null)
-                ItemClick(this, args);
         }
     }
 

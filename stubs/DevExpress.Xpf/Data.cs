@@ -26,12 +26,6 @@ namespace DevExpress.XtraEditors.DXErrorProvider
     /// <summary>An error message and its severity, filled in by <see cref="IDXDataErrorInfo"/>.</summary>
     public class ErrorInfo
     {
-        public ErrorInfo()
-        {
-            ErrorText = string.Empty;
-            ErrorType = ErrorType.None;
-        }
-
         public string ErrorText { get; set; }
 
         public ErrorType ErrorType { get; set; }

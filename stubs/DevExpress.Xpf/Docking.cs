@@ -15,8 +15,6 @@ namespace DevExpress.Xpf.Docking
     /// <summary>An item of a dock layout: closed items are hidden, collapsed ones shrunk to a tab.</summary>
     public abstract class BaseLayoutItem : ContentControl
     {
-        public static readonly DependencyProperty CaptionProperty = Dp.Register<BaseLayoutItem, object>("Caption");
-
         public static readonly DependencyProperty IsClosedProperty = Dp.Register<BaseLayoutItem, bool>("IsClosed", false,
             (d, e) => ((BaseLayoutItem)d).Visibility = (bool)e.NewValue ? Visibility.Collapsed : Visibility.Visible);
 
@@ -27,12 +25,6 @@ namespace DevExpress.Xpf.Docking
         public static readonly DependencyProperty IsAutoHiddenProperty = Dp.Register<BaseLayoutItem, bool>("IsAutoHidden");
 
         public static readonly DependencyProperty IsControlBoxVisibleProperty = Dp.Register<BaseLayoutItem, bool>("IsControlBoxVisible", true);
-
-        public object Caption
-        {
-            get { return GetValue(CaptionProperty); }
-            set { SetValue(CaptionProperty, value); }
-        }
 
         public bool IsClosed
         {
@@ -75,13 +67,10 @@ namespace DevExpress.Xpf.Docking
     {
     }
 
-    /// <summary>Items laid out side by side (or stacked, by <see cref="Orientation"/>).</summary>
+    /// <summary>Items laid out side by side.</summary>
     [ContentProperty("Items")]
     public class LayoutGroup : BaseLayoutItem
     {
-        public static readonly DependencyProperty OrientationProperty = Dp.Register<LayoutGroup, Orientation>("Orientation", Orientation.Horizontal,
-            (d, e) => ((LayoutGroup)d)._panel.Orientation = (Orientation)e.NewValue);
-
         private readonly ObservableCollection<BaseLayoutItem> _items = new ObservableCollection<BaseLayoutItem>();
         private readonly StackPanel _panel = new StackPanel { Orientation = Orientation.Horizontal };
 
@@ -94,12 +83,6 @@ namespace DevExpress.Xpf.Docking
                 foreach (var item in _items)
                     _panel.Children.Add(item);
             };
-        }
-
-        public Orientation Orientation
-        {
-            get { return (Orientation)GetValue(OrientationProperty); }
-            set { SetValue(OrientationProperty, value); }
         }
 
         public ObservableCollection<BaseLayoutItem> Items

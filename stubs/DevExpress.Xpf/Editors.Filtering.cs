@@ -53,10 +53,6 @@ namespace DevExpress.Xpf.Editors.Filtering
     {
         IEnumerable<FilterColumn> CreateFilterColumnCollection();
 
-        event EventHandler PropertiesChanged;
-
-        event EventHandler RowFilterChanged;
-
         CriteriaOperator RowCriteria { get; set; }
     }
 

@@ -157,10 +157,6 @@ namespace DevExpress.Xpf.Editors
 
         public static readonly DependencyProperty EditModeProperty = Dp.Register<BaseEdit, EditMode>("EditMode");
 
-        public static readonly DependencyProperty HasValidationErrorProperty = Dp.Register<BaseEdit, bool>("HasValidationError");
-
-        public static readonly DependencyProperty ValidationErrorProperty = Dp.Register<BaseEdit, object>("ValidationError");
-
         public static readonly DependencyProperty AllowNullInputProperty = Dp.Register<BaseEdit, bool>("AllowNullInput");
 
         public static readonly RoutedEvent EditValueChangedEvent = EventManager.RegisterRoutedEvent("EditValueChanged",
@@ -211,22 +207,6 @@ namespace DevExpress.Xpf.Editors
             get { return EditMode != EditMode.InplaceInactive; }
         }
 
-        public bool HasValidationError
-        {
-            get { return (bool)GetValue(HasValidationErrorProperty); }
-        }
-
-        public object ValidationError
-        {
-            get { return GetValue(ValidationErrorProperty); }
-        }
-
-        /// <summary>The text shown for the edit value, after <see cref="CustomDisplayText"/> handlers.</summary>
-        public string DisplayText
-        {
-            get { return GetDisplayText(EditValue); }
-        }
-
         public event EditValueChangedEventHandler EditValueChanged
         {
             add { AddHandler(EditValueChangedEvent, value); }
@@ -263,13 +243,11 @@ namespace DevExpress.Xpf.Editors
             return false;
         }
 
-        /// <summary>Runs the Validate handlers on the current value and records the outcome; true when valid.</summary>
+        /// <summary>Runs the Validate handlers on the current value; true when valid.</summary>
         public bool DoValidate()
         {
             var args = new ValidationEventArgs(ValidateEvent, this, EditValue);
             RaiseEvent(args);
-            SetValue(HasValidationErrorProperty, !args.IsValid);
-            SetValue(ValidationErrorProperty, args.IsValid ? null : args.ErrorContent);
             return args.IsValid;
         }
 
@@ -434,11 +412,6 @@ namespace DevExpress.Xpf.Editors
 
         public int SelectionLength { get; set; }
 
-        public string SelectedText
-        {
-            get { return Text.Substring(Math.Min(SelectionStart, Text.Length), Math.Min(SelectionLength, Math.Max(0, Text.Length - SelectionStart))); }
-        }
-
         /// <summary>The caret position; setting it clears the selection.</summary>
         public int CaretIndex
         {
@@ -552,12 +525,6 @@ namespace DevExpress.Xpf.Editors
 
         private readonly ObservableCollection<ButtonInfoBase> _buttons = new ObservableCollection<ButtonInfoBase>();
 
-        public bool AllowDefaultButton
-        {
-            get { return (bool)GetValue(AllowDefaultButtonProperty); }
-            set { SetValue(AllowDefaultButtonProperty, value); }
-        }
-
         /// <summary>False lets the value change only through the buttons or the popup.</summary>
         public bool IsTextEditable
         {
@@ -660,20 +627,13 @@ namespace DevExpress.Xpf.Editors
 
         public static readonly DependencyProperty ItemContainerStyleProperty = Dp.Register<LookUpEditBase, Style>("ItemContainerStyle");
 
-        private readonly ObservableCollection<object> _items = new ObservableCollection<object>();
-
         private readonly Locker _selectionLocker = new Locker();
 
-        /// <summary>The items; an IEnumerable, or the <see cref="Items"/> collection when unset.</summary>
+        /// <summary>The items; an IEnumerable, or none when unset.</summary>
         public object ItemsSource
         {
             get { return GetValue(ItemsSourceProperty); }
             set { SetValue(ItemsSourceProperty, value); }
-        }
-
-        public ObservableCollection<object> Items
-        {
-            get { return _items; }
         }
 
         /// <summary>Style of the rows (<see cref="ComboBoxEditItem"/>) of the popup list.</summary>
@@ -774,7 +734,7 @@ namespace DevExpress.Xpf.Editors
             get
             {
                 var source = ItemsSource as IEnumerable;
-                return source == null ? (IList<object>)_items : source.Cast<object>().ToList();
+                return source == null ? new List<object>() : source.Cast<object>().ToList();
             }
         }
 
@@ -991,11 +951,6 @@ namespace DevExpress.Xpf.Editors
     /// <summary>A date editor with a calendar popup.</summary>
     public class DateEdit : PopupBaseEdit
     {
-        public DateTime DateTime
-        {
-            get { return EditValue is DateTime ? (DateTime)EditValue : DateTime.MinValue; }
-            set { EditValue = value; }
-        }
     }
 
     /// <summary>A check box editor; the edit value is <see cref="IsChecked"/>.</summary>

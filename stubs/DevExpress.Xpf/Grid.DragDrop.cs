@@ -11,13 +11,6 @@ namespace DevExpress.Xpf.Grid
     /// <summary>What is under the pointer in a table view.</summary>
     public class TableViewHitInfo
     {
-        public TableViewHitInfo(int rowHandle, GridColumn column, bool inRow)
-        {
-            RowHandle = rowHandle;
-            Column = column;
-            InRow = inRow;
-        }
-
         public int RowHandle { get; private set; }
 
         public GridColumn Column { get; private set; }
@@ -113,13 +106,6 @@ namespace DevExpress.Xpf.Grid.DragDrop
 {
     public class GridStartDragEventArgs : EventArgs
     {
-        public GridStartDragEventArgs(GridDragDropManager manager, TableViewHitInfo hitInfo)
-        {
-            Manager = manager;
-            HitInfo = hitInfo;
-            CanDrag = true;
-        }
-
         public GridDragDropManager Manager { get; private set; }
 
         public TableViewHitInfo HitInfo { get; private set; }
@@ -130,13 +116,6 @@ namespace DevExpress.Xpf.Grid.DragDrop
     /// <summary>The pointer moves over a grid during a drag; handlers decide <see cref="AllowDrop"/>.</summary>
     public class GridDragOverEventArgs : EventArgs
     {
-        public GridDragOverEventArgs(DataViewDragDropManager manager, GridDragDropManager sourceManager, TableViewHitInfo hitInfo)
-        {
-            Manager = manager;
-            SourceManager = sourceManager;
-            HitInfo = hitInfo;
-        }
-
         /// <summary>The manager of the grid under the pointer.</summary>
         public DataViewDragDropManager Manager { get; private set; }
 
@@ -155,14 +134,6 @@ namespace DevExpress.Xpf.Grid.DragDrop
     /// <summary>Rows are dropped on a grid; a handler that moves them itself sets Handled.</summary>
     public class GridDropEventArgs : EventArgs
     {
-        public GridDropEventArgs(GridControl gridControl, DropTargetType dropTargetType, int targetRowHandle, IList draggedRows)
-        {
-            GridControl = gridControl;
-            DropTargetType = dropTargetType;
-            TargetRowHandle = targetRowHandle;
-            DraggedRows = draggedRows;
-        }
-
         public GridControl GridControl { get; private set; }
 
         public DropTargetType DropTargetType { get; private set; }

@@ -110,11 +110,6 @@ namespace DevExpress.Xpf.Grid
 
         public bool IsGetData { get; private set; }
 
-        public bool IsSetData
-        {
-            get { return !IsGetData; }
-        }
-
         public object Value { get; set; }
 
         /// <summary>The value of field <paramref name="fieldName"/> of this row in the data source.</summary>
@@ -147,15 +142,6 @@ namespace DevExpress.Xpf.Grid
     /// <summary>Compares two rows for a column with custom sorting; set <see cref="Result"/> and Handled.</summary>
     public class CustomColumnSortEventArgs : EventArgs
     {
-        public CustomColumnSortEventArgs(GridColumn column, int listSourceRowIndex1, int listSourceRowIndex2, object value1, object value2)
-        {
-            Column = column;
-            ListSourceRowIndex1 = listSourceRowIndex1;
-            ListSourceRowIndex2 = listSourceRowIndex2;
-            Value1 = value1;
-            Value2 = value2;
-        }
-
         public GridColumn Column { get; private set; }
 
         public int ListSourceRowIndex1 { get; private set; }
@@ -175,11 +161,6 @@ namespace DevExpress.Xpf.Grid
 
     public class GridMenuEventArgs : RoutedEventArgs
     {
-        public GridMenuEventArgs(GridMenuType menuType)
-        {
-            MenuType = menuType;
-        }
-
         public GridMenuType MenuType { get; private set; }
     }
 
@@ -205,12 +186,6 @@ namespace DevExpress.Xpf.Grid
     /// <summary>The row object behind a cell.</summary>
     public class RowData
     {
-        public RowData(object row, int rowHandle)
-        {
-            Row = row;
-            RowHandle = rowHandle;
-        }
-
         public object Row { get; private set; }
 
         public int RowHandle { get; private set; }
@@ -219,13 +194,6 @@ namespace DevExpress.Xpf.Grid
     /// <summary>What a cell template is bound to: the row, column and value of a cell.</summary>
     public class GridCellData
     {
-        public GridCellData(RowData rowData, GridColumn column, object value)
-        {
-            RowData = rowData;
-            Column = column;
-            Value = value;
-        }
-
         public RowData RowData { get; private set; }
 
         /// <summary>The row object.</summary>
@@ -643,11 +611,6 @@ namespace DevExpress.Xpf.Grid
         public void ShowEditor()
         {
             IsEditing = AllowEditing;
-        }
-
-        public void HideEditor()
-        {
-            IsEditing = false;
         }
 
         /// <summary>Closes the open cell editor, keeping its value; false when ValidateRow rejects the row.</summary>

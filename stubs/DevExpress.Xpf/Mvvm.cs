@@ -7,15 +7,5 @@ namespace DevExpress.Mvvm.UI
     public abstract class ServiceBase : DependencyObject
     {
         public DependencyObject AssociatedObject { get; private set; }
-
-        public void Attach(DependencyObject associatedObject)
-        {
-            AssociatedObject = associatedObject;
-        }
-
-        public void Detach()
-        {
-            AssociatedObject = null;
-        }
     }
 }
