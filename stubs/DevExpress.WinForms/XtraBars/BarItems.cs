@@ -74,7 +74,6 @@ namespace DevExpress.XtraBars
 		public RibbonItemStyles RibbonStyle { get; set; }
 		public BarItemEventFireMode ItemClickFireMode { get; set; }
 		public BorderStyles Border { get; set; }
-		public bool CausesValidation { get; set; }
 
 		public string Caption { get { return _caption; } set { _caption = value ?? string.Empty; UpdateViews(); } }
 		public string Hint { get { return _hint; } set { _hint = value ?? string.Empty; UpdateViews(); } }
@@ -86,9 +85,6 @@ namespace DevExpress.XtraBars
 		public BarItemVisibility Visibility { get { return _visibility; } set { _visibility = value; UpdateViews(); } }
 		public BarItemLinkAlignment Alignment { get { return _alignment; } set { _alignment = value; UpdateViews(); } }
 
-		/// <summary>The caption; the same as Caption.</summary>
-		public string Text { get { return Caption; } set { Caption = value; } }
-
 		public event ItemClickEventHandler ItemClick;
 		public event ItemClickEventHandler ItemPress;
 		public event ItemClickEventHandler ItemDoubleClick;
@@ -96,15 +92,13 @@ namespace DevExpress.XtraBars
 		/// <summary>Clicks the item as the user would.</summary>
 		public void PerformClick() { OnClick(null); }
 
-		/// <summary>Handles a click on a link: ItemPress, then ItemClick on the item and its manager.</summary>
+		/// <summary>Handles a click on a link: ItemPress, then ItemClick.</summary>
 		protected internal virtual void OnClick(BarItemLink link)
 		{
 			if (!_enabled) return;
 			var e = new ItemClickEventArgs(this, link);
 			ItemPress?.Invoke(this, e);
 			ItemClick?.Invoke(this, e);
-			Manager?.RaiseItemClick(e);
-			Ribbon?.RaiseItemClick(e);
 		}
 
 		internal void RaiseDoubleClick(BarItemLink link) { ItemDoubleClick?.Invoke(this, new ItemClickEventArgs(this, link)); }
@@ -309,7 +303,6 @@ namespace DevExpress.XtraBars
 
 		public BarItemLinkCollection ItemLinks { get; private set; }
 		public LinksInfo LinksPersistInfo { get; private set; }
-		public MenuDrawMode MenuDrawMode { get; set; }
 		public MenuAppearance MenuAppearance { get; } = new MenuAppearance();
 
 		public event EventHandler Popup;
@@ -553,7 +546,6 @@ namespace DevExpress.XtraBars
 	public class MenuAppearance
 	{
 		public AppearanceObject SideStrip { get; } = new AppearanceObject();
-		public AppearanceObject Menu { get; } = new AppearanceObject();
 	}
 
 	/// <summary>A panel that a ribbon item shows as its drop-down.</summary>

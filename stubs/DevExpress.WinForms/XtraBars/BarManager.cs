@@ -163,10 +163,6 @@ namespace DevExpress.XtraBars
 			}
 		}
 
-		public event ItemClickEventHandler ItemClick;
-
-		internal void RaiseItemClick(ItemClickEventArgs e) { ItemClick?.Invoke(this, e); }
-
 		public void BeginInit() { _initializing = true; }
 
 		public void EndInit()

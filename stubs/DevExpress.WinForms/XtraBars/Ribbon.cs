@@ -150,10 +150,6 @@ namespace DevExpress.XtraBars.Ribbon
 
 		public event EventHandler SelectedPageChanged;
 		public event RibbonCustomizationMenuEventHandler ShowCustomizationMenu;
-		public event ItemClickEventHandler ItemClick;
-
-		internal void RaiseItemClick(ItemClickEventArgs e) { ItemClick?.Invoke(this, e); }
-
 		public void BeginInit() { _initializing = true; }
 		public void EndInit() { _initializing = false; Build(); }
 

@@ -110,8 +110,6 @@ namespace DevExpress.XtraEditors
 		/// <summary>The bar manager or ribbon whose look the editor's menus follow.</summary>
 		public DevExpress.Utils.Menu.IDXMenuManager MenuManager { get; set; }
 
-		public bool ReadOnly { get { return _properties.ReadOnly; } set { _properties.ReadOnly = value; } }
-
 		public BorderStyles BorderStyle { get { return _borderStyle; } set { _borderStyle = value; PerformLayout(); Invalidate(); } }
 
 		/// <summary>The error shown by an icon beside the editor; empty hides it.</summary>

@@ -58,9 +58,6 @@ namespace DevExpress.XtraEditors.Controls
 		public KeyShortcut Shortcut { get; set; }
 		public string ToolTip { get; set; }
 		public object Tag { get; set; }
-		public int Index { get { return Collection == null ? -1 : Collection.IndexOf(this); } }
-
-		internal EditorButtonCollection Collection { get; set; }
 
 		private void OnChanged() { Changed?.Invoke(this, EventArgs.Empty); }
 	}
@@ -74,7 +71,6 @@ namespace DevExpress.XtraEditors.Controls
 		protected override void InsertItem(int index, EditorButton item)
 		{
 			base.InsertItem(index, item);
-			item.Collection = this;
 			item.Changed += OnButtonChanged;
 			OnButtonChanged(this, EventArgs.Empty);
 		}
@@ -82,14 +78,13 @@ namespace DevExpress.XtraEditors.Controls
 		protected override void RemoveItem(int index)
 		{
 			this[index].Changed -= OnButtonChanged;
-			this[index].Collection = null;
 			base.RemoveItem(index);
 			OnButtonChanged(this, EventArgs.Empty);
 		}
 
 		protected override void ClearItems()
 		{
-			foreach (var b in this) { b.Changed -= OnButtonChanged; b.Collection = null; }
+			foreach (var b in this) b.Changed -= OnButtonChanged;
 			base.ClearItems();
 			OnButtonChanged(this, EventArgs.Empty);
 		}

@@ -79,8 +79,6 @@ namespace DevExpress.XtraEditors.Popup
 			Controls.Add(_list);
 		}
 
-		public ListBox ListBox { get { return _list; } }
-
 		private ComboBoxEdit Combo { get { return (ComboBoxEdit)OwnerEdit; } }
 
 		public override void ShowPopupForm()
@@ -152,7 +150,6 @@ namespace DevExpress.XtraEditors
 		{
 			if (IsPopupOpen || Properties.ReadOnly || !Enabled) return;
 			var q = new CancelEventArgs();
-			Properties.RaiseQueryPopUp(this, q);
 			QueryPopUp?.Invoke(this, q);
 			if (q.Cancel) return;
 			if (_popupForm == null) _popupForm = CreatePopupForm();
@@ -166,7 +163,6 @@ namespace DevExpress.XtraEditors
 			_popupForm.Bounds = new Rectangle(below, size);
 			_popupForm.Show(FindForm());
 			OnPopupShown();
-			Properties.RaisePopup(this, EventArgs.Empty);
 			Popup?.Invoke(this, EventArgs.Empty);
 		}
 
@@ -182,7 +178,6 @@ namespace DevExpress.XtraEditors
 				if (mode == PopupCloseMode.Normal || mode == PopupCloseMode.ButtonClick) AcceptPopupValue(value);
 				if (CanFocus) Focus();
 				var e = new ClosedEventArgs(mode);
-				Properties.RaiseClosed(this, e);
 				Closed?.Invoke(this, e);
 			}
 			finally { _closing = false; }
@@ -229,8 +224,6 @@ namespace DevExpress.XtraEditors
 	/// <summary>A combo box editor: free text or one of its items.</summary>
 	public class ComboBoxEdit : PopupBaseEdit
 	{
-		private int _lastIndex = -1;
-
 		public ComboBoxEdit() { }
 
 		public override string EditorTypeName { get { return "ComboBoxEdit"; } }
@@ -250,7 +243,6 @@ namespace DevExpress.XtraEditors
 			set { EditValue = value; }
 		}
 
-		public event EventHandler SelectedIndexChanged;
 		public event EventHandler SelectedValueChanged;
 
 		/// <summary>The items in drop-down order.</summary>
@@ -277,14 +269,6 @@ namespace DevExpress.XtraEditors
 		protected override void OnEditValueChanged()
 		{
 			base.OnEditValueChanged();
-			int index = SelectedIndex;
-			if (index != _lastIndex)
-			{
-				_lastIndex = index;
-				Properties.RaiseSelectedIndexChanged(this, EventArgs.Empty);
-				SelectedIndexChanged?.Invoke(this, EventArgs.Empty);
-			}
-			Properties.RaiseSelectedValueChanged(this, EventArgs.Empty);
 			SelectedValueChanged?.Invoke(this, EventArgs.Empty);
 		}
 

@@ -99,7 +99,6 @@ namespace DevExpress.XtraEditors.Repository
 
 		public virtual string EditorTypeName { get { return "BaseEdit"; } }
 		public string Name { get; set; }
-		public object Tag { get; set; }
 		public bool ReadOnly { get { return _readOnly; } set { _readOnly = value; OnPropertiesChanged(); } }
 		public bool AllowFocused { get; set; }
 		public bool AutoHeight { get; set; } = true;
@@ -248,14 +247,6 @@ namespace DevExpress.XtraEditors.Repository
 		protected override ButtonPredefines DefaultButtonKind { get { return ButtonPredefines.Combo; } }
 		public AppearanceObject AppearanceDropDown { get; private set; }
 		public Size PopupFormSize { get; set; }
-
-		public event EventHandler Popup;
-		public event CancelEventHandler QueryPopUp;
-		public event ClosedEventHandler Closed;
-
-		internal void RaisePopup(object sender, EventArgs e) { Popup?.Invoke(sender, e); }
-		internal void RaiseQueryPopUp(object sender, CancelEventArgs e) { QueryPopUp?.Invoke(sender, e); }
-		internal void RaiseClosed(object sender, ClosedEventArgs e) { Closed?.Invoke(sender, e); }
 	}
 
 	public class RepositoryItemComboBox : RepositoryItemPopupBase
@@ -271,12 +262,6 @@ namespace DevExpress.XtraEditors.Repository
 		public int DropDownRows { get; set; } = 7;
 		public bool AutoComplete { get; set; } = true;
 		public bool Sorted { get; set; }
-
-		public event EventHandler SelectedIndexChanged;
-		public event EventHandler SelectedValueChanged;
-
-		internal void RaiseSelectedIndexChanged(object sender, EventArgs e) { SelectedIndexChanged?.Invoke(sender, e); }
-		internal void RaiseSelectedValueChanged(object sender, EventArgs e) { SelectedValueChanged?.Invoke(sender, e); }
 	}
 
 	public class RepositoryItemFontEdit : RepositoryItemComboBox
@@ -392,13 +377,8 @@ namespace DevExpress.XtraEditors.Repository
 		public object ValueUnchecked { get; set; } = false;
 
 		public event EventHandler CheckStateChanged;
-		public event EventHandler CheckedChanged;
 
-		internal void RaiseCheckStateChanged(object sender, EventArgs e)
-		{
-			CheckedChanged?.Invoke(sender, e);
-			CheckStateChanged?.Invoke(sender, e);
-		}
+		internal void RaiseCheckStateChanged(object sender, EventArgs e) { CheckStateChanged?.Invoke(sender, e); }
 
 		public override string GetDisplayText(object editValue) { return Equals(editValue, ValueChecked) ? "\u2611" : "\u2610"; }
 	}

@@ -254,8 +254,6 @@ namespace DevExpress.XtraEditors
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public new RepositoryItemTrackBar Properties { get { return (RepositoryItemTrackBar)base.Properties; } }
 
-		public int Value { get { return _bar.Value; } set { EditValue = value; } }
-
 		protected override void OnEditValueChanged()
 		{
 			int v;
@@ -305,7 +303,6 @@ namespace DevExpress.XtraEditors
 			{
 				if (_syncing) return;
 				EditDateModified?.Invoke(this, EventArgs.Empty);
-				DateTimeChanged?.Invoke(this, EventArgs.Empty);
 			};
 			_calendar.MouseHover += (s, e) => OnMouseHover(e);
 			Controls.Add(_calendar);
@@ -323,13 +320,11 @@ namespace DevExpress.XtraEditors
 				_syncing = true;
 				try { if (value >= _calendar.MinDate && value <= _calendar.MaxDate) _calendar.SetDate(value); }
 				finally { _syncing = false; }
-				DateTimeChanged?.Invoke(this, EventArgs.Empty);
 			}
 		}
 
 		/// <summary>Raised when the user picks a date.</summary>
 		public event EventHandler EditDateModified;
-		public event EventHandler DateTimeChanged;
 
 		private void Apply()
 		{

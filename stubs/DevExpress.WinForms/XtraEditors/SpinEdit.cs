@@ -19,8 +19,6 @@ namespace DevExpress.XtraEditors
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public new RepositoryItemBaseSpinEdit Properties { get { return (RepositoryItemBaseSpinEdit)base.Properties; } }
 
-		public event SpinEventHandler Spin;
-
 		/// <summary>The button drawn as spin buttons.</summary>
 		internal EditorButton SpinButton
 		{
@@ -95,7 +93,6 @@ namespace DevExpress.XtraEditors
 		protected virtual void OnSpin(SpinEventArgs e)
 		{
 			Properties.RaiseSpin(this, e);
-			Spin?.Invoke(this, e);
 			if (!e.Handled) DoSpin(e.IsSpinUp);
 		}
 
@@ -124,8 +121,6 @@ namespace DevExpress.XtraEditors
 			set { EditValue = Properties.CheckRange(value); }
 		}
 
-		public event EventHandler ValueChanged;
-
 		/// <summary>Numbers of other types are kept as decimals; text and null are kept as they are.</summary>
 		protected internal override bool SetEditValue(object value, bool byUser)
 		{
@@ -148,7 +143,6 @@ namespace DevExpress.XtraEditors
 		{
 			base.OnEditValueChanged();
 			Properties.RaiseValueChanged(this, EventArgs.Empty);
-			ValueChanged?.Invoke(this, EventArgs.Empty);
 		}
 
 		protected override void DoSpin(bool up)

@@ -442,8 +442,6 @@ namespace DevExpress.XtraEditors
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public new RepositoryItemMemoEdit Properties { get { return (RepositoryItemMemoEdit)base.Properties; } }
 
-		public string[] Lines { get { return MaskBox.Lines; } set { MaskBox.Lines = value; } }
-
 		protected override bool IsMultiline { get { return true; } }
 
 		internal override bool IsMaskBoxInputKey(Keys keyData)
@@ -474,9 +472,6 @@ namespace DevExpress.XtraEditors
 
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public new RepositoryItemButtonEdit Properties { get { return (RepositoryItemButtonEdit)base.Properties; } }
-
-		public event ButtonPressedEventHandler ButtonClick;
-		public event ButtonPressedEventHandler ButtonPressed;
 
 		protected override bool IsTextReadOnly { get { return Properties.TextEditStyle != TextEditStyles.Standard; } }
 
@@ -607,14 +602,12 @@ namespace DevExpress.XtraEditors
 		{
 			var e = new ButtonPressedEventArgs(button);
 			Properties.RaiseButtonPressed(this, e);
-			ButtonPressed?.Invoke(this, e);
 		}
 
 		protected virtual void OnButtonClick(EditorButton button)
 		{
 			var e = new ButtonPressedEventArgs(button);
 			Properties.RaiseButtonClick(this, e);
-			ButtonClick?.Invoke(this, e);
 		}
 
 		/// <summary>Clicks the button whose shortcut is pressed.</summary>

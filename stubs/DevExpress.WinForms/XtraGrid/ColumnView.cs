@@ -64,8 +64,6 @@ namespace DevExpress.XtraGrid.Views.Base
 		/// <summary>Rebuilds rows and display after a change of columns, sorting or options.</summary>
 		public virtual void LayoutChanged() { }
 
-		public void Focus() { _grid?.Grid.Focus(); }
-
 		public virtual void BeginInit() { BeginUpdate(); }
 		public virtual void EndInit() { EndUpdate(); }
 	}
@@ -565,9 +563,6 @@ namespace DevExpress.XtraGrid.Views.Base
 
 		public object GetFocusedRowCellValue(GridColumn column) { return GetRowCellValue(_focused, column); }
 		public object GetFocusedRowCellValue(string fieldName) { return GetRowCellValue(_focused, fieldName); }
-
-		/// <summary>The record object of a data row.</summary>
-		public object GetRow(int rowHandle) { return IsDataRow(rowHandle) ? _list[_rows[rowHandle]] : null; }
 
 		/// <summary>Sets a cell, raising CellValueChanging before and CellValueChanged after.</summary>
 		public void SetRowCellValue(int rowHandle, GridColumn column, object value)

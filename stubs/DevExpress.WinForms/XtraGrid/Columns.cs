@@ -47,7 +47,6 @@ namespace DevExpress.XtraGrid.Columns
 		public ColumnView View { get; internal set; }
 
 		public string Name { get; set; } = string.Empty;
-		public object Tag { get; set; }
 		public OptionsColumn OptionsColumn { get; private set; }
 		public AppearanceObject AppearanceCell { get; private set; }
 		public AppearanceObject AppearanceHeader { get; private set; }

@@ -46,8 +46,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 			if (grid != null) GridControl = grid;
 		}
 
-		protected override string ViewName { get { return "GridView"; } }
-
 		public GridViewAppearances Appearance { get; private set; }
 		public DrawFocusRectStyle FocusRectStyle { get; set; }
 
@@ -800,7 +798,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 		{
 			GridViewMenu menu = type == GridMenuType.Group ? (GridViewMenu)new GridViewGroupPanelMenu(this) : new GridViewColumnMenu(this);
 			menu.Init(hit.Column);
-			var e = new PopupMenuShowingEventArgs(type, menu, hit, p);
+			var e = new PopupMenuShowingEventArgs(type, menu, hit);
 			PopupMenuShowing?.Invoke(this, e);
 			if (!e.Allow || e.Menu == null) return;
 			if (e.Menu is GridViewMenu gm) gm.Show(p);

@@ -186,16 +186,15 @@ namespace DevExpress.XtraGrid.Views.Grid
 
 	public class PopupMenuShowingEventArgs : EventArgs
 	{
-		internal PopupMenuShowingEventArgs(GridMenuType menuType, DXPopupMenu menu, GridHitInfo hitInfo, Point point)
+		internal PopupMenuShowingEventArgs(GridMenuType menuType, DXPopupMenu menu, GridHitInfo hitInfo)
 		{
-			MenuType = menuType; Menu = menu; HitInfo = hitInfo; Point = point; Allow = true;
+			MenuType = menuType; Menu = menu; HitInfo = hitInfo; Allow = true;
 		}
 
 		public GridMenuType MenuType { get; private set; }
 		/// <summary>The menu to show; a handler may replace it.</summary>
 		public DXPopupMenu Menu { get; set; }
 		public GridHitInfo HitInfo { get; private set; }
-		public Point Point { get; private set; }
 		public bool Allow { get; set; }
 	}
 

@@ -20,7 +20,6 @@ namespace DevExpress.XtraLayout.Utils
 		public int Bottom { get; set; }
 	}
 
-	public enum LayoutMode { Regular, Flow, Table }
 	public enum LayoutType { Vertical, Horizontal }
 }
 
@@ -29,7 +28,6 @@ namespace DevExpress.XtraLayout
 	public abstract class BaseLayoutItem
 	{
 		public string Name { get; set; } = string.Empty;
-		public string Text { get; set; } = string.Empty;
 		public bool TextVisible { get; set; } = true;
 		public Utils.Padding Padding { get; set; } = new Utils.Padding(2);
 		public LayoutControlGroup Parent { get; internal set; }
@@ -90,7 +88,6 @@ namespace DevExpress.XtraLayout
 
 		public LayoutControlGroup() { Padding = new Utils.Padding(0); }
 
-		public IList<BaseLayoutItem> Items { get { return _items.AsReadOnly(); } }
 		public LayoutType LayoutType { get; set; }
 
 		public BaseLayoutItem Add(BaseLayoutItem item)

@@ -15,8 +15,6 @@ namespace DevExpress.XtraRichEdit
 
 	public enum FieldsHighlightMode { Auto, Never, Always }
 
-	public enum RichEditMenuType { Text, Field }
-
 	public class BehaviorOptions { public DocumentCapability CreateNew { get; set; } }
 
 	public class DocumentCapabilitiesOptions
@@ -49,9 +47,8 @@ namespace DevExpress.XtraRichEdit
 	/// <summary>The context menu about to be shown; a handler may change or remove it.</summary>
 	public class PopupMenuShowingEventArgs : EventArgs
 	{
-		internal PopupMenuShowingEventArgs(DXPopupMenu menu, RichEditMenuType menuType) { Menu = menu; MenuType = menuType; }
+		internal PopupMenuShowingEventArgs(DXPopupMenu menu) { Menu = menu; }
 		public DXPopupMenu Menu { get; set; }
-		public RichEditMenuType MenuType { get; private set; }
 	}
 
 	public delegate void PopupMenuShowingEventHandler(object sender, PopupMenuShowingEventArgs e);
@@ -132,7 +129,7 @@ namespace DevExpress.XtraRichEdit
 			menu.Items.Add(new DXMenuItem("Cut", (s, a) => Cut()) { Enabled = SelectionLength > 0 && !ReadOnly });
 			menu.Items.Add(new DXMenuItem("Copy", (s, a) => Copy()) { Enabled = SelectionLength > 0 });
 			menu.Items.Add(new DXMenuItem("Paste", (s, a) => Paste()) { Enabled = !ReadOnly });
-			var args = new PopupMenuShowingEventArgs(menu, RichEditMenuType.Text);
+			var args = new PopupMenuShowingEventArgs(menu);
 			PopupMenuShowing?.Invoke(this, args);
 			args.Menu?.ShowMenu(this, e.Location);
 		}

@@ -75,12 +75,7 @@ namespace DevExpress.XtraWizard
 		}
 	}
 
-	public class WelcomeWizardPage : ExteriorWizardPage
-	{
-		private string _intro = string.Empty;
-		public string IntroductionText { get { return _intro; } set { _intro = value ?? string.Empty; Invalidate(); } }
-		internal override string BodyText { get { return _intro; } }
-	}
+	public class WelcomeWizardPage : ExteriorWizardPage { }
 
 	public class CompletionWizardPage : ExteriorWizardPage
 	{
@@ -106,8 +101,6 @@ namespace DevExpress.XtraWizard
 	{
 		internal WizardButton(SimpleButton button) { Button = button; }
 		public SimpleButton Button { get; private set; }
-		public bool Visible { get { return Button.Visible; } set { Button.Visible = value; } }
-		public string Text { get { return Button.Text; } set { Button.Text = value; } }
 	}
 
 	public class WizardPageValidatingEventArgs : EventArgs
