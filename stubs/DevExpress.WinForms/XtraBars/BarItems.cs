@@ -67,7 +67,6 @@ namespace DevExpress.XtraBars
 		public int Id { get; set; }
 		public object Tag { get; set; }
 		public BarManager Manager { get; set; }
-		public RibbonControl Ribbon { get; internal set; }
 		public BarItemAppearances ItemAppearance { get; private set; }
 		public BarShortcut ItemShortcut { get; set; }
 		public BarItemPaintStyle PaintStyle { get; set; }

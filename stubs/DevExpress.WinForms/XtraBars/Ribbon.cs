@@ -92,7 +92,7 @@ namespace DevExpress.XtraBars.Ribbon
 
 		public RibbonControl()
 		{
-			Items = new BarItems(i => { i.Ribbon = this; });
+			Items = new BarItems(i => { });
 			Pages = new RibbonPageCollection();
 			PageHeaderItemLinks = new BarItemLinkCollection();
 			RepositoryItems = new RepositoryItemCollection();

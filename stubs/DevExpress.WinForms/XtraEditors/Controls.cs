@@ -137,11 +137,7 @@ namespace DevExpress.XtraEditors.Controls
 
 	public delegate void SpinEventHandler(object sender, SpinEventArgs e);
 
-	public class ClosedEventArgs : EventArgs
-	{
-		public ClosedEventArgs(PopupCloseMode closeMode) { CloseMode = closeMode; }
-		public PopupCloseMode CloseMode { get; private set; }
-	}
+	public class ClosedEventArgs : EventArgs { }
 
 	public delegate void ClosedEventHandler(object sender, ClosedEventArgs e);
 }

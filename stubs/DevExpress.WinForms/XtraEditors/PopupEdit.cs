@@ -177,7 +177,7 @@ namespace DevExpress.XtraEditors
 				_popupForm.Hide();
 				if (mode == PopupCloseMode.Normal || mode == PopupCloseMode.ButtonClick) AcceptPopupValue(value);
 				if (CanFocus) Focus();
-				var e = new ClosedEventArgs(mode);
+				var e = new ClosedEventArgs();
 				Closed?.Invoke(this, e);
 			}
 			finally { _closing = false; }

@@ -621,7 +621,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 		/// <summary>What lies under a point given in the grid control's coordinates.</summary>
 		public GridHitInfo CalcHitInfo(Point point)
 		{
-			var hit = new GridHitInfo(point);
+			var hit = new GridHitInfo();
 			GridDataGridView d = Dgv;
 			if (d == null) return hit;
 			if (!d.Bounds.Contains(point))
@@ -789,7 +789,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 		{
 			if (e.Button != MouseButtons.Right || !OptionsMenu.EnableGroupPanelMenu) return;
 			Point p = _attached.PointToClient(_groupPanel.PointToScreen(e.Location));
-			var hit = new GridHitInfo(p) { HitTest = GridHitTest.GroupPanel };
+			var hit = new GridHitInfo { HitTest = GridHitTest.GroupPanel };
 			ShowGridMenu(GridMenuType.Group, hit, p);
 		}
 

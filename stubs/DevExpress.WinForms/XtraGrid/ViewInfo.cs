@@ -9,9 +9,8 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 
 	public class GridHitInfo
 	{
-		internal GridHitInfo(Point hitPoint) { HitPoint = hitPoint; RowHandle = GridControl.InvalidRowHandle; }
+		internal GridHitInfo() { RowHandle = GridControl.InvalidRowHandle; }
 
-		public Point HitPoint { get; private set; }
 		public GridHitTest HitTest { get; internal set; }
 		public int RowHandle { get; internal set; }
 		public GridColumn Column { get; internal set; }

@@ -134,16 +134,10 @@ namespace DevExpress.XtraWizard
 
 	public class CustomizeCommandButtonsEventArgs : EventArgs
 	{
-		internal CustomizeCommandButtonsEventArgs(BaseWizardPage page, WizardButton prev, WizardButton next, WizardButton cancel, WizardButton finish)
-		{
-			Page = page; PrevButton = prev; NextButton = next; CancelButton = cancel; FinishButton = finish;
-		}
+		internal CustomizeCommandButtonsEventArgs(BaseWizardPage page, WizardButton next) { Page = page; NextButton = next; }
 
 		public BaseWizardPage Page { get; private set; }
-		public WizardButton PrevButton { get; private set; }
 		public WizardButton NextButton { get; private set; }
-		public WizardButton CancelButton { get; private set; }
-		public WizardButton FinishButton { get; private set; }
 	}
 
 	public delegate void WizardCustomizeCommandButtonsEventHandler(object sender, CustomizeCommandButtonsEventArgs e);
@@ -271,7 +265,7 @@ namespace DevExpress.XtraWizard
 			_finish.Visible = last;
 			Form form = FindForm();
 			if (form != null) form.AcceptButton = last ? _finish : _next;
-			CustomizeCommandButtons?.Invoke(this, new CustomizeCommandButtonsEventArgs(page, new WizardButton(_prev), new WizardButton(_next), new WizardButton(_cancel), new WizardButton(_finish)));
+			CustomizeCommandButtons?.Invoke(this, new CustomizeCommandButtonsEventArgs(page, new WizardButton(_next)));
 		}
 
 		protected override void OnLayout(LayoutEventArgs levent)
