@@ -28,11 +28,6 @@ namespace PrintStation.Controls.FolderNavigator.Support
 
         ObservableCollection<IFolderNode> Children { get; }
 
-        /// <summary>
-        /// Null for a root node.
-        /// </summary>
-        IFolderNode Parent { get; }
-
         bool ContainsChild(string name);
     }
 }

@@ -94,14 +94,6 @@ namespace Seagull.Framework.Collections
 		}
 
 		/// <summary>
-		/// Removes every value.
-		/// </summary>
-		public void Clear()
-		{
-			Dictionary.Clear();
-		}
-
-		/// <summary>
 		/// True when the text still refers to a variable (<c>%Name%</c>).
 		/// </summary>
 		public static bool HasUnresolvedVariables(string text)

@@ -11,8 +11,6 @@ namespace Caliburn.Micro
     /// </summary>
     public interface INotifyPropertyChangedEx : INotifyPropertyChanged
     {
-        bool IsNotifying { get; set; }
-
         void NotifyOfPropertyChange(string propertyName);
 
         void Refresh();

@@ -1,4 +1,4 @@
-// Stand-in for Caliburn.Micro 1.x: the attached properties used in XAML (cal:View.Model, cal:Bind.ModelWithoutContext, Action.Target).
+// Stand-in for Caliburn.Micro 1.x: the attached properties used in XAML (cal:View.Model, cal:Bind.ModelWithoutContext, Action.TargetWithoutContext).
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -50,11 +50,6 @@ namespace Caliburn.Micro
         public static bool GetIsGenerated(DependencyObject d)
         {
             return (bool)d.GetValue(IsGeneratedProperty);
-        }
-
-        public static void SetIsGenerated(DependencyObject d, bool value)
-        {
-            d.SetValue(IsGeneratedProperty, value);
         }
 
         /// <summary>
@@ -142,29 +137,16 @@ namespace Caliburn.Micro
     }
 
     /// <summary>
-    /// <c>Bind.Model</c> and <c>Bind.ModelWithoutContext</c> bind an existing view to a view
-    /// model by conventions, with and without making the model its DataContext.
+    /// <c>Bind.ModelWithoutContext</c> binds an existing view to a view model by conventions,
+    /// without making the model its DataContext.
     /// </summary>
     public static class Bind
     {
-        public static readonly DependencyProperty ModelProperty =
-            DependencyProperty.RegisterAttached("Model", typeof(object), typeof(Bind), new PropertyMetadata(null, OnModelChanged));
-
         public static readonly DependencyProperty ModelWithoutContextProperty =
             DependencyProperty.RegisterAttached("ModelWithoutContext", typeof(object), typeof(Bind), new PropertyMetadata(null, OnModelWithoutContextChanged));
 
         private static readonly DependencyProperty NoContextProperty =
             DependencyProperty.RegisterAttached("NoContext", typeof(bool), typeof(Bind), new PropertyMetadata(false));
-
-        public static object GetModel(DependencyObject d)
-        {
-            return d.GetValue(ModelProperty);
-        }
-
-        public static void SetModel(DependencyObject d, object value)
-        {
-            d.SetValue(ModelProperty, value);
-        }
 
         public static object GetModelWithoutContext(DependencyObject d)
         {
@@ -181,14 +163,6 @@ namespace Caliburn.Micro
             return (bool)d.GetValue(NoContextProperty);
         }
 
-        private static void OnModelChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            if (e.NewValue != null)
-            {
-                ViewModelBinder.Bind(e.NewValue, d, null);
-            }
-        }
-
         private static void OnModelWithoutContextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             if (e.NewValue != null)
@@ -201,26 +175,13 @@ namespace Caliburn.Micro
     }
 
     /// <summary>
-    /// The object on which the actions of an element and its descendants are invoked.
-    /// <c>Target</c> also becomes the DataContext; <c>TargetWithoutContext</c> does not.
+    /// The object on which the actions of an element and its descendants are invoked
+    /// (<c>TargetWithoutContext</c>: it does not become the DataContext).
     /// </summary>
     public static class Action
     {
-        public static readonly DependencyProperty TargetProperty =
-            DependencyProperty.RegisterAttached("Target", typeof(object), typeof(Action), new PropertyMetadata(null, OnTargetChanged));
-
         public static readonly DependencyProperty TargetWithoutContextProperty =
             DependencyProperty.RegisterAttached("TargetWithoutContext", typeof(object), typeof(Action), new PropertyMetadata(null));
-
-        public static object GetTarget(DependencyObject d)
-        {
-            return d.GetValue(TargetProperty);
-        }
-
-        public static void SetTarget(DependencyObject d, object target)
-        {
-            d.SetValue(TargetProperty, target);
-        }
 
         public static object GetTargetWithoutContext(DependencyObject d)
         {
@@ -232,15 +193,6 @@ namespace Caliburn.Micro
             d.SetValue(TargetWithoutContextProperty, target);
         }
 
-        private static void OnTargetChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            var element = d as FrameworkElement;
-            if (element != null)
-            {
-                element.DataContext = e.NewValue;
-            }
-        }
-
         /// <summary>
         /// The nearest target set on the element or its parents, else the element's DataContext.
         /// </summary>
@@ -248,7 +200,7 @@ namespace Caliburn.Micro
         {
             for (var current = source; current != null; current = LogicalTreeHelper.GetParent(current) ?? (current is System.Windows.Media.Visual ? System.Windows.Media.VisualTreeHelper.GetParent(current) : null))
             {
-                var target = current.GetValue(TargetProperty) ?? current.GetValue(TargetWithoutContextProperty);
+                var target = current.GetValue(TargetWithoutContextProperty);
                 if (target != null)
                 {
                     return target;

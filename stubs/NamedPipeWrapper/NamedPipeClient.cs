@@ -24,13 +24,7 @@ namespace NamedPipeWrapper
         {
             _pipeName = pipeName;
             _serverName = serverName;
-            AutoReconnect = true;
         }
-
-        /// <summary>
-        /// When true (the default) a closed pipe is connected again.
-        /// </summary>
-        public bool AutoReconnect { get; set; }
 
         public event ConnectionMessageEventHandler<TRead, TWrite> ServerMessage;
 
@@ -93,7 +87,7 @@ namespace NamedPipeWrapper
                     continue;
                 }
 
-                var connection = new NamedPipeConnection<TRead, TWrite>(_pipeName, stream);
+                var connection = new NamedPipeConnection<TRead, TWrite>(stream);
                 connection.ReceiveMessage += (c, m) =>
                 {
                     var handler = ServerMessage;
@@ -120,11 +114,6 @@ namespace NamedPipeWrapper
 
                 connection.ReadLoop();
                 _connection = null;
-
-                if (!AutoReconnect)
-                {
-                    break;
-                }
             }
         }
     }

@@ -34,16 +34,13 @@ namespace NamedPipeWrapper
         private readonly object _writeLock = new object();
         private readonly BinaryFormatter _formatter = new BinaryFormatter();
 
-        internal NamedPipeConnection(string name, PipeStream stream)
+        internal NamedPipeConnection(PipeStream stream)
         {
             Id = Interlocked.Increment(ref _lastId);
-            Name = name;
             _stream = stream;
         }
 
         public int Id { get; private set; }
-
-        public string Name { get; private set; }
 
         public bool IsConnected
         {

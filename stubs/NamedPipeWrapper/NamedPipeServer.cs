@@ -54,7 +54,7 @@ namespace NamedPipeWrapper
                     continue;
                 }
 
-                var connection = new NamedPipeConnection<TRead, TWrite>(_pipeName, stream);
+                var connection = new NamedPipeConnection<TRead, TWrite>(stream);
                 connection.ReceiveMessage += (c, m) =>
                 {
                     var handler = ClientMessage;

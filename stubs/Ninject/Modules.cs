@@ -38,10 +38,5 @@ namespace Ninject.Modules
         {
             return Kernel.Bind<T>();
         }
-
-        public void Unbind<T>()
-        {
-            Kernel.Unbind<T>();
-        }
     }
 }

@@ -228,7 +228,7 @@ namespace Ninject
 
             var all = binding.Parameters.Concat(parameters ?? new IParameter[0]).ToList();
             object instance = binding.Method != null
-                ? binding.Method(new Context(this, service, all))
+                ? binding.Method(new Context(this))
                 : Build(binding.Implementation ?? service, all);
 
             if (binding.IsSingleton)

@@ -11,20 +11,6 @@ namespace SBSSHKeyStorage
     /// </summary>
     public class TElSSHKey
     {
-        public TElSSHKey()
-        {
-        }
-
-        internal TElSSHKey(string algorithm, byte[] publicKey)
-        {
-            Algorithm = algorithm;
-            PublicKey = publicKey;
-        }
-
-        public string Algorithm { get; private set; }
-
-        public byte[] PublicKey { get; private set; }
-
         internal PrivateKeyFile PrivateKey { get; private set; }
 
         /// <summary>

@@ -124,7 +124,7 @@ namespace SBSimpleSftp
                     bool validate = false;
                     TSSHKeyValidateEvent handler = OnKeyValidate;
                     if (handler != null)
-                        handler(this, new TElSSHKey(e.HostKeyName, e.HostKey), ref validate);
+                        handler(this, new TElSSHKey(), ref validate);
                     e.CanTrust = validate;
                 };
                 try

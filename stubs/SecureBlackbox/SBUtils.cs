@@ -4,13 +4,10 @@ namespace SBUtils
     public static class __Global
     {
         /// <summary>
-        /// The key the application set. The stand-in keeps it as given; it makes and checks none.
+        /// The stand-in makes and checks no key, so the key given is not kept.
         /// </summary>
-        internal static string LicenseKey { get; private set; }
-
         public static void SetLicenseKey(string key)
         {
-            LicenseKey = key;
         }
     }
 }
