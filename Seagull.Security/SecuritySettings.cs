@@ -8,9 +8,10 @@ using System.Xml;
 namespace Seagull.Security
 {
 	/// <summary>
-	/// The security settings as read from a SecuritySettings.xml file.
+	/// The security settings as read from a SecuritySettings.xml file (by SecurityManager, and by the
+	/// console's security pages).
 	/// </summary>
-	internal class SecuritySettings
+	public class SecuritySettings
 	{
 		public bool Enabled;
 		public SecurityStorageElement Storage = new SecurityStorageElement();
@@ -18,6 +19,9 @@ namespace Seagull.Security
 		public List<UserRightElement> UserRights = new List<UserRightElement>();
 		public List<EncryptionKeyElement> EncryptionKeys = new List<EncryptionKeyElement>();
 		public string ActiveKeyName;
+		public bool EncryptDocuments;
+		public Dictionary<SecurityApplication, ApplicationActionElement> LoggingRights = new Dictionary<SecurityApplication, ApplicationActionElement>();
+		public Dictionary<SecurityApplication, ApplicationActionElement> DigitalSignatureRights = new Dictionary<SecurityApplication, ApplicationActionElement>();
 
 		/// <summary>
 		/// Reads the file; throws when it cannot be read or is not a settings file.
@@ -72,6 +76,7 @@ namespace Seagull.Security
 			if (keys != null)
 			{
 				settings.ActiveKeyName = keys.GetAttribute("Active");
+				settings.EncryptDocuments = IsTrue(keys.GetAttribute("EncryptDocuments"));
 				foreach (XmlElement key in keys.GetElementsByTagName("EncryptionKey"))
 				{
 					DateTime created;
@@ -79,7 +84,21 @@ namespace Seagull.Security
 					settings.EncryptionKeys.Add(new EncryptionKeyElement { EncryptionKeyName = key.GetAttribute("Name"), CreationDate = created });
 				}
 			}
+			LoadApplications(root["Logging"], settings.LoggingRights);
+			LoadApplications(root["ElectronicSignatures"], settings.DigitalSignatureRights);
 			return settings;
+		}
+
+		private static void LoadApplications(XmlElement element, IDictionary<SecurityApplication, ApplicationActionElement> applications)
+		{
+			if (element == null)
+				return;
+
+			foreach (XmlElement application in element.GetElementsByTagName("ApplicationActions"))
+			{
+				SecurityApplication id = (SecurityApplication)uint.Parse(application.GetAttribute("Application"), CultureInfo.InvariantCulture);
+				applications[id] = new ApplicationActionElement(id) { Actions = ParseMask(application.GetAttribute("Actions")) };
+			}
 		}
 
 		private static bool IsTrue(string value)

@@ -43,16 +43,23 @@ namespace Seagull.Administration.Common
         {
             _fileName = fileName;
             UserRights = new Dictionary<string, UserRightElement>();
-            EncryptionKeys = new List<EncryptionKeyElement>();
-            LoggingRights = new Dictionary<SecurityApplication, ApplicationActionElement>();
-            DigitalSignatureRights = new Dictionary<SecurityApplication, ApplicationActionElement>();
-
-            if (File.Exists(_fileName))
+            // The names and formats are those SecurityManager reads.
+            var settings = File.Exists(_fileName) ? SecuritySettings.Load(_fileName) : new SecuritySettings();
+            _isSecurityEnabled = settings.Enabled;
+            _storageMethod = settings.Storage.Method;
+            _errorHandlingMethod = settings.Storage.ErrorHandling;
+            _sharedFileName = settings.Storage.FileName;
+            _allowLoginOverride = settings.AllowLoginOverride;
+            foreach (var right in settings.UserRights)
             {
-                var document = new XmlDocument();
-                document.Load(_fileName);
-                Load(document.DocumentElement);
+                UserRights[right.SID] = right;
             }
+
+            _encryptDocuments = settings.EncryptDocuments;
+            EncryptionKeys = settings.EncryptionKeys;
+            _activeKey = EncryptionKeys.FirstOrDefault(k => k.EncryptionKeyName == settings.ActiveKeyName);
+            LoggingRights = settings.LoggingRights;
+            DigitalSignatureRights = settings.DigitalSignatureRights;
         }
 
         public bool IsSecurityEnabled
@@ -171,84 +178,6 @@ namespace Seagull.Administration.Common
             }
         }
 
-        /// <summary>
-        /// Reads the settings; the names and formats are those SecurityManager reads.
-        /// </summary>
-        private void Load(XmlElement root)
-        {
-            _isSecurityEnabled = IsTrue(root.GetAttribute("Enabled"));
-
-            var storage = root["SecurityStorage"];
-            if (storage != null)
-            {
-                var method = storage.GetAttribute("Method");
-                _storageMethod = method == "Shared" ? SecurityStorageElement.MethodOption.SharedFile
-                                 : method == "Database" ? SecurityStorageElement.MethodOption.Database
-                                 : SecurityStorageElement.MethodOption.LocalFile;
-                _errorHandlingMethod = storage.GetAttribute("ErrorHandling") == "Cache"
-                                           ? SecurityStorageElement.ErrorHandlingOption.UseCachedPermissions
-                                           : SecurityStorageElement.ErrorHandlingOption.DenyAllAction;
-                _sharedFileName = storage.GetAttribute("FileName");
-            }
-
-            var options = root["SecurityOptions"];
-            _allowLoginOverride = options != null && IsTrue(options.GetAttribute("AllowLoginOverride"));
-
-            var rights = root["UserRights"];
-            if (rights != null)
-            {
-                foreach (var account in rights.ChildNodes.OfType<XmlElement>())
-                {
-                    AccountType type;
-                    if (!Enum.TryParse(account.Name, out type))
-                    {
-                        continue;
-                    }
-
-                    var right = new UserRightElement(account.GetAttribute("Name"), account.GetAttribute("Domain"), account.GetAttribute("Caption"), account.GetAttribute("SID"), type);
-                    foreach (XmlElement application in account.GetElementsByTagName("ApplicationRights"))
-                    {
-                        var id = (SecurityApplication)uint.Parse(application.GetAttribute("Application"), CultureInfo.InvariantCulture);
-                        right.Allow[id] = ParseMask(application.GetAttribute("Allow"));
-                        right.Deny[id] = ParseMask(application.GetAttribute("Deny"));
-                    }
-
-                    UserRights[right.SID] = right;
-                }
-            }
-
-            var keys = root["EncryptionKeys"];
-            if (keys != null)
-            {
-                _encryptDocuments = IsTrue(keys.GetAttribute("EncryptDocuments"));
-                foreach (XmlElement key in keys.GetElementsByTagName("EncryptionKey"))
-                {
-                    DateTime created;
-                    DateTime.TryParse(key.GetAttribute("Created"), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out created);
-                    EncryptionKeys.Add(new EncryptionKeyElement { EncryptionKeyName = key.GetAttribute("Name"), CreationDate = created });
-                }
-
-                _activeKey = EncryptionKeys.FirstOrDefault(k => k.EncryptionKeyName == keys.GetAttribute("Active"));
-            }
-
-            LoadApplications(root["Logging"], LoggingRights);
-            LoadApplications(root["ElectronicSignatures"], DigitalSignatureRights);
-        }
-
-        private static void LoadApplications(XmlElement element, IDictionary<SecurityApplication, ApplicationActionElement> applications)
-        {
-            if (element == null)
-            {
-                return;
-            }
-
-            foreach (XmlElement application in element.GetElementsByTagName("ApplicationActions"))
-            {
-                var id = (SecurityApplication)uint.Parse(application.GetAttribute("Application"), CultureInfo.InvariantCulture);
-                applications[id] = new ApplicationActionElement(id) { Actions = ParseMask(application.GetAttribute("Actions")) };
-            }
-        }
-
         private static void SaveApplications(XmlElement element, IEnumerable<ApplicationActionElement> applications)
         {
             foreach (var application in applications)
@@ -269,16 +198,6 @@ namespace Seagull.Administration.Common
 
             parent.AppendChild(element);
             return element;
-        }
-
-        private static bool IsTrue(string value)
-        {
-            return string.Equals(value, "True", StringComparison.OrdinalIgnoreCase);
-        }
-
-        private static uint ParseMask(string value)
-        {
-            return string.IsNullOrEmpty(value) ? 0 : uint.Parse(value, NumberStyles.HexNumber, CultureInfo.InvariantCulture);
         }
     }
 }
