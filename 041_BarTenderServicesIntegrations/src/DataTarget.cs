@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Text;
 using Seagull.Framework;
 using Seagull.Framework.Serialization;
 using System.ComponentModel;
@@ -142,5 +144,48 @@ namespace BarTender.Services.Integrations
             }
             return (T)Serializer.FromString<T>(xml);
         }
+
+        #region Run
+
+        /// <summary>
+        /// Gets whether the engine reads the data: a value held here, or a file of the local file system.
+        /// </summary>
+        internal bool CanRead
+        {
+            get
+            {
+                var fileDataSystem = DataSystem as FileDataSystem;
+                return fileDataSystem != null ? fileDataSystem.File.FileSystem is LocalFileSystem : !(DataSystem is WebUrlDataSystem);
+            }
+        }
+
+        /// <summary>
+        /// The data as text: a file read in its encoding, bytes held here read in the encoding given, or
+        /// the value; variable references in it are replaced when asked.
+        /// </summary>
+        internal string ReadText(ActionContext context, Encoding encoding)
+        {
+            var fileDataSystem = DataSystem as FileDataSystem;
+            string text = fileDataSystem != null
+                ? File.ReadAllText(context.Resolve(fileDataSystem.File.Path), fileDataSystem.Encoding.ToSystemTextEncoding())
+                : ValueBytes != null ? encoding.GetString(ValueBytes) : (string)Value ?? string.Empty;
+            return SubstituteVariables ? context.Resolve(text) : text;
+        }
+
+        /// <summary>
+        /// The data as bytes: a binary file as it is, the bytes held here, else the text in the encoding given.
+        /// </summary>
+        internal byte[] ReadBytes(ActionContext context, Encoding encoding)
+        {
+            var fileDataSystem = DataSystem as FileDataSystem;
+            if (fileDataSystem != null && fileDataSystem.Encoding == ActionTextEncoding.Binary)
+            {
+                return File.ReadAllBytes(context.Resolve(fileDataSystem.File.Path));
+            }
+
+            return fileDataSystem == null && ValueBytes != null ? ValueBytes : encoding.GetBytes(ReadText(context, encoding));
+        }
+
+        #endregion
     }
  }

@@ -193,6 +193,7 @@ namespace BarTender.Services.Integrations
 
                 eventCount++;
                 Actions.Execute(eventContext, token);
+                EndEvent(eventContext);
                 token.ThrowIfCancellationRequested();
                 CountEvent();
 
@@ -214,6 +215,14 @@ namespace BarTender.Services.Integrations
         protected virtual bool WaitForEvent(ActionContext context, int eventCount, CancellationToken token)
         {
             return eventCount == 0;
+        }
+
+        /// <summary>
+        /// Ends an event once its actions have run: a trigger whose client waits answers it here. An
+        /// integration without such a trigger has nothing to do.
+        /// </summary>
+        protected virtual void EndEvent(ActionContext context)
+        {
         }
 
         /// <summary>

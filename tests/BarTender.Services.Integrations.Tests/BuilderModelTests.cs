@@ -303,8 +303,7 @@ namespace BarTender.Services.Integrations.Tests
 				Assert.Throws<TimeoutException>(() => integration.TestCheckSentTestMessage("5678", CancellationToken.None, 500));
 
 				integration.MailSetup.Pop3.Password.Value = "wrong";
-				var refused = Assert.Throws<InvalidOperationException>(() => integration.TestConnectPop3Server(CancellationToken.None));
-				Assert.StartsWith("-ERR", refused.Message);
+				Assert.Throws<MailKit.Security.AuthenticationException>(() => integration.TestConnectPop3Server(CancellationToken.None));
 			}
 		}
 

@@ -6,7 +6,9 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Net.Mail;
+using System.IO;
 using System.Text;
+using System.Threading;
 using System.Xml.Serialization;
 
 using Seagull.Framework;
@@ -290,6 +292,164 @@ namespace BarTender.Services.Integrations.Actions
 		/// Gets the default e-mail attachment transfer encoding.
 		/// </summary>
 		internal static readonly System.Net.Mime.TransferEncoding DefaultTransferEncoding = System.Net.Mime.TransferEncoding.Base64;
+
+		#endregion
+
+		#region Run
+
+		/// <summary>
+		/// Sends the message through the SMTP server of the mail setup: from its address when the
+		/// action names none, to the recipients listed (separated by commas or semicolons), with the
+		/// attachments and alternate bodies. Variable references in the addresses, the subject and
+		/// text content are replaced by their values.
+		/// </summary>
+		protected override void OnRun(ActionContext context, CancellationToken token)
+		{
+			using (var message = new System.Net.Mail.MailMessage())
+			using (SmtpClient client = MailSetup.CreateSmtpClient(EnableSSL))
+			{
+				message.From = new MailAddress(context.Resolve(string.IsNullOrEmpty(From) ? MailSetup.Smtp.EmailAddressFrom : From));
+				if (!string.IsNullOrEmpty(Sender))
+				{
+					message.Sender = new MailAddress(context.Resolve(Sender));
+				}
+
+				AddAddresses(message.To, context.Resolve(To));
+				AddAddresses(message.CC, context.Resolve(CC));
+				AddAddresses(message.Bcc, context.Resolve(BCC));
+				message.Subject = context.Resolve(Subject);
+				message.SubjectEncoding = SubjectEncoding.ToSystemTextEncoding();
+				message.BodyEncoding = BodyEncoding.ToSystemTextEncoding();
+				message.Body = Body.ReadText(context, message.BodyEncoding);
+				message.IsBodyHtml = BodyIsHtml;
+				message.Priority = Priority.ToSystemMailPriority();
+				message.DeliveryNotificationOptions = DeliveryNotificationOptions.ToDeliveryNotificationOptions();
+
+				foreach (MailAttachmentSource source in Attachments)
+				{
+					AddAttachments(message, source, context);
+				}
+
+				foreach (MailAlternateBody alternateBody in AlternateViews)
+				{
+					message.AlternateViews.Add(CreateAlternateView(alternateBody, context));
+				}
+
+				token.ThrowIfCancellationRequested();
+				client.Send(message);
+			}
+		}
+
+		private static void AddAddresses(MailAddressCollection addresses, string list)
+		{
+			foreach (string address in list.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries).Select(address => address.Trim()).Where(address => address.Length > 0))
+			{
+				addresses.Add(address);
+			}
+		}
+
+		/// <summary>
+		/// Attaches each file of a folder, or the data of a data source under the attachment's name (the
+		/// file's name when it has none); text is written in the attachment's content encoding.
+		/// </summary>
+		private static void AddAttachments(System.Net.Mail.MailMessage message, MailAttachmentSource source, ActionContext context)
+		{
+			var folderTarget = source as MailAttachmentFolderTarget;
+			var dataTarget = source as MailAttachmentDataTarget;
+			var attachments = new List<Attachment>();
+			if (folderTarget != null)
+			{
+				attachments.AddRange(Directory.GetFiles(context.Resolve(folderTarget.Folder.Path)).Select(file =>
+					new Attachment(new MemoryStream(File.ReadAllBytes(file)), Path.GetFileName(file), GetMediaType(source.ContentType, file))));
+			}
+			else if (dataTarget != null)
+			{
+				var fileDataSystem = dataTarget.Source.DataSystem as FileDataSystem;
+				string name = context.Resolve(!string.IsNullOrEmpty(source.Name) || fileDataSystem == null ? source.Name : Path.GetFileName(fileDataSystem.File.Path));
+				Encoding encoding = source.ContentEncoding.ToSystemTextEncoding();
+				var attachment = new Attachment(new MemoryStream(dataTarget.Source.ReadBytes(context, encoding)), name, GetMediaType(source.ContentType, name));
+				if (!source.ContentType.IsBinaryType() && source.ContentEncoding != ActionTextEncoding.Binary)
+				{
+					attachment.ContentType.CharSet = encoding.WebName;
+				}
+				attachments.Add(attachment);
+			}
+
+			foreach (Attachment attachment in attachments)
+			{
+				attachment.NameEncoding = source.NameEncoding.ToSystemTextEncoding();
+				attachment.TransferEncoding = source.TransferEncoding;
+				message.Attachments.Add(attachment);
+			}
+		}
+
+		/// <summary>
+		/// The MIME type of the content type; for Auto, the one the file name's extension stands for.
+		/// </summary>
+		private static string GetMediaType(MailContentType contentType, string fileName)
+		{
+			return contentType == MailContentType.Auto ? System.Web.MimeMapping.GetMimeMapping(fileName ?? string.Empty) : contentType.ToUserString();
+		}
+
+		/// <summary>
+		/// An alternate body: its content (text in its content encoding, or the bytes of a binary type)
+		/// with its base URI and linked resources (such as images an HTML body shows by content ID).
+		/// </summary>
+		private static AlternateView CreateAlternateView(MailAlternateBody alternateBody, ActionContext context)
+		{
+			Encoding encoding = alternateBody.ContentEncoding.ToSystemTextEncoding();
+			string mediaType = GetMediaType(alternateBody.ContentType, null);
+			AlternateView view = alternateBody.ContentType.IsBinaryType() || alternateBody.ContentEncoding == ActionTextEncoding.Binary
+				? new AlternateView(new MemoryStream(alternateBody.Source.ReadBytes(context, encoding)), mediaType)
+				: AlternateView.CreateAlternateViewFromString(alternateBody.Source.ReadText(context, encoding), encoding, mediaType);
+			view.TransferEncoding = alternateBody.TransferEncoding;
+			if (!string.IsNullOrEmpty(alternateBody.BaseUri))
+			{
+				view.BaseUri = new Uri(context.Resolve(alternateBody.BaseUri));
+			}
+
+			foreach (MailLinkedResource resource in alternateBody.LinkedResources)
+			{
+				var fileDataSystem = resource.Source.DataSystem as FileDataSystem;
+				var linkedResource = new LinkedResource(new MemoryStream(resource.Source.ReadBytes(context, encoding)),
+					GetMediaType(resource.ContentType, fileDataSystem == null ? null : fileDataSystem.File.Path));
+				if (!string.IsNullOrEmpty(resource.ContentId))
+				{
+					linkedResource.ContentId = context.Resolve(resource.ContentId);
+				}
+				if (!string.IsNullOrEmpty(resource.ContentLinkUri))
+				{
+					linkedResource.ContentLink = new Uri(context.Resolve(resource.ContentLinkUri), UriKind.RelativeOrAbsolute);
+				}
+				view.LinkedResources.Add(linkedResource);
+			}
+
+			return view;
+		}
+
+		/// <summary>
+		/// The body, attachments and linked resources are read from values or from local files and
+		/// folders.
+		/// </summary>
+		internal override void Validate()
+		{
+			base.Validate();
+			IEnumerable<DataTarget> targets = new[] { Body }
+				.Concat(Attachments.OfType<MailAttachmentDataTarget>().Select(attachment => attachment.Source))
+				.Concat(AlternateViews.Select(alternateBody => alternateBody.Source))
+				.Concat(AlternateViews.SelectMany(alternateBody => alternateBody.LinkedResources).Select(resource => resource.Source));
+			DataTarget unread = targets.FirstOrDefault(target => !target.CanRead);
+			if (unread != null)
+			{
+				throw NotSupported(unread.DataSystem.GetType().Name);
+			}
+
+			MailAttachmentFolderTarget folder = Attachments.OfType<MailAttachmentFolderTarget>().FirstOrDefault(attachment => !(attachment.Folder.FileSystem is LocalFileSystem));
+			if (folder != null)
+			{
+				throw NotSupported(folder.Folder.FileSystem.GetType().Name);
+			}
+		}
 
 		#endregion
 	}

@@ -14,6 +14,10 @@ using System.Xml;
 using BarTender.Services.Integrations.Properties;
 using BarTender.Services.Integrations.Actions;
 using BarTender.Services.Integrations;
+using System.Net.Mail;
+using System.Text.RegularExpressions;
+using MailKit.Net.Pop3;
+using MimeKit;
 
 namespace BarTender.Services.Integrations.Integrations
 {
@@ -224,29 +228,20 @@ namespace BarTender.Services.Integrations.Integrations
 		public void TestSendMessage(string subject, CancellationToken token)
 		{
 			token.ThrowIfCancellationRequested();
-			SmtpSetup smtp = MailSetup.Smtp;
-			using (var client = new System.Net.Mail.SmtpClient(smtp.MailServer, smtp.OutgoingPort) { EnableSsl = smtp.EnableSSL, Timeout = MailSetup.Timeout })
+			using (var client = MailSetup.CreateSmtpClient(false))
 			{
-				if (smtp.RequireAuthentication)
-				{
-					client.Credentials = smtp.UsePop3Setting
-						? new NetworkCredential(MailSetup.Pop3.UserName, MailSetup.Pop3.Password.Value)
-						: new NetworkCredential(smtp.UserName, smtp.Password.Value);
-				}
-
-				client.Send(smtp.EmailAddressFrom, MailSetup.Pop3.EmailAddress, subject, subject);
+				client.Send(MailSetup.Smtp.EmailAddressFrom, MailSetup.Pop3.EmailAddress, subject, subject);
 			}
 		}
 
 		/// <summary>
 		/// Connects to the POP3 server of the mail setup and logs in to the mailbox.
 		/// </summary>
-		/// <exception cref="InvalidOperationException">The server refused the connection or the login.</exception>
 		public void TestConnectPop3Server(CancellationToken token)
 		{
-			token.ThrowIfCancellationRequested();
-			using (new Pop3Connection(MailSetup.Pop3, MailSetup.Timeout))
+			using (var client = MailSetup.ConnectPop3(false, token))
 			{
+				client.Disconnect(true, token);
 			}
 		}
 
@@ -262,10 +257,11 @@ namespace BarTender.Services.Integrations.Integrations
 			Stopwatch watch = Stopwatch.StartNew();
 			while (true)
 			{
-				token.ThrowIfCancellationRequested();
-				using (var pop3 = new Pop3Connection(MailSetup.Pop3, MailSetup.Timeout))
+				using (var client = MailSetup.ConnectPop3(false, token))
 				{
-					if (pop3.HasMessageWithSubject(subject))
+					bool found = Enumerable.Range(0, client.Count).Any(index => client.GetMessageHeaders(index, token)[HeaderId.Subject] == subject);
+					client.Disconnect(true, token);
+					if (found)
 					{
 						return;
 					}
@@ -281,106 +277,168 @@ namespace BarTender.Services.Integrations.Integrations
 			}
 		}
 
+		#endregion
+
+		#region Run
+
 		/// <summary>
-		/// A logged-in POP3 session (RFC 1939) with the mailbox of a setup; disposing it ends the session.
+		/// The events of the last message taken that have not run yet: the message, or each of its
+		/// attachments.
 		/// </summary>
-		private sealed class Pop3Connection : IDisposable
+		[NonSerialized]
+		private Queue<VariableDictionary> _pendingEvents = new Queue<VariableDictionary>();
+
+		/// <summary>
+		/// Hands on the next event of the last message taken; else looks in the mailbox every check
+		/// interval (the first time at once) until a message whose subject matches the filter is there,
+		/// and takes it: its content is saved when a file or folder is set, it is forwarded when asked,
+		/// and it is deleted from the mailbox.
+		/// </summary>
+		protected override bool WaitForEvent(ActionContext context, int eventCount, CancellationToken token)
 		{
-			private readonly TcpClient _client;
-			private readonly StreamReader _reader;
-			private readonly StreamWriter _writer;
-
-			public Pop3Connection(Pop3Setup setup, int timeout)
+			while (_pendingEvents.Count == 0)
 			{
-				_client = new TcpClient { ReceiveTimeout = timeout, SendTimeout = timeout };
-				try
+				if (!TakeMessage(context, token))
 				{
-					_client.Connect(setup.MailServer, setup.IncomingPort);
-					Stream stream = _client.GetStream();
-					if (setup.EnableSSL)
-					{
-						var sslStream = new SslStream(stream);
-						sslStream.AuthenticateAsClient(setup.MailServer);
-						stream = sslStream;
-					}
-
-					_reader = new StreamReader(stream, Encoding.ASCII);
-					_writer = new StreamWriter(stream, Encoding.ASCII) { NewLine = "\r\n", AutoFlush = true };
-					ReadReply();
-					Command("USER " + setup.UserName);
-					Command("PASS " + setup.Password.Value);
-				}
-				catch
-				{
-					_client.Close();
-					throw;
+					token.WaitHandle.WaitOne(Math.Max(0, CheckInterval));
+					token.ThrowIfCancellationRequested();
 				}
 			}
 
-			/// <summary>
-			/// Whether a message in the mailbox has the subject (read from the headers of each message).
-			/// </summary>
-			public bool HasMessageWithSubject(string subject)
+			context.Variables.MergeFrom(_pendingEvents.Dequeue());
+			return true;
+		}
+
+		/// <summary>
+		/// Takes the first message in the mailbox whose subject matches; false when there is none.
+		/// </summary>
+		private bool TakeMessage(ActionContext context, CancellationToken token)
+		{
+			using (Pop3Client client = MailSetup.ConnectPop3(EnableSSL, token))
 			{
-				int count = int.Parse(Command("STAT").Split(' ')[1]);
-				for (int number = count; number >= 1; number--)
+				for (int index = 0; index < client.Count; index++)
 				{
-					Command("TOP " + number + " 0");
-					if (ReadLines().Any(line => line.StartsWith("Subject:", StringComparison.OrdinalIgnoreCase) && line.Substring(8).Trim() == subject))
+					if (!SubjectMatches(client.GetMessageHeaders(index, token)[HeaderId.Subject]))
 					{
-						return true;
+						continue;
 					}
+
+					MimeMessage message = client.GetMessage(index, token);
+					AddEvents(message, context);
+					if (EmailDetectionAction == EmailArrivalAction.ForwardAndDelete)
+					{
+						Forward(message, context);
+					}
+
+					client.DeleteMessage(index, token);
+					client.Disconnect(true, token);
+					return true;
 				}
 
+				client.Disconnect(true, token);
 				return false;
 			}
+		}
 
-			/// <summary>
-			/// Sends a command; the reply line when it is positive.
-			/// </summary>
-			private string Command(string line)
+		/// <summary>
+		/// Whether the subject matches the filter: a wildcard pattern (* and ?) for the whole subject, or
+		/// a regular expression found in it; case is ignored.
+		/// </summary>
+		private bool SubjectMatches(string subject)
+		{
+			string pattern = SubjectFilterType == FilterType.RegularExpression ? Subject : "^" + Regex.Escape(Subject ?? string.Empty).Replace(@"\*", ".*").Replace(@"\?", ".") + "$";
+			return Regex.IsMatch(subject ?? string.Empty, pattern, RegexOptions.IgnoreCase);
+		}
+
+		/// <summary>
+		/// Queues the events of the message: one with its body as the event data, or one for each
+		/// attachment with its content, each with the message's header fields. The body is saved to the
+		/// body file, the attachments into the attachment folder, when they are set.
+		/// </summary>
+		private void AddEvents(MimeMessage message, ActionContext context)
+		{
+			var fields = new VariableDictionary();
+			string body = message.TextBody ?? message.HtmlBody ?? string.Empty;
+			fields[VariableNames.EmailBody] = body;
+			fields[VariableNames.EmailSubject] = message.Subject ?? string.Empty;
+			fields[VariableNames.EmailFrom] = message.From.ToString();
+			fields[VariableNames.EmailTo] = message.To.ToString();
+			fields[VariableNames.EmailCC] = message.Cc.ToString();
+			fields[VariableNames.EmailBCC] = message.Bcc.ToString();
+			fields[VariableNames.EmailSender] = message.Sender == null ? string.Empty : message.Sender.ToString();
+			fields[VariableNames.EmailContentDescription] = message.Body.Headers[HeaderId.ContentDescription] ?? string.Empty;
+			fields[VariableNames.EmailContentLocation] = message.Body.ContentLocation == null ? string.Empty : message.Body.ContentLocation.ToString();
+			fields[VariableNames.EmailContentType] = message.Body.ContentType.MimeType;
+			fields[VariableNames.EmailImportance] = message.Importance.ToString();
+			fields[VariableNames.EmailDateReceived] = DateTime.Now.ToString();
+			fields[VariableNames.EmailDateSent] = message.Date.LocalDateTime.ToString();
+			fields[VariableNames.EmailMimeVersion] = message.MimeVersion == null ? string.Empty : message.MimeVersion.ToString();
+			fields[VariableNames.EmailReplyTo] = message.ReplyTo.ToString();
+
+			if (ContentSource == MailContentSource.Body)
 			{
-				_writer.WriteLine(line);
-				return ReadReply();
+				if (!FileTarget.IsPathNullOrWhiteSpace(BodyFile))
+				{
+					File.WriteAllText(context.Resolve(BodyFile.Path), body, BodyFileEncoding.ToSystemTextEncoding());
+				}
+
+				fields[VariableNames.EventData] = body;
+				_pendingEvents.Enqueue(fields);
+				return;
 			}
 
-			private string ReadReply()
+			foreach (MimePart attachment in message.Attachments.OfType<MimePart>())
 			{
-				string reply = _reader.ReadLine();
-				if (reply == null || !reply.StartsWith("+OK", StringComparison.Ordinal))
+				var content = new MemoryStream();
+				attachment.Content.DecodeTo(content);
+				if (!FolderTarget.IsPathNullOrWhiteSpace(AttachmentFolder))
 				{
-					throw new InvalidOperationException(reply ?? "The POP3 server closed the connection.");
+					File.WriteAllBytes(Path.Combine(context.Resolve(AttachmentFolder.Path), Path.GetFileName(attachment.FileName)), content.ToArray());
 				}
-				return reply;
+
+				Encoding encoding = UseEmailContentEncoding && attachment.ContentType.Charset != null ? attachment.ContentType.CharsetEncoding : AttachmentInputEncoding.ToSystemTextEncoding();
+				var attachmentEvent = new VariableDictionary();
+				attachmentEvent.MergeFrom(fields);
+				attachmentEvent[VariableNames.CurrentEmailAttachmentName] = attachment.FileName ?? string.Empty;
+				attachmentEvent[VariableNames.EventData] = encoding.GetString(content.ToArray());
+				_pendingEvents.Enqueue(attachmentEvent);
+			}
+		}
+
+		/// <summary>
+		/// Forwards the message, attached as it came, through the SMTP server of the mail setup.
+		/// </summary>
+		private void Forward(MimeMessage message, ActionContext context)
+		{
+			string from = string.IsNullOrEmpty(MailSetup.Smtp.EmailAddressFrom) ? MailSetup.Pop3.EmailAddress : MailSetup.Smtp.EmailAddressFrom;
+			var original = new MemoryStream();
+			message.WriteTo(original);
+			original.Position = 0;
+			using (SmtpClient client = MailSetup.CreateSmtpClient(EnableSSL))
+			using (var forward = new MailMessage(from, context.Resolve(ForwardTo), "FW: " + message.Subject, message.TextBody ?? string.Empty))
+			{
+				forward.Attachments.Add(new System.Net.Mail.Attachment(original, "message.eml", "message/rfc822"));
+				client.Send(forward);
+			}
+		}
+
+		/// <summary>
+		/// Saved content goes to local files and folders, replacing files of the same name.
+		/// </summary>
+		internal override void Validate()
+		{
+			base.Validate();
+			foreach (FileSystem fileSystem in new[] { BodyFile == null ? null : BodyFile.FileSystem, AttachmentFolder == null ? null : AttachmentFolder.FileSystem })
+			{
+				if (fileSystem != null && !(fileSystem is LocalFileSystem))
+				{
+					throw NotSupported(fileSystem.GetType().Name);
+				}
 			}
 
-			/// <summary>
-			/// The lines of a multi-line reply, up to the line holding a single dot (dot-stuffing undone).
-			/// </summary>
-			private List<string> ReadLines()
+			if (OverwriteFileOperation != OverwriteFileOperation.Replace && (BodyFile != null || AttachmentFolder != null))
 			{
-				var lines = new List<string>();
-				for (string line = _reader.ReadLine(); line != "."; line = _reader.ReadLine())
-				{
-					if (line == null)
-					{
-						throw new InvalidOperationException("The POP3 server closed the connection.");
-					}
-					lines.Add(line.StartsWith("..", StringComparison.Ordinal) ? line.Substring(1) : line);
-				}
-				return lines;
-			}
-
-			public void Dispose()
-			{
-				try
-				{
-					Command("QUIT");
-				}
-				finally
-				{
-					_client.Close();
-				}
+				throw NotSupported(OverwriteFileOperation.ToString());
 			}
 		}
 
