@@ -193,7 +193,7 @@ namespace BarTender.Services.Integrations
 
                 eventCount++;
                 Actions.Execute(eventContext, token);
-                EndEvent(eventContext);
+                EndEvent(eventContext, token);
                 token.ThrowIfCancellationRequested();
                 CountEvent();
 
@@ -221,7 +221,7 @@ namespace BarTender.Services.Integrations
         /// Ends an event once its actions have run: a trigger whose client waits answers it here. An
         /// integration without such a trigger has nothing to do.
         /// </summary>
-        protected virtual void EndEvent(ActionContext context)
+        protected virtual void EndEvent(ActionContext context, CancellationToken token)
         {
         }
 

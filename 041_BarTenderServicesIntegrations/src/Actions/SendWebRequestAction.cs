@@ -3,6 +3,11 @@ namespace BarTender.Services.Integrations.Actions
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
+    using System.IO;
+    using System.Linq;
+    using System.Net;
+    using System.Text;
+    using System.Threading;
     using System.Xml.Serialization;
     using BarTender.Services.Integrations.Properties;
 
@@ -171,5 +176,115 @@ namespace BarTender.Services.Integrations.Actions
         {
             return VariableInfo.AddNew(base.GetOutputVariableInfoList(includeCustomVariables), HTTPRequestResponseVariable, HTTPRequestRawResponseVariable);
         }
+
+        #region Run
+
+        /// <summary>
+        /// Sends the request to the URL (variable references replaced), with the headers, the
+        /// credentials asked for and, for a method that carries content, the source (in a SOAP envelope
+        /// when asked). The answer's content goes to the response variable, the whole answer (status
+        /// line, headers and content) to the raw response variable. A request the server does not
+        /// answer is sent again, as many more times as the retry count says; an answer whose status is
+        /// not among the successful status codes fails the action.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            for (int attempt = 0; ; attempt++)
+            {
+                token.ThrowIfCancellationRequested();
+                try
+                {
+                    Send(context);
+                    return;
+                }
+                catch (WebException ex) when (ex.Response == null && attempt < RetryCount)
+                {
+                    AddMessage(ActionMessageLevel.Warning, ex.Message);
+                }
+            }
+        }
+
+        private void Send(ActionContext context)
+        {
+            var request = (HttpWebRequest)WebRequest.Create(context.Resolve(URL));
+            request.Method = Method.ToString();
+            request.Timeout = SendTimeout > 0 ? SendTimeout : System.Threading.Timeout.Infinite;
+            if (Authentication == HttpAuthentication.CurrentUser)
+            {
+                request.UseDefaultCredentials = true;
+            }
+            else if (Authentication == HttpAuthentication.SpecifiedUser)
+            {
+                request.Credentials = new NetworkCredential(UserName, Password.Value, Domain);
+            }
+
+            foreach (KeyValuePair<string, string> header in Headers)
+            {
+                request.Headers[header.Key] = context.Resolve(header.Value);
+            }
+
+            if (Method != WebRequestMethod.GET && Method != WebRequestMethod.HEAD)
+            {
+                request.ContentType = context.Resolve(ContentType);
+                byte[] content = WrapContentAsSOAPMessage
+                    ? Encoding.UTF8.GetBytes(string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://www.w3.org/2003/05/soap-envelope\"><soap:Body>{0}</soap:Body></soap:Envelope>", Source.ReadText(context, Encoding.UTF8)))
+                    : Source.ReadBytes(context, Encoding.UTF8);
+                using (Stream stream = request.GetRequestStream())
+                {
+                    stream.Write(content, 0, content.Length);
+                }
+            }
+
+            HttpWebResponse response;
+            try
+            {
+                response = (HttpWebResponse)request.GetResponse();
+            }
+            catch (WebException ex) when (ex.Response is HttpWebResponse)
+            {
+                response = (HttpWebResponse)ex.Response;
+            }
+
+            using (response)
+            using (var reader = new StreamReader(response.GetResponseStream(), string.IsNullOrEmpty(response.CharacterSet) ? Encoding.UTF8 : Encoding.GetEncoding(response.CharacterSet)))
+            {
+                string text = reader.ReadToEnd();
+                context.Variables[HTTPRequestResponseVariable] = text;
+                context.Variables[HTTPRequestRawResponseVariable] = string.Format("HTTP/{0} {1} {2}\r\n{3}{4}", response.ProtocolVersion, (int)response.StatusCode, response.StatusDescription, response.Headers, text);
+                if (!IsSuccessfulStatusCode((int)response.StatusCode))
+                {
+                    throw new WebException(string.Format("The server answered {0} {1}.", (int)response.StatusCode, response.StatusDescription));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Whether the status is one of the successful status codes: codes and ranges separated by
+        /// commas (e.g. "200-206,300"); any 2xx status when the list is empty.
+        /// </summary>
+        private bool IsSuccessfulStatusCode(int statusCode)
+        {
+            if (string.IsNullOrWhiteSpace(SuccessfulStatusCodes))
+            {
+                return statusCode >= 200 && statusCode < 300;
+            }
+
+            return SuccessfulStatusCodes.Split(',').Select(entry => entry.Split('-')).Any(bounds =>
+                int.Parse(bounds[0].Trim()) <= statusCode && statusCode <= int.Parse(bounds[bounds.Length - 1].Trim()));
+        }
+
+        /// <summary>
+        /// The content is read from a value or a local file.
+        /// </summary>
+        internal override void Validate()
+        {
+            base.Validate();
+            if (!Source.CanRead)
+            {
+                throw NotSupported(Source.DataSystem.GetType().Name);
+            }
+        }
+
+        #endregion
     }
 }

@@ -1,6 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Xml.Serialization;
+using Seagull.Framework.Extensions;
 using BarTender.Services.Integrations.Actions;
 using BarTender.Services.Integrations.Properties;
 using Seagull.Framework.Globalization;
@@ -98,6 +106,169 @@ namespace BarTender.Services.Integrations.Integrations
             // values equal to that DefaultValue would be dropped on save and replaced on load.
             InitializeProperties_WebRequestIntegration();
         }
+
+        #region Run
+
+        /// <summary>
+        /// The variable a response reads the summary of the actions' run from (the builder's "action
+        /// summary" response source).
+        /// </summary>
+        internal const string ActionSummaryVariable = "__internal_ActionSummaryVariable_{271E0413-7AD2-4B56-BB47-701D8702C5E8}__";
+
+        [NonSerialized]
+        private HttpListener _listener;
+
+        /// <summary>
+        /// The request of the current event, until it is answered.
+        /// </summary>
+        [NonSerialized]
+        private HttpListenerContext _request;
+
+        /// <summary>
+        /// Listens at http://+:Port/Integration/ServiceName/ (the integration's name standing for
+        /// %IntegrationName%) while the integration runs.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            string serviceName = context.Resolve((ServiceName ?? string.Empty).Replace("%" + VariableNames.IntegrationName + "%", Name));
+            _listener = new HttpListener();
+            _listener.Prefixes.Add(string.Format("http://+:{0}{1}", Port, GetUrlPathPrefix(serviceName)));
+            _listener.Start();
+            try
+            {
+                base.OnRun(context, token);
+            }
+            finally
+            {
+                _listener.Close();
+            }
+        }
+
+        /// <summary>
+        /// Waits for the next request; its content is the event data, and its method, URL, client and
+        /// user are trigger variables. When the response does not wait for the actions it is sent now.
+        /// </summary>
+        protected override bool WaitForEvent(ActionContext context, int eventCount, CancellationToken token)
+        {
+            Task<HttpListenerContext> next = _listener.GetContextAsync();
+            next.Wait(token);
+            _request = next.Result;
+            HttpListenerRequest request = _request.Request;
+            using (var reader = new StreamReader(request.InputStream, request.ContentEncoding))
+            {
+                context.Variables[VariableNames.EventData] = reader.ReadToEnd();
+            }
+
+            context.Variables[VariableNames.UserAgent] = request.UserAgent ?? string.Empty;
+            context.Variables[VariableNames.UserHostAddress] = request.UserHostAddress ?? string.Empty;
+            context.Variables[VariableNames.UserHostName] = request.UserHostName ?? string.Empty;
+            context.Variables[VariableNames.BodyContentType] = request.ContentType ?? string.Empty;
+            context.Variables[VariableNames.HttpMethod] = request.HttpMethod;
+            context.Variables[VariableNames.Url] = request.Url.ToString();
+            context.Variables[VariableNames.UrlHost] = request.Url.Host;
+            context.Variables[VariableNames.UrlAbsolutePath] = request.Url.AbsolutePath;
+            context.Variables[VariableNames.UrlAbsoluteUri] = request.Url.AbsoluteUri;
+            context.Variables[VariableNames.UrlPort] = request.Url.Port.ToString();
+            context.Variables[VariableNames.UrlPathAndQuery] = request.Url.PathAndQuery;
+            context.Variables[VariableNames.ClientAddress] = request.RemoteEndPoint.Address.ToString();
+            context.Variables[VariableNames.ClientPort] = request.RemoteEndPoint.Port.ToString();
+            context.Variables[VariableNames.HttpUserName] = _request.User == null ? string.Empty : _request.User.Identity.Name;
+
+            if (!ResponseWaitForCompletion)
+            {
+                Respond(context, token);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Answers the request once the actions have run, when the response waits for them.
+        /// </summary>
+        protected override void EndEvent(ActionContext context, CancellationToken token)
+        {
+            if (_request != null)
+            {
+                Respond(context, token);
+            }
+        }
+
+        /// <summary>
+        /// Runs the response actions, when there are any, then answers the request: with the response
+        /// data in the response format and the response headers (variable references replaced), or with
+        /// no content when no response is to be sent to the client.
+        /// </summary>
+        private void Respond(ActionContext context, CancellationToken token)
+        {
+            HttpListenerResponse response = _request.Response;
+            _request = null;
+            try
+            {
+                if (ResponseAction != null)
+                {
+                    ResponseAction.Execute(context, token);
+                }
+
+                if (SendResponseToClient)
+                {
+                    WebRequestIntegrationResponseActionSummary summary = CreateActionSummary();
+                    context.Variables[ActionSummaryVariable] = ResponseFormat == ResponseFormat.Json ? summary.ToJson() : Serializer.ToString(summary);
+                    byte[] content = Encoding.UTF8.GetBytes(ResponseData.ReadText(context, Encoding.UTF8));
+                    response.ContentType = ResponseFormat.ToUserString() + "; charset=utf-8";
+                    foreach (KeyValuePair<string, string> header in ResponseHeaders)
+                    {
+                        response.Headers[header.Key] = context.Resolve(header.Value);
+                    }
+                    response.ContentLength64 = content.Length;
+                    response.OutputStream.Write(content, 0, content.Length);
+                }
+            }
+            finally
+            {
+                response.Close();
+            }
+        }
+
+        /// <summary>
+        /// How the actions ran for the event (still running when the response does not wait for them),
+        /// with their messages.
+        /// </summary>
+        private WebRequestIntegrationResponseActionSummary CreateActionSummary()
+        {
+            IntegrationActionStatus status = ResponseWaitForCompletion ? Actions.Status : IntegrationActionStatus.Running;
+            return new WebRequestIntegrationResponseActionSummary
+            {
+                Version = "1.0",
+                Status = status.ToString(),
+                WaitStatus = (ResponseWaitForCompletion ? Actions.Wait(0) : WaitStatus.None).ToString(),
+                Validated = true,
+                Messages = ResponseWaitForCompletion ? Actions.SelfAndDescendants().SelectMany(action => action.RunMessages).ToList() : new List<ActionMessage>()
+            };
+        }
+
+        /// <summary>
+        /// Only anonymous requests are taken: the settings hold no account to check a user against. The
+        /// response is read from a value or a local file.
+        /// </summary>
+        internal override void Validate()
+        {
+            base.Validate();
+            if (Authentication != WebRequestAuthenticationType.Anonymous)
+            {
+                throw NotSupported(Authentication + " authentication");
+            }
+
+            if (!ResponseData.CanRead)
+            {
+                throw NotSupported(ResponseData.DataSystem.GetType().Name);
+            }
+
+            if (ResponseAction != null)
+            {
+                ResponseAction.Validate();
+            }
+        }
+
+        #endregion
 
         /// <summary>
         /// Initializes the properties of the <see cref="WebRequestIntegration"/> class.
