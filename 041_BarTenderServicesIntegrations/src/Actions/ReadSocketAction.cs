@@ -3,6 +3,11 @@ namespace BarTender.Services.Integrations.Actions
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
+    using System.IO;
+    using System.Net;
+    using System.Net.Sockets;
+    using System.Threading;
+    using System.Threading.Tasks;
     using System.Xml.Serialization;
     using BarTender.Services.Integrations.Integrations;
     using BarTender.Services.Integrations.Properties;
@@ -201,5 +206,62 @@ namespace BarTender.Services.Integrations.Actions
         {
             return VariableInfo.AddNew(base.GetOutputVariableInfoList(includeCustomVariables), DataContentVariable);
         }
+
+        #region Run
+
+        /// <summary>
+        /// Listens at the host address (any address when none is set) and port for one client (within
+        /// the write timeout, when set), sends it the welcome message, reads one record as the trigger
+        /// event cuts it (within the read timeout, when set), keeps it in the data content variable when
+        /// the inbound connection is to be read, and sends the response message.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            var listener = new TcpListener(string.IsNullOrEmpty(HostIPAddress) ? IPAddress.Any : IPAddress.Parse(HostIPAddress), Port);
+            listener.Start();
+            try
+            {
+                Task<TcpClient> accept = listener.AcceptTcpClientAsync();
+                if (!accept.Wait(WriteTimeout > 0 ? WriteTimeout : System.Threading.Timeout.Infinite, token))
+                {
+                    throw new TimeoutException("No client connected in time.");
+                }
+
+                using (TcpClient client = accept.Result)
+                {
+                    System.Text.Encoding encoding = Encoding.ToSystemTextEncoding();
+                    NetworkStream stream = client.GetStream();
+                    StreamRecordReader.Write(stream, context.Resolve(WelcomeMessage), encoding);
+                    string record = new StreamRecordReader(stream, TriggerEvent, encoding).ReadRecord(token, ReadTimeout);
+                    if (ReadFromInboundConnection)
+                    {
+                        if (record == null)
+                        {
+                            throw new IOException("The connection ended before a record was received.");
+                        }
+                        context.Variables[DataContentVariable] = record;
+                    }
+                    StreamRecordReader.Write(stream, context.Resolve(ResponseMessage), encoding);
+                }
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        /// <summary>
+        /// Only TCP connections are taken.
+        /// </summary>
+        internal override void Validate()
+        {
+            base.Validate();
+            if (Protocol != SocketProtocol.Tcp)
+            {
+                throw NotSupported(Protocol.ToString());
+            }
+        }
+
+        #endregion
     }
 }

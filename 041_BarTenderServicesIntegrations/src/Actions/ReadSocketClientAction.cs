@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.ComponentModel;
+using System.IO;
+using System.Net.Sockets;
+using System.Threading;
 using System.Xml;
 using Seagull.Framework.Serialization;
 using BarTender.Services.Integrations.Properties;
@@ -127,5 +130,57 @@ namespace BarTender.Services.Integrations.Actions
         {
             return VariableInfo.AddNew(base.GetOutputVariableInfoList(includeCustomVariables), DataContentVariable);
         }
+
+        #region Run
+
+        /// <summary>
+        /// Connects to the host and port and sends the welcome message, or takes the connection that
+        /// triggered the event; reads one record as the trigger event cuts it (within the read timeout,
+        /// when set) into the data content variable, and sends the response message.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            System.Text.Encoding encoding = Encoding.ToSystemTextEncoding();
+            if (ReadFromInboundConnection)
+            {
+                SocketIntegration.InboundRecord inbound = SocketIntegration.GetInbound(this);
+                Read(context, token, inbound.Stream, inbound.Reader, encoding);
+                return;
+            }
+
+            using (var client = new TcpClient())
+            {
+                client.Connect(context.Resolve(HostName), Port);
+                NetworkStream stream = client.GetStream();
+                StreamRecordReader.Write(stream, context.Resolve(WelcomeMessage), encoding);
+                Read(context, token, stream, new StreamRecordReader(stream, TriggerEvent, encoding), encoding);
+            }
+        }
+
+        private void Read(ActionContext context, CancellationToken token, Stream stream, StreamRecordReader reader, System.Text.Encoding encoding)
+        {
+            string record = reader.ReadRecord(token, ReadTimeout);
+            if (record == null)
+            {
+                throw new IOException("The connection ended before a record was received.");
+            }
+
+            context.Variables[DataContentVariable] = record;
+            StreamRecordReader.Write(stream, context.Resolve(ResponseMessage), encoding);
+        }
+
+        /// <summary>
+        /// Only TCP connections are read.
+        /// </summary>
+        internal override void Validate()
+        {
+            base.Validate();
+            if (Protocol != SocketProtocol.Tcp && !ReadFromInboundConnection)
+            {
+                throw NotSupported(Protocol.ToString());
+            }
+        }
+
+        #endregion
     }
 }

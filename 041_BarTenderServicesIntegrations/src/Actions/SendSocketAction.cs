@@ -1,7 +1,11 @@
 using Seagull.Framework.Serialization;
 using System;
 using System.ComponentModel;
+using System.IO;
+using System.Net.Sockets;
+using System.Threading;
 using System.Xml.Serialization;
+using BarTender.Services.Integrations.Integrations;
 
 namespace BarTender.Services.Integrations.Actions
 {
@@ -70,5 +74,65 @@ namespace BarTender.Services.Integrations.Actions
             get;
             set;
         }
+
+        #region Run
+
+        /// <summary>
+        /// Sends the source, in the encoding when it is text, to the host and port (a TCP connection
+        /// opened for it, in pieces of the send buffer size, or a UDP datagram), or to the client whose
+        /// connection triggered the event.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            byte[] data = Source.ReadBytes(context, Encoding.ToSystemTextEncoding());
+            if (SendToInboundConnection)
+            {
+                Send(SocketIntegration.GetInbound(this).Stream, data);
+            }
+            else if (Protocol == SocketProtocol.Udp)
+            {
+                using (var client = new UdpClient())
+                {
+                    client.Send(data, data.Length, context.Resolve(HostName), Port);
+                }
+            }
+            else
+            {
+                using (var client = new TcpClient { SendTimeout = SendTimeout })
+                {
+                    client.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.KeepAlive, KeepAlive);
+                    client.Connect(context.Resolve(HostName), Port);
+                    Send(client.GetStream(), data);
+                }
+            }
+        }
+
+        private void Send(Stream stream, byte[] data)
+        {
+            int size = Math.Max(1, SendBufferSize);
+            for (int offset = 0; offset < data.Length; offset += size)
+            {
+                stream.Write(data, offset, Math.Min(size, data.Length - offset));
+            }
+        }
+
+        /// <summary>
+        /// The data is read from a value or a local file, and sent over TCP or UDP.
+        /// </summary>
+        internal override void Validate()
+        {
+            base.Validate();
+            if (!Source.CanRead)
+            {
+                throw NotSupported(Source.DataSystem.GetType().Name);
+            }
+
+            if (Protocol != SocketProtocol.Tcp && Protocol != SocketProtocol.Udp && !SendToInboundConnection)
+            {
+                throw NotSupported(Protocol.ToString());
+            }
+        }
+
+        #endregion
     }
 }

@@ -3,9 +3,15 @@ using Seagull.Framework.Extensions;
 using Seagull.Framework.Serialization;
 using Seagull.Framework.Utility;
 using System;
+using System.Collections.Concurrent;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Xml.Serialization;
 
 namespace BarTender.Services.Integrations.Integrations
@@ -235,6 +241,187 @@ namespace BarTender.Services.Integrations.Integrations
             // Same rule as WelcomeMessage: an empty response message is not written.
             return !String.IsNullOrEmpty(ResponseMessage);
         }
+
+        #region Run
+
+        /// <summary>
+        /// A record received on a connection; the connection waits for the record's event to end before
+        /// it reads on.
+        /// </summary>
+        internal sealed class InboundRecord
+        {
+            public IPEndPoint Client;
+            public Stream Stream;
+            public StreamRecordReader Reader;
+            public string Text;
+            public readonly ManualResetEventSlim Ended = new ManualResetEventSlim();
+        }
+
+        [NonSerialized]
+        private BlockingCollection<InboundRecord> _records;
+
+        /// <summary>
+        /// The record of the current event, whose connection the actions can send to and read from.
+        /// </summary>
+        [NonSerialized]
+        private InboundRecord _current;
+
+        /// <summary>
+        /// Gets the connection of the current event; null between events.
+        /// </summary>
+        internal InboundRecord Inbound
+        {
+            get { return _current; }
+        }
+
+        /// <summary>
+        /// The connection of the socket trigger event the action runs in.
+        /// </summary>
+        /// <exception cref="InvalidOperationException">The action runs in no such event.</exception>
+        internal static InboundRecord GetInbound(IntegrationAction action)
+        {
+            var integration = action.FindRootIntegration() as SocketIntegration;
+            InboundRecord inbound = integration == null ? null : integration.Inbound;
+            if (inbound == null)
+            {
+                throw new InvalidOperationException(string.Format("{0}: the action runs in no event of a socket trigger, so it has no inbound connection.", action.Name));
+            }
+            return inbound;
+        }
+
+        /// <summary>
+        /// Listens at the host address (any address when none is set) and port while the integration
+        /// runs, serving up to the maximum number of connections at once.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            var listener = new TcpListener(string.IsNullOrEmpty(HostIPAddress) ? IPAddress.Any : IPAddress.Parse(HostIPAddress), Port);
+            listener.Start();
+            _records = new BlockingCollection<InboundRecord>();
+            using (var stop = CancellationTokenSource.CreateLinkedTokenSource(token))
+            {
+                Task.Factory.StartNew(() => Accept(listener, stop.Token), TaskCreationOptions.LongRunning);
+                try
+                {
+                    base.OnRun(context, token);
+                }
+                finally
+                {
+                    stop.Cancel();
+                    listener.Stop();
+                }
+            }
+        }
+
+        private void Accept(TcpListener listener, CancellationToken token)
+        {
+            var connections = new SemaphoreSlim(MaximumConnections);
+            try
+            {
+                while (true)
+                {
+                    connections.Wait(token);
+                    TcpClient client = listener.AcceptTcpClient();
+                    Task.Factory.StartNew(() =>
+                    {
+                        try
+                        {
+                            Serve(client, token);
+                        }
+                        catch (Exception ex) when (!token.IsCancellationRequested)
+                        {
+                            AddMessage(ActionMessageLevel.Warning, ex.Message);
+                        }
+                        catch
+                        {
+                            // The integration stopped.
+                        }
+                        finally
+                        {
+                            client.Close();
+                            connections.Release();
+                        }
+                    }, TaskCreationOptions.LongRunning);
+                }
+            }
+            catch (Exception)
+            {
+                // The integration stopped: the wait was canceled or the listener closed.
+            }
+        }
+
+        /// <summary>
+        /// Sends the welcome message, then hands on each record of the connection, one event at a time,
+        /// until the client disconnects or no data comes within the read timeout.
+        /// </summary>
+        private void Serve(TcpClient client, CancellationToken token)
+        {
+            using (token.Register(client.Close))
+            {
+                Encoding encoding = Encoding.ToSystemTextEncoding();
+                var remote = (IPEndPoint)client.Client.RemoteEndPoint;
+                NetworkStream stream = client.GetStream();
+                StreamRecordReader.Write(stream, WelcomeMessage, encoding);
+                var reader = new StreamRecordReader(stream, TriggerEvent, encoding);
+                for (string text = reader.ReadRecord(token, ReadTimeout); text != null; text = reader.ReadRecord(token, ReadTimeout))
+                {
+                    var record = new InboundRecord { Client = remote, Stream = stream, Reader = reader, Text = text };
+                    _records.Add(record, token);
+                    record.Ended.Wait(token);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Waits for the next record of any connection: its text is the event data, with its bytes and the
+        /// client's address and port.
+        /// </summary>
+        protected override bool WaitForEvent(ActionContext context, int eventCount, CancellationToken token)
+        {
+            _current = _records.Take(token);
+            IPEndPoint client = _current.Client;
+            context.Variables[VariableNames.EventData] = _current.Text;
+            context.Variables[VariableNames.SocketContentsBytes] = Encoding.ToSystemTextEncoding().GetBytes(_current.Text);
+            context.Variables[VariableNames.SocketClientIPAddress] = client.Address.ToString();
+            context.Variables[VariableNames.SocketPort] = client.Port.ToString();
+            return true;
+        }
+
+        /// <summary>
+        /// Sends the response message (variable references replaced) to the client and lets its
+        /// connection read on; a client that has gone gets no response.
+        /// </summary>
+        protected override void EndEvent(ActionContext context, CancellationToken token)
+        {
+            InboundRecord record = _current;
+            _current = null;
+            try
+            {
+                StreamRecordReader.Write(record.Stream, context.Resolve(ResponseMessage), Encoding.ToSystemTextEncoding());
+            }
+            catch (IOException ex)
+            {
+                AddMessage(ActionMessageLevel.Warning, ex.Message);
+            }
+            finally
+            {
+                record.Ended.Set();
+            }
+        }
+
+        /// <summary>
+        /// Only TCP connections are taken.
+        /// </summary>
+        internal override void Validate()
+        {
+            base.Validate();
+            if (Protocol != BarTender.Services.Integrations.Actions.SocketProtocol.Tcp)
+            {
+                throw NotSupported(Protocol.ToString());
+            }
+        }
+
+        #endregion
 
         /// <summary>
         /// The data received (as text and as bytes), the client's address and the port.
