@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
+using System.IO.Ports;
+using System.Threading;
 using System.Xml.Serialization;
 using BarTender.Services.Integrations.Integrations;
 using BarTender.Services.Integrations.Properties;
@@ -75,6 +78,35 @@ namespace BarTender.Services.Integrations.Actions
         public override List<VariableInfo> GetOutputVariableInfoList(bool includeCustomVariables)
         {
             return VariableInfo.AddNew(base.GetOutputVariableInfoList(includeCustomVariables), DataContentVariable);
+        }
+
+        /// <summary>
+        /// Reads one record, as the trigger event cuts it, into the data content variable: from the port
+        /// of the serial port trigger the action runs in, or from the port opened for it; within the
+        /// action's timeout when it has one.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            if (UseInboundCounnection)
+            {
+                Read(context, token, SerialPortIntegration.GetInbound(this).InboundReader);
+                return;
+            }
+
+            using (SerialPort port = Port.Open())
+            {
+                Read(context, token, new StreamRecordReader(port.BaseStream, TriggerEvent, Encoding.ToSystemTextEncoding()));
+            }
+        }
+
+        private void Read(ActionContext context, CancellationToken token, StreamRecordReader reader)
+        {
+            string record = reader.ReadRecord(token, Timeout);
+            if (record == null)
+            {
+                throw new IOException("The port closed before a record was received.");
+            }
+            context.Variables[DataContentVariable] = record;
         }
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.ComponentModel;
+using System.IO.Ports;
+using System.Threading;
 using System.Xml.Serialization;
 using BarTender.Services.Integrations.Integrations;
 
@@ -101,5 +103,36 @@ namespace BarTender.Services.Integrations.Actions
         /// </summary>
         [XmlElement()]
         public DataTarget Message { get; set; }
+
+        /// <summary>
+        /// Writes the message, in the encoding when it is text, to the port of the serial port trigger the
+        /// action runs in, or to the port opened for it.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            byte[] data = Message.ReadBytes(context, Encoding.ToSystemTextEncoding());
+            if (UseInboundCounnection)
+            {
+                SerialPortIntegration.GetInbound(this).InboundPort.Write(data, 0, data.Length);
+                return;
+            }
+
+            using (SerialPort port = Port.Open())
+            {
+                port.Write(data, 0, data.Length);
+            }
+        }
+
+        /// <summary>
+        /// The message is read from a value or a local file.
+        /// </summary>
+        internal override void Validate()
+        {
+            base.Validate();
+            if (!Message.CanRead)
+            {
+                throw NotSupported(Message.DataSystem.GetType().Name);
+            }
+        }
     }
 }

@@ -89,5 +89,15 @@ namespace BarTender.Services.Integrations.Integrations
 			get { return new List<int> { 5, 6, 7, 8 }; }
 		}
 
+
+		/// <summary>
+		/// Opens the port with these settings.
+		/// </summary>
+		internal SerialPort Open()
+		{
+			var port = new SerialPort(PortName, BaudRate, Parity, DataBits, StopBits) { Handshake = Handshake };
+			port.Open();
+			return port;
+		}
 	}
 }

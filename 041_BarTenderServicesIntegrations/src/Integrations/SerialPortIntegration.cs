@@ -1,7 +1,9 @@
 using Seagull.Framework.Serialization;
 using System;
 using System.ComponentModel;
+using System.IO.Ports;
 using System.Text;
+using System.Threading;
 using System.Xml.Serialization;
 
 namespace BarTender.Services.Integrations.Integrations
@@ -117,6 +119,91 @@ namespace BarTender.Services.Integrations.Integrations
       // Same rule as the welcome message: an empty or null message is omitted.
       return !string.IsNullOrEmpty(ResponseMessage);
     }
+
+    #region Run
+
+    [NonSerialized]
+    private SerialPort _port;
+
+    [NonSerialized]
+    private StreamRecordReader _reader;
+
+    /// <summary>
+    /// Gets the open port of the running integration and its records; null when it is not running.
+    /// </summary>
+    internal SerialPort InboundPort
+    {
+      get { return _port; }
+    }
+
+    internal StreamRecordReader InboundReader
+    {
+      get { return _reader; }
+    }
+
+    /// <summary>
+    /// The serial port trigger the action runs in.
+    /// </summary>
+    /// <exception cref="InvalidOperationException">The action runs in no running serial port trigger.</exception>
+    internal static SerialPortIntegration GetInbound(IntegrationAction action)
+    {
+      var integration = action.FindRootIntegration() as SerialPortIntegration;
+      if (integration == null || integration.InboundPort == null)
+      {
+        throw new InvalidOperationException(string.Format("{0}: the action runs in no serial port trigger, so it has no inbound connection.", action.Name));
+      }
+      return integration;
+    }
+
+    /// <summary>
+    /// Opens the port while the integration runs and sends the welcome message.
+    /// </summary>
+    protected override void OnRun(ActionContext context, CancellationToken token)
+    {
+      using (_port = Port.Open())
+      {
+        StreamRecordReader.Write(_port.BaseStream, WelcomeMessage, _encoding);
+        _reader = new StreamRecordReader(_port.BaseStream, TriggerEvent, _encoding);
+        try
+        {
+          base.OnRun(context, token);
+        }
+        finally
+        {
+          _port.Close();
+          _port = null;
+          _reader = null;
+        }
+      }
+    }
+
+    /// <summary>
+    /// Waits for the next record on the port: the event data, with its bytes and the port name; none
+    /// once the port is closed.
+    /// </summary>
+    protected override bool WaitForEvent(ActionContext context, int eventCount, CancellationToken token)
+    {
+      string record = _reader.ReadRecord(token, 0);
+      if (record == null)
+      {
+        return false;
+      }
+
+      context.Variables[VariableNames.EventData] = record;
+      context.Variables[VariableNames.SerialPortContentsBytes] = _encoding.GetBytes(record);
+      context.Variables[VariableNames.SerialPortName] = Port.PortName;
+      return true;
+    }
+
+    /// <summary>
+    /// Sends the response message (variable references replaced) to the port.
+    /// </summary>
+    protected override void EndEvent(ActionContext context, CancellationToken token)
+    {
+      StreamRecordReader.Write(_port.BaseStream, context.Resolve(ResponseMessage), _encoding);
+    }
+
+    #endregion
 
     /// <summary>
     /// The data received (as text and as bytes) and the port name.
