@@ -40,6 +40,7 @@ namespace Seagull.Services.Integration.Server
             // Declared outside the outer try so the outer catch can report it. It stays NoWait
             // unless a wait was requested and reached.
             WaitStatus waitStatus = WaitStatus.None;
+            string refusal = null;
 
             try
             {
@@ -60,7 +61,8 @@ namespace Seagull.Services.Integration.Server
                 }
                 catch (InvalidIntegrationActionException ex)
                 {
-                    _log.Error(IntegrationAutomationResources.Msg_ActionFailedValidation, actionRequest.Name, ex.FlattenMessage());
+                    refusal = ex.FlattenMessage();
+                    _log.Error(IntegrationAutomationResources.Msg_ActionFailedValidation, actionRequest.Name, refusal);
 
                     // A validation failure becomes a Failed wait status only for callers that
                     // wait; otherwise NoWait is kept.
@@ -71,12 +73,15 @@ namespace Seagull.Services.Integration.Server
                 }
 
                 actionResponse.WaitStatus = waitStatus;
-                var xml = actionRequest.GetResponse(actionResponse).ToXml("IntegrationActionResponse");
+                actionRequest.GetResponse(actionResponse);
+                // A refused request answers with the reason it was refused.
+                actionResponse.LastErrorMessage = refusal ?? actionResponse.LastErrorMessage;
+                var xml = actionResponse.ToXml("IntegrationActionResponse");
                 return new ExecuteActionResponse
                 {
                     Status = (int)actionRequest.Status,
                     WaitStatus = (int)waitStatus,
-                    LastErrorMessage = actionRequest.LastErrorMessage,
+                    LastErrorMessage = actionResponse.LastErrorMessage,
                     ResultXml = xml
                 };
             }

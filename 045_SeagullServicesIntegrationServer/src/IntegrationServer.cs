@@ -195,7 +195,19 @@ namespace Seagull.Services.Integration.Server
             // reports New.
             outDeployMethod = DeployMethod.New;
 
-            IntegrationFile integrationFile = IntegrationFile.FromXML(integrationFileContentXML);
+            IntegrationFile integrationFile;
+            try
+            {
+                integrationFile = IntegrationFile.FromXML(integrationFileContentXML);
+            }
+            catch (Exception ex)
+            {
+                // A file that cannot be read is refused with its reason, in the log (and so in the
+                // messages) and, as a fault, to the caller.
+                var errorString = string.Format(IntegrationResources.Msg_IntegrationFile_LoadFailed + " {1}", Seagull.Repository.Path.GetFileName(sourcePath), ex.FlattenMessage());
+                _log.Error(errorString);
+                throw new FaultException(errorString);
+            }
 
             if (integrationFile == null)
             {
@@ -824,6 +836,11 @@ namespace Seagull.Services.Integration.Server
                 }
 
                 integration.Run(actionContext, true);
+            }
+            catch (InvalidIntegrationActionException ex)
+            {
+                // The engine refused to run it: the reason goes to the log, and so to the messages.
+                _log.Error(IntegrationResources.Msg_IntegrationFile_LoadFailed + " {1}", integration.Name, ex.FlattenMessage());
             }
             catch
             {
