@@ -122,7 +122,7 @@ namespace Seagull.Services.Hosts.Integration
                     }
                 }
             }
-            catch (InvalidOperationException ex)
+            catch (Exception ex)
             {
                 _log.Warning(Resources.IDS_PrintSchedulerServiceNotInstalled, startUpTimeOut.Seconds, ex.FlattenMessage());
             }
