@@ -49,9 +49,10 @@ namespace Seagull.Services.PrintScheduler.Server
 
         #region Start/Stop
         /// <summary>
-        /// Starts the engines. The print server module needs the Automation edition or above;
-        /// without it, or when the engines fail to start, the service runs no engine and answers
-        /// every print request with the reason.
+        /// Starts the engines, each with the configured open document limit and idle time. The
+        /// print server module needs the Automation edition or above; without it, or when the
+        /// engines fail to start, the service runs no engine and answers every print request with
+        /// the reason.
         /// </summary>
         public void Start()
         {
@@ -74,6 +75,8 @@ namespace Seagull.Services.PrintScheduler.Server
                     for (int i = 0; i < numberOfPrintEngines; i++)
                     {
                         var engine = new TaskManager();
+                        engine.MaximumOpenDocuments = settings.Cache.OpenDocumentLimit;
+                        engine.DocumentIdleMinutes = settings.Cache.OpenDocumentIdleTime;
                         engine.Start();
                         _engines.Add(engine);
                     }
