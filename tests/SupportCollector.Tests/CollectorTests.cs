@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Microsoft.Win32;
 using Xunit;
 
@@ -16,11 +15,6 @@ namespace SupportCollector.Tests
 	public class CollectorTests
 	{
 		private static readonly string CommonAppData = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-
-		internal static List<string> FilesOf(BaseFileCollector collector)
-		{
-			return (List<string>)typeof(BaseFileCollector).GetField("_files", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(collector);
-		}
 
 		[Fact]
 		public void LogFilesAreTheTopLevelTextFilesOfEachSourceUnderItsPackageFolder()
@@ -48,10 +42,10 @@ namespace SupportCollector.Tests
 					"Logs\\Print Portal",
 					"Logs\\Administration", "Logs\\Administration\\Archive"
 				}, collector.Collections.Select(c => c.ArchiveFolder));
-				Assert.Equal(new[] { portalLog }, FilesOf(collector.Collections[4]));
-				Assert.Contains(archived, FilesOf(collector.Collections[6]));
-				Assert.DoesNotContain(archived, FilesOf(collector.Collections[5]));
-				Assert.Equal(collector.Collections.SelectMany(FilesOf).Sum(f => new FileInfo(f).Length), collector.TotalSize);
+				Assert.Equal(new[] { portalLog }, collector.Collections[4].Files);
+				Assert.Contains(archived, collector.Collections[6].Files);
+				Assert.DoesNotContain(archived, collector.Collections[5].Files);
+				Assert.Equal(collector.Collections.SelectMany(c => c.Files).Sum(f => new FileInfo(f).Length), collector.TotalSize);
 			}
 			finally
 			{
@@ -91,7 +85,7 @@ namespace SupportCollector.Tests
 				var collector = new DumpFileCollector();
 				collector.GatherDumpFiles();
 
-				Assert.Equal(expected.OrderBy(f => f), FilesOf(collector).Where(f => f.Contains(id)).OrderBy(f => f));
+				Assert.Equal(expected.OrderBy(f => f), collector.Files.Where(f => f.Contains(id)).OrderBy(f => f));
 			}
 			finally
 			{
@@ -107,7 +101,7 @@ namespace SupportCollector.Tests
 		/// <summary>
 		/// Files written for a test, and the folders made for them, removed again afterwards.
 		/// </summary>
-		private sealed class TempFiles : IDisposable
+		internal sealed class TempFiles : IDisposable
 		{
 			private readonly List<string> _files = new List<string>();
 			private readonly List<string> _folders = new List<string>();
