@@ -13,7 +13,7 @@ namespace Seagull.Web.Client.Tests
 	/// <summary>
 	/// Serves the web print service on a loopback port the way its host on the client machine
 	/// would: the main contract at the base address and the no-auth contract under NoAuth/.
-	/// Nothing in the code base hosts the service, so the tests do.
+	/// The program (Seagull.Web.Client.Host) takes its port from its App.config; these tests take a free one.
 	/// </summary>
 	public sealed class WebPrintServiceHost : IDisposable
 	{
