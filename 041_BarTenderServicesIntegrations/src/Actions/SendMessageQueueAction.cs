@@ -5,7 +5,10 @@ using Seagull.Framework.Utility;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
+using System.Messaging;
 using System.Security.Cryptography.X509Certificates;
+using System.Threading;
 using System.Xml.Serialization;
 
 namespace BarTender.Services.Integrations.Actions
@@ -174,5 +177,42 @@ namespace BarTender.Services.Integrations.Actions
             get;
             set;
         }
+
+        #region Run
+
+        /// <summary>
+        /// Sends the body to the queue (path and label with variable references replaced) as the message's
+        /// body stream: XML in UTF-8, text in the message encoding; in a transaction of its own when the
+        /// queue is transactional.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            System.Text.Encoding encoding = QueueMessageFormat == QueueMessageFormat.XML ? System.Text.Encoding.UTF8 : QueueMessageEncoding.ToSystemTextEncoding();
+            using (var queue = new MessageQueue(context.Resolve(Queue)))
+            using (var message = new Message { Label = context.Resolve(Label), Recoverable = Recoverable })
+            {
+                message.BodyStream = new MemoryStream(Body.ReadBytes(context, encoding));
+                queue.Send(message, Transactional ? MessageQueueTransactionType.Single : MessageQueueTransactionType.None);
+            }
+        }
+
+        /// <summary>
+        /// The body is read from a value or a local file; delivery is not checked.
+        /// </summary>
+        internal override void Validate()
+        {
+            base.Validate();
+            if (!Body.CanRead)
+            {
+                throw NotSupported(Body.DataSystem.GetType().Name);
+            }
+
+            if (DeliveryCheck)
+            {
+                throw NotSupported("a delivery check");
+            }
+        }
+
+        #endregion
     }
 }

@@ -1,5 +1,8 @@
 using System;
 using System.ComponentModel;
+using System.IO;
+using System.Messaging;
+using System.Threading;
 using System.Xml.Serialization;
 using BarTender.Services.Integrations.Actions;
 using BarTender.Services.Integrations.Properties;
@@ -82,5 +85,96 @@ namespace BarTender.Services.Integrations.Integrations
             Name = Resources.DefaultValue_MessageQueueIntegration_Name;
             TypeName = MakeIntegrationTypeName(Name);
         }
+
+        #region Run
+
+        [NonSerialized]
+        private MessageQueue _queue;
+
+        /// <summary>
+        /// The transaction of the current event's message, on a transactional queue.
+        /// </summary>
+        [NonSerialized]
+        private MessageQueueTransaction _transaction;
+
+        /// <summary>
+        /// Opens the queue while the integration runs, creating it first when asked and it is not there.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            string path = context.Resolve(Queue);
+            if (CreateIfNotExist && !MessageQueue.Exists(path))
+            {
+                MessageQueue.Create(path, Transactional).Dispose();
+            }
+
+            using (_queue = new MessageQueue(path))
+            {
+                base.OnRun(context, token);
+            }
+        }
+
+        /// <summary>
+        /// Receives the next message: its body (XML in UTF-8, text in the message encoding) is the event
+        /// data. On a transactional queue it is received in a transaction that the event ends.
+        /// </summary>
+        protected override bool WaitForEvent(ActionContext context, int eventCount, CancellationToken token)
+        {
+            while (true)
+            {
+                token.ThrowIfCancellationRequested();
+                _transaction = Transactional ? new MessageQueueTransaction() : null;
+                try
+                {
+                    Message message;
+                    if (_transaction != null)
+                    {
+                        _transaction.Begin();
+                        message = _queue.Receive(TimeSpan.FromSeconds(1), _transaction);
+                    }
+                    else
+                    {
+                        message = _queue.Receive(TimeSpan.FromSeconds(1));
+                    }
+
+                    message.BodyStream.Position = 0;
+                    using (message)
+                    using (var reader = new StreamReader(message.BodyStream, QueueMessageFormat == QueueMessageFormat.XML ? System.Text.Encoding.UTF8 : QueueMessageEncoding.ToSystemTextEncoding()))
+                    {
+                        context.Variables[VariableNames.EventData] = reader.ReadToEnd();
+                    }
+                    return true;
+                }
+                catch (MessageQueueException ex) when (ex.MessageQueueErrorCode == MessageQueueErrorCode.IOTimeout)
+                {
+                    if (_transaction != null)
+                    {
+                        _transaction.Abort();
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Commits the transaction of the event's message when the actions succeeded; otherwise the
+        /// message goes back to the queue.
+        /// </summary>
+        protected override void EndEvent(ActionContext context, CancellationToken token)
+        {
+            if (_transaction != null)
+            {
+                if (Actions.Status == IntegrationActionStatus.Faulted)
+                {
+                    _transaction.Abort();
+                }
+                else
+                {
+                    _transaction.Commit();
+                }
+                _transaction = null;
+            }
+        }
+
+        #endregion
     }
 }
