@@ -134,6 +134,37 @@ namespace BarTender.Services.Integrations
         }
 
         /// <summary>
+        /// Gets whether the data can be read as text when an action runs: a value held in the target, or
+        /// a file of the local file system (not a web page, nor a file of another file system).
+        /// </summary>
+        [XmlIgnore]
+        internal bool IsReadable
+        {
+            get
+            {
+                var fileDataSystem = DataSystem as FileDataSystem;
+                return DataSystem.GetType() == typeof(DataSystem) || (fileDataSystem != null && fileDataSystem.File.FileSystem is LocalFileSystem);
+            }
+        }
+
+        /// <summary>
+        /// Reads the data as text: the content of the file (its path may refer to variables), read with
+        /// the file's encoding, or else the value, with the variables it refers to replaced by their
+        /// values when SubstituteVariables is set.
+        /// </summary>
+        internal string ReadText(ActionContext context)
+        {
+            var fileDataSystem = DataSystem as FileDataSystem;
+            if (fileDataSystem != null)
+            {
+                return File.ReadAllText(context.Resolve(fileDataSystem.File.Path), fileDataSystem.Encoding.ToSystemTextEncoding());
+            }
+
+            string text = Value;
+            return SubstituteVariables ? context.Resolve(text) : text;
+        }
+
+        /// <summary>
         /// A static method that converts an XML string to an object of the given type.
         /// </summary>
         public static T FromXML<T>(string xml) where T : new()
@@ -145,35 +176,9 @@ namespace BarTender.Services.Integrations
             return (T)Serializer.FromString<T>(xml);
         }
 
-        #region Run
-
         /// <summary>
-        /// Gets whether the engine reads the data: a value held here, or a file of the local file system.
-        /// </summary>
-        internal bool CanRead
-        {
-            get
-            {
-                var fileDataSystem = DataSystem as FileDataSystem;
-                return fileDataSystem != null ? fileDataSystem.File.FileSystem is LocalFileSystem : !(DataSystem is WebUrlDataSystem);
-            }
-        }
-
-        /// <summary>
-        /// The data as text: a file read in its encoding, bytes held here read in the encoding given, or
-        /// the value; variable references in it are replaced when asked.
-        /// </summary>
-        internal string ReadText(ActionContext context, Encoding encoding)
-        {
-            var fileDataSystem = DataSystem as FileDataSystem;
-            string text = fileDataSystem != null
-                ? File.ReadAllText(context.Resolve(fileDataSystem.File.Path), fileDataSystem.Encoding.ToSystemTextEncoding())
-                : ValueBytes != null ? encoding.GetString(ValueBytes) : (string)Value ?? string.Empty;
-            return SubstituteVariables ? context.Resolve(text) : text;
-        }
-
-        /// <summary>
-        /// The data as bytes: a binary file as it is, the bytes held here, else the text in the encoding given.
+        /// Reads the data as bytes: a binary file as it is, bytes held in the target, or else the text
+        /// in the encoding given.
         /// </summary>
         internal byte[] ReadBytes(ActionContext context, Encoding encoding)
         {
@@ -183,9 +188,7 @@ namespace BarTender.Services.Integrations
                 return File.ReadAllBytes(context.Resolve(fileDataSystem.File.Path));
             }
 
-            return fileDataSystem == null && ValueBytes != null ? ValueBytes : encoding.GetBytes(ReadText(context, encoding));
+            return fileDataSystem == null && ValueBytes != null ? ValueBytes : encoding.GetBytes(ReadText(context));
         }
-
-        #endregion
     }
  }

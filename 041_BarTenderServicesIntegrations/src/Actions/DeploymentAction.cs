@@ -5,7 +5,9 @@ using Seagull.Framework.Services;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Xml.Serialization;
 
 namespace BarTender.Services.Integrations.Actions
@@ -207,5 +209,63 @@ namespace BarTender.Services.Integrations.Actions
         {
             return VariableInfo.AddNew(base.GetOutputVariableInfoList(includeCustomVariables), VariableNames.StatusCode, VariableNames.DeployedIntegrationFile, VariableNames.DeploymentTimeStamp);
         }
+
+        #region Run
+
+        /// <summary>
+        /// The client of this machine's integration deployment service. Its assembly holds the service's
+        /// contract, which is built on this one, so it is found by name beside this assembly (the
+        /// integration service program has both).
+        /// </summary>
+        private const string DeploymentClientTypeName = "Seagull.Services.Deployment.IntegrationDeploymentServiceClient, Seagull.Services.Deployment";
+
+        /// <summary>
+        /// Hands the integration file (the one held here, else the file at the source path) to the
+        /// deployment service of this machine as a deployment plan that deploys it at once to the server,
+        /// with the retry settings: named by the deployment plan name (made unique) when there is one, or
+        /// in place of the scheduled deployment it redeploys. The status, the file deployed and the time
+        /// go into the action's variables.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            string sourcePath = context.Resolve(SourcePath);
+            var settings = new IntegrationDeploymentSettings
+            {
+                Name = IntegrationFile != null ? IntegrationFile.Name : Path.GetFileNameWithoutExtension(sourcePath),
+                TargetServers = { context.Resolve(Server) },
+                ServicePort = Port,
+                SourcePath = sourcePath,
+                ContentXML = IntegrationFile != null ? IntegrationFile.ToXML() : File.ReadAllText(sourcePath),
+                IsTest = IsTest,
+                DeploymentTimestamp = DateTime.Now,
+                DeploymentRetrySettings = new DeploymentRetrySettings(RetryDeployment, RetryWhenServiceStarts, DeploymentRetries, TimeBetweenRetries),
+                DeploymentPlanName = context.Resolve(DeploymentPlanName),
+                Overwrite = Overwrite
+            };
+            var plan = new DeploymentPlan { Name = settings.DeploymentPlanName, DeploymentName = settings.Name, GUID = ScheduledDeploymentGUID, Deployments = { settings } };
+
+            dynamic client = Activator.CreateInstance(Type.GetType(DeploymentClientTypeName, true));
+            using ((IDisposable)client)
+            {
+                if (ScheduledDeploymentGUID != Guid.Empty)
+                {
+                    client.UpdateDeploymentPlan(plan);
+                }
+                else
+                {
+                    if (!string.IsNullOrEmpty(plan.Name))
+                    {
+                        plan.Name = client.GetUniqueDeploymentPlanName(plan.Name);
+                    }
+                    client.AddDeploymentPlan(plan, false);
+                }
+            }
+
+            context.Variables[VariableNames.StatusCode] = IntegrationDeploymentStatus.Scheduled.ToString();
+            context.Variables[VariableNames.DeployedIntegrationFile] = settings.ContentXML;
+            context.Variables[VariableNames.DeploymentTimeStamp] = settings.DeploymentTimestamp.ToString();
+        }
+
+        #endregion
     }
 }

@@ -320,7 +320,7 @@ namespace BarTender.Services.Integrations.Actions
 				message.Subject = context.Resolve(Subject);
 				message.SubjectEncoding = SubjectEncoding.ToSystemTextEncoding();
 				message.BodyEncoding = BodyEncoding.ToSystemTextEncoding();
-				message.Body = Body.ReadText(context, message.BodyEncoding);
+				message.Body = Body.ReadText(context);
 				message.IsBodyHtml = BodyIsHtml;
 				message.Priority = Priority.ToSystemMailPriority();
 				message.DeliveryNotificationOptions = DeliveryNotificationOptions.ToDeliveryNotificationOptions();
@@ -401,7 +401,7 @@ namespace BarTender.Services.Integrations.Actions
 			string mediaType = GetMediaType(alternateBody.ContentType, null);
 			AlternateView view = alternateBody.ContentType.IsBinaryType() || alternateBody.ContentEncoding == ActionTextEncoding.Binary
 				? new AlternateView(new MemoryStream(alternateBody.Source.ReadBytes(context, encoding)), mediaType)
-				: AlternateView.CreateAlternateViewFromString(alternateBody.Source.ReadText(context, encoding), encoding, mediaType);
+				: AlternateView.CreateAlternateViewFromString(alternateBody.Source.ReadText(context), encoding, mediaType);
 			view.TransferEncoding = alternateBody.TransferEncoding;
 			if (!string.IsNullOrEmpty(alternateBody.BaseUri))
 			{
@@ -438,7 +438,7 @@ namespace BarTender.Services.Integrations.Actions
 				.Concat(Attachments.OfType<MailAttachmentDataTarget>().Select(attachment => attachment.Source))
 				.Concat(AlternateViews.Select(alternateBody => alternateBody.Source))
 				.Concat(AlternateViews.SelectMany(alternateBody => alternateBody.LinkedResources).Select(resource => resource.Source));
-			DataTarget unread = targets.FirstOrDefault(target => !target.CanRead);
+			DataTarget unread = targets.FirstOrDefault(target => !target.IsReadable);
 			if (unread != null)
 			{
 				throw NotSupported(unread.DataSystem.GetType().Name);

@@ -202,7 +202,7 @@ namespace BarTender.Services.Integrations.Actions
         internal override void Validate()
         {
             base.Validate();
-            if (!Body.CanRead)
+            if (!Body.IsReadable)
             {
                 throw NotSupported(Body.DataSystem.GetType().Name);
             }

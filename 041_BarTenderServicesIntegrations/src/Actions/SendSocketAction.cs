@@ -122,7 +122,7 @@ namespace BarTender.Services.Integrations.Actions
         internal override void Validate()
         {
             base.Validate();
-            if (!Source.CanRead)
+            if (!Source.IsReadable)
             {
                 throw NotSupported(Source.DataSystem.GetType().Name);
             }

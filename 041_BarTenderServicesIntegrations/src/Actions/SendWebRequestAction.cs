@@ -227,7 +227,7 @@ namespace BarTender.Services.Integrations.Actions
             {
                 request.ContentType = context.Resolve(ContentType);
                 byte[] content = WrapContentAsSOAPMessage
-                    ? Encoding.UTF8.GetBytes(string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://www.w3.org/2003/05/soap-envelope\"><soap:Body>{0}</soap:Body></soap:Envelope>", Source.ReadText(context, Encoding.UTF8)))
+                    ? Encoding.UTF8.GetBytes(string.Format("<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://www.w3.org/2003/05/soap-envelope\"><soap:Body>{0}</soap:Body></soap:Envelope>", Source.ReadText(context)))
                     : Source.ReadBytes(context, Encoding.UTF8);
                 using (Stream stream = request.GetRequestStream())
                 {
@@ -279,7 +279,7 @@ namespace BarTender.Services.Integrations.Actions
         internal override void Validate()
         {
             base.Validate();
-            if (!Source.CanRead)
+            if (!Source.IsReadable)
             {
                 throw NotSupported(Source.DataSystem.GetType().Name);
             }

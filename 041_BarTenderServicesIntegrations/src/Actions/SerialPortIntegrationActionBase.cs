@@ -129,7 +129,7 @@ namespace BarTender.Services.Integrations.Actions
         internal override void Validate()
         {
             base.Validate();
-            if (!Message.CanRead)
+            if (!Message.IsReadable)
             {
                 throw NotSupported(Message.DataSystem.GetType().Name);
             }

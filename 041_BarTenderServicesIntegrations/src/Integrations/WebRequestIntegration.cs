@@ -212,7 +212,7 @@ namespace BarTender.Services.Integrations.Integrations
                 {
                     WebRequestIntegrationResponseActionSummary summary = CreateActionSummary();
                     context.Variables[ActionSummaryVariable] = ResponseFormat == ResponseFormat.Json ? summary.ToJson() : Serializer.ToString(summary);
-                    byte[] content = Encoding.UTF8.GetBytes(ResponseData.ReadText(context, Encoding.UTF8));
+                    byte[] content = Encoding.UTF8.GetBytes(ResponseData.ReadText(context));
                     response.ContentType = ResponseFormat.ToUserString() + "; charset=utf-8";
                     foreach (KeyValuePair<string, string> header in ResponseHeaders)
                     {
@@ -257,7 +257,7 @@ namespace BarTender.Services.Integrations.Integrations
                 throw NotSupported(Authentication + " authentication");
             }
 
-            if (!ResponseData.CanRead)
+            if (!ResponseData.IsReadable)
             {
                 throw NotSupported(ResponseData.DataSystem.GetType().Name);
             }
