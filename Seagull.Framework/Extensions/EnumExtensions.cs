@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace Seagull.Framework.Extensions
@@ -39,10 +40,13 @@ namespace Seagull.Framework.Extensions
 				}
 				return string.Join(",", parts);
 			}
-			string name = value.ToString();
-			FieldInfo field = type.GetField(name);
-			UserStringAttribute attribute = field == null ? null : (UserStringAttribute)Attribute.GetCustomAttribute(field, typeof(UserStringAttribute));
-			return attribute != null ? attribute.UserString : name;
+			// A value with several names (an alias such as Html = TextHtml) takes the text of the name
+			// that has one.
+			UserStringAttribute attribute = type.GetFields(BindingFlags.Public | BindingFlags.Static)
+				.Where(field => value.Equals(field.GetValue(null)))
+				.Select(field => (UserStringAttribute)Attribute.GetCustomAttribute(field, typeof(UserStringAttribute)))
+				.FirstOrDefault(found => found != null);
+			return attribute != null ? attribute.UserString : value.ToString();
 		}
 	}
 }

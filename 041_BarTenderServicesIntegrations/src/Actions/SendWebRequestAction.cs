@@ -253,7 +253,7 @@ namespace BarTender.Services.Integrations.Actions
                 context.Variables[HTTPRequestRawResponseVariable] = string.Format("HTTP/{0} {1} {2}\r\n{3}{4}", response.ProtocolVersion, (int)response.StatusCode, response.StatusDescription, response.Headers, text);
                 if (!IsSuccessfulStatusCode((int)response.StatusCode))
                 {
-                    throw new WebException(string.Format("The server answered {0} {1}.", (int)response.StatusCode, response.StatusDescription));
+                    throw new InvalidOperationException(string.Format("The server answered {0} {1}.", (int)response.StatusCode, response.StatusDescription));
                 }
             }
         }
