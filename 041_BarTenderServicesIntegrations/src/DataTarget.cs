@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Seagull.Framework;
 using Seagull.Framework.Serialization;
@@ -129,6 +130,37 @@ namespace BarTender.Services.Integrations
         public static DataTarget CreateFileDataTarget()
         {
             return new DataTarget { DataSystem = new FileDataSystem() };
+        }
+
+        /// <summary>
+        /// Gets whether the data can be read as text when an action runs: a value held in the target, or
+        /// a file of the local file system (not a web page, nor a file of another file system).
+        /// </summary>
+        [XmlIgnore]
+        internal bool IsReadable
+        {
+            get
+            {
+                var fileDataSystem = DataSystem as FileDataSystem;
+                return DataSystem.GetType() == typeof(DataSystem) || (fileDataSystem != null && fileDataSystem.File.FileSystem is LocalFileSystem);
+            }
+        }
+
+        /// <summary>
+        /// Reads the data as text: the content of the file (its path may refer to variables), read with
+        /// the file's encoding, or else the value, with the variables it refers to replaced by their
+        /// values when SubstituteVariables is set.
+        /// </summary>
+        internal string ReadText(ActionContext context)
+        {
+            var fileDataSystem = DataSystem as FileDataSystem;
+            if (fileDataSystem != null)
+            {
+                return File.ReadAllText(context.Resolve(fileDataSystem.File.Path), fileDataSystem.Encoding.ToSystemTextEncoding());
+            }
+
+            string text = Value;
+            return SubstituteVariables ? context.Resolve(text) : text;
         }
 
         /// <summary>

@@ -3,6 +3,8 @@ namespace BarTender.Services.Integrations.Actions
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
+    using System.Text;
+    using System.Threading;
     using System.Xml.Serialization;
     using BarTender.Services.Integrations.Properties;
 
@@ -96,6 +98,58 @@ namespace BarTender.Services.Integrations.Actions
         [DefaultValue("ShellCommandExceptions")]
         [XmlAttribute]
         public string CommandExceptionVariable { get; set; }
+
+        /// <summary>
+        /// Runs the command in PowerShell (the powershell program, which must be installed). Unless
+        /// asynchronous, it waits for the command to end within the timeout and sets the output and error
+        /// variables to what it wrote; an exit code other than 0 fails the action. When PowerShell cannot
+        /// be started, the exception variable is set to the error, which fails the action.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            string encodedCommand = Convert.ToBase64String(Encoding.Unicode.GetBytes(this.Command.ReadText(context)));
+            string output;
+            string errors;
+            int exitCode;
+            try
+            {
+                exitCode = CommandProcess.Run("powershell", "-NoProfile -NonInteractive -EncodedCommand " + encodedCommand, null, this.Asynchronous, this.ExecuteTimeout, token, out output, out errors);
+            }
+            catch (System.ComponentModel.Win32Exception ex)
+            {
+                ShellCommandAction.SetVariable(context, this.CommandExceptionVariable, ex.Message);
+                throw;
+            }
+
+            if (this.Asynchronous)
+            {
+                return;
+            }
+
+            ShellCommandAction.SetVariable(context, this.CommandOutputVariable, output);
+            ShellCommandAction.SetVariable(context, this.CommandErrorVariable, errors);
+            if (this.LogCommandOutput && output.Length > 0)
+            {
+                this.AddMessage(ActionMessageLevel.Info, output);
+            }
+
+            if (exitCode != 0)
+            {
+                throw new InvalidOperationException(string.Format("The command ended with exit code {0}. {1}", exitCode, errors.Trim()));
+            }
+        }
+
+        /// <summary>
+        /// The command is read from the action or from a local file.
+        /// </summary>
+        internal override void Validate()
+        {
+            base.Validate();
+            if (!this.Command.IsReadable)
+            {
+                throw this.NotSupported(this.Command.DataSystem.GetType().Name);
+            }
+        }
 
         /// <summary>
         /// The variables the action sets when it runs, with those of the base.

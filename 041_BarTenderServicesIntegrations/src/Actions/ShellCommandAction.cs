@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
+using System.Threading;
 using System.Xml.Serialization;
 using Seagull.Framework.Utility;
 
@@ -104,6 +105,66 @@ namespace BarTender.Services.Integrations.Actions
         [XmlAttribute()]
         [DefaultValue("ShellCommandErrors")]
         public string CommandErrorVariable { get; set; }
+
+        #endregion
+
+        #region ... Run ...
+
+        /// <summary>
+        /// Runs the command in the system's command shell (cmd on Windows, sh elsewhere). Unless
+        /// asynchronous, it waits for the command to end within the timeout and sets the output and error
+        /// variables to what it wrote; an exit code other than 0 fails the action unless command failures
+        /// are ignored.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            string command = Command.ReadText(context);
+            bool windows = Environment.OSVersion.Platform != PlatformID.Unix && Environment.OSVersion.Platform != PlatformID.MacOSX;
+            string output;
+            string errors;
+            int exitCode = windows
+                ? CommandProcess.Run("cmd.exe", "/c " + command, null, Asynchronous, ExecuteTimeout, token, out output, out errors)
+                : CommandProcess.Run("/bin/sh", "-s", command, Asynchronous, ExecuteTimeout, token, out output, out errors);
+            if (Asynchronous)
+            {
+                return;
+            }
+
+            SetVariable(context, CommandOutputVariable, output);
+            SetVariable(context, CommandErrorVariable, errors);
+            if (LogCommandOutput && output.Length > 0)
+            {
+                AddMessage(ActionMessageLevel.Info, output);
+            }
+
+            if (exitCode != 0 && !IgnoreCommandFailure)
+            {
+                throw new InvalidOperationException(string.Format("The command ended with exit code {0}. {1}", exitCode, errors.Trim()));
+            }
+        }
+
+        /// <summary>
+        /// Sets the variable, when it is named.
+        /// </summary>
+        internal static void SetVariable(ActionContext context, string variableName, string value)
+        {
+            if (!string.IsNullOrEmpty(variableName))
+            {
+                context.Variables[variableName] = value;
+            }
+        }
+
+        /// <summary>
+        /// The command is read from the action or from a local file.
+        /// </summary>
+        internal override void Validate()
+        {
+            base.Validate();
+            if (!Command.IsReadable)
+            {
+                throw NotSupported(Command.DataSystem.GetType().Name);
+            }
+        }
 
         #endregion
 

@@ -4,6 +4,8 @@ using System.Net.Mail;
 using System.Net.Mime;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
+using System.Text.RegularExpressions;
+using System.Threading;
 using System.Xml.Serialization;
 using BarTender.Services.Integrations.Integrations;
 using Seagull.Framework;
@@ -168,6 +170,86 @@ namespace BarTender.Services.Integrations.Actions
         {
             get;
             set;
+        }
+
+        /// <summary>
+        /// Changes the source text as the type says, at the occurrences of the search text (all of them,
+        /// or the first MaxOccurrences), and sets the output variable to the result. A search text that
+        /// is empty occurs nowhere.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            string source = Source.ReadText(context) ?? string.Empty;
+            string newText = (AllowNewTextVariables ? context.Resolve(NewText) : (string)NewText) ?? string.Empty;
+            string searchText = AllowSearchTextVariables ? context.Resolve(SearchText) : (string)SearchText;
+            Regex search = CreateSearchExpression(searchText);
+            Match first = search.Match(source);
+            int count = MaxOccurrences > 0 ? MaxOccurrences : -1;
+            string result;
+
+            switch (Type)
+            {
+                case StringTransformType.Prepend:
+                    result = newText + source;
+                    break;
+                case StringTransformType.Append:
+                    result = source + newText;
+                    break;
+                case StringTransformType.DeleteEverythingBefore:
+                    result = first.Success ? source.Substring(first.Index) : source;
+                    break;
+                case StringTransformType.DeleteEverythingAfter:
+                    result = first.Success ? source.Substring(0, first.Index + first.Length) : source;
+                    break;
+                case StringTransformType.InsertBefore:
+                    result = search.Replace(source, match => newText + match.Value, count);
+                    break;
+                case StringTransformType.InsertAfter:
+                    result = search.Replace(source, match => match.Value + newText, count);
+                    break;
+                case StringTransformType.Delete:
+                    result = search.Replace(source, match => string.Empty, count);
+                    break;
+                default:
+                    result = search.Replace(source, match => newText, count);
+                    break;
+            }
+
+            context.Variables[(string)OutputVariableName] = result;
+        }
+
+        /// <summary>
+        /// The search text as an expression: literal text, text where * stands for any characters (as
+        /// few as match) and ? for one, or a regular expression. Empty search text matches nothing.
+        /// </summary>
+        private Regex CreateSearchExpression(string searchText)
+        {
+            if (string.IsNullOrEmpty(searchText))
+            {
+                return new Regex("(?!)");
+            }
+
+            switch (SearchSyntax)
+            {
+                case StringTransformSearchSyntax.Literal:
+                    return new Regex(Regex.Escape(searchText));
+                case StringTransformSearchSyntax.Wildcards:
+                    return new Regex(Regex.Escape(searchText).Replace(@"\*", ".*?").Replace(@"\?", "."));
+                default:
+                    return new Regex(searchText);
+            }
+        }
+
+        /// <summary>
+        /// The source is read from the action or from a local file.
+        /// </summary>
+        internal override void Validate()
+        {
+            base.Validate();
+            if (!Source.IsReadable)
+            {
+                throw NotSupported(Source.DataSystem.GetType().Name);
+            }
         }
 
         /// <summary>

@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
+using System.Threading;
 using System.Xml.Serialization;
 using BarTender.Services.Integrations.Properties;
+using Seagull.Data.Core;
+using Seagull.Data.Databases;
 using Seagull.Framework.Controls.Design;
 using Seagull.Framework.Serialization;
 using Seagull.Services.Integration.Contracts;
@@ -59,6 +63,48 @@ namespace BarTender.Services.Integrations.Actions
     }
 
     #endregion ///Private Methods
+
+    #region -- Run
+
+    /// <summary>
+    /// Reads the text as the setup's text file connection reads its file (its delimiter, and the field
+    /// names in the first record or not) and sets the record set variable to the records, as the XML
+    /// of a record set whose table is named after that file.
+    /// </summary>
+    protected override void OnRun(ActionContext context, CancellationToken token)
+    {
+      DatabaseInterface sample = DatabaseSetupRecords.CreatePrimaryDatabaseInterface(ConnectionInfo);
+      if (sample.DatabaseType != ConnectionType.Text && sample.DatabaseType != ConnectionType.SampleFileSetup)
+      {
+        throw new InvalidOperationException(string.Format("{0}: a {1} connection reads no text; a text file connection does.", Name, sample.DatabaseType));
+      }
+
+      string file = Path.GetTempFileName();
+      try
+      {
+        File.WriteAllText(file, Text.ReadText(context));
+        DbRecordSet records = DatabaseSetupRecords.Read(DatabaseSetupRecords.CreatePrimaryDatabaseInterface(ConnectionInfo, file), Path.GetFileName(DatabaseSetupRecords.GetDataSource(sample)));
+        context.Variables[RecordSetVariableName] = records.ToXML();
+      }
+      finally
+      {
+        File.Delete(file);
+      }
+    }
+
+    /// <summary>
+    /// The text is read from the action or from a local file.
+    /// </summary>
+    internal override void Validate()
+    {
+      base.Validate();
+      if (!Text.IsReadable)
+      {
+        throw NotSupported(Text.DataSystem.GetType().Name);
+      }
+    }
+
+    #endregion
 
     /// <summary>
     /// The variables the action sets when it runs, with those of the base.

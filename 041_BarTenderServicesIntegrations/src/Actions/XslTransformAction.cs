@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
+using System.Threading;
+using System.Xml;
 using System.Xml.Serialization;
 using System.Xml.Xsl;
 using BarTender.Services.Integrations.Properties;
@@ -76,6 +79,50 @@ namespace BarTender.Services.Integrations.Actions
       return XSL.ShouldSerializeDataSystem() || XSL.ShouldSerializeValue() || XSL.ShouldSerializeValueBytes();
     }
     #endregion // Public Methods (2)
+
+    #region -- Run
+
+    /// <summary>
+    /// Transforms the source XML with the style sheet and sets the output variable to the result.
+    /// </summary>
+    protected override void OnRun(ActionContext context, CancellationToken token)
+    {
+      var transform = new XslCompiledTransform();
+      using (XmlReader styleSheet = XmlReader.Create(new StringReader(XSL.ReadText(context))))
+      {
+        transform.Load(styleSheet);
+      }
+
+      using (XmlReader source = XmlReader.Create(new StringReader(Source.ReadText(context))))
+      using (var output = new StringWriter())
+      {
+        transform.Transform(source, null, output);
+        context.Variables[TransformOutputVariable] = output.ToString();
+      }
+    }
+
+    /// <summary>
+    /// Only custom style sheets are run (the predefined ones are not in this library); the style
+    /// sheet and the source are read from the action or from a local file.
+    /// </summary>
+    internal override void Validate()
+    {
+      base.Validate();
+      if (TransformType != XslTransformType.Custom)
+      {
+        throw NotSupported(TransformType.ToString());
+      }
+
+      foreach (DataTarget target in new[] { Source, XSL })
+      {
+        if (!target.IsReadable)
+        {
+          throw NotSupported(target.DataSystem.GetType().Name);
+        }
+      }
+    }
+
+    #endregion
 
     /// <summary>
     /// The variables the action sets when it runs, with those of the base.

@@ -66,6 +66,9 @@ namespace BarTender.Services.Integrations.Integrations
         _deploymentScheduleMethod = value;
         switch (value)
         {
+          case DeploymentScheduleMethod.Immediately:
+            ScheduleMethod = ScheduleMethod.Immediately;
+            break;
           case DeploymentScheduleMethod.OnSpecifiedDate:
             ScheduleMethod = ScheduleMethod.OneTime;
             break;
@@ -86,5 +89,18 @@ namespace BarTender.Services.Integrations.Integrations
       }
     }
     #endregion //Public Properties (3) 
+
+    /// <summary>
+    /// A deployment when a file is published in the library waits for the library, which this service
+    /// does not watch.
+    /// </summary>
+    internal override void Validate()
+    {
+      base.Validate();
+      if (DeploymentScheduleMethod == DeploymentScheduleMethod.WhenPublishedInLibrarian)
+      {
+        throw NotSupported(DeploymentScheduleMethod.ToString());
+      }
+    }
   } //class DeploymentScheduleIntegration
 }
