@@ -22,5 +22,35 @@ namespace Seagull.Services.PrintScheduler.Contracts
         [OperationContract]
         [FaultContract(typeof(string))]
         string[] Print(string documentFileName, string printerName, int identicalCopies);
+
+        /// <summary>
+        /// Prints a label document with the settings of the request (an integration's print action)
+        /// and waits until it is printed.
+        /// </summary>
+        /// <returns>The engine's messages about the print.</returns>
+        /// <exception cref="FaultException{String}">As for <see cref="Print"/>.</exception>
+        [OperationContract]
+        [FaultContract(typeof(string))]
+        string[] PrintDocument(PrintRequest request);
+
+        /// <summary>
+        /// Runs a command line of the print engine (its documents and switches) on one of the
+        /// service's engines and waits until it has run.
+        /// </summary>
+        /// <returns>The engine's messages about the run.</returns>
+        /// <exception cref="FaultException{String}">As for <see cref="Print"/>.</exception>
+        [OperationContract]
+        [FaultContract(typeof(string))]
+        string[] RunCommandLine(string commandLine);
+
+        /// <summary>
+        /// Runs a command script (or batch) of the print engine on one of the service's engines and
+        /// waits until it has run.
+        /// </summary>
+        /// <returns>The engine's messages about the run.</returns>
+        /// <exception cref="FaultException{String}">As for <see cref="Print"/>.</exception>
+        [OperationContract]
+        [FaultContract(typeof(string))]
+        string[] RunCommandScript(string script);
     }
 }

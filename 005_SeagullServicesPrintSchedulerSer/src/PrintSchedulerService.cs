@@ -136,7 +136,35 @@ namespace Seagull.Services.PrintScheduler.Server
             var task = new PrintLabelFormatTask(documentFileName);
             task.LabelFormat.PrintSetup.PrinterName = printerName;
             task.LabelFormat.PrintSetup.IdenticalCopiesOfLabel = identicalCopies;
+            return Run(task);
+        }
 
+        /// <inheritdoc/>
+        public string[] PrintDocument(PrintRequest request)
+        {
+            return Run(new PrintRequestTask(request));
+        }
+
+        /// <inheritdoc/>
+        public string[] RunCommandLine(string commandLine)
+        {
+            return Run(new CommandLineTask(commandLine));
+        }
+
+        /// <inheritdoc/>
+        public string[] RunCommandScript(string script)
+        {
+            return Run(new CommandScriptTask(script));
+        }
+        #endregion
+
+        /// <summary>
+        /// Hands the task to the engine with the fewest tasks and waits until it has run.
+        /// </summary>
+        /// <returns>The task's messages.</returns>
+        /// <exception cref="FaultException{String}">No engine runs, the task was aborted, or it failed.</exception>
+        private string[] Run(Task task)
+        {
             // The task is queued under the lock, so Stop sees it queued and can abort it.
             var done = new ManualResetEventSlim();
             task.Completed += (sender, e) => done.Set();
@@ -165,7 +193,6 @@ namespace Seagull.Services.PrintScheduler.Server
 
             return messages;
         }
-        #endregion
 
         /// <summary>
         /// The fault the contract declares, with the reason as its detail.

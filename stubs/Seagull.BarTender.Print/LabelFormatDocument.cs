@@ -95,28 +95,35 @@ namespace Seagull.BarTender.Print
         public void Close(SaveOptions saveOptions)
         {
             if (saveOptions == SaveOptions.SaveChanges && IsModified)
-            {
-                XElement state = State();
-                XElement root = _file.Root;
-                foreach (XAttribute attribute in state.Attributes())
-                    root.SetAttributeValue(attribute.Name, attribute.Value);
-                foreach (XElement element in state.Elements())
-                {
-                    root.Elements(element.Name).Remove();
-                    root.Add(element);
-                }
-
-                _file.Save(FileName);
-            }
+                Save();
 
             _documents.Remove(this);
         }
 
         /// <summary>
-        /// Prints by writing a record of the print request: the document, its print setup and
-        /// its named substrings.
+        /// Writes the settings to the document's file; it stays open.
         /// </summary>
-        internal void Print(Messages messages)
+        public void Save()
+        {
+            XElement state = State();
+            XElement root = _file.Root;
+            foreach (XAttribute attribute in state.Attributes())
+                root.SetAttributeValue(attribute.Name, attribute.Value);
+            foreach (XElement element in state.Elements())
+            {
+                root.Elements(element.Name).Remove();
+                root.Add(element);
+            }
+
+            _file.Save(FileName);
+            IsModified = false;
+        }
+
+        /// <summary>
+        /// Prints by writing a record of the print request: the document, its print setup, its
+        /// media handling and its named substrings.
+        /// </summary>
+        public void Print(Messages messages)
         {
             var lines = new List<KeyValuePair<string, string>>
             {
@@ -127,7 +134,8 @@ namespace Seagull.BarTender.Print
                 Line("JobName", PrintSetup.JobName),
                 Line("UseDatabase", PrintSetup.UseDatabase.ToString()),
                 Line("RecordRange", PrintSetup.RecordRange),
-                Line("Tray", PageSetup.Tray)
+                Line("Tray", PageSetup.Tray),
+                Line("MediaHandling", PageSetup.MediaHandling.Action + " " + PageSetup.MediaHandling.Occurrence)
             };
             lines.AddRange(SubStrings.Select(s => Line("SubString " + s.Name, s.Value)));
             PrintRecord.Write(lines);

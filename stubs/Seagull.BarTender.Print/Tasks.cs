@@ -1,5 +1,9 @@
 // Stand-in for the label print engine SDK: the tasks a print server runs.
 using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Seagull.BarTender.Print;
 
@@ -194,6 +198,111 @@ namespace Seagull.BarTender.PrintServer.Tasks
             if (CloseFormatAfterCompletion)
                 document.Close(SaveOptions.DoNotSaveChanges);
 
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// Runs a command line of the engine. Its documents (/F=, the last one /AF=) are opened and take
+    /// the switches of the line: printer (/PRN=), identical copies (/C=), serialized labels (/S=),
+    /// job name (/PrintJobName=), tray (/Tray=), first record (/R=) and media handling
+    /// (/MediaHandling=Action=...;Occurrence=...;...). Then /P or /PD prints them, /S saves them and
+    /// /Close closes them. Other switches are not run; a message names each.
+    /// </summary>
+    public class CommandLineTask : Task
+    {
+        private static readonly Regex Switch = new Regex("/(?<name>[^=\\s]+)(=(?<value>\"(?:[^\"]|\"\")*\"|\\S*))?");
+
+        public CommandLineTask(string commandLine)
+        {
+            CommandLine = commandLine;
+        }
+
+        public string CommandLine { get; private set; }
+
+        protected override bool OnRun()
+        {
+            var documents = new List<string>();
+            var switches = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            foreach (Match match in Switch.Matches(CommandLine ?? string.Empty))
+            {
+                string name = match.Groups["name"].Value;
+                string value = match.Groups["value"].Value;
+                if (value.Length > 1 && value[0] == '"' && value[value.Length - 1] == '"')
+                    value = value.Substring(1, value.Length - 2).Replace("\"\"", "\"");
+
+                if (name.Equals("F", StringComparison.OrdinalIgnoreCase) || name.Equals("AF", StringComparison.OrdinalIgnoreCase))
+                    documents.Add(value);
+                else if (name.Equals("S", StringComparison.OrdinalIgnoreCase) && value.Length == 0)
+                    switches["Save"] = value;
+                else
+                    switches[name] = value;
+            }
+
+            string[] run = { "PRN", "C", "S", "PrintJobName", "Tray", "R", "MediaHandling", "P", "PD", "Save", "Close" };
+            foreach (string name in switches.Keys.Where(name => !run.Contains(name, StringComparer.OrdinalIgnoreCase)))
+                messages.Add(new Message(string.Format("The switch /{0} is not run by this engine.", name), 0, MessageSeverity.Error, string.Empty));
+
+            foreach (string fileName in documents)
+            {
+                LabelFormatDocument document = Engine.Documents.Open(fileName);
+                Apply(document, switches);
+                if (switches.ContainsKey("P") || switches.ContainsKey("PD"))
+                    document.Print(messages);
+                if (switches.ContainsKey("Save"))
+                    document.Save();
+                if (switches.ContainsKey("Close"))
+                    document.Close(SaveOptions.DoNotSaveChanges);
+            }
+
+            return true;
+        }
+
+        private static void Apply(LabelFormatDocument document, Dictionary<string, string> switches)
+        {
+            string value;
+            if (switches.TryGetValue("PRN", out value))
+                document.PrintSetup.PrinterName = value;
+            if (switches.TryGetValue("C", out value))
+                document.PrintSetup.IdenticalCopiesOfLabel = int.Parse(value, CultureInfo.InvariantCulture);
+            if (switches.TryGetValue("S", out value))
+                document.PrintSetup.NumberOfSerializedLabels = int.Parse(value, CultureInfo.InvariantCulture);
+            if (switches.TryGetValue("PrintJobName", out value))
+                document.PrintSetup.JobName = value;
+            if (switches.TryGetValue("Tray", out value))
+                document.PageSetup.Tray = value;
+            if (switches.TryGetValue("R", out value))
+                document.PrintSetup.RecordRange = value + "-";
+            if (switches.TryGetValue("MediaHandling", out value))
+            {
+                MediaHandling mediaHandling = document.PageSetup.MediaHandling;
+                foreach (string[] pair in value.Split(';').Select(item => item.Split(new[] { '=' }, 2)).Where(pair => pair.Length == 2))
+                {
+                    var property = typeof(MediaHandling).GetProperty(pair[0], System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase);
+                    if (property == null)
+                        throw new ArgumentException("Unknown media handling setting " + pair[0]);
+                    property.SetValue(mediaHandling, property.PropertyType.IsEnum ? Enum.Parse(property.PropertyType, pair[1], true) : Convert.ChangeType(pair[1], property.PropertyType, CultureInfo.InvariantCulture), null);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Runs a command script (or batch) of the engine. The stand-in does not interpret the script's
+    /// language: it writes the script as a record of its own.
+    /// </summary>
+    public class CommandScriptTask : Task
+    {
+        public CommandScriptTask(string script)
+        {
+            Script = script;
+        }
+
+        public string Script { get; private set; }
+
+        protected override bool OnRun()
+        {
+            PrintRecord.Write(new[] { new KeyValuePair<string, string>("CommandScript", Script) });
             return true;
         }
     }

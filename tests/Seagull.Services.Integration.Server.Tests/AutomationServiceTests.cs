@@ -89,7 +89,7 @@ namespace Seagull.Services.Integration.Server.Tests
 		{
 			var request = new IntegrationActionRequest { Name = "Print" };
 			request.Actions.Add(new CreateFolderAction { Folder = { Path = _folder } });
-			request.Actions.Add(new PrintAction());
+			request.Actions.Add(new PrintAction { PrintServer = "Remote" });
 
 			ExecuteActionResponse response = Execute(request);
 

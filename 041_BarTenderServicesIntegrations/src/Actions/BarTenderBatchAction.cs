@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Threading;
 using System.Xml;
 using System.Xml.Serialization;
 using BarTender.Services.Integrations.Helpers;
@@ -93,6 +94,33 @@ namespace BarTender.Services.Integrations.Actions
 
     [XmlAttribute, DefaultValue(typeof(bool), "true")]
     public bool ResendFailedJobs { get; set; }
+    #endregion
+
+    #region -- Run
+
+    /// <summary>
+    /// Runs the batch (its script) on the print scheduler, waiting at most the batch script timeout
+    /// when it is set; the response variable tells how it ended.
+    /// </summary>
+    protected override void OnRun(ActionContext context, CancellationToken token)
+    {
+      string script = this.BatchXml.ReadText(context);
+      RunOnPrintScheduler(context, this.PrintResponseVariable, this.BatchScriptTimeout, scheduler => scheduler.RunCommandScript(script));
+    }
+
+    /// <summary>
+    /// The batch is read from the action or from a local file.
+    /// </summary>
+    internal override void Validate()
+    {
+      base.Validate();
+      ValidatePrintServer(this.PrintServer);
+      if (!this.BatchXml.IsReadable)
+      {
+        throw NotSupported(this.BatchXml.DataSystem.GetType().Name);
+      }
+    }
+
     #endregion
 
     /// <summary>

@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using System.Xml.Serialization;
 using System.ComponentModel;
 
@@ -145,6 +146,33 @@ namespace BarTender.Services.Integrations.Actions
 		[XmlAttribute]
 		[DefaultValue(true)]
 		public bool ResendFailedJobs { get; set; }
+
+		#endregion
+
+		#region Run
+
+		/// <summary>
+		/// Runs the command line on the print scheduler; the command response variable tells how it
+		/// ended.
+		/// </summary>
+		protected override void OnRun(ActionContext context, CancellationToken token)
+		{
+			string commandLine = CommandLine.ReadText(context);
+			RunOnPrintScheduler(context, CommandResponseVariable, 0, scheduler => scheduler.RunCommandLine(commandLine));
+		}
+
+		/// <summary>
+		/// The command line is read from the action or from a local file.
+		/// </summary>
+		internal override void Validate()
+		{
+			base.Validate();
+			ValidatePrintServer(PrintServer);
+			if (!CommandLine.IsReadable)
+			{
+				throw NotSupported(CommandLine.DataSystem.GetType().Name);
+			}
+		}
 
 		#endregion
 

@@ -4,6 +4,7 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using System.Xml.Serialization;
 using Seagull.Framework;
 using Seagull.Framework.Extensions;
@@ -120,6 +121,31 @@ namespace BarTender.Services.Integrations.Actions
 			// created by the initializer is used instead.
 			return Script != null;
 		}
+		#endregion
+
+		#region Run
+
+		/// <summary>
+		/// Runs the command script on the print scheduler's engine.
+		/// </summary>
+		protected override void OnRun(ActionContext context, CancellationToken token)
+		{
+			string script = Script.ReadText(context);
+			RunOnPrintScheduler(context, null, 0, scheduler => scheduler.RunCommandScript(script));
+		}
+
+		/// <summary>
+		/// The script is read from the action or from a local file.
+		/// </summary>
+		internal override void Validate()
+		{
+			base.Validate();
+			if (!Script.IsReadable)
+			{
+				throw NotSupported(Script.DataSystem.GetType().Name);
+			}
+		}
+
 		#endregion
 	}
 }

@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
+using System.Linq;
+using System.Threading;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Xml.XPath;
 using BarTender.Services.Integrations.Properties;
+using Seagull.Services.PrintScheduler.Contracts;
 
 namespace BarTender.Services.Integrations.Actions
 {
@@ -345,6 +349,67 @@ namespace BarTender.Services.Integrations.Actions
         [XmlAttribute]
         [DefaultValue(true)]
         public bool ResendFailedJobs { get; set; }
+
+        #endregion
+
+        #region Run
+
+        /// <summary>
+        /// Prints the document through the print scheduler: on the printer and paper tray, with the
+        /// copies per serial number, serial numbers, job name, record range and named data source values
+        /// (variables in each replaced by their values), with the media handling, then saves and closes
+        /// the document as the save options say. The response variable tells how it ended.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            var request = new PrintRequest
+            {
+                DocumentFileName = context.Resolve(Document),
+                PrinterName = context.Resolve(Printer),
+                PaperTray = context.Resolve(PaperTray),
+                IdenticalCopies = ParseCount(context.Resolve(CopiesPerSerialNumber)),
+                SerializedLabels = ParseCount(context.Resolve(SerialNumbers)),
+                JobName = context.Resolve(JobName),
+                UseDatabase = UseDatabase,
+                RecordRange = context.Resolve(RecordRange),
+                NamedDataSources = NamedDataSources.ToDictionary(pair => pair.Key, pair => context.Resolve(pair.Value)),
+                SaveAfterPrint = SaveAfterPrint,
+                SaveCondition = SaveCondition,
+                CloseDocumentAfterPrint = CloseDocumentAfterPrint
+            };
+            if (MediaHandling.Action != MediaHandlingAction.DriverSettings)
+            {
+                request.MediaHandlingAction = MediaHandling.Action.ToString();
+                request.MediaHandlingOccurrence = MediaHandling.Occurrence.ToString();
+                request.MediaHandlingDataItemType = MediaHandling.DataItemType.ToString();
+                request.MediaHandlingDataItemName = MediaHandling.DataItemName;
+                request.MediaHandlingIgnoreCase = MediaHandling.IgnoreCase;
+                request.MediaHandlingNumberLabels = MediaHandling.NumberLables;
+            }
+
+            RunOnPrintScheduler(context, PrintResponseVariable, WaitForPrintJobToComplete ? PrintJobTimeout : 0, scheduler => scheduler.PrintDocument(request));
+        }
+
+        /// <summary>
+        /// A count given as text; 0 (the document's own) when empty.
+        /// </summary>
+        private static int ParseCount(string text)
+        {
+            return string.IsNullOrWhiteSpace(text) ? 0 : int.Parse(text, NumberStyles.Integer, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Database record sets and query prompts are not handed to the print scheduler.
+        /// </summary>
+        internal override void Validate()
+        {
+            base.Validate();
+            ValidatePrintServer(PrintServer);
+            if (RecordSets.Count > 0 || QueryPrompts.Count > 0)
+            {
+                throw NotSupported(RecordSets.Count > 0 ? "RecordSets" : "QueryPrompts");
+            }
+        }
 
         #endregion
 

@@ -1,0 +1,143 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.ServiceModel;
+using BarTender.Services.Integrations;
+using BarTender.Services.Integrations.Actions;
+using BarTender.Services.Integrations.Integrations;
+using Microsoft.Win32;
+using Seagull.BtSystem.Support;
+using Seagull.Framework.Services.Host;
+using Seagull.Services.PrintScheduler.Server.Data;
+using Xunit;
+
+namespace Seagull.Services.PrintScheduler.Server.Tests
+{
+	using Integration = global::BarTender.Services.Integrations.Integration;
+
+	/// <summary>
+	/// The print actions of an integration file run as the integration server runs a deployed file,
+	/// printing through the print scheduler of the service's instance (hosted here on loopback, as its
+	/// program hosts it) on the print engine stand-in, whose print records are read. The licence is
+	/// written to a registry of the test process's own (Mono keeps the registry in the folder that
+	/// MONO_REGISTRY_PATH names).
+	/// </summary>
+	public class PrintActionTests : IDisposable
+	{
+		private readonly string _folder = Path.Combine(Path.GetTempPath(), "PrintActions-" + Guid.NewGuid().ToString("N"));
+		private readonly PrintSchedulerService _printScheduler = new PrintSchedulerService(false, IntPtr.Zero);
+		private readonly ServiceHost _host;
+		private readonly string _label;
+
+		static PrintActionTests()
+		{
+			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "PrintSchedulerTestRegistry" + Process.GetCurrentProcess().Id));
+		}
+
+		public PrintActionTests()
+		{
+			Directory.CreateDirectory(_folder);
+			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(BarTenderLicensingRegistryInfo.RegistryPath))
+			{
+				key.SetValue("Edition", "Automation");
+			}
+			WcfDomainCache.SetValue("PrintSchedulerInstanceName", "Service");
+			_label = Path.Combine(_folder, "shelf.btw");
+			File.WriteAllText(_label, "<Label><PrintSetup PrinterName=\"Shelf\" /><SubStrings><SubString Name=\"Item\" Type=\"Named\" Value=\"?\" /></SubStrings></Label>");
+			_host = new ServiceHost(_printScheduler);
+			_host.Open();
+			_printScheduler.Start();
+		}
+
+		public void Dispose()
+		{
+			_printScheduler.Stop(100, true);
+			_host.Close();
+			new PrintSchedulerDb().DeleteDatabase();
+			Directory.Delete(_folder, true);
+		}
+
+		/// <summary>
+		/// Runs the actions for one event of an integration, as the integration server runs a deployed
+		/// file: read from the file's XML, with a run context of its own.
+		/// </summary>
+		private static Integration Run(params IntegrationAction[] actions)
+		{
+			var trigger = new TimeTriggerIntegration { IntervalMilliseconds = 0, MaxTriggerCount = 1 };
+			trigger.Actions.Actions.AddRange(actions);
+			var file = new IntegrationFile { Name = "Print", GUID = Guid.NewGuid() };
+			file.Actions.Actions.Add(trigger);
+			var integration = (Integration)IntegrationFile.FromXML(file.ToXML()).Actions.Actions[0];
+			integration.Run(new ActionContext(), true);
+			return integration;
+		}
+
+		/// <summary>
+		/// An action that makes the folder of that name (variables in it resolved) in the test folder.
+		/// </summary>
+		private CreateFolderAction MakeFolder(string name)
+		{
+			return new CreateFolderAction { Folder = { Path = Path.Combine(_folder, name) } };
+		}
+
+		/// <summary>
+		/// The records the print engine stand-in wrote for this test's files; they are removed.
+		/// </summary>
+		private string[] TakePrintRecords()
+		{
+			string[] files = Directory.GetFiles(Path.Combine(Path.GetTempPath(), "PrintEngineStandIn")).Where(path => File.ReadAllText(path).Contains(_folder)).OrderBy(path => path).ToArray();
+			string[] records = files.Select(File.ReadAllText).ToArray();
+			Array.ForEach(files, File.Delete);
+			return records;
+		}
+
+		[Fact]
+		public void APrintActionPrintsTheDocumentWithItsVariablesAndSavesItAndAMissingDocumentFails()
+		{
+			var input = new SetVariablesAction();
+			input.Private_VariableDictionary["Item"] = "Apple";
+			input.Private_VariableDictionary["Copies"] = "2";
+			var print = new PrintAction { Document = _label, CopiesPerSerialNumber = "%Copies%", SerialNumbers = "3", JobName = "Shelf %Item%" };
+			print.NamedDataSources["Item"] = "%Item%";
+			print.MediaHandling.Action = MediaHandlingAction.Cut;
+			print.MediaHandling.Occurrence = MediaHandlingOccurrence.AfterEveryPage;
+			var missing = new PrintAction { Document = Path.Combine(_folder, "missing.btw"), PrintResponseVariable = "Missing", IgnoreErrors = true };
+
+			Integration integration = Run(input, print, missing, MakeFolder("%Response%-%Missing%"));
+
+			Assert.Equal(WaitStatus.Completed, integration.Wait(20000));
+			Assert.True(Directory.Exists(Path.Combine(_folder, "Success-Failure")));
+			Assert.Equal(IntegrationActionStatus.Faulted, integration.Actions.Actions[2].Status);
+			Assert.Contains("missing.btw", integration.Actions.Actions[2].LastErrorMessage);
+			string record = Assert.Single(TakePrintRecords());
+			foreach (string line in new[] { "Printer: Shelf", "IdenticalCopiesOfLabel: 2", "NumberOfSerializedLabels: 3", "JobName: Shelf Apple", "MediaHandling: Cut AfterEveryPage", "SubString Item: Apple" })
+			{
+				Assert.Contains(line, record);
+			}
+			Assert.Contains("Value=\"Apple\"", File.ReadAllText(_label));
+		}
+
+		[Fact]
+		public void CommandLineBatchAndCommandScriptActionsRunOnThePrintEngine()
+		{
+			var input = new SetVariablesAction();
+			input.Private_VariableDictionary["Label"] = _label;
+			var commandLine = new BarTenderCommandLineAction { CommandLine = { Value = "/F=\"%Label%\" /PRN=Dock /C=4 /PrintJobName=\"Night run\" /P /Close" } };
+			var batch = new BarTenderBatchAction { BatchXml = { Value = "<Batch>" + _folder + "</Batch>" }, PrintResponseVariable = "Batch" };
+			var script = new IntegrationCommandScriptAction { Script = { Value = "<Script>" + _folder + "</Script>" } };
+
+			Integration integration = Run(input, commandLine, batch, script, MakeFolder("%Response%-%Batch%"));
+
+			Assert.Equal(WaitStatus.Completed, integration.Wait(20000));
+			Assert.True(Directory.Exists(Path.Combine(_folder, "Success-Success")));
+			string[] records = TakePrintRecords();
+			Assert.Equal(3, records.Length);
+			Assert.Contains("Printer: Dock", records[0]);
+			Assert.Contains("IdenticalCopiesOfLabel: 4", records[0]);
+			Assert.Contains("JobName: Night run", records[0]);
+			Assert.Contains("CommandScript: <Batch>" + _folder + "</Batch>", records[1]);
+			Assert.Contains("CommandScript: <Script>" + _folder + "</Script>", records[2]);
+		}
+	}
+}
