@@ -29,7 +29,7 @@ namespace Seagull.Services.Integration.Server.Tests
 		{
 			string order = Path.Combine(Folder, "order.xml");
 			File.WriteAllText(order, "<Order><Item>Widget</Item><Qty>3</Qty></Order>");
-			var broken = Transform(new DataTarget { DataSystem = new FileDataSystem(order) }, "<xsl:stylesheet", "Label");
+			var broken = Transform(new DataTarget { DataSystem = new FileDataSystem(order) }, "<xsl:stylesheet version=\"1.0\" xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\"><xsl:template>", "Label");
 			broken.IgnoreErrors = true;
 
 			Integration integration = Deploy(OneEvent(), broken, Transform(new DataTarget { DataSystem = new FileDataSystem(order) }, Xsl, "Label"), MakeFolder("%Label%"));
@@ -38,7 +38,7 @@ namespace Seagull.Services.Integration.Server.Tests
 			Assert.True(Directory.Exists(Path.Combine(Folder, "Widget-3")));
 			IntegrationAction ran = integration.Actions.Actions[0];
 			Assert.Equal(IntegrationActionStatus.Faulted, ran.Status);
-			Assert.NotEmpty(ran.LastErrorMessage);
+			Assert.Contains("xsl:template", ran.LastErrorMessage);
 		}
 
 		[Fact]

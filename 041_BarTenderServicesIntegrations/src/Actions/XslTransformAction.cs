@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Threading;
-using System.Xml;
 using System.Xml.Serialization;
+using System.Xml.XPath;
 using System.Xml.Xsl;
 using BarTender.Services.Integrations.Properties;
 using Seagull.Framework.Controls.Design;
@@ -87,13 +87,10 @@ namespace BarTender.Services.Integrations.Actions
     /// </summary>
     protected override void OnRun(ActionContext context, CancellationToken token)
     {
+      // Both are read whole first, so that XML that is not well formed is reported as such.
       var transform = new XslCompiledTransform();
-      using (XmlReader styleSheet = XmlReader.Create(new StringReader(XSL.ReadText(context))))
-      {
-        transform.Load(styleSheet);
-      }
-
-      using (XmlReader source = XmlReader.Create(new StringReader(Source.ReadText(context))))
+      transform.Load(new XPathDocument(new StringReader(XSL.ReadText(context))));
+      var source = new XPathDocument(new StringReader(Source.ReadText(context)));
       using (var output = new StringWriter())
       {
         transform.Transform(source, null, output);
