@@ -1459,7 +1459,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Deploying this integration to the Builder Integration Service has failed.
+        ///   Looks up a localized string similar to Deploying this integration to the Builder Integration Service has failed: {0}.
         /// </summary>
         public static string Msg_DeployToBuilderIntegrationServiceFailed {
             get {
@@ -1513,7 +1513,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Failed to open the integration: {0}.
+        ///   Looks up a localized string similar to Failed to open the integration {0}: {1}.
         /// </summary>
         public static string Msg_OpenDocumentFailed {
             get {
@@ -1540,7 +1540,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Saving the integration failed: {0}.
+        ///   Looks up a localized string similar to Saving the integration {0} failed: {1}.
         /// </summary>
         public static string Msg_SaveDocumentFailed {
             get {

@@ -39,7 +39,10 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                 );
 
             // Protect "lib://" markers so that their slashes are not taken for option prefixes.
-            var argLine = String.Join(" ", tokens);
+            // The tokens are joined by the prefix, so each token stays a piece of its own: no
+            // space is kept at the end of a name or value, and a token that follows an option is
+            // not joined to its value.
+            var argLine = String.Join(optionPrefix, tokens);
             var uniqueSentinel = Guid.NewGuid().ToString();
 
             var fixedLibMarkerFromConfiguration = Regex.Replace(argLine, @"lib://", uniqueSentinel, RegexOptions.IgnoreCase);
@@ -47,8 +50,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
             // split the command line, ignoring empty entries.
             var args = fixedLibMarkerFromConfiguration.Split(new[] { optionPrefix }, StringSplitOptions.RemoveEmptyEntries);
 
-            // Splitting the space-joined line on the prefix keeps spaces: "/a=1 /b=2" gives "a=1 "
-            // and "b=2". A prefix inside a value also splits it.
+            // A prefix inside a value also splits it.
             foreach (var arg in args)
             {
                 var fixedUp = arg.Replace(uniqueSentinel, @"lib://");
