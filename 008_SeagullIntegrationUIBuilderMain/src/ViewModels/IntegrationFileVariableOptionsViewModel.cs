@@ -7,6 +7,7 @@ using BarTender.Services.Integrations;
 using Seagull.Framework.Serialization;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Properties;
+using Seagull.IntegrationUI.Builder.Main.Views.Controls;
 using Seagull.Wpf.Mvvm.Services;
 
 namespace Seagull.IntegrationUI.Builder.Main.ViewModels
@@ -22,6 +23,31 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
         {
             _integrationFile = integrationFile;
             UpdateVariableIsInUseInformation(false);
+        }
+
+        /// <summary>
+        /// The variables view of the integration file, with its own titles; a view of its own, not
+        /// the one the integrations' variable pages share.
+        /// </summary>
+        public override object GetView(object context = null)
+        {
+            object view = base.GetView(context);
+            if (view == null)
+            {
+                var variableView = new VariableOptionsView();
+                variableView.BuiltInVariablesTitle = Resources.VariablesOptions_Title_BuiltIn_IntegrationFile_Variables;
+                variableView.BuiltInVariableDescription = Resources.VariablesOptions_BuiltIn_IntegrationFile_Variables_Description;
+
+                var customVariableView = variableView.FindName("CustomVariableOptionsView") as CustomVariableOptionsView;
+                if (customVariableView != null)
+                {
+                    customVariableView.Header = Resources.VariablesOptions_Title_Custom_IntegrationFile_Variables;
+                    customVariableView.VariableNotReferencedMessage = Resources.VariablesOptions_ThisVariableIsNotCurrentlyReferencedByAnyIntegrations;
+                    customVariableView.VariableReferencedMessage = Resources.VariablesOptions_TheFollowingIntegrationsReferenceThisVariable;
+                }
+                view = variableView;
+            }
+            return view;
         }
 
         public override ObservableCollection<VariableInfoExt> BuiltInVariables
