@@ -239,6 +239,8 @@ namespace Seagull.IntegrationUI.Management.ViewModels
                 IntegrationFileCollectionViewModel.ConductWith(this);
                 IntegrationCollectionViewModel = new IntegrationCollectionViewModel();
                 IntegrationCollectionViewModel.ConductWith(this);
+                NotifyOfPropertyChange(() => IntegrationFileCollectionViewModel);
+                NotifyOfPropertyChange(() => IntegrationCollectionViewModel);
             }
             IntegrationFileCollectionViewModel.ModelCollection = server.IntegrationFileCollection;
 
