@@ -19,6 +19,34 @@ namespace Seagull.IntegrationUI.CloudStorage.Views
         public SftpOptionView()
         {
             InitializeComponent();
+            // Password boxes cannot be bound: they are given the stored passwords with the view model.
+            DataContextChanged += (sender, e) =>
+            {
+                var viewModel = DataContext as SftpOptionViewModel;
+                if (viewModel != null)
+                {
+                    PasswordEdit.Password = viewModel.Password;
+                    PrivateKeyPasswordEdit.Password = viewModel.PrivateKeyPassword;
+                }
+            };
+        }
+
+        private void PasswordEdit_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            var viewModel = DataContext as SftpOptionViewModel;
+            if (viewModel != null)
+            {
+                viewModel.Password = PasswordEdit.Password;
+            }
+        }
+
+        private void PrivateKeyPasswordEdit_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            var viewModel = DataContext as SftpOptionViewModel;
+            if (viewModel != null)
+            {
+                viewModel.PrivateKeyPassword = PrivateKeyPasswordEdit.Password;
+            }
         }
 
         #endregion
