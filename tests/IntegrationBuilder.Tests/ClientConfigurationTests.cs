@@ -1,0 +1,42 @@
+using System;
+using System.Configuration;
+using System.Linq;
+using System.Net.Sockets;
+using System.ServiceModel;
+using System.ServiceModel.Configuration;
+using Seagull.Services.StorageSite.Client;
+using Xunit;
+
+namespace IntegrationBuilder.Tests
+{
+    /// <summary>
+    /// The WCF clients the builder creates by endpoint configuration, from its configuration file
+    /// (008's App.config, which this test assembly runs with).
+    /// </summary>
+    public class ClientConfigurationTests
+    {
+        [Fact]
+        public void TheStorageAccountVaultDialsTheStorageSiteOfTheSystemService()
+        {
+            // Where the system service (001) serves the storage site.
+            var systemService = ConfigurationManager.OpenMappedExeConfiguration(
+                new ExeConfigurationFileMap { ExeConfigFilename = "BtSystemService.exe.config" }, ConfigurationUserLevel.None);
+            var services = (ServicesSection)systemService.GetSection("system.serviceModel/services");
+            var served = services.Services["Seagull.Services.StorageSite.Server.CloudAccountStorageService"].Endpoints.Cast<ServiceEndpointElement>().Single();
+            var clients = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
+            var client = clients.Endpoints.Cast<ChannelEndpointElement>().Single(endpoint => endpoint.Contract == served.Contract);
+            Assert.Equal(served.Address, client.Address);
+            Assert.Equal(served.Binding, client.Binding);
+
+            // As the account pages create it: it answers while the system service runs, and else
+            // cannot connect (EndpointNotFoundException; on Mono, net.tcp reports the refused socket).
+            try
+            {
+                Assert.NotNull(new CloudAccountVault { UseCaching = false }.GetAllAccounts());
+            }
+            catch (Exception ex) when (ex is EndpointNotFoundException || ex is SocketException)
+            {
+            }
+        }
+    }
+}
