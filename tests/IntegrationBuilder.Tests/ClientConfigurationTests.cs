@@ -28,8 +28,18 @@ namespace IntegrationBuilder.Tests
             Assert.Equal(served.Address, client.Address);
             Assert.Equal(served.Binding, client.Binding);
 
-            // As the account pages create it: it answers while the system service runs, and else
-            // cannot connect (EndpointNotFoundException; on Mono, net.tcp reports the refused socket).
+            // In a domain of its own with the builder's configuration, as the program has it: Mono
+            // finds the configured contract by the types of the loaded assemblies, which the WPF
+            // assemblies loaded in this domain cannot give.
+            AppDomain.CreateDomain("Vault", null, AppDomain.CurrentDomain.SetupInformation).DoCallBack(ReadAccounts);
+        }
+
+        /// <summary>
+        /// As the account pages create the vault: it answers while the system service runs, and
+        /// else cannot connect (EndpointNotFoundException; on Mono, net.tcp reports the refused socket).
+        /// </summary>
+        private static void ReadAccounts()
+        {
             try
             {
                 Assert.NotNull(new CloudAccountVault { UseCaching = false }.GetAllAccounts());
