@@ -428,6 +428,12 @@ namespace BarTender.Services.Integrations
             try
             {
                 token.ThrowIfCancellationRequested();
+                if (!IsRunConditionMet(context))
+                {
+                    Status = IntegrationActionStatus.Created;
+                    return;
+                }
+
                 OnRun(context, token);
                 Status = IntegrationActionStatus.RanToCompletion;
             }
@@ -455,8 +461,25 @@ namespace BarTender.Services.Integrations
         }
 
         /// <summary>
+        /// Whether the action is to run: always, unless it runs by a single-line or multi-line condition
+        /// that does not hold over the context's variables (an action with no condition set runs).
+        /// </summary>
+        /// <exception cref="FormatException">The condition cannot be read.</exception>
+        internal bool IsRunConditionMet(ActionContext context)
+        {
+            ActionConditionExpression condition = ConditionExpression;
+            if ((RunType != ActionRunType.UseSingleLineCondition && RunType != ActionRunType.UseMultiLineCondition) || condition == null)
+            {
+                return true;
+            }
+
+            condition.VariableDictionary = context.Variables;
+            return condition.Evaluate();
+        }
+
+        /// <summary>
         /// Checks, before anything runs, that this action can be run: its type has a run of its own and
-        /// it runs always or never (conditions are not evaluated by this engine).
+        /// its run condition, when it has one, can be read.
         /// </summary>
         /// <exception cref="InvalidIntegrationActionException">It cannot.</exception>
         internal virtual void Validate()
@@ -466,9 +489,16 @@ namespace BarTender.Services.Integrations
                 return;
             }
 
-            if (RunType != ActionRunType.Always)
+            if (ConditionExpression != null && (RunType == ActionRunType.UseSingleLineCondition || RunType == ActionRunType.UseMultiLineCondition))
             {
-                throw NotSupported("run conditions");
+                try
+                {
+                    ConditionExpression.Check();
+                }
+                catch (FormatException ex)
+                {
+                    throw new InvalidIntegrationActionException(string.Format("{0}: {1}", Name, ex.Message));
+                }
             }
 
             if (GetType().GetMethod("OnRun", BindingFlags.Instance | BindingFlags.NonPublic).DeclaringType == typeof(IntegrationAction))

@@ -204,6 +204,50 @@ namespace BarTender.Services.Integrations
             return false;
         }
 
+        /// <summary>
+        /// The condition as read by the evaluator, kept while the expression and its types stay the same.
+        /// </summary>
+        [NonSerialized]
+        private ActionConditionEvaluator _evaluator;
+
+        [NonSerialized]
+        private string _evaluatorSource;
+
+        /// <summary>
+        /// Whether the condition holds over the variables set in <see cref="VariableDictionary"/> (none
+        /// when it is not set); an empty condition always holds.
+        /// </summary>
+        /// <exception cref="FormatException">The condition cannot be read.</exception>
+        internal bool Evaluate()
+        {
+            return IsEmptyCriteria() || GetEvaluator().IsTrue(VariableDictionary ?? new VariableDictionary());
+        }
+
+        /// <summary>
+        /// Reads the condition (once for the same text), so that a condition that cannot be read is found
+        /// before anything runs.
+        /// </summary>
+        /// <exception cref="FormatException">The condition cannot be read.</exception>
+        internal void Check()
+        {
+            if (!IsEmptyCriteria())
+            {
+                GetEvaluator();
+            }
+        }
+
+        private ActionConditionEvaluator GetEvaluator()
+        {
+            string source = Expression + "\n" + VariableDataTypeString;
+            if (_evaluator == null || _evaluatorSource != source)
+            {
+                _evaluator = ActionConditionEvaluator.Parse(Expression, VariableDataTypeString);
+                _evaluatorSource = source;
+            }
+
+            return _evaluator;
+        }
+
         #endregion
     }
 
