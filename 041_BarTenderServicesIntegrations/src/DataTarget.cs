@@ -1,4 +1,5 @@
 using System;
+using Seagull.Repository;
 using System.Linq;
 using Seagull.Framework;
 using Seagull.Framework.Serialization;
@@ -114,6 +115,84 @@ namespace BarTender.Services.Integrations
                 return fileDataSystem != null ? fileDataSystem.Encoding != ActionTextEncoding.Binary : ValueBytes == null;
             }
         }
+
+        #region Run
+
+        /// <summary>
+        /// The data as text, as a run reads it: a file's contents (in its encoding), the name=value pairs
+        /// of HTTP request variables joined as a URL query (each value URL-encoded), or the value held
+        /// here. With <see cref="SubstituteVariables"/> the variable references in it are replaced by their
+        /// values; a file's path always has them replaced.
+        /// </summary>
+        internal string ReadText(ActionContext context)
+        {
+            var fileDataSystem = DataSystem as FileDataSystem;
+            var webUrlDataSystem = DataSystem as WebUrlDataSystem;
+            string text;
+            if (fileDataSystem != null)
+            {
+                RepositoryFile file = fileDataSystem.File.GetFile(context);
+                text = fileDataSystem.Encoding == ActionTextEncoding.Binary
+                    ? System.Text.Encoding.Default.GetString(file.ReadAllBytes())
+                    : file.ReadAllText(fileDataSystem.Encoding.ToSystemTextEncoding());
+            }
+            else if (webUrlDataSystem != null)
+            {
+                text = string.Join("&", webUrlDataSystem.Variables.Select(pair =>
+                    Uri.EscapeDataString(pair.Key) + "=" + Uri.EscapeDataString(SubstituteVariables ? context.Resolve(pair.Value ?? string.Empty) : pair.Value ?? string.Empty)));
+                return text;
+            }
+            else
+            {
+                text = (string)Value ?? string.Empty;
+            }
+
+            return SubstituteVariables ? context.Resolve(text) : text;
+        }
+
+        /// <summary>
+        /// The data as bytes, as a run reads it: a file's contents, the bytes held here, the bytes a
+        /// variable holds when the value is a reference to it, or else the text (<see cref="ReadText"/>)
+        /// in UTF-8.
+        /// </summary>
+        internal byte[] ReadBytes(ActionContext context)
+        {
+            var fileDataSystem = DataSystem as FileDataSystem;
+            if (fileDataSystem != null)
+            {
+                return fileDataSystem.File.GetFile(context).ReadAllBytes();
+            }
+
+            if (ValueBytes != null)
+            {
+                return ValueBytes;
+            }
+
+            return ReadValue(context) as byte[] ?? System.Text.Encoding.UTF8.GetBytes(ReadText(context));
+        }
+
+        /// <summary>
+        /// The value a run reads: when the value held here is a reference to one variable (e.g.
+        /// %EventData%) with <see cref="SubstituteVariables"/>, the object that variable holds (a record
+        /// set, bytes, ...); else the text (<see cref="ReadText"/>).
+        /// </summary>
+        internal object ReadValue(ActionContext context)
+        {
+            string value = Value;
+            if (SubstituteVariables && DataSystem.GetType() == typeof(DataSystem) && value != null && value.Length > 2
+                && value.StartsWith("%") && value.EndsWith("%") && value.IndexOf('%', 1) == value.Length - 1)
+            {
+                object variable = context.Variables[value.Substring(1, value.Length - 2)];
+                if (variable != null)
+                {
+                    return variable;
+                }
+            }
+
+            return ReadText(context);
+        }
+
+        #endregion
 
         /// <summary>
         /// A target holding the value (text, typically a variable such as %EventData%).

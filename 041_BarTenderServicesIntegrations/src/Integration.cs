@@ -1,3 +1,4 @@
+using Seagull.Framework.Extensions;
 using Seagull.Framework.Serialization;
 using System;
 using System.Collections.Generic;
@@ -186,22 +187,40 @@ namespace BarTender.Services.Integrations
             {
                 var eventContext = new ActionContext(context);
                 eventContext.Variables.MergeFrom(Private_VariableDictionary);
+                eventContext.Variables[VariableNames.IntegrationName] = Name;
+                eventContext.Variables[VariableNames.IntegrationDescription] = Description;
                 if (!WaitForEvent(eventContext, eventCount, token))
                 {
                     break;
                 }
 
+                DateTime eventTime = DateTime.Now;
+                eventContext.Variables[VariableNames.EventTime] = eventTime.ToLongTimeString();
+                eventContext.Variables[VariableNames.EventDate] = eventTime.ToShortDateString();
                 eventCount++;
                 Actions.Execute(eventContext, token);
                 token.ThrowIfCancellationRequested();
+                bool succeeded = Actions.Status != IntegrationActionStatus.Faulted;
+                string errorMessage = Actions.LastErrorMessage;
+                try
+                {
+                    OnEventProcessed(eventContext, succeeded, token);
+                }
+                catch (Exception ex) when (!token.IsCancellationRequested)
+                {
+                    errorMessage = ex.FlattenMessage();
+                    AddMessage(ActionMessageLevel.Error, errorMessage);
+                    succeeded = false;
+                }
+
                 CountEvent();
 
-                if (Actions.Status == IntegrationActionStatus.Faulted)
+                if (!succeeded)
                 {
                     failedEventCount++;
                     if (!IgnoreErrors)
                     {
-                        throw new ChildActionFailedException(Actions.LastErrorMessage);
+                        throw new ChildActionFailedException(errorMessage);
                     }
                 }
             }
@@ -214,6 +233,14 @@ namespace BarTender.Services.Integrations
         protected virtual bool WaitForEvent(ActionContext context, int eventCount, CancellationToken token)
         {
             return eventCount == 0;
+        }
+
+        /// <summary>
+        /// Ends the handling of an event whose actions have run (succeeded is false when they failed),
+        /// e.g. by doing with the trigger's data what the trigger says. An error here fails the event.
+        /// </summary>
+        protected virtual void OnEventProcessed(ActionContext context, bool succeeded, CancellationToken token)
+        {
         }
 
         /// <summary>
