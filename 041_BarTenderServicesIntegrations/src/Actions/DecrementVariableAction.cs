@@ -36,6 +36,14 @@ namespace BarTender.Services.Integrations.Actions
         {
             Name = Resources.DefaultValue_DecrementVariableAction_Name;
         }
+
+        /// <summary>
+        /// The new number of the variable: its number less the amount.
+        /// </summary>
+        protected override decimal Calculate(decimal number)
+        {
+            return number - ValueForCalculation;
+        }
         #endregion
     }
 }

@@ -3,6 +3,8 @@ namespace BarTender.Services.Integrations.Actions
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
+    using System.Globalization;
+    using System.Threading;
     using System.Xml.Serialization;
     using BarTender.Services.Integrations.Properties;
 
@@ -46,6 +48,34 @@ namespace BarTender.Services.Integrations.Actions
             this.Name = Resources.DefaultValue_IncrementVariableAction_Name;
             this.VariableName = string.Empty;
             this.ValueForCalculation = 1m;
+        }
+
+        /// <summary>
+        /// Adds the amount to the variable's number.
+        /// </summary>
+        /// <exception cref="FormatException">The variable does not hold a number.</exception>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            object value = context.Variables[VariableName];
+            decimal number;
+            if (value is decimal)
+            {
+                number = (decimal)value;
+            }
+            else if (!decimal.TryParse(Convert.ToString(value, CultureInfo.CurrentCulture), NumberStyles.Number, CultureInfo.CurrentCulture, out number))
+            {
+                throw new FormatException(string.Format("{0}: the variable {1} holds \"{2}\", which is not a number.", Name, VariableName, value));
+            }
+
+            context.Variables[VariableName] = Calculate(number);
+        }
+
+        /// <summary>
+        /// The new number of the variable: its number and the amount added.
+        /// </summary>
+        protected virtual decimal Calculate(decimal number)
+        {
+            return number + ValueForCalculation;
         }
 
         /// <summary>

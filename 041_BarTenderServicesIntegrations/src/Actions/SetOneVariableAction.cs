@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using BarTender.Services.Integrations.Properties;
@@ -56,6 +57,16 @@ namespace BarTender.Services.Integrations.Actions
         public object VariableValue { get; set; }
 
         #endregion
+
+        /// <summary>
+        /// Sets the variable in the context; variable references in a text value are replaced by the values
+        /// they name.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            string text = VariableValue as string;
+            context.Variables[VariableName] = text != null ? context.Resolve(text) : VariableValue;
+        }
 
         /// <summary>
         /// The variables the action sets when it runs, with those of the base.
