@@ -176,27 +176,84 @@ namespace BarTender.Services.Integrations
         private int _loopIterationsCompleted;
 
         /// <summary>
-        /// Adds the group's variables to the context, then runs the child actions LoopIterations times,
-        /// one after the other or all at once by RunMethod. A child that fails ends the group unless the
-        /// child ignores errors.
+        /// Adds the group's variables to the context, then runs the child actions: those of a plain group
+        /// LoopIterations times, one after the other or all at once by RunMethod (loops and select cases
+        /// run them their own way, <see cref="RunIterations"/>). A child that fails ends the group unless
+        /// the child ignores errors. A stop ends the root action group, which fails when the stop reports
+        /// an error.
         /// </summary>
         protected override void OnRun(ActionContext context, CancellationToken token)
         {
             context.Variables.MergeFrom(Private_VariableDictionary);
             _loopIterationsCompleted = 0;
 
+            try
+            {
+                RunIterations(context, token);
+            }
+            catch (FlowControlException flow) when (IsRootActionGroup)
+            {
+                if (flow is GotoException)
+                {
+                    throw new InvalidOperationException(string.Format("{0}: {1} cannot be reached.", flow.Origin.Name, ((GotoException)flow).Target.Name));
+                }
+
+                if (flow.ErrorMessage != null)
+                {
+                    throw new ChildActionFailedException(flow.ErrorMessage);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Runs the child actions LoopIterations times (at least once), until a break ends the loop.
+        /// </summary>
+        protected virtual void RunIterations(ActionContext context, CancellationToken token)
+        {
             for (int iteration = 0; iteration < Math.Max(1, LoopIterations); iteration++)
+            {
+                if (!RunIteration(context, token))
+                {
+                    break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets whether the group is a loop, which a break or continue within it ends or goes on with.
+        /// </summary>
+        internal virtual bool IsLoop
+        {
+            get { return LoopIterations > 1; }
+        }
+
+        /// <summary>
+        /// Runs the child actions once (one iteration of a loop); false when a break ends the loop. A go
+        /// to one of the child actions goes on from it; a go to the group starts it again.
+        /// </summary>
+        protected bool RunIteration(ActionContext context, CancellationToken token)
+        {
+            try
             {
                 if (RunMethod == ActionGroupRunMethod.Parallel)
                 {
                     Parallel.ForEach(Actions, action => action.Execute(context, token));
                 }
 
-                foreach (IntegrationAction action in Actions)
+                for (int index = 0; index < Actions.Count; index++)
                 {
+                    IntegrationAction action = Actions[index];
                     if (RunMethod == ActionGroupRunMethod.Sequential)
                     {
-                        action.Execute(context, token);
+                        try
+                        {
+                            action.Execute(context, token);
+                        }
+                        catch (GotoException jump) when (jump.Target == this || Actions.Contains(jump.Target))
+                        {
+                            index = jump.Target == this ? -1 : Actions.IndexOf(jump.Target) - 1;
+                            continue;
+                        }
                     }
 
                     token.ThrowIfCancellationRequested();
@@ -205,22 +262,24 @@ namespace BarTender.Services.Integrations
                         throw new ChildActionFailedException(action.LastErrorMessage);
                     }
                 }
-
-                _loopIterationsCompleted++;
             }
+            catch (LoopControlException loop) when (IsLoop)
+            {
+                if (loop.IsBreak)
+                {
+                    return false;
+                }
+            }
+
+            _loopIterationsCompleted++;
+            return true;
         }
 
         /// <summary>
-        /// Plain groups (and requests and file groups) run; group types with a run of their own (loops,
-        /// cases) are not run by this engine. Every child is checked too.
+        /// Every child is checked.
         /// </summary>
         internal override void Validate()
         {
-            if (GetType() != typeof(ActionGroup) && !(this is IntegrationActionRequest) && !(this is IntegrationFileActionGroup))
-            {
-                throw NotSupported(GetType().Name);
-            }
-
             base.Validate();
             foreach (IntegrationAction action in Actions)
             {

@@ -329,12 +329,27 @@ namespace BarTender.Services.Integrations
 
             if (asynchronous)
             {
-                _runTask = Task.Factory.StartNew(() => Execute(context, cancellationTokenSource.Token), TaskCreationOptions.LongRunning);
+                _runTask = Task.Factory.StartNew(() => ExecuteAlone(context, cancellationTokenSource.Token), TaskCreationOptions.LongRunning);
             }
             else
             {
                 _runTask = null;
-                Execute(context, cancellationTokenSource.Token);
+                ExecuteAlone(context, cancellationTokenSource.Token);
+            }
+        }
+
+        /// <summary>
+        /// Runs the action with no group around it: a go to, break, continue or stop that leaves it ends
+        /// the run.
+        /// </summary>
+        private void ExecuteAlone(ActionContext context, CancellationToken token)
+        {
+            try
+            {
+                Execute(context, token);
+            }
+            catch (FlowControlException)
+            {
             }
         }
 
@@ -440,6 +455,18 @@ namespace BarTender.Services.Integrations
             catch (OperationCanceledException) when (token.IsCancellationRequested)
             {
                 Status = IntegrationActionStatus.Canceled;
+            }
+            catch (FlowControlException flow)
+            {
+                // A go to, break, continue or stop passes on to the group that handles it; the action has
+                // run, or failed with the error of a stop that reports one (logged by the stop).
+                LastErrorMessage = flow.ErrorMessage ?? string.Empty;
+                if (flow.ErrorMessage != null && flow.Origin == this)
+                {
+                    AddMessage(ActionMessageLevel.Error, flow.ErrorMessage);
+                }
+                Status = flow.ErrorMessage == null ? IntegrationActionStatus.RanToCompletion : IntegrationActionStatus.Faulted;
+                throw;
             }
             catch (Exception ex)
             {

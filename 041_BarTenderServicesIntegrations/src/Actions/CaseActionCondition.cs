@@ -114,6 +114,32 @@ namespace BarTender.Services.Integrations.Actions
         }
 
         /// <summary>
+        /// Whether the value (of the select case's variable) meets the condition; variable references in
+        /// the operands are replaced by their values first. A condition of no kind is never met.
+        /// </summary>
+        internal virtual bool IsMatch(object value, ActionContext context)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// The order of the value and an operand: as numbers when both are numbers in the current culture,
+        /// else as text (ordinal; no value is empty text).
+        /// </summary>
+        internal static int CompareWithOperand(object value, string operand)
+        {
+            string text = value == null ? string.Empty : Convert.ToString(value, CultureInfo.CurrentCulture);
+            decimal number;
+            int comparison;
+            if (decimal.TryParse(text, NumberStyles.Number, CultureInfo.CurrentCulture, out number) && TryCompareNumber(operand, number, out comparison))
+            {
+                return -comparison;
+            }
+
+            return Math.Sign(string.CompareOrdinal(text, operand ?? string.Empty));
+        }
+
+        /// <summary>
         /// Compares an operand (its text) with a number; false when the operand is not a number in the
         /// current culture.
         /// </summary>

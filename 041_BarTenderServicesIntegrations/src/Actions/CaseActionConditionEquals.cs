@@ -46,6 +46,14 @@ namespace BarTender.Services.Integrations.Actions
       return new[] { Value };
     }
 
+    /// <summary>
+    /// The value equals the operand.
+    /// </summary>
+    internal override bool IsMatch(object value, ActionContext context)
+    {
+      return CompareWithOperand(value, context.Resolve(Value)) == 0;
+    }
+
     #endregion
 
   }

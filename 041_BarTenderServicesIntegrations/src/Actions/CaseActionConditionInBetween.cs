@@ -55,6 +55,14 @@ namespace BarTender.Services.Integrations.Actions
         }
 
         /// <summary>
+        /// The value lies in the range, both ends included.
+        /// </summary>
+        internal override bool IsMatch(object value, ActionContext context)
+        {
+            return CompareWithOperand(value, context.Resolve(StartRange)) >= 0 && CompareWithOperand(value, context.Resolve(EndRange)) <= 0;
+        }
+
+        /// <summary>
         /// The range, e.g. "1 - 10".
         /// </summary>
         protected override string ToRepresentation(string listSeparator)

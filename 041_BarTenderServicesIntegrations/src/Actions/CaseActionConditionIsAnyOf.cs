@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 using Seagull.Framework;
 using Seagull.Framework.Serialization;
@@ -55,6 +56,14 @@ namespace BarTender.Services.Integrations.Actions
         public override CaseActionConditionType ConditionType
         {
             get { return CaseActionConditionType.IsAnyOf; }
+        }
+
+        /// <summary>
+        /// The value equals one of the operands.
+        /// </summary>
+        internal override bool IsMatch(object value, ActionContext context)
+        {
+            return _operands.Any(operand => CompareWithOperand(value, context.Resolve(operand)) == 0);
         }
 
         public override IEnumerable<string> GetOperands()

@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Data;
+using System.Threading;
 using System.Xml;
 using System.Xml.Serialization;
 using BarTender.Services.Integrations.Properties;
 using Seagull.Framework.CodeContracts;
+using Seagull.Data.Core;
 using Seagull.Framework.Serialization;
 
 namespace BarTender.Services.Integrations.Actions
@@ -124,6 +127,96 @@ namespace BarTender.Services.Integrations.Actions
                 writer.WriteAttributeString(FieldVariableNamePostfixTag, FieldVariableNamePostfix);
             }
         }
+
+        #region Run
+
+        /// <summary>
+        /// Runs the child actions once for each record of the record set: the one held here, or the one the
+        /// data target reads (a variable holding a record set, or the XML of one). Before each run the
+        /// record's fields are set as variables (their names between the prefix and the postfix), the
+        /// record as CurrentRecord (a dictionary by field name), and the number of records as RecordCount.
+        /// The records are read through the record set of Seagull.Data.
+        /// </summary>
+        protected override void RunIterations(ActionContext context, CancellationToken token)
+        {
+            DataTable table = GetRecords(context);
+            context.Variables[VariableNames.RecordSetRecordCount] = table == null ? 0 : table.Rows.Count;
+            if (table == null)
+            {
+                return;
+            }
+
+            var recordSet = new Seagull.Data.RecordSet(table.CreateDataReader());
+            try
+            {
+                List<FieldName> fieldNames;
+                DataTable schema = recordSet.GetSchema(out fieldNames);
+                for (DataRow row = recordSet.ReadNextRow(schema, fieldNames); row != null; row = recordSet.ReadNextRow(schema, fieldNames))
+                {
+                    var record = new VariableDictionary();
+                    for (int index = 0; index < fieldNames.Count; index++)
+                    {
+                        object value = row[index] is DBNull ? null : row[index];
+                        record[fieldNames[index].ColumnName] = value;
+                        context.Variables[FieldVariableNamePrefix + fieldNames[index].ColumnName + FieldVariableNamePostfix] = value;
+                    }
+
+                    context.Variables[VariableNames.CurrentRecordSet] = record;
+                    if (!RunIteration(context, token))
+                    {
+                        break;
+                    }
+                }
+            }
+            finally
+            {
+                recordSet.Close();
+            }
+        }
+
+        /// <summary>
+        /// A loop over the records is a loop.
+        /// </summary>
+        internal override bool IsLoop
+        {
+            get { return true; }
+        }
+
+        /// <summary>
+        /// The first table of the record set; null when there is none (or the data target reads nothing).
+        /// </summary>
+        private DataTable GetRecords(ActionContext context)
+        {
+            var dataTarget = RecordSet as DataTarget;
+            object records = dataTarget != null ? dataTarget.ReadValue(context) : RecordSet;
+            var text = records as string;
+            if (text != null)
+            {
+                try
+                {
+                    records = string.IsNullOrWhiteSpace(text) ? null : DbRecordSet.FromXML(text);
+                }
+                catch (XmlException)
+                {
+                    throw new InvalidOperationException(string.Format("{0}: \"{1}\" is not a record set.", Name, text.Length > 100 ? text.Substring(0, 100) + "..." : text));
+                }
+            }
+
+            var dataSet = records as DataSet;
+            if (dataSet != null)
+            {
+                return dataSet.Tables.Count > 0 ? dataSet.Tables[0] : null;
+            }
+
+            if (records == null || records is DataTable)
+            {
+                return (DataTable)records;
+            }
+
+            throw new InvalidOperationException(string.Format("{0}: a {1} is not a record set.", Name, records.GetType().Name));
+        }
+
+        #endregion
 
         /// <summary>
         /// The variables the action sets when it runs, with those of the base.

@@ -1,5 +1,7 @@
 #region
 
+using System.Threading;
+using System.Globalization;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -169,6 +171,54 @@ namespace BarTender.Services.Integrations.Actions
 			// Leaving it out means incrementing.
 			return !IsIncrement;
 		}
+		#endregion
+
+		#region Run
+
+		/// <summary>
+		/// Runs the child actions for each value of the loop variable, from the start value to the end value
+		/// (both included), counting up or down by the iteration value; the values may name variables.
+		/// </summary>
+		protected override void RunIterations(ActionContext context, CancellationToken token)
+		{
+			decimal start = ReadNumber(StartValue, context);
+			decimal end = ReadNumber(EndValue, context);
+			decimal step = ReadNumber(IterationValue, context);
+			if (step <= 0)
+			{
+				throw new InvalidOperationException(string.Format("{0}: the iteration value {1} is not above zero.", Name, step));
+			}
+
+			for (decimal value = start; IsIncrement ? value <= end : value >= end; value += IsIncrement ? step : -step)
+			{
+				context.Variables[LoopVariable] = value;
+				if (!RunIteration(context, token))
+				{
+					break;
+				}
+			}
+		}
+
+		/// <summary>
+		/// A for loop is a loop.
+		/// </summary>
+		internal override bool IsLoop
+		{
+			get { return true; }
+		}
+
+		private static decimal ReadNumber(string text, ActionContext context)
+		{
+			string resolved = context.Resolve(text);
+			decimal number;
+			if (!decimal.TryParse(resolved, NumberStyles.Number, CultureInfo.CurrentCulture, out number))
+			{
+				throw new FormatException(string.Format("\"{0}\" is not a number.", resolved));
+			}
+
+			return number;
+		}
+
 		#endregion
 
 		#region XmlSerializable Implementation

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
+using System.Threading;
 using System.Xml.Serialization;
 using BarTender.Services.Integrations.Properties;
 using Seagull.Framework.Extensions;
@@ -120,6 +121,37 @@ namespace BarTender.Services.Integrations.Actions
             }
 
             return false;
+        }
+
+        /// <summary>
+        /// Goes on with the next iteration of the loop holding the goto (Continue), leaves it (Break), or
+        /// makes the target action (one the goto can reach), or the case of the select case holding the
+        /// goto with the target condition, the next action to run.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            switch (Mode)
+            {
+                case GotoActionMode.Continue:
+                case GotoActionMode.Break:
+                    throw new LoopControlException(this, Mode == GotoActionMode.Break);
+                case GotoActionMode.SpecifySelectCase:
+                    CaseAction caseAction = FindCaseAction(FindAncestor<SelectCaseAction>(this, null), TargetSelectCaseCondition);
+                    if (caseAction == null)
+                    {
+                        throw new InvalidOperationException(string.Format("No case of the select case holding {0} has the condition {1}.", Name, TargetSelectCaseCondition));
+                    }
+
+                    throw new GotoException(this, caseAction);
+                default:
+                    IntegrationAction target = FindTargetAction(TargetActionName);
+                    if (target == null || !IsReachable(target))
+                    {
+                        throw new InvalidOperationException(string.Format("{0}: the action {1} cannot be reached from here.", Name, TargetActionName));
+                    }
+
+                    throw new GotoException(this, target);
+            }
         }
 
         public bool ShouldSerializeTargetActionName()

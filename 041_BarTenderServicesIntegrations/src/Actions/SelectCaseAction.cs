@@ -2,6 +2,7 @@
 
 using System;
 using System.Linq;
+using System.Threading;
 using System.Xml.Serialization;
 using System.Xml;
 using System.ComponentModel;
@@ -92,6 +93,41 @@ namespace BarTender.Services.Integrations.Actions
 		public override bool CanAcceptNewChild(IntegrationAction action)
 		{
 			return action is CaseAction && base.CanAcceptNewChild(action);
+		}
+
+		#endregion
+
+		#region Run
+
+		/// <summary>
+		/// Runs the first case whose condition the condition variable's value meets, or the default case
+		/// when none does. A go to another case of this select case runs that case instead.
+		/// </summary>
+		protected override void RunIterations(ActionContext context, CancellationToken token)
+		{
+			object value = context.Variables[ConditionVariableName];
+			CaseAction selectedCase = Actions.OfType<CaseAction>().FirstOrDefault(caseAction => !caseAction.IsDefaultCase
+				&& caseAction.CaseActionCondition != null && caseAction.CaseActionCondition.IsMatch(value, context)) ?? DefaultCase;
+			while (selectedCase != null)
+			{
+				CaseAction caseAction = selectedCase;
+				selectedCase = null;
+				try
+				{
+					caseAction.Execute(context, token);
+				}
+				catch (GotoException jump) when (jump.Target is CaseAction && Actions.Contains(jump.Target))
+				{
+					selectedCase = (CaseAction)jump.Target;
+					continue;
+				}
+
+				token.ThrowIfCancellationRequested();
+				if (caseAction.Status == IntegrationActionStatus.Faulted && !caseAction.IgnoreErrors)
+				{
+					throw new ChildActionFailedException(caseAction.LastErrorMessage);
+				}
+			}
 		}
 
 		#endregion

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Xml.Serialization;
 using System.ComponentModel;
 using Seagull.Framework;
@@ -46,6 +47,15 @@ namespace BarTender.Services.Integrations.Actions
         {
             // Runs after the IntegrationAction constructor, so these values replace base defaults.
             InitializeProperties_StopAction();
+        }
+
+        /// <summary>
+        /// Ends the run of the actions (the root action group's); when it reports an error, the run fails
+        /// with the error message (its variable references replaced).
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            throw new StopException(this, ReportError ? context.Resolve(ErrorMessage) : null);
         }
 
         /// <summary>
