@@ -89,6 +89,24 @@ namespace BarTender.Services.Integrations
         }
 
         /// <summary>
+        /// Renames the file at the path to the name (of the new name, which may be a path) in its folder;
+        /// when another file has that name, the operation decides as for <see cref="Transfer"/>.
+        /// </summary>
+        /// <returns>The new path.</returns>
+        public static string Rename(RepositoryFile file, string path, string newName, OverwriteFileOperation operation, RepositorySettings settings, CancellationToken token)
+        {
+            string target = RepositoryPath.Combine(RepositoryPath.GetDirectory(path), RepositoryPath.GetFileName(newName));
+            if (string.Equals(target, path, StringComparison.Ordinal))
+            {
+                return path;
+            }
+
+            target = GetFreePath(target, operation, candidate => RepositoryFile.FromPath(candidate, settings).Exists(token));
+            file.Rename(RepositoryPath.GetFileName(target), token, operation == OverwriteFileOperation.Replace);
+            return target;
+        }
+
+        /// <summary>
         /// The path, or when a file is there already (<paramref name="exists"/>) and the operation makes a
         /// new name, a free one: Serialize adds a sequence number, Timestamp the time. Any other operation
         /// keeps the path.

@@ -2,6 +2,8 @@ namespace BarTender.Services.Integrations.Actions
 {
     using System;
     using System.ComponentModel;
+    using System.Threading;
+    using Seagull.Repository;
     using System.Xml.Serialization;
     using BarTender.Services.Integrations.Properties;
 
@@ -58,6 +60,28 @@ namespace BarTender.Services.Integrations.Actions
         [DefaultValue(BarTender.Services.Integrations.Actions.OverwriteFileOperation.Failed)]
         [XmlAttribute]
         public OverwriteFileOperation OverwriteFileOperation { get; set; }
+
+        /// <summary>
+        /// Copies the source file to the destination file, or into the destination folder (a path that
+        /// ends with a separator, or a folder that is there) under its own name, on any file systems; a
+        /// file there already is handled as <see cref="OverwriteFileOperation"/> says. The paths may name
+        /// variables.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            FileSystem sourceFileSystem = FileTargetAccess.Resolve(this.SourceFile.FileSystem, context);
+            RepositoryFile source = RepositoryFile.FromPath(context.Resolve(this.SourceFile.Path), sourceFileSystem.Settings);
+            FileTargetAccess.Transfer(source, sourceFileSystem, context.Resolve(this.DestinationFile.Path),
+                FileTargetAccess.Resolve(this.DestinationFile.FileSystem, context), this.OverwriteFileOperation, this.MovesFile, token);
+        }
+
+        /// <summary>
+        /// Gets whether the file is moved rather than copied.
+        /// </summary>
+        internal virtual bool MovesFile
+        {
+            get { return false; }
+        }
 
         /// <summary>
         /// Method to initialize variables to their default values.

@@ -1,10 +1,10 @@
 namespace BarTender.Services.Integrations.Actions
 {
     using System;
-    using System.IO;
     using System.Threading;
     using System.Xml.Serialization;
     using BarTender.Services.Integrations.Properties;
+    using Seagull.Repository;
 
     /// <summary>
     /// Defines a specialized action that creates a new folder according to its file target.
@@ -28,29 +28,21 @@ namespace BarTender.Services.Integrations.Actions
         public FolderTarget Folder { get; set; }
 
         /// <summary>
-        /// Method to initialize variables to their default values.
-        /// </summary>
-        /// <summary>
-        /// Creates the folder, with any missing parent folders; variable references in its path are
-        /// replaced by the values they name.
+        /// Creates the folder, with any missing parent folders, on its file system (one there already is
+        /// kept); variable references in its path are replaced by the values they name.
         /// </summary>
         protected override void OnRun(ActionContext context, CancellationToken token)
         {
-            Directory.CreateDirectory(context.Resolve(this.Folder.Path));
-        }
-
-        /// <summary>
-        /// Only folders of the local file system are created.
-        /// </summary>
-        internal override void Validate()
-        {
-            base.Validate();
-            if (!(this.Folder.FileSystem is LocalFileSystem))
+            RepositoryFolder folder = this.Folder.GetFolder(context);
+            if (!folder.Exists(token))
             {
-                throw NotSupported(this.Folder.FileSystem.GetType().Name);
+                folder.Create();
             }
         }
 
+        /// <summary>
+        /// Method to initialize variables to their default values.
+        /// </summary>
         public void InitializeProperties_CreateFolderAction()
         {
             // A new FolderTarget points at the local file system with an empty path.

@@ -2,6 +2,7 @@
 
 using System;
 using System.Xml.Serialization;
+using System.Threading;
 
 using BarTender.Services.Integrations.Properties;
 using BarTender.Services.Integrations.TargetOperations;
@@ -42,6 +43,18 @@ namespace BarTender.Services.Integrations.Actions
 			Name = Resources.DefaultValue_DeleteFileAction_Name;
 			TypeName = this.MakeActionTypeName(this.Name);
 		}
+		#endregion
+
+		#region Run
+
+		/// <summary>
+		/// Deletes the file (its path may name variables).
+		/// </summary>
+		protected override void OnRun(ActionContext context, CancellationToken token)
+		{
+			File.GetFile(context).Delete(token);
+		}
+
 		#endregion
 
 		#region Public Properties

@@ -3,6 +3,9 @@ using Seagull.Framework.Serialization;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
+using System.Threading;
+using Seagull.Repository;
 using System.Text;
 using System.Xml.Serialization;
 
@@ -128,6 +131,42 @@ namespace BarTender.Services.Integrations.Actions
     {
       get;
       set;
+    }
+
+    /// <summary>
+    /// Reads the file (or, with a wait-for-file action, the file it detects) into the file contents
+    /// variables: its text in the encoding, and its bytes. A locked file is waited for up to
+    /// LockedFileTimeout.
+    /// </summary>
+    protected override void OnRun(ActionContext context, CancellationToken token)
+    {
+      RepositoryFile file = this.WaitForFileAction != null ? this.WaitForFileAction.Detect(context, token) : this.File.GetFile(context);
+      byte[] bytes = FileTargetAccess.WaitWhileLocked(this.LockedFileTimeout, token, () => file.ReadAllBytes(token));
+      if (!string.IsNullOrEmpty(this.FileContentsVariableName))
+      {
+        using (var reader = new StreamReader(new MemoryStream(bytes), this.Encoding.ToSystemTextEncoding(), true))
+        {
+          context.Variables[this.FileContentsVariableName] = reader.ReadToEnd();
+        }
+      }
+
+      if (!string.IsNullOrEmpty(this.FileContentsBytesVariableName))
+      {
+        context.Variables[this.FileContentsBytesVariableName] = bytes;
+      }
+    }
+
+    /// <summary>
+    /// The contents are read as they are (unstructured); content data of another type is not parsed by
+    /// this service.
+    /// </summary>
+    internal override void Validate()
+    {
+      base.Validate();
+      if (this.ContentData != null && this.ContentData.ContentDataType != ContentDataType.Unstructured)
+      {
+        throw NotSupported("content data " + this.ContentData.ContentDataType);
+      }
     }
 
     /// <summary>

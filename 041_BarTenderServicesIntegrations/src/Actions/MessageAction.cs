@@ -50,24 +50,12 @@ namespace BarTender.Services.Integrations.Actions
         public DataTarget Message { get; set; }
 
         /// <summary>
-        /// Adds the message text, with its variables substituted when asked, to the run's messages.
+        /// Adds the message text, with its variables substituted when asked, to the run's messages: the
+        /// text held here, a file's contents or the HTTP request variables (see <see cref="DataTarget.ReadText"/>).
         /// </summary>
         protected override void OnRun(ActionContext context, CancellationToken token)
         {
-            string text = Message.Value;
-            AddMessage(Level, Message.SubstituteVariables ? context.Resolve(text) : text);
-        }
-
-        /// <summary>
-        /// Only message text held in the action itself is read (not a file's or a web page's).
-        /// </summary>
-        internal override void Validate()
-        {
-            base.Validate();
-            if (Message.DataSystem.GetType() != typeof(DataSystem))
-            {
-                throw NotSupported(Message.DataSystem.GetType().Name);
-            }
+            AddMessage(Level, Message.ReadText(context));
         }
     }
 

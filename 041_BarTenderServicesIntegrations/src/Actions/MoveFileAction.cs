@@ -35,6 +35,14 @@ namespace BarTender.Services.Integrations.Actions
         }
 
         /// <summary>
+        /// The file is moved: it is no longer at the source afterwards.
+        /// </summary>
+        internal override bool MovesFile
+        {
+            get { return true; }
+        }
+
+        /// <summary>
         /// Constructor that allows us to initialize data
         /// </summary>
         public MoveFileAction()

@@ -1,6 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
+using System.Threading;
+using Seagull.Repository;
 using Seagull.Framework.Serialization;
 using BarTender.Services.Integrations.Properties;
 
@@ -41,6 +43,17 @@ namespace BarTender.Services.Integrations.Actions
 
 			// Set default overwrite action
 			this.OverwriteFileOperation = OverwriteFileOperation.Failed;
+		}
+
+		/// <summary>
+		/// Gives the source file the destination's file name (in its own folder); a file that has that name
+		/// already is handled as <see cref="OverwriteFileOperation"/> says. The names may name variables.
+		/// </summary>
+		protected override void OnRun(ActionContext context, CancellationToken token)
+		{
+			RepositorySettings settings = FileTargetAccess.Resolve(SourceFile.FileSystem, context).Settings;
+			string path = context.Resolve(SourceFile.Path);
+			FileTargetAccess.Rename(RepositoryFile.FromPath(path, settings), path, context.Resolve(DestinationFile.Path), OverwriteFileOperation, settings, token);
 		}
 
   		/// <summary>

@@ -3,6 +3,9 @@ namespace BarTender.Services.Integrations.Actions
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
+    using System.IO;
+    using System.Threading;
+    using Seagull.Repository;
     using System.Xml.Serialization;
     using BarTender.Services.Integrations.Properties;
 
@@ -94,6 +97,63 @@ namespace BarTender.Services.Integrations.Actions
             // on the output file.
             this.LockedFileTimeout = 30000;
             this.TypeName = MakeActionTypeName(this.Name);
+        }
+
+        /// <summary>
+        /// Saves the source data to the file (its path may name variables): as text in the text encoding,
+        /// or as bytes when the encoding or the data is binary. When the file is there already, the save
+        /// mode decides: a serialized suffix "(n)" makes a new file, Append adds to it, Overwrite replaces
+        /// it, Failed fails; Timestamp always makes a new file with the time in its name. A locked file is
+        /// waited for up to LockedFileTimeout. The path of the saved file is set in the path variable.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            RepositorySettings settings = FileTargetAccess.Resolve(this.File.FileSystem, context).Settings;
+            Func<string, bool> exists = candidate => RepositoryFile.FromPath(candidate, settings).Exists(token);
+            string path = context.Resolve(this.File.Path);
+            if (this.SaveMode == FileActionSaveMethod.Timestamp)
+            {
+                path = FileTargetAccess.GetTimestampedPath(path);
+            }
+            else if (this.SaveMode == FileActionSaveMethod.SerializedSuffix && exists(path))
+            {
+                path = FileTargetAccess.GetSerializedPath(path, exists);
+            }
+            else if (this.SaveMode == FileActionSaveMethod.Failed && exists(path))
+            {
+                throw new IOException(string.Format("The file {0} exists already.", path));
+            }
+
+            byte[] bytes = this.TextEncoding == ActionTextEncoding.Binary || !this.Source.IsText ? this.Source.ReadBytes(context) : null;
+            string text = bytes == null ? this.Source.ReadText(context) : null;
+            bool append = this.SaveMode == FileActionSaveMethod.Append;
+            RepositoryFile file = RepositoryFile.FromPath(path, settings);
+            FileTargetAccess.WaitWhileLocked(this.LockedFileTimeout, token, () =>
+            {
+                if (bytes != null && append)
+                {
+                    file.AppendBytes(bytes, token);
+                }
+                else if (bytes != null)
+                {
+                    file.WriteAllBytes(bytes, token);
+                }
+                else if (append)
+                {
+                    file.AppendText(text, this.TextEncoding.ToSystemTextEncoding(), token);
+                }
+                else
+                {
+                    file.WriteAllText(text, this.TextEncoding.ToSystemTextEncoding(), token);
+                }
+
+                return path;
+            });
+
+            if (!string.IsNullOrEmpty(this.PathVariableName))
+            {
+                context.Variables[this.PathVariableName] = path;
+            }
         }
 
         /// <summary>

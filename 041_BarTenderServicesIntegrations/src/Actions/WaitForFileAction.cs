@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.ComponentModel;
+using System.Threading;
+using Seagull.Repository;
 using Seagull.Framework.Serialization;
 using Seagull.Framework;
 using Seagull.Framework.Threading;
@@ -234,6 +236,38 @@ namespace BarTender.Services.Integrations.Actions
         {
             get;
             set;
+        }
+
+        /// <summary>
+        /// Waits until a file the filter takes is in the scan folder (see <see cref="FileDetector"/>) and
+        /// sets the output variable to its path; with a timeout, fails when none came in time.
+        /// </summary>
+        protected override void OnRun(ActionContext context, CancellationToken token)
+        {
+            Detect(context, token);
+        }
+
+        /// <summary>
+        /// Waits for the file as <see cref="OnRun"/> does; returns it.
+        /// </summary>
+        /// <exception cref="TimeoutException">No file came within the timeout.</exception>
+        internal RepositoryFile Detect(ActionContext context, CancellationToken token)
+        {
+            using (var detector = new FileDetector(this, this.DetectedFileSortOrderList, context))
+            {
+                RepositoryFile file = detector.WaitForFile(this.Timeout, token);
+                if (file == null)
+                {
+                    throw new TimeoutException(string.Format("{0}: no file came into {1} within {2} ms.", this.Name, detector.FolderPath, this.Timeout));
+                }
+
+                if (!string.IsNullOrEmpty(this.OutputVariableName))
+                {
+                    context.Variables[this.OutputVariableName] = file.FullName;
+                }
+
+                return file;
+            }
         }
 
         /// <summary>

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
+using System.Threading;
 using System.Xml.Serialization;
 using BarTender.Services.Integrations.Actions;
 using BarTender.Services.Integrations.Properties;
@@ -11,6 +13,8 @@ using Seagull.Framework.Serialization;
 using Seagull.Services.Integration.Contracts;
 using Seagull.Framework.IO;
 using Seagull.Framework.Net;
+using Seagull.Repository;
+using RepositoryPath = Seagull.Repository.Path;
 
 namespace BarTender.Services.Integrations.Integrations
 {
@@ -227,6 +231,117 @@ namespace BarTender.Services.Integrations.Integrations
     }
 
     #endregion //Public Methods (1)
+
+    #region -- Run
+
+    /// <summary>
+    /// Finds the files that come into the scan folder during a run; the file of the current event.
+    /// </summary>
+    [NonSerialized]
+    private FileDetector _detector;
+
+    [NonSerialized]
+    private RepositoryFile _eventFile;
+
+    [NonSerialized]
+    private string _eventFilePath;
+
+    /// <summary>
+    /// Runs the events of the files that come into the scan folder, then stops watching it.
+    /// </summary>
+    protected override void OnRun(ActionContext context, CancellationToken token)
+    {
+      try
+      {
+        base.OnRun(context, token);
+      }
+      finally
+      {
+        if (_detector != null)
+        {
+          _detector.Dispose();
+          _detector = null;
+        }
+      }
+    }
+
+    /// <summary>
+    /// Waits for the next file in the scan folder as the detection options say (see <see cref="FileDetector"/>)
+    /// and sets the trigger's variables: the file's contents read in the encoding (its bytes for the binary
+    /// encoding), waiting up to LockedFileTimeout while the file is locked, its name, path and folder, and
+    /// the scan folder's file system as the file storage site.
+    /// </summary>
+    protected override bool WaitForEvent(ActionContext context, int eventCount, CancellationToken token)
+    {
+      if (_detector == null)
+      {
+        _detector = new FileDetector(this, DetectedFileSortOrderList, context);
+      }
+
+      RepositoryFile file = _detector.WaitForFile(System.Threading.Timeout.Infinite, token);
+      byte[] contents = FileTargetAccess.WaitWhileLocked(LockedFileTimeout, token, () => file.ReadAllBytes(token));
+      if (Encoding == ActionTextEncoding.Binary)
+      {
+        context.Variables[VariableNames.EventData] = contents;
+      }
+      else
+      {
+        using (var reader = new StreamReader(new MemoryStream(contents), Encoding.ToSystemTextEncoding(), true))
+        {
+          context.Variables[VariableNames.EventData] = reader.ReadToEnd();
+        }
+      }
+
+      string path = file.FullName;
+      context.Variables[VariableNames.FileName] = file.Name;
+      context.Variables[VariableNames.FileNameWithoutExtension] = System.IO.Path.GetFileNameWithoutExtension(file.Name);
+      context.Variables[VariableNames.FilePath] = path;
+      context.Variables[VariableNames.FileFolder] = RepositoryPath.AppendDirectorySeparator(RepositoryPath.GetDirectory(path));
+      context.Variables[VariableNames.FileStorageSite] = FileTargetAccess.Resolve(ScanFolder.FileSystem, context);
+      _eventFile = file;
+      _eventFilePath = path;
+      return true;
+    }
+
+    /// <summary>
+    /// Does with the file, when the actions left it in place, what the trigger says: after actions that
+    /// succeeded the detection action, after failed ones the failure action. Rename gives it the detection
+    /// (or failure) extension, Move moves it into the move-to folder, Delete deletes it; a file of the new
+    /// name there already is handled as the file operation says. The file is not taken again (unless it
+    /// changes).
+    /// </summary>
+    protected override void OnEventProcessed(ActionContext context, bool succeeded, CancellationToken token)
+    {
+      RepositoryFile file = _eventFile;
+      _eventFile = null;
+      _detector.MarkHandled(file);
+      if (!file.Exists(token))
+      {
+        return;
+      }
+
+      FileSystem fileSystem = FileTargetAccess.Resolve(ScanFolder.FileSystem, context);
+      // The file operations are the first three overwrite operations, of the same names.
+      var operation = (OverwriteFileOperation)(int)(succeeded ? DetectionActionFileOperation : FailureActionFileOperation);
+      switch (succeeded ? DetectionAction : FailureAction)
+      {
+        case FileAction.Rename:
+          string extension = succeeded ? DetectionExtension : FailureRenameExtension;
+          string name = System.IO.Path.ChangeExtension(file.Name, string.IsNullOrEmpty(extension) ? null : extension);
+          FileTargetAccess.Rename(file, _eventFilePath, name, operation, fileSystem.Settings, token);
+          break;
+        case FileAction.Delete:
+          file.Delete(token);
+          break;
+        case FileAction.Move:
+          FolderTarget folder = succeeded ? MoveToFolder : FailureMoveToFolder;
+          FileTargetAccess.Transfer(file, fileSystem, RepositoryPath.AppendDirectorySeparator(context.Resolve(folder.Path)),
+            FileTargetAccess.Resolve(folder.FileSystem, context), operation, true, token);
+          break;
+      }
+    }
+
+    #endregion
 
     /// <summary>
     /// The detected file: its contents (the event data), name, path, folder and file storage site.

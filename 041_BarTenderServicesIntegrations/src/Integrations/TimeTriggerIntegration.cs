@@ -52,11 +52,12 @@ namespace BarTender.Services.Integrations.Integrations
     #region -- Run
 
     /// <summary>
-    /// Each event comes one interval after the previous one, the first one interval after the start.
+    /// Each event comes one interval after the previous one, the first one interval after the start; the
+    /// interval is IntervalCount times IntervalMilliseconds.
     /// </summary>
     protected override bool WaitForEvent(ActionContext context, int eventCount, CancellationToken token)
     {
-      token.WaitHandle.WaitOne(Math.Max(0, IntervalMilliseconds));
+      token.WaitHandle.WaitOne((int)Math.Min(int.MaxValue, Math.Max(0L, (long)IntervalMilliseconds * IntervalCount)));
       token.ThrowIfCancellationRequested();
       return true;
     }
