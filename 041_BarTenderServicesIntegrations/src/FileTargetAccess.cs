@@ -168,6 +168,32 @@ namespace BarTender.Services.Integrations
             }
         }
 
+        /// <summary>
+        /// Waits, up to the timeout in milliseconds (-1: no limit), until no one else has the file open (a
+        /// writer still writing it); on a file system that cannot tell, it goes on at once.
+        /// </summary>
+        /// <exception cref="IOException">The file is still in use after the timeout.</exception>
+        public static void WaitUntilReleased(RepositoryFile file, int timeout, CancellationToken token)
+        {
+            WaitWhileLocked(timeout, token, () =>
+            {
+                try
+                {
+                    if (!file.Lock())
+                    {
+                        throw new IOException(string.Format("The file {0} is in use.", file.FullName));
+                    }
+                }
+                catch (NotSupportedException)
+                {
+                    return false;
+                }
+
+                file.Unlock();
+                return true;
+            });
+        }
+
         private static bool IsFolder(string path, RepositorySettings settings, CancellationToken token)
         {
             try

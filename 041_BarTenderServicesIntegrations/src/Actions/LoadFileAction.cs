@@ -141,6 +141,7 @@ namespace BarTender.Services.Integrations.Actions
     protected override void OnRun(ActionContext context, CancellationToken token)
     {
       RepositoryFile file = this.WaitForFileAction != null ? this.WaitForFileAction.Detect(context, token) : this.File.GetFile(context);
+      FileTargetAccess.WaitUntilReleased(file, this.LockedFileTimeout, token);
       byte[] bytes = FileTargetAccess.WaitWhileLocked(this.LockedFileTimeout, token, () => file.ReadAllBytes(token));
       if (!string.IsNullOrEmpty(this.FileContentsVariableName))
       {

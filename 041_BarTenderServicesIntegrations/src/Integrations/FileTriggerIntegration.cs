@@ -279,6 +279,7 @@ namespace BarTender.Services.Integrations.Integrations
       }
 
       RepositoryFile file = _detector.WaitForFile(System.Threading.Timeout.Infinite, token);
+      FileTargetAccess.WaitUntilReleased(file, LockedFileTimeout, token);
       byte[] contents = FileTargetAccess.WaitWhileLocked(LockedFileTimeout, token, () => file.ReadAllBytes(token));
       if (Encoding == ActionTextEncoding.Binary)
       {
