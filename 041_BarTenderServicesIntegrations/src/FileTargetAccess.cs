@@ -170,7 +170,8 @@ namespace BarTender.Services.Integrations
 
         /// <summary>
         /// Waits, up to the timeout in milliseconds (-1: no limit), until no one else has the file open (a
-        /// writer still writing it); on a file system that cannot tell, it goes on at once.
+        /// writer still writing it); on a file system that cannot tell, or for a file that is not there,
+        /// it goes on at once.
         /// </summary>
         /// <exception cref="IOException">The file is still in use after the timeout.</exception>
         public static void WaitUntilReleased(RepositoryFile file, int timeout, CancellationToken token)
@@ -181,6 +182,11 @@ namespace BarTender.Services.Integrations
                 {
                     if (!file.Lock())
                     {
+                        if (!file.Exists(token))
+                        {
+                            return false;
+                        }
+
                         throw new IOException(string.Format("The file {0} is in use.", file.FullName));
                     }
                 }
