@@ -422,7 +422,8 @@ namespace BarTender.Services.Integrations
 
         /// <summary>
         /// Runs the action on the calling thread and records how it ended. An error ends it Faulted, with
-        /// the error as its last error message and as an error message of the run.
+        /// the error as its last error message and as an error message of the run. An action whose run
+        /// condition does not hold is left Created, as one that never runs.
         /// </summary>
         internal void Execute(ActionContext context, CancellationToken token)
         {
