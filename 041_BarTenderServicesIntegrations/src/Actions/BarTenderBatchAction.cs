@@ -109,16 +109,12 @@ namespace BarTender.Services.Integrations.Actions
     }
 
     /// <summary>
-    /// The batch is read from the action or from a local file.
+    /// The batch is run by the print scheduler of this service.
     /// </summary>
     internal override void Validate()
     {
       base.Validate();
       ValidatePrintServer(this.PrintServer);
-      if (!this.BatchXml.IsReadable)
-      {
-        throw NotSupported(this.BatchXml.DataSystem.GetType().Name);
-      }
     }
 
     #endregion

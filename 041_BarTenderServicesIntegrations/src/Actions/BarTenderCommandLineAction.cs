@@ -162,16 +162,12 @@ namespace BarTender.Services.Integrations.Actions
 		}
 
 		/// <summary>
-		/// The command line is read from the action or from a local file.
+		/// The command line is run by the print scheduler of this service.
 		/// </summary>
 		internal override void Validate()
 		{
 			base.Validate();
 			ValidatePrintServer(PrintServer);
-			if (!CommandLine.IsReadable)
-			{
-				throw NotSupported(CommandLine.DataSystem.GetType().Name);
-			}
 		}
 
 		#endregion

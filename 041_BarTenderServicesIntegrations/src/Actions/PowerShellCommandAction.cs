@@ -140,18 +140,6 @@ namespace BarTender.Services.Integrations.Actions
         }
 
         /// <summary>
-        /// The command is read from the action or from a local file.
-        /// </summary>
-        internal override void Validate()
-        {
-            base.Validate();
-            if (!this.Command.IsReadable)
-            {
-                throw this.NotSupported(this.Command.DataSystem.GetType().Name);
-            }
-        }
-
-        /// <summary>
         /// The variables the action sets when it runs, with those of the base.
         /// </summary>
         public override List<VariableInfo> GetOutputVariableInfoList(bool includeCustomVariables)

@@ -141,18 +141,6 @@ namespace BarTender.Services.Integrations.Actions
             }
         }
 
-        /// <summary>
-        /// The script is read from the action or from a local file.
-        /// </summary>
-        internal override void Validate()
-        {
-            base.Validate();
-            if (!Script.IsReadable)
-            {
-                throw NotSupported(Script.DataSystem.GetType().Name);
-            }
-        }
-
         #endregion
     }
 }

@@ -154,18 +154,6 @@ namespace BarTender.Services.Integrations.Actions
             }
         }
 
-        /// <summary>
-        /// The command is read from the action or from a local file.
-        /// </summary>
-        internal override void Validate()
-        {
-            base.Validate();
-            if (!Command.IsReadable)
-            {
-                throw NotSupported(Command.DataSystem.GetType().Name);
-            }
-        }
-
         #endregion
 
         /// <summary>

@@ -241,18 +241,6 @@ namespace BarTender.Services.Integrations.Actions
         }
 
         /// <summary>
-        /// The source is read from the action or from a local file.
-        /// </summary>
-        internal override void Validate()
-        {
-            base.Validate();
-            if (!Source.IsReadable)
-            {
-                throw NotSupported(Source.DataSystem.GetType().Name);
-            }
-        }
-
-        /// <summary>
         /// Indicates to the method that serializes property values whether the value of a
         /// specific <see cref="StringTransformAction.SearchText"/> should be serialized.
         /// </summary>

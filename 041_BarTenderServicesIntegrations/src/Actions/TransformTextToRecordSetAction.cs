@@ -92,18 +92,6 @@ namespace BarTender.Services.Integrations.Actions
       }
     }
 
-    /// <summary>
-    /// The text is read from the action or from a local file.
-    /// </summary>
-    internal override void Validate()
-    {
-      base.Validate();
-      if (!Text.IsReadable)
-      {
-        throw NotSupported(Text.DataSystem.GetType().Name);
-      }
-    }
-
     #endregion
 
     /// <summary>

@@ -99,8 +99,7 @@ namespace BarTender.Services.Integrations.Actions
     }
 
     /// <summary>
-    /// Only custom style sheets are run (the predefined ones are not in this library); the style
-    /// sheet and the source are read from the action or from a local file.
+    /// Only custom style sheets are run (the predefined ones are not in this library).
     /// </summary>
     internal override void Validate()
     {
@@ -108,14 +107,6 @@ namespace BarTender.Services.Integrations.Actions
       if (TransformType != XslTransformType.Custom)
       {
         throw NotSupported(TransformType.ToString());
-      }
-
-      foreach (DataTarget target in new[] { Source, XSL })
-      {
-        if (!target.IsReadable)
-        {
-          throw NotSupported(target.DataSystem.GetType().Name);
-        }
       }
     }
 
