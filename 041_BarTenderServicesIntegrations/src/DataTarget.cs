@@ -1,7 +1,6 @@
 using System;
-using System.IO;
+using Seagull.Repository;
 using System.Linq;
-using System.Text;
 using Seagull.Framework;
 using Seagull.Framework.Serialization;
 using System.ComponentModel;
@@ -117,6 +116,84 @@ namespace BarTender.Services.Integrations
             }
         }
 
+        #region Run
+
+        /// <summary>
+        /// The data as text, as a run reads it: a file's contents (in its encoding), the name=value pairs
+        /// of HTTP request variables joined as a URL query (each value URL-encoded), or the value held
+        /// here. With <see cref="SubstituteVariables"/> the variable references in it are replaced by their
+        /// values; a file's path always has them replaced.
+        /// </summary>
+        internal string ReadText(ActionContext context)
+        {
+            var fileDataSystem = DataSystem as FileDataSystem;
+            var webUrlDataSystem = DataSystem as WebUrlDataSystem;
+            string text;
+            if (fileDataSystem != null)
+            {
+                RepositoryFile file = fileDataSystem.File.GetFile(context);
+                text = fileDataSystem.Encoding == ActionTextEncoding.Binary
+                    ? System.Text.Encoding.Default.GetString(file.ReadAllBytes())
+                    : file.ReadAllText(fileDataSystem.Encoding.ToSystemTextEncoding());
+            }
+            else if (webUrlDataSystem != null)
+            {
+                text = string.Join("&", webUrlDataSystem.Variables.Select(pair =>
+                    Uri.EscapeDataString(pair.Key) + "=" + Uri.EscapeDataString(SubstituteVariables ? context.Resolve(pair.Value ?? string.Empty) : pair.Value ?? string.Empty)));
+                return text;
+            }
+            else
+            {
+                text = (string)Value ?? string.Empty;
+            }
+
+            return SubstituteVariables ? context.Resolve(text) : text;
+        }
+
+        /// <summary>
+        /// The data as bytes, as a run reads it: a file's contents, the bytes held here, the bytes a
+        /// variable holds when the value is a reference to it, or else the text (<see cref="ReadText"/>)
+        /// in the encoding given (UTF-8 when none is).
+        /// </summary>
+        internal byte[] ReadBytes(ActionContext context, System.Text.Encoding encoding = null)
+        {
+            var fileDataSystem = DataSystem as FileDataSystem;
+            if (fileDataSystem != null)
+            {
+                return fileDataSystem.File.GetFile(context).ReadAllBytes();
+            }
+
+            if (ValueBytes != null)
+            {
+                return ValueBytes;
+            }
+
+            return ReadValue(context) as byte[] ?? (encoding ?? System.Text.Encoding.UTF8).GetBytes(ReadText(context));
+        }
+
+        /// <summary>
+        /// The value a run reads: when the value held here is a reference to one variable (e.g.
+        /// %EventData%) with <see cref="SubstituteVariables"/>, the object that variable holds (a record
+        /// set, bytes, ...); else the text (<see cref="ReadText"/>).
+        /// </summary>
+        internal object ReadValue(ActionContext context)
+        {
+            string value = Value;
+            if (SubstituteVariables && DataSystem.GetType() == typeof(DataSystem) && value != null && value.Length > 2
+                && value.StartsWith("%") && value.EndsWith("%") && value.IndexOf('%', 1) == value.Length - 1)
+            {
+                object variable = context.Variables[value.Substring(1, value.Length - 2)];
+                if (variable != null)
+                {
+                    return variable;
+                }
+            }
+
+            return ReadText(context);
+        }
+
+        #endregion
+
         /// <summary>
         /// A target holding the value (text, typically a variable such as %EventData%).
         /// </summary>
@@ -134,37 +211,6 @@ namespace BarTender.Services.Integrations
         }
 
         /// <summary>
-        /// Gets whether the data can be read as text when an action runs: a value held in the target, or
-        /// a file of the local file system (not a web page, nor a file of another file system).
-        /// </summary>
-        [XmlIgnore]
-        internal bool IsReadable
-        {
-            get
-            {
-                var fileDataSystem = DataSystem as FileDataSystem;
-                return DataSystem.GetType() == typeof(DataSystem) || (fileDataSystem != null && fileDataSystem.File.FileSystem is LocalFileSystem);
-            }
-        }
-
-        /// <summary>
-        /// Reads the data as text: the content of the file (its path may refer to variables), read with
-        /// the file's encoding, or else the value, with the variables it refers to replaced by their
-        /// values when SubstituteVariables is set.
-        /// </summary>
-        internal string ReadText(ActionContext context)
-        {
-            var fileDataSystem = DataSystem as FileDataSystem;
-            if (fileDataSystem != null)
-            {
-                return File.ReadAllText(context.Resolve(fileDataSystem.File.Path), fileDataSystem.Encoding.ToSystemTextEncoding());
-            }
-
-            string text = Value;
-            return SubstituteVariables ? context.Resolve(text) : text;
-        }
-
-        /// <summary>
         /// A static method that converts an XML string to an object of the given type.
         /// </summary>
         public static T FromXML<T>(string xml) where T : new()
@@ -174,21 +220,6 @@ namespace BarTender.Services.Integrations
                 throw new ArgumentException("The xml string must not be empty or null.");
             }
             return (T)Serializer.FromString<T>(xml);
-        }
-
-        /// <summary>
-        /// Reads the data as bytes: a binary file as it is, bytes held in the target, or else the text
-        /// in the encoding given.
-        /// </summary>
-        internal byte[] ReadBytes(ActionContext context, Encoding encoding)
-        {
-            var fileDataSystem = DataSystem as FileDataSystem;
-            if (fileDataSystem != null && fileDataSystem.Encoding == ActionTextEncoding.Binary)
-            {
-                return File.ReadAllBytes(context.Resolve(fileDataSystem.File.Path));
-            }
-
-            return fileDataSystem == null && ValueBytes != null ? ValueBytes : encoding.GetBytes(ReadText(context));
         }
     }
  }

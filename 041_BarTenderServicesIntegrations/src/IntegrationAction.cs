@@ -329,12 +329,27 @@ namespace BarTender.Services.Integrations
 
             if (asynchronous)
             {
-                _runTask = Task.Factory.StartNew(() => Execute(context, cancellationTokenSource.Token), TaskCreationOptions.LongRunning);
+                _runTask = Task.Factory.StartNew(() => ExecuteAlone(context, cancellationTokenSource.Token), TaskCreationOptions.LongRunning);
             }
             else
             {
                 _runTask = null;
-                Execute(context, cancellationTokenSource.Token);
+                ExecuteAlone(context, cancellationTokenSource.Token);
+            }
+        }
+
+        /// <summary>
+        /// Runs the action with no group around it: a go to, break, continue or stop that leaves it ends
+        /// the run.
+        /// </summary>
+        private void ExecuteAlone(ActionContext context, CancellationToken token)
+        {
+            try
+            {
+                Execute(context, token);
+            }
+            catch (FlowControlException)
+            {
             }
         }
 
@@ -407,7 +422,8 @@ namespace BarTender.Services.Integrations
 
         /// <summary>
         /// Runs the action on the calling thread and records how it ended. An error ends it Faulted, with
-        /// the error as its last error message and as an error message of the run.
+        /// the error as its last error message and as an error message of the run. An action whose run
+        /// condition does not hold is left Created, as one that never runs.
         /// </summary>
         internal void Execute(ActionContext context, CancellationToken token)
         {
@@ -428,12 +444,30 @@ namespace BarTender.Services.Integrations
             try
             {
                 token.ThrowIfCancellationRequested();
+                if (!IsRunConditionMet(context))
+                {
+                    Status = IntegrationActionStatus.Created;
+                    return;
+                }
+
                 OnRun(context, token);
                 Status = IntegrationActionStatus.RanToCompletion;
             }
             catch (OperationCanceledException) when (token.IsCancellationRequested)
             {
                 Status = IntegrationActionStatus.Canceled;
+            }
+            catch (FlowControlException flow)
+            {
+                // A go to, break, continue or stop passes on to the group that handles it; the action has
+                // run, or failed with the error of a stop that reports one (logged by the stop).
+                LastErrorMessage = flow.ErrorMessage ?? string.Empty;
+                if (flow.ErrorMessage != null && flow.Origin == this)
+                {
+                    AddMessage(ActionMessageLevel.Error, flow.ErrorMessage);
+                }
+                Status = flow.ErrorMessage == null ? IntegrationActionStatus.RanToCompletion : IntegrationActionStatus.Faulted;
+                throw;
             }
             catch (Exception ex)
             {
@@ -455,8 +489,25 @@ namespace BarTender.Services.Integrations
         }
 
         /// <summary>
+        /// Whether the action is to run: always, unless it runs by a single-line or multi-line condition
+        /// that does not hold over the context's variables (an action with no condition set runs).
+        /// </summary>
+        /// <exception cref="FormatException">The condition cannot be read.</exception>
+        internal bool IsRunConditionMet(ActionContext context)
+        {
+            ActionConditionExpression condition = ConditionExpression;
+            if ((RunType != ActionRunType.UseSingleLineCondition && RunType != ActionRunType.UseMultiLineCondition) || condition == null)
+            {
+                return true;
+            }
+
+            condition.VariableDictionary = context.Variables;
+            return condition.Evaluate();
+        }
+
+        /// <summary>
         /// Checks, before anything runs, that this action can be run: its type has a run of its own and
-        /// it runs always or never (conditions are not evaluated by this engine).
+        /// its run condition, when it has one, can be read.
         /// </summary>
         /// <exception cref="InvalidIntegrationActionException">It cannot.</exception>
         internal virtual void Validate()
@@ -466,9 +517,16 @@ namespace BarTender.Services.Integrations
                 return;
             }
 
-            if (RunType != ActionRunType.Always)
+            if (ConditionExpression != null && (RunType == ActionRunType.UseSingleLineCondition || RunType == ActionRunType.UseMultiLineCondition))
             {
-                throw NotSupported("run conditions");
+                try
+                {
+                    ConditionExpression.Check();
+                }
+                catch (FormatException ex)
+                {
+                    throw new InvalidIntegrationActionException(string.Format("{0}: {1}", Name, ex.Message));
+                }
             }
 
             if (GetType().GetMethod("OnRun", BindingFlags.Instance | BindingFlags.NonPublic).DeclaringType == typeof(IntegrationAction))

@@ -4,6 +4,8 @@ using System.Threading;
 using BarTender.Services.Integrations;
 using BarTender.Services.Integrations.Actions;
 using BarTender.Services.Integrations.Integrations;
+using Seagull.Data.Core;
+using Seagull.Data.XmlSerialization;
 using Seagull.Framework.Serialization;
 using Seagull.Framework.Services.Host;
 using Xunit;
@@ -70,6 +72,18 @@ namespace Seagull.Services.Integration.Server.Tests
 		protected CreateFolderAction MakeFolder(string name)
 		{
 			return new CreateFolderAction { Folder = { Path = Path.Combine(Folder, name) } };
+		}
+
+		/// <summary>
+		/// The database setup (as the builder's database setup writes it) of a delimited text file whose
+		/// first record holds the field names.
+		/// </summary>
+		protected static string TextFileSetup(string file, string delimiter)
+		{
+			var setup = new DatabaseSetupData();
+			setup.DatabaseConnections.Add(new DatabaseConnectionData { Name = "Text", Type = ConnectionType.Text, ConnectionString = "Data Source=" + file + ";Delimiter=\"" + delimiter + "\"" });
+			setup.RecordSets.Add(new Seagull.Data.XmlSerialization.RecordSetData { Connection = "Text", SQL = "SELECT * FROM " + Path.GetFileName(file) });
+			return Serializer.ToString(setup);
 		}
 
 		protected static void WaitFor(Func<bool> condition)

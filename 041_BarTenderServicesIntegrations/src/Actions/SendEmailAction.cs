@@ -327,7 +327,7 @@ namespace BarTender.Services.Integrations.Actions
 
 				foreach (MailAttachmentSource source in Attachments)
 				{
-					AddAttachments(message, source, context);
+					AddAttachments(message, source, context, token);
 				}
 
 				foreach (MailAlternateBody alternateBody in AlternateViews)
@@ -352,15 +352,15 @@ namespace BarTender.Services.Integrations.Actions
 		/// Attaches each file of a folder, or the data of a data source under the attachment's name (the
 		/// file's name when it has none); text is written in the attachment's content encoding.
 		/// </summary>
-		private static void AddAttachments(System.Net.Mail.MailMessage message, MailAttachmentSource source, ActionContext context)
+		private static void AddAttachments(System.Net.Mail.MailMessage message, MailAttachmentSource source, ActionContext context, CancellationToken token)
 		{
 			var folderTarget = source as MailAttachmentFolderTarget;
 			var dataTarget = source as MailAttachmentDataTarget;
 			var attachments = new List<Attachment>();
 			if (folderTarget != null)
 			{
-				attachments.AddRange(Directory.GetFiles(context.Resolve(folderTarget.Folder.Path)).Select(file =>
-					new Attachment(new MemoryStream(File.ReadAllBytes(file)), Path.GetFileName(file), GetMediaType(source.ContentType, file))));
+				attachments.AddRange(folderTarget.Folder.GetFolder(context).GetFiles(token).Cast<Seagull.Repository.RepositoryFile>().Select(file =>
+					new Attachment(new MemoryStream(file.ReadAllBytes(token)), file.Name, GetMediaType(source.ContentType, file.Name))));
 			}
 			else if (dataTarget != null)
 			{
@@ -425,30 +425,6 @@ namespace BarTender.Services.Integrations.Actions
 			}
 
 			return view;
-		}
-
-		/// <summary>
-		/// The body, attachments and linked resources are read from values or from local files and
-		/// folders.
-		/// </summary>
-		internal override void Validate()
-		{
-			base.Validate();
-			IEnumerable<DataTarget> targets = new[] { Body }
-				.Concat(Attachments.OfType<MailAttachmentDataTarget>().Select(attachment => attachment.Source))
-				.Concat(AlternateViews.Select(alternateBody => alternateBody.Source))
-				.Concat(AlternateViews.SelectMany(alternateBody => alternateBody.LinkedResources).Select(resource => resource.Source));
-			DataTarget unread = targets.FirstOrDefault(target => !target.IsReadable);
-			if (unread != null)
-			{
-				throw NotSupported(unread.DataSystem.GetType().Name);
-			}
-
-			MailAttachmentFolderTarget folder = Attachments.OfType<MailAttachmentFolderTarget>().FirstOrDefault(attachment => !(attachment.Folder.FileSystem is LocalFileSystem));
-			if (folder != null)
-			{
-				throw NotSupported(folder.Folder.FileSystem.GetType().Name);
-			}
 		}
 
 		#endregion

@@ -202,11 +202,6 @@ namespace BarTender.Services.Integrations.Actions
         internal override void Validate()
         {
             base.Validate();
-            if (!Body.IsReadable)
-            {
-                throw NotSupported(Body.DataSystem.GetType().Name);
-            }
-
             if (DeliveryCheck)
             {
                 throw NotSupported("a delivery check");

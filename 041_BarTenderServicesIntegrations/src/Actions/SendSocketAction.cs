@@ -122,11 +122,6 @@ namespace BarTender.Services.Integrations.Actions
         internal override void Validate()
         {
             base.Validate();
-            if (!Source.IsReadable)
-            {
-                throw NotSupported(Source.DataSystem.GetType().Name);
-            }
-
             if (Protocol != SocketProtocol.Tcp && Protocol != SocketProtocol.Udp && !SendToInboundConnection)
             {
                 throw NotSupported(Protocol.ToString());

@@ -273,18 +273,6 @@ namespace BarTender.Services.Integrations.Actions
                 int.Parse(bounds[0].Trim()) <= statusCode && statusCode <= int.Parse(bounds[bounds.Length - 1].Trim()));
         }
 
-        /// <summary>
-        /// The content is read from a value or a local file.
-        /// </summary>
-        internal override void Validate()
-        {
-            base.Validate();
-            if (!Source.IsReadable)
-            {
-                throw NotSupported(Source.DataSystem.GetType().Name);
-            }
-        }
-
         #endregion
     }
 }

@@ -5,7 +5,6 @@ using System.Threading;
 using System.Xml.Serialization;
 using BarTender.Services.Integrations.Integrations;
 
-
 namespace BarTender.Services.Integrations.Actions
 {
     /// <summary>
@@ -120,18 +119,6 @@ namespace BarTender.Services.Integrations.Actions
             using (SerialPort port = Port.Open())
             {
                 port.Write(data, 0, data.Length);
-            }
-        }
-
-        /// <summary>
-        /// The message is read from a value or a local file.
-        /// </summary>
-        internal override void Validate()
-        {
-            base.Validate();
-            if (!Message.IsReadable)
-            {
-                throw NotSupported(Message.DataSystem.GetType().Name);
             }
         }
     }

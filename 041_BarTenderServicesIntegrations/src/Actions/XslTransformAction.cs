@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
+using System.Threading;
 using System.Xml.Serialization;
+using System.Xml.XPath;
 using System.Xml.Xsl;
 using BarTender.Services.Integrations.Properties;
 using Seagull.Framework.Controls.Design;
@@ -76,6 +79,38 @@ namespace BarTender.Services.Integrations.Actions
       return XSL.ShouldSerializeDataSystem() || XSL.ShouldSerializeValue() || XSL.ShouldSerializeValueBytes();
     }
     #endregion // Public Methods (2)
+
+    #region -- Run
+
+    /// <summary>
+    /// Transforms the source XML with the style sheet and sets the output variable to the result.
+    /// </summary>
+    protected override void OnRun(ActionContext context, CancellationToken token)
+    {
+      // Both are read whole first, so that XML that is not well formed is reported as such.
+      var transform = new XslCompiledTransform();
+      transform.Load(new XPathDocument(new StringReader(XSL.ReadText(context))));
+      var source = new XPathDocument(new StringReader(Source.ReadText(context)));
+      using (var output = new StringWriter())
+      {
+        transform.Transform(source, null, output);
+        context.Variables[TransformOutputVariable] = output.ToString();
+      }
+    }
+
+    /// <summary>
+    /// Only custom style sheets are run (the predefined ones are not in this library).
+    /// </summary>
+    internal override void Validate()
+    {
+      base.Validate();
+      if (TransformType != XslTransformType.Custom)
+      {
+        throw NotSupported(TransformType.ToString());
+      }
+    }
+
+    #endregion
 
     /// <summary>
     /// The variables the action sets when it runs, with those of the base.

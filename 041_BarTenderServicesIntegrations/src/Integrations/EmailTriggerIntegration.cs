@@ -324,7 +324,7 @@ namespace BarTender.Services.Integrations.Integrations
 					}
 
 					MimeMessage message = client.GetMessage(index, token);
-					AddEvents(message, context);
+					AddEvents(message, context, token);
 					if (EmailDetectionAction == EmailArrivalAction.ForwardAndDelete)
 					{
 						Forward(message, context);
@@ -355,7 +355,7 @@ namespace BarTender.Services.Integrations.Integrations
 		/// attachment with its content, each with the message's header fields. The body is saved to the
 		/// body file, the attachments into the attachment folder, when they are set.
 		/// </summary>
-		private void AddEvents(MimeMessage message, ActionContext context)
+		private void AddEvents(MimeMessage message, ActionContext context, CancellationToken token)
 		{
 			var fields = new VariableDictionary();
 			string body = message.TextBody ?? message.HtmlBody ?? string.Empty;
@@ -379,7 +379,7 @@ namespace BarTender.Services.Integrations.Integrations
 			{
 				if (!FileTarget.IsPathNullOrWhiteSpace(BodyFile))
 				{
-					File.WriteAllText(context.Resolve(BodyFile.Path), body, BodyFileEncoding.ToSystemTextEncoding());
+					Save(BodyFile.FileSystem, context.Resolve(BodyFile.Path), BodyFileEncoding.ToSystemTextEncoding().GetBytes(body), context, token);
 				}
 
 				fields[VariableNames.EventData] = body;
@@ -393,7 +393,7 @@ namespace BarTender.Services.Integrations.Integrations
 				attachment.Content.DecodeTo(content);
 				if (!FolderTarget.IsPathNullOrWhiteSpace(AttachmentFolder))
 				{
-					File.WriteAllBytes(Path.Combine(context.Resolve(AttachmentFolder.Path), Path.GetFileName(attachment.FileName)), content.ToArray());
+					Save(AttachmentFolder.FileSystem, Seagull.Repository.Path.Combine(context.Resolve(AttachmentFolder.Path), Path.GetFileName(attachment.FileName)), content.ToArray(), context, token);
 				}
 
 				Encoding encoding = UseEmailContentEncoding && attachment.ContentType.Charset != null ? attachment.ContentType.CharsetEncoding : AttachmentInputEncoding.ToSystemTextEncoding();
@@ -423,23 +423,20 @@ namespace BarTender.Services.Integrations.Integrations
 		}
 
 		/// <summary>
-		/// Saved content goes to local files and folders, replacing files of the same name.
+		/// Writes saved content to the file at the path; when a file is there already, the overwrite
+		/// operation decides: Replace overwrites it, Serialize and Timestamp give the new file a free name,
+		/// and any other operation fails.
 		/// </summary>
-		internal override void Validate()
+		private void Save(FileSystem fileSystem, string path, byte[] content, ActionContext context, CancellationToken token)
 		{
-			base.Validate();
-			foreach (FileSystem fileSystem in new[] { BodyFile == null ? null : BodyFile.FileSystem, AttachmentFolder == null ? null : AttachmentFolder.FileSystem })
+			Seagull.Repository.RepositorySettings settings = FileTargetAccess.Resolve(fileSystem, context).Settings;
+			path = FileTargetAccess.GetFreePath(path, OverwriteFileOperation, free => Seagull.Repository.RepositoryFile.FromPath(free, settings).Exists(token));
+			Seagull.Repository.RepositoryFile file = Seagull.Repository.RepositoryFile.FromPath(path, settings);
+			if (OverwriteFileOperation != OverwriteFileOperation.Replace && file.Exists(token))
 			{
-				if (fileSystem != null && !(fileSystem is LocalFileSystem))
-				{
-					throw NotSupported(fileSystem.GetType().Name);
-				}
+				throw new IOException(string.Format("The file {0} exists already.", path));
 			}
-
-			if (OverwriteFileOperation != OverwriteFileOperation.Replace && (BodyFile != null || AttachmentFolder != null))
-			{
-				throw NotSupported(OverwriteFileOperation.ToString());
-			}
+			file.WriteAllBytes(content, token);
 		}
 
 		#endregion

@@ -159,11 +159,11 @@ namespace BarTender.Services.Integrations.Integrations
         /// Commits the transaction of the event's message when the actions succeeded; otherwise the
         /// message goes back to the queue.
         /// </summary>
-        protected override void EndEvent(ActionContext context, CancellationToken token)
+        protected override void OnEventProcessed(ActionContext context, bool succeeded, CancellationToken token)
         {
             if (_transaction != null)
             {
-                if (Actions.Status == IntegrationActionStatus.Faulted)
+                if (!succeeded)
                 {
                     _transaction.Abort();
                 }

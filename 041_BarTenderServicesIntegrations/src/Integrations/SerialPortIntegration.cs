@@ -198,7 +198,7 @@ namespace BarTender.Services.Integrations.Integrations
     /// <summary>
     /// Sends the response message (variable references replaced) to the port.
     /// </summary>
-    protected override void EndEvent(ActionContext context, CancellationToken token)
+    protected override void OnEventProcessed(ActionContext context, bool succeeded, CancellationToken token)
     {
       StreamRecordReader.Write(_port.BaseStream, context.Resolve(ResponseMessage), _encoding);
     }

@@ -391,7 +391,7 @@ namespace BarTender.Services.Integrations.Integrations
         /// Sends the response message (variable references replaced) to the client and lets its
         /// connection read on; a client that has gone gets no response.
         /// </summary>
-        protected override void EndEvent(ActionContext context, CancellationToken token)
+        protected override void OnEventProcessed(ActionContext context, bool succeeded, CancellationToken token)
         {
             InboundRecord record = _current;
             _current = null;

@@ -184,7 +184,7 @@ namespace BarTender.Services.Integrations.Integrations
         /// <summary>
         /// Answers the request once the actions have run, when the response waits for them.
         /// </summary>
-        protected override void EndEvent(ActionContext context, CancellationToken token)
+        protected override void OnEventProcessed(ActionContext context, bool succeeded, CancellationToken token)
         {
             if (_request != null)
             {
@@ -255,11 +255,6 @@ namespace BarTender.Services.Integrations.Integrations
             if (Authentication != WebRequestAuthenticationType.Anonymous)
             {
                 throw NotSupported(Authentication + " authentication");
-            }
-
-            if (!ResponseData.IsReadable)
-            {
-                throw NotSupported(ResponseData.DataSystem.GetType().Name);
             }
 
             if (ResponseAction != null)
