@@ -615,6 +615,7 @@ namespace Seagull.Administration.Module.SystemDb.ViewModels
                 }
                 else if (e.PropertyName == PropertyUtility.GetPropertyName(() => info.ErrorMessage))
                 {
+                    ErrorMessage = info.ErrorMessage;
                     NotifyOfPropertyChange(() => CanRunNow);
                 }
             }
