@@ -37,7 +37,7 @@ namespace Seagull.Administration.Interfaces
 
         /// <summary>
         /// Gets or sets the editions the page is offered in; the console leaves the page out for
-        /// any other edition.
+        /// any other edition. None (not set) offers the page in every edition.
         /// </summary>
         public BarTenderEditions Editions { get; set; }
 

@@ -82,15 +82,15 @@ namespace Seagull.Administration.Interfaces.Tests
             var context = new AdministrationModuleContext("Console", new Dictionary<string, string> { { "UnlockSecurity", "" } });
             var console = new AdministrationViewModel(events, context);
             var security = new SettingsPage { PageId = "Security", Editions = BarTenderEditions.SecurityCenter };
-            var services = new SettingsPage { PageId = "Services", Editions = BarTenderEditions.Automation };
+            var services = new SettingsPage { PageId = "Services" };
 
-            // No edition is licensed on this computer, so the console takes no page in.
+            // No edition is licensed on this computer: only a page that names no edition is taken in.
             Assert.False(console.RegisterModule(security));
             Assert.Null(security.Context);
+            Assert.True(console.RegisterModule(services));
 
             security.Context = context;
             console.Items.Add(security);
-            console.Items.Add(services);
             console.Activate();
             console.SelectItem("security");
             Assert.Same(security, console.ActiveItem);

@@ -117,13 +117,13 @@ namespace Seagull.Administration.Module.FileLocations.Tests
         }
 
         [Fact]
-        public void ConsoleOffersThePageInLicensedEditionsOnly_AndShowsEachLocationWithItsDefault()
+        public void ConsoleOffersThePageInEveryEdition_AndShowsEachLocationWithItsDefault()
         {
             StandardKernel kernel = new StandardKernel(new NinjectBindings());
             Assert.Same(kernel.Get<DotNetLocationManager>(), kernel.Get<DotNetLocationManager>());
             AdministrationViewModel console = new AdministrationViewModel(new EventAggregator(), new AdministrationModuleContext("AdminConsole", null));
-            // No edition is licensed on this computer.
-            Assert.False(console.RegisterModule(kernel.Get<MainViewModel>()));
+            // No edition is licensed on this computer; the page names none.
+            Assert.True(console.RegisterModule(kernel.Get<MainViewModel>()));
 
             MainViewModel page = OpenPage();
 

@@ -62,7 +62,7 @@ namespace Seagull.Administration.Module.Security.Tests
         }
 
         [Fact]
-        public void ConsoleTakesTheSecurityPagesInOnlyForSecurityCenterEditions()
+        public void ConsoleTakesTheSecurityPageInOnlyForSecurityCenterEditions_AndItsOtherPagesInAny()
         {
             var kernel = Console();
             var pages = new IAdminModuleMenuItem[]
@@ -74,12 +74,12 @@ namespace Seagull.Administration.Module.Security.Tests
             Assert.Equal(new[] { "Security", "Security/Permissions", "Security/Encryption", "Security/Logging", "Security/ElectronicSignatures" }, pages.Select(p => p.PageId));
 
             var console = new AdministrationViewModel(_events, new AdministrationModuleContext("AdminConsole", null));
-            Assert.All(pages, page => Assert.False(console.RegisterModule(page)));
+            Assert.Equal(new[] { false, true, true, true, true }, pages.Select(page => console.RegisterModule(page)));
             Machine.SetEdition("Standard");
-            Assert.All(pages, page => Assert.False(console.RegisterModule(page)));
+            Assert.False(console.RegisterModule(pages[0]));
 
             Machine.SetEdition("Professional");
-            Assert.All(pages, page => Assert.True(console.RegisterModule(page)));
+            Assert.True(console.RegisterModule(pages[0]));
             console.Activate();
             _events.Publish(new NavigationRequestMessage("Security/Logging"));
             Assert.Same(pages[3], console.ActiveItem);

@@ -64,9 +64,10 @@ namespace Seagull.Administration.Module.SystemDb.Tests
             var security = kernel.Get<SecurityStorageViewModel>();
 
             var console = new AdministrationViewModel(_events, new AdministrationModuleContext("AdminConsole", null));
-            Assert.All(pages, page => Assert.False(console.RegisterModule(page)));
-            Machine.SetEdition("Automation");
+            // The system database pages are offered in every edition, the security page not without one.
             Assert.All(pages, page => Assert.True(console.RegisterModule(page)));
+            Assert.False(console.RegisterModule(security));
+            Machine.SetEdition("Automation");
             Assert.True(console.RegisterModule(security));
 
             console.Activate();

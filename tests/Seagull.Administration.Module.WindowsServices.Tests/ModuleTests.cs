@@ -9,7 +9,6 @@ using Seagull.Administration.Module.WindowsServices.Models;
 using Seagull.Administration.Module.WindowsServices.ViewModels;
 using Seagull.Administration.ViewModels;
 using Seagull.Framework.Utility;
-using Seagull.Security.Licensing;
 using Xunit;
 
 namespace Seagull.Administration.Module.WindowsServices.Tests
@@ -22,7 +21,7 @@ namespace Seagull.Administration.Module.WindowsServices.Tests
     public class ModuleTests
     {
         [Fact]
-        public void ConsoleTakesThePageInOnlyForALicensedEdition()
+        public void ConsoleTakesThePageInForAnyEdition()
         {
             var kernel = new StandardKernel(new NinjectBindings());
             Assert.Same(kernel.Get<WindowsServiceControllerViewModelFactory>(), kernel.Get<WindowsServiceControllerViewModelFactory>());
@@ -30,13 +29,10 @@ namespace Seagull.Administration.Module.WindowsServices.Tests
 
             var events = new EventAggregator();
             var console = new AdministrationViewModel(events, new AdministrationModuleContext("AdminConsole", null));
-            // No edition is licensed on this computer.
-            Assert.False(console.RegisterModule(page));
-            Assert.Null(page.Context);
+            // No edition is licensed on this computer; the page names none.
+            Assert.True(console.RegisterModule(page));
+            Assert.NotNull(page.Context);
 
-            // The security pages send the user here, so the page is offered wherever they are.
-            Assert.Equal(BarTenderEditions.SecurityCenter, page.Editions & BarTenderEditions.SecurityCenter);
-            console.Items.Add(page);
             events.Publish(new NavigationRequestMessage("Services"));
             Assert.Same(page, console.ActiveItem);
         }

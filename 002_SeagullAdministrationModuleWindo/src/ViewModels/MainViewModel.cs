@@ -9,8 +9,6 @@ using Seagull.Administration.Module.WindowsServices.Properties;
 using Seagull.WindowsServices.Common;
 using Seagull.Framework.OS;
 using Seagull.Framework.Utility;
-using Seagull.Security.Licensing;
-using Seagull.Security.SecurityCenter;
 using Seagull.Wpf.Mvvm;
 using NamedPipeClient = NamedPipeWrapper.NamedPipeClient<Seagull.WindowsServices.Common.ServiceResponse, Seagull.WindowsServices.Common.ServiceRequest>;
 
@@ -45,7 +43,6 @@ namespace Seagull.Administration.Module.WindowsServices.ViewModels
             _regionalSettingsViewModel.ConductWith(this);
 
             DisplayName = Resources.ModuleTitle;
-            Editions = BarTenderEditions.SecurityCenter.OrAbove();
             PageId = "Services";
             IsRoot = true;
             HelpPath = GetHelpPath();

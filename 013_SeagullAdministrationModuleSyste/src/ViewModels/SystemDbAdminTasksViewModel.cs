@@ -17,8 +17,6 @@ using Seagull.Framework.Utility;
 using Seagull.BtSystem.BtStringResources;
 using Seagull.IO;
 using Seagull.Security;
-using Seagull.Security.Licensing;
-using Seagull.Security.SecurityCenter;
 using Seagull.Wpf.Mvvm.Services;
 using Seagull.Wpf.Mvvm;
 
@@ -89,7 +87,6 @@ namespace Seagull.Administration.Module.SystemDb.ViewModels
                                                                      SecurityManager.SecurityApplicationText(SecurityPermission.UpdateCallAccountingDataBase));
 
             DisplayName = Resources.SystemDbAdminTasksViewModel_DisplayName;
-            Editions = BarTenderEditions.SecurityCenter.OrAbove();
             PageId = "SystemDatabase/AdminTasks";
             SortKey = Resources.SystemDbAdminTasksViewModel_SortKey;
             IsRoot = false;

@@ -16,8 +16,6 @@ using Seagull.Framework.Utility;
 using Seagull.BtSystem;
 using Seagull.BtSystem.BtStringResources;
 using Seagull.BtSystem.Support;
-using Seagull.Security.Licensing;
-using Seagull.Security.SecurityCenter;
 using Seagull.Wpf.Mvvm;
 using Seagull.Wpf.Mvvm.Services;
 using Seagull.IO;
@@ -122,7 +120,6 @@ namespace Seagull.Administration.Module.SystemDb.ViewModels
                                                                               Security.SecurityManager.SecurityApplicationText(Security.SecurityPermission.SysDbMaint));
 
             DisplayName = Resources.SystemDbMaintenanceViewModel_DisplayName;
-            Editions = BarTenderEditions.SecurityCenter.OrAbove();
             PageId = "SystemDatabase/Maintenance";
             SortKey = Resources.SystemDbMaintenanceViewModel_SortKey;
             IsRoot = false;

@@ -12,8 +12,6 @@ using Seagull.Administration.Module.SystemDb.ViewModels;
 using Seagull.Framework;
 using Seagull.Framework.Utility;
 using Seagull.Security;
-using Seagull.Security.Licensing;
-using Seagull.Security.SecurityCenter;
 using Seagull.Wpf.Mvvm;
 using System;
 using System.Collections.Generic;
@@ -89,7 +87,6 @@ namespace Seagull.Administration.Module.SystemDb.ViewModels
             SystemServiceStatus = _systemServiceStatusModel.Status;
 
             DisplayName = Resources.SystemDbSizeViewModel_DisplayName;
-            Editions = BarTenderEditions.SecurityCenter.OrAbove();
             PageId = "SystemDatabase";
             SortKey = Resources.SystemDbSetupViewModel_SortKey;
             IsRoot = true;

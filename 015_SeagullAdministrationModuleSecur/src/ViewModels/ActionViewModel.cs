@@ -62,7 +62,6 @@ namespace Seagull.Administration.Module.Security.ViewModels {
 			Applications = new ObservableDictionaryWithItemAndChangeTracking<SecurityApplication, ActionPermissionsViewModel>();
 			Applications.ItemChanged += Applications_ItemChanged;
 			InitApplications();
-			Editions = BarTenderEditions.SecurityCenter.OrAbove();
 			InitializationInProgress = false;
 		}
 

@@ -16,8 +16,6 @@ using Seagull.Administration.Module.Security.Properties;
 using Seagull.Framework.Utility;
 using Seagull.Security;
 using Seagull.Security.Encryptor;
-using Seagull.Security.Licensing;
-using Seagull.Security.SecurityCenter;
 using Seagull.Wpf.Controls;
 using Seagull.Wpf.Mvvm;
 using Seagull.Wpf.Mvvm.Services;
@@ -74,7 +72,6 @@ namespace Seagull.Administration.Module.Security.ViewModels
 
             DisplayName = Resources.SecurityEncryptionViewModel_DisplayName;
             Category = AdministrationModuleCategories.SecurityCategory;
-            Editions = BarTenderEditions.SecurityCenter.OrAbove();
             PageId = "Security/Encryption";
             SortKey = Resources.SecurityEncryptionViewModel_SortKey;
             IsRoot = false;

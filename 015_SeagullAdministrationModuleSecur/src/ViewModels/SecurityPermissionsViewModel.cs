@@ -14,8 +14,6 @@ using Seagull.Administration.Module.Security.Properties;
 using Seagull.Framework.Extensions;
 using Seagull.Framework.Utility;
 using Seagull.Security;
-using Seagull.Security.Licensing;
-using Seagull.Security.SecurityCenter;
 using Seagull.Wpf.Controls;
 using Seagull.Wpf.Mvvm;
 using Seagull.Wpf.Mvvm.Services;
@@ -85,7 +83,6 @@ namespace Seagull.Administration.Module.Security.ViewModels
 
             DisplayName = Resources.SecurityPermissionsViewModel_DisplayName;
             Category = AdministrationModuleCategories.SecurityCategory;
-            Editions = BarTenderEditions.SecurityCenter.OrAbove();
             PageId = "Security/Permissions";
             SortKey = Resources.SecurityPermissionsViewModel_SortKey;
             IsRoot = false;

@@ -25,13 +25,13 @@ namespace Seagull.Administration.ViewModels
         }
 
         /// <summary>
-        /// Takes the page in when its editions include the installed one.
+        /// Takes the page in when it names no editions or its editions include the installed one.
         /// </summary>
         /// <returns>True if the page was taken in.</returns>
         public bool RegisterModule(IAdminModuleMenuItem module)
         {
             var allowedEdition = BarTenderLicensingRegistryInfo.Edition.ToAllowedBarTenderEdition(BarTenderLicensingRegistryInfo.IsTrial && !BarTenderLicensingRegistryInfo.IsExpiredTrial);
-            if ((module.Editions & allowedEdition) == BarTenderEditions.None)
+            if (module.Editions != BarTenderEditions.None && (module.Editions & allowedEdition) == BarTenderEditions.None)
             {
                 return false;
             }

@@ -56,7 +56,6 @@ namespace Seagull.Administration.Module.FileLocations.ViewModels
             _files = new AutoNotifyProperty<FileLocationsViewModel>(() => Files, NotifyOfPropertyChange, false);
 
             DisplayName = Resources.MainViewModel_DisplayName;
-            Editions = BarTenderEditions.Old.OrAbove();
             PageId = "FileLocations";
             SortKey = Resources.MainViewModel_SortKey;
             IsRoot = true;
