@@ -478,6 +478,7 @@ namespace Seagull.Services.StorageSite.Server
         }
 
         account.AccountName = request.NewAccountName;
+        account.UrlAccountName = request.NewAccountName;
         _accountCollection[request.NewAccountName] = account;
 
         this.SaveChanges();
