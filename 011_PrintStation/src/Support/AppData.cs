@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Configuration;
 using System.IO;
 using System.Linq;
@@ -90,10 +91,13 @@ namespace PrintStation.Support
         }
 
         /// <summary>
-        /// The administrator password; empty for none. The settings provider drops an
-        /// AdminPassword element on every save, so the password is kept encrypted in the
-        /// EncryptedAdminPassword setting instead.
+        /// The administrator password; empty for none. A password written into the settings file
+        /// as an AdminPassword element is read from there; the settings provider drops that
+        /// element on every save, so the password is kept encrypted in the EncryptedAdminPassword
+        /// setting instead.
         /// </summary>
+        [ApplicationScopedSetting]
+        [DefaultSettingValue("")]
         public string AdminPassword
         {
             get
@@ -101,7 +105,7 @@ namespace PrintStation.Support
                 string stored = EncryptedAdminPassword;
                 if (string.IsNullOrEmpty(stored))
                 {
-                    return string.Empty;
+                    return (string)this["AdminPassword"];
                 }
 
                 using (StringReader reader = new StringReader(stored))
@@ -125,6 +129,19 @@ namespace PrintStation.Support
         {
             get { return (string)this["EncryptedAdminPassword"]; }
             set { this["EncryptedAdminPassword"] = value; }
+        }
+
+        /// <summary>
+        /// A password read from the AdminPassword element is kept encrypted before the provider
+        /// drops the element.
+        /// </summary>
+        protected override void OnSettingsSaving(object sender, CancelEventArgs e)
+        {
+            if (string.IsNullOrEmpty(EncryptedAdminPassword) && !string.IsNullOrEmpty(AdminPassword))
+            {
+                AdminPassword = AdminPassword;
+            }
+            base.OnSettingsSaving(sender, e);
         }
 
         /// <summary>
