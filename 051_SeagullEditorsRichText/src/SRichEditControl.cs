@@ -3,6 +3,7 @@ namespace Seagull.Editors.RichText
     using System;
     using System.Collections.Generic;
     using System.Drawing;
+    using System.Text;
     using System.Text.RegularExpressions;
     using System.Windows.Forms;
     using DevExpress.XtraRichEdit;
@@ -27,6 +28,11 @@ namespace Seagull.Editors.RichText
     {
         private static readonly Regex NameField = new Regex("\u00ab([^\u00ab\u00bb\r\n]+)\u00bb");
         private static readonly Regex CodeField = new Regex(@"\{ MERGEFIELD ([^{}\r\n]+?) \}");
+        // The fields in RTF text. Mono's rich text box escapes the reserved characters of a run
+        // after its non-ASCII ones and within the run's first length only, so it may double the
+        // backslash of \'xx and leave a brace near the end unescaped.
+        private static readonly Regex RtfNameField = new Regex(@"\\\\?'ab((?:[^\\{}\r\n]|\\\\?'[0-9a-f]{2})+?)\\\\?'bb", RegexOptions.IgnoreCase);
+        private static readonly Regex RtfCodeField = new Regex(@"\\?\{ MERGEFIELD ((?:[^\\{}\r\n]|\\\\?'[0-9a-f]{2})+?) \\?\}", RegexOptions.IgnoreCase);
 
         private MergeFieldView _fieldView = MergeFieldView.FieldNames;
         private IDictionary<string, string> _mergeRecord = new Dictionary<string, string>();
@@ -52,12 +58,12 @@ namespace Seagull.Editors.RichText
                     ShowFieldNames();
                     if (value == MergeFieldView.FieldCodes)
                     {
-                        ReplaceFields(NameField, name => "{ MERGEFIELD " + name + " }");
+                        ReplaceFields(RtfNameField, name => "{ MERGEFIELD " + name + " }");
                     }
                     else if (value == MergeFieldView.MergedData)
                     {
                         _namesRtf = Rtf;
-                        ReplaceFields(NameField, FieldValue);
+                        ReplaceFields(RtfNameField, FieldValue);
                         ReadOnly = true;
                     }
                     _fieldView = value;
@@ -143,7 +149,7 @@ namespace Seagull.Editors.RichText
         {
             if (_fieldView == MergeFieldView.FieldCodes)
             {
-                ReplaceFields(CodeField, name => "\u00ab" + name + "\u00bb");
+                ReplaceFields(RtfCodeField, name => "\u00ab" + name + "\u00bb");
             }
             else if (_fieldView == MergeFieldView.MergedData)
             {
@@ -160,22 +166,30 @@ namespace Seagull.Editors.RichText
         }
 
         /// <summary>
-        /// Replaces each field, last first, keeping the formatting around it. The work is done on a
-        /// copy, so that the editor's selection does not pass over every field.
+        /// Replaces each field in the RTF text, keeping the formatting around it; a field whose
+        /// name is formatted in parts is left as it is.
         /// </summary>
-        private void ReplaceFields(Regex field, Func<string, string> replacement)
+        private void ReplaceFields(Regex rtfField, Func<string, string> replacement)
         {
-            using (RichTextBox copy = new RichTextBox())
+            Rtf = rtfField.Replace(Rtf, m => ToRtf(replacement(Regex.Replace(m.Groups[1].Value, @"\\\\?'([0-9a-f]{2})",
+                h => Encoding.GetEncoding(1252).GetString(new[] { Convert.ToByte(h.Groups[1].Value, 16) }), RegexOptions.IgnoreCase))));
+        }
+
+        private static string ToRtf(string text)
+        {
+            StringBuilder rtf = new StringBuilder();
+            foreach (char c in text)
             {
-                copy.Rtf = Rtf;
-                MatchCollection matches = field.Matches(copy.Text);
-                for (int i = matches.Count - 1; i >= 0; i--)
-                {
-                    copy.Select(matches[i].Index, matches[i].Length);
-                    copy.SelectedText = replacement(matches[i].Groups[1].Value);
-                }
-                Rtf = copy.Rtf;
+                if (c == '\\' || c == '{' || c == '}')
+                    rtf.Append('\\').Append(c);
+                else if (c == '\n')
+                    rtf.Append(@"\line ");
+                else if (c > 127)
+                    rtf.Append(@"\u").Append((short)c).Append('?');
+                else
+                    rtf.Append(c);
             }
+            return rtf.ToString();
         }
     }
 }
