@@ -534,11 +534,12 @@ namespace Seagull.Scales.Configuration
             }
 
             Text = string.Format(Resources.IdsProperties, _scaleDefinition.ScaleName);
-            // The General page is loaded before switching, so its fields hold the stored name when
-            // the switch raises Deselecting on it and when OK later copies the name back.
+            // The General page is loaded at open, also before switching, so its fields hold the
+            // stored name when the switch raises Deselecting on it and when OK later copies the
+            // name back; focus may start outside the page, so its Enter need not come.
+            generalTabPage_Enter(sender, e);
             if (_initialTab == InitialTab.ConnectionTab)
             {
-                generalTabPage_Enter(sender, e);
                 mainTabControl.SelectedTab = connectionTabPage;
             }
         }

@@ -83,9 +83,7 @@ namespace Seagull.Scales.Configuration.Tests
 				Fixtures.Pump();
 				Assert.Equal("Line 1 Properties", form.Text);
 				var name = Fixtures.Find<TextBox>(form, "scaleNameTextBox");
-				// Entering the tab loads it.
-				name.Focus();
-				Fixtures.Pump();
+				// The General tab is loaded at open.
 				Assert.Equal("Acme 100", Fixtures.Find<Label>(form, "scaleModelText").Text);
 				Assert.Equal("Line 1", name.Text);
 
