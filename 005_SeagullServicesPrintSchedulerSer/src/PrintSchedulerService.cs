@@ -49,9 +49,10 @@ namespace Seagull.Services.PrintScheduler.Server
 
         #region Start/Stop
         /// <summary>
-        /// Starts the engines. The print server module needs the Automation edition or above;
-        /// without it, or when the engines fail to start, the service runs no engine and answers
-        /// every print request with the reason.
+        /// Starts the engines, each with the configured open document limit and idle time. The
+        /// print server module needs the Automation edition or above; without it, or when the
+        /// engines fail to start, the service runs no engine and answers every print request with
+        /// the reason.
         /// </summary>
         public void Start()
         {
@@ -74,6 +75,8 @@ namespace Seagull.Services.PrintScheduler.Server
                     for (int i = 0; i < numberOfPrintEngines; i++)
                     {
                         var engine = new TaskManager();
+                        engine.MaximumOpenDocuments = settings.Cache.OpenDocumentLimit;
+                        engine.DocumentIdleMinutes = settings.Cache.OpenDocumentIdleTime;
                         engine.Start();
                         _engines.Add(engine);
                     }
@@ -133,7 +136,35 @@ namespace Seagull.Services.PrintScheduler.Server
             var task = new PrintLabelFormatTask(documentFileName);
             task.LabelFormat.PrintSetup.PrinterName = printerName;
             task.LabelFormat.PrintSetup.IdenticalCopiesOfLabel = identicalCopies;
+            return Run(task);
+        }
 
+        /// <inheritdoc/>
+        public string[] PrintDocument(PrintRequest request)
+        {
+            return Run(new PrintRequestTask(request));
+        }
+
+        /// <inheritdoc/>
+        public string[] RunCommandLine(string commandLine)
+        {
+            return Run(new CommandLineTask(commandLine));
+        }
+
+        /// <inheritdoc/>
+        public string[] RunCommandScript(string script)
+        {
+            return Run(new CommandScriptTask(script));
+        }
+        #endregion
+
+        /// <summary>
+        /// Hands the task to the engine with the fewest tasks and waits until it has run.
+        /// </summary>
+        /// <returns>The task's messages.</returns>
+        /// <exception cref="FaultException{String}">No engine runs, the task was aborted, or it failed.</exception>
+        private string[] Run(Task task)
+        {
             // The task is queued under the lock, so Stop sees it queued and can abort it.
             var done = new ManualResetEventSlim();
             task.Completed += (sender, e) => done.Set();
@@ -162,7 +193,6 @@ namespace Seagull.Services.PrintScheduler.Server
 
             return messages;
         }
-        #endregion
 
         /// <summary>
         /// The fault the contract declares, with the reason as its detail.
