@@ -39,6 +39,17 @@ namespace Seagull.Services.Integration.Server.Tests
 			configuration.Initialize();
 		}
 
+		/// <summary>
+		/// The errors logged so far; integrations left running by other tests may log more meanwhile.
+		/// </summary>
+		private string[] Errors()
+		{
+			lock (_errors)
+			{
+				return _errors.ToArray();
+			}
+		}
+
 		public void Dispose()
 		{
 			string storage = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Seagull", "Services", "Integrations", _instanceName);
@@ -61,7 +72,7 @@ namespace Seagull.Services.Integration.Server.Tests
 			server.DeployIntegrationFile(file.ToXML(), "/tmp/Refusing.btin", false, true, out deployMethod);
 
 			Assert.Equal(DeployMethod.New, deployMethod);
-			Assert.Contains(_errors, error => error.Contains("Every minute") && error.Contains("Refused: RefusedAction cannot be run by this service."));
+			Assert.Contains(Errors(), error => error.Contains("Every minute") && error.Contains("Refused: RefusedAction cannot be run by this service."));
 		}
 
 		[Fact]
@@ -74,7 +85,7 @@ namespace Seagull.Services.Integration.Server.Tests
 
 			Assert.StartsWith("Broken.btin failed to load into the integration service", fault.Message);
 			Assert.Contains("XML document", fault.Message);
-			Assert.Contains(fault.Message, _errors);
+			Assert.Contains(fault.Message, Errors());
 			Assert.Empty(server.IntegrationFiles);
 		}
 
