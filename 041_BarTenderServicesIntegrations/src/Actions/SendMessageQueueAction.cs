@@ -197,7 +197,7 @@ namespace BarTender.Services.Integrations.Actions
         }
 
         /// <summary>
-        /// The body is read from a value or a local file; delivery is not checked.
+        /// Delivery is not checked.
         /// </summary>
         internal override void Validate()
         {

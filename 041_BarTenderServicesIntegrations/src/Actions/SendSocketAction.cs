@@ -117,7 +117,7 @@ namespace BarTender.Services.Integrations.Actions
         }
 
         /// <summary>
-        /// The data is read from a value or a local file, and sent over TCP or UDP.
+        /// The data is sent over TCP or UDP.
         /// </summary>
         internal override void Validate()
         {

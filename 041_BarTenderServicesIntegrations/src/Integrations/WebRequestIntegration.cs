@@ -246,8 +246,7 @@ namespace BarTender.Services.Integrations.Integrations
         }
 
         /// <summary>
-        /// Only anonymous requests are taken: the settings hold no account to check a user against. The
-        /// response is read from a value or a local file.
+        /// Only anonymous requests are taken: the settings hold no account to check a user against.
         /// </summary>
         internal override void Validate()
         {
