@@ -5,6 +5,7 @@ using System.Threading;
 using System.Xml.Serialization;
 using BarTender.Services.Integrations.Integrations;
 
+
 namespace BarTender.Services.Integrations.Actions
 {
     /// <summary>
