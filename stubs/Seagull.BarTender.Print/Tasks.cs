@@ -213,18 +213,18 @@ namespace Seagull.BarTender.PrintServer.Tasks
     {
         private static readonly Regex Switch = new Regex("/(?<name>[^=\\s]+)(=(?<value>\"(?:[^\"]|\"\")*\"|\\S*))?");
 
+        private readonly string _commandLine;
+
         public CommandLineTask(string commandLine)
         {
-            CommandLine = commandLine;
+            _commandLine = commandLine;
         }
-
-        public string CommandLine { get; private set; }
 
         protected override bool OnRun()
         {
             var documents = new List<string>();
             var switches = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-            foreach (Match match in Switch.Matches(CommandLine ?? string.Empty))
+            foreach (Match match in Switch.Matches(_commandLine ?? string.Empty))
             {
                 string name = match.Groups["name"].Value;
                 string value = match.Groups["value"].Value;
@@ -293,16 +293,16 @@ namespace Seagull.BarTender.PrintServer.Tasks
     /// </summary>
     public class CommandScriptTask : Task
     {
+        private readonly string _script;
+
         public CommandScriptTask(string script)
         {
-            Script = script;
+            _script = script;
         }
-
-        public string Script { get; private set; }
 
         protected override bool OnRun()
         {
-            PrintRecord.Write(new[] { new KeyValuePair<string, string>("CommandScript", Script) });
+            PrintRecord.Write(new[] { new KeyValuePair<string, string>("CommandScript", _script) });
             return true;
         }
     }
