@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
-using System.Threading.Tasks;
 using BarTender.Services.Integrations.Actions;
 using BarTender.Services.Integrations.Integrations;
 using Seagull.Framework.Serialization;
 using Seagull.Repository.FileTargets;
+using Seagull.Services.Integration.Server.Tests;
 using Xunit;
 
 namespace BarTender.Services.Integrations.Tests
@@ -288,12 +286,13 @@ namespace BarTender.Services.Integrations.Tests
 		[Fact]
 		public void MailSetupTestLogsInToThePop3MailboxAndWaitsForTheTestMessage()
 		{
-			var mailbox = new List<string> { "Subject: Hello", "Subject: 1234" };
-			using (var server = new FakePop3Server("reader", "pw", mailbox))
+			using (var server = new MailServer())
 			{
+				server.Mailbox.Add("Subject: Hello\r\n\r\n");
+				server.Mailbox.Add("Subject: 1234\r\n\r\n");
 				var integration = new EmailTriggerIntegration();
 				integration.MailSetup.Pop3.MailServer = "127.0.0.1";
-				integration.MailSetup.Pop3.IncomingPort = server.Port;
+				integration.MailSetup.Pop3.IncomingPort = server.Pop3Port;
 				integration.MailSetup.Pop3.UserName = "reader";
 				integration.MailSetup.Pop3.Password.Value = "pw";
 				integration.MailSetup.Timeout = 5000;
@@ -304,60 +303,6 @@ namespace BarTender.Services.Integrations.Tests
 
 				integration.MailSetup.Pop3.Password.Value = "wrong";
 				Assert.Throws<MailKit.Security.AuthenticationException>(() => integration.TestConnectPop3Server(CancellationToken.None));
-			}
-		}
-
-		/// <summary>
-		/// A POP3 server on the loopback that knows one user and serves the header lines of its messages.
-		/// </summary>
-		private sealed class FakePop3Server : IDisposable
-		{
-			private readonly TcpListener _listener = new TcpListener(IPAddress.Loopback, 0);
-
-			public FakePop3Server(string user, string password, List<string> headers)
-			{
-				_listener.Start();
-				Task.Run(() =>
-				{
-					while (true)
-					{
-						TcpClient client;
-						try { client = _listener.AcceptTcpClient(); }
-						catch (SocketException) { return; }
-						catch (ObjectDisposedException) { return; }
-						using (client)
-						using (var reader = new StreamReader(client.GetStream()))
-						using (var writer = new StreamWriter(client.GetStream()) { NewLine = "\r\n", AutoFlush = true })
-						{
-							writer.WriteLine("+OK ready");
-							string userName = null;
-							for (string line = reader.ReadLine(); line != null; line = reader.ReadLine())
-							{
-								string[] words = line.Split(' ');
-								switch (words[0])
-								{
-									case "USER": userName = words[1]; writer.WriteLine("+OK"); break;
-									case "PASS": writer.WriteLine(userName == user && words[1] == password ? "+OK" : "-ERR wrong password"); break;
-									case "STAT": writer.WriteLine("+OK " + headers.Count + " 100"); break;
-									case "TOP": writer.WriteLine("+OK"); writer.WriteLine(headers[int.Parse(words[1]) - 1]); writer.WriteLine("."); break;
-									case "QUIT": writer.WriteLine("+OK bye"); line = null; break;
-									default: writer.WriteLine("-ERR unknown"); break;
-								}
-								if (line == null) break;
-							}
-						}
-					}
-				});
-			}
-
-			public int Port
-			{
-				get { return ((IPEndPoint)_listener.LocalEndpoint).Port; }
-			}
-
-			public void Dispose()
-			{
-				_listener.Stop();
 			}
 		}
 	}
