@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
 using System.Runtime.ExceptionServices;
 using System.ServiceModel;
 using System.Threading;
@@ -47,11 +45,7 @@ namespace Seagull.Services.Integration.Server.Tests
 
 		private static string FreeAddress()
 		{
-			var listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
-			return "net.tcp://localhost:" + port + "/Subscriber";
+			return "net.tcp://localhost:" + Loopback.FreePort() + "/Subscriber";
 		}
 
 		private static AutomationMessageHeaderContract Message(string serviceSource, string instanceName, string text)
