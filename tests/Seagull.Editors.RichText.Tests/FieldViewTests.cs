@@ -22,6 +22,7 @@ namespace Seagull.Editors.RichText.Tests
 				source.Select(0, 2);
 				source.SelectionFont = new Font(source.Font, FontStyle.Bold);
 				editor.DocumentRtf = source.Rtf;
+				string lines = editor.Text;
 
 				editor.FieldView = MergeFieldView.FieldCodes;
 				Assert.Equal("Hi { MERGEFIELD First },\n{ MERGEFIELD City } { MERGEFIELD Zip }", editor.Text.TrimEnd('\n'));
@@ -33,6 +34,10 @@ namespace Seagull.Editors.RichText.Tests
 				source.Rtf = editor.DocumentRtf;
 				Assert.Equal(text, source.Text.TrimEnd('\n'));
 				Assert.Contains(@"\b Hi", source.Rtf);
+				// The views and reads of the document add no empty line to it.
+				editor.FieldView = MergeFieldView.FieldNames;
+				editor.DocumentRtf = editor.DocumentRtf;
+				Assert.Equal(lines, editor.Text);
 			}
 		}
 	}

@@ -93,6 +93,42 @@ namespace Seagull.Editors.RichText.Tests
 		}
 
 		[Fact]
+		public void OpenAndSaveAndExit_GiveBackTheHostsTextAsItWas()
+		{
+			const string host = @"{\rtf1\ansi Dear \'abName\'bb, \b welcome\b0 .\par}";
+			string rtf;
+			using (RichTextEditorForm form = new RichTextEditorForm { Rtf = host })
+			{
+				Drive(form, () => Field<BarItem>(form, "applicationButtonSaveAndExit").PerformClick());
+				rtf = form.Rtf;
+			}
+			using (RichTextBox expected = new RichTextBox { Rtf = host })
+			using (RichTextBox saved = new RichTextBox { Rtf = rtf })
+				Assert.Equal(expected.Text, saved.Text);
+			Assert.Contains(@"\b welcome\b0", rtf);
+		}
+
+		[Fact]
+		public void FontName_FollowsASelectionThatRunsPastTheEmptyLastLine()
+		{
+			object fontName = null;
+			string editorFont = null;
+			using (RichTextEditorForm form = CreateForm("Best before\n"))
+			{
+				SRichEditControl editor = Field<SRichEditControl>(form, "richEditControl");
+				Drive(form, () =>
+				{
+					editor.Select(0, 4);
+					Field<BarItem>(form, "ribbonGroupFont_toggleFontBoldItem").PerformClick();
+					editor.Select(editor.TextLength, 2);
+					fontName = Field<BarEditItem>(form, "ribbonGroupFont_changeFontNameItem").EditValue;
+					editorFont = editor.Font.Name;
+				});
+			}
+			Assert.Equal(editorFont, fontName);
+		}
+
+		[Fact]
 		public void MergeFields_AreInsertedByName_AndShownAsCodesOrRecordValues()
 		{
 			string codes = null, first = null, second = null;

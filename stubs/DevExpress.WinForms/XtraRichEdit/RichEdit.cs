@@ -3,6 +3,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using DevExpress.LookAndFeel;
 using DevExpress.Utils.Menu;
@@ -68,6 +69,7 @@ namespace DevExpress.XtraRichEdit
 	{
 		private BorderStyles _border;
 		private float _zoom = 1f;
+		private string _rtfBeforeHandle;
 
 		public RichEditControl()
 		{
@@ -86,6 +88,48 @@ namespace DevExpress.XtraRichEdit
 		{
 			get { return _border; }
 			set { _border = value; base.BorderStyle = value == BorderStyles.NoBorder ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle; }
+		}
+
+		private static readonly Regex LastParagraphMark = new Regex(@"\\par\s*\}\s*$");
+
+		/// <summary>
+		/// The document in RTF. Mono's rich text box writes one paragraph mark more than the text
+		/// has line ends, so each read written back added an empty line; that last mark is left out.
+		/// </summary>
+		public new string Rtf
+		{
+			get { return LastParagraphMark.Replace(base.Rtf, "}"); }
+			set
+			{
+				base.Rtf = value;
+				_rtfBeforeHandle = IsHandleCreated ? null : value;
+			}
+		}
+
+		/// <summary>
+		/// Mono's rich text box mixes up the formatting of a document set before its window exists,
+		/// so that document is set again once the window is made (unless the text changed since).
+		/// </summary>
+		protected override void OnHandleCreated(EventArgs e)
+		{
+			string rtf = _rtfBeforeHandle;
+			base.OnHandleCreated(e);
+			if (rtf != null) base.Rtf = rtf;
+		}
+
+		/// <summary>
+		/// The font of the selection, or null when it has more than one. Mono's rich text box
+		/// throws when the selection it keeps runs past an empty last line (after a selection is
+		/// cleared or selected past the end); that is answered as no single font.
+		/// </summary>
+		public new Font SelectionFont
+		{
+			get
+			{
+				try { return base.SelectionFont; }
+				catch (NullReferenceException) { return null; }
+			}
+			set { base.SelectionFont = value; }
 		}
 
 		/// <summary>The zoom; setting it raises ZoomChanged.</summary>
@@ -109,6 +153,7 @@ namespace DevExpress.XtraRichEdit
 
 		protected override void OnTextChanged(EventArgs e)
 		{
+			_rtfBeforeHandle = null;
 			base.OnTextChanged(e);
 			ContentChanged?.Invoke(this, e);
 		}
