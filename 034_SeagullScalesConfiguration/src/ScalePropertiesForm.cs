@@ -239,7 +239,7 @@ namespace Seagull.Scales.Configuration
             // generalTableLayoutPanel
             // 
             resources.ApplyResources(this.generalTableLayoutPanel, "generalTableLayoutPanel");
-            this.generalTableLayoutPanel.Controls.Add(this.scaleModelText, 0, 2);
+            this.generalTableLayoutPanel.Controls.Add(this.scaleModelText, 1, 2);
             this.generalTableLayoutPanel.Controls.Add(this.scaleNameLabel, 0, 0);
             this.generalTableLayoutPanel.Controls.Add(this.scaleCommentTextBox, 1, 1);
             this.generalTableLayoutPanel.Controls.Add(this.scaleCommentLabel, 0, 1);

@@ -84,7 +84,10 @@ namespace Seagull.Scales.Configuration.Tests
 				Assert.Equal("Line 1 Properties", form.Text);
 				var name = Fixtures.Find<TextBox>(form, "scaleNameTextBox");
 				// The General tab is loaded at open.
-				Assert.Equal("Acme 100", Fixtures.Find<Label>(form, "scaleModelText").Text);
+				var model = Fixtures.Find<Label>(form, "scaleModelText");
+				Assert.Equal("Acme 100", model.Text);
+				// The model's name stands after its label, in the value column.
+				Assert.True(Fixtures.Find<Label>(form, "scaleModelLabel").Right <= model.Left);
 				Assert.Equal("Line 1", name.Text);
 
 				name.Text = "LINE 2";
