@@ -67,6 +67,7 @@ namespace DevExpress.XtraRichEdit
 	/// <summary>A rich text editor.</summary>
 	public class RichEditControl : RichTextBox
 	{
+		private static readonly Regex LastParagraphMark = new Regex(@"\\par\s*\}\s*$");
 		private BorderStyles _border;
 		private float _zoom = 1f;
 		private string _rtfBeforeHandle;
@@ -89,8 +90,6 @@ namespace DevExpress.XtraRichEdit
 			get { return _border; }
 			set { _border = value; base.BorderStyle = value == BorderStyles.NoBorder ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle; }
 		}
-
-		private static readonly Regex LastParagraphMark = new Regex(@"\\par\s*\}\s*$");
 
 		/// <summary>
 		/// The document in RTF. Mono's rich text box writes one paragraph mark more than the text
