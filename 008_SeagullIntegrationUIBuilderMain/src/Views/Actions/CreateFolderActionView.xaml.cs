@@ -13,8 +13,8 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Actions
     {
         public CreateFolderActionView()
         {
-            // InitializeComponent loads the XAML, whose UserControl root declares no content, so
-            // this view shows nothing of its own.
+            // Loads the markup, which binds the target folder and the general options to the view
+            // model.
             InitializeComponent();
         }
     }

@@ -9,7 +9,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Actions
     public partial class DeleteFileActionView : UserControl
     {
         /// <summary>
-        /// Only loads the XAML, which declares no content.
+        /// Only loads the XAML; bindings come from the view model paired with this view.
         /// </summary>
         public DeleteFileActionView()
         {
