@@ -124,7 +124,7 @@ namespace IntegrationBuilder.Tests
                 {
                     foreach (var action in value.Split(';').Select(a => Regex.Replace(a, @"^.*\[Action\s+", "").Trim()))
                     {
-                        var method = action.Split('(')[0].Trim();
+                        var method = action.Split('(')[0].Trim().TrimEnd(']').Trim();
                         actions += model.GetMethods().Count(m => m.Name == method);
                         if (model.GetMethods().All(m => m.Name != method))
                         {
