@@ -31,6 +31,17 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Dialogs.AddAssemblyReferenceD
         public AddAssemblyReferenceDialogView()
         {
             InitializeComponent();
+
+            // The tabs stand in the order of AssemblyCollection, so the dialog opens on the tab
+            // chosen last.
+            Loaded += (sender, e) =>
+            {
+                var dataContext = DataContext as AddAssemblyReferenceDialogViewModel;
+                if (dataContext != null)
+                {
+                    TabLayoutGroup.SelectedTabIndex = (int)dataContext.SelectedAssemblyCollection;
+                }
+            };
         }
         #endregion
 
@@ -48,6 +59,13 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Dialogs.AddAssemblyReferenceD
             
         private void LayoutGroup_SelectedTabChildChanged(object sender, ValueChangedEventArgs<FrameworkElement> e)
         {
+            // The chosen tab names the collection that SelectedAssembly reads.
+            var viewModel = DataContext as AddAssemblyReferenceDialogViewModel;
+            if (viewModel != null)
+            {
+                viewModel.SelectedAssemblyCollection = (AssemblyCollection)TabLayoutGroup.SelectedTabIndex;
+            }
+
             // Reacts only to a switch into the Browse tab from another tab, not to a reselection
             // of it.
             if (e.NewValue != BrowseTab) return;
