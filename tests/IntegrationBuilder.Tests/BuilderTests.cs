@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Caliburn.Micro;
+using Ninject;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels;
+using Seagull.IntegrationUI.Builder.Main.ViewModels.Messages;
 using Seagull.Security;
 using Seagull.Wpf.Mvvm.Services;
 using Xunit;
@@ -62,6 +66,33 @@ namespace IntegrationBuilder.Tests
                     File.WriteAllText(securityFile, saved);
                 }
             }
+        }
+
+        [Fact]
+        public void ShellHostsThePageItsSelectedPageActivates()
+        {
+            // The shell, built by the kernel as the bootstrapper builds it (start page as tab page 0),
+            // goes to the start page: its main area (ShellView.xaml) must show that page.
+            var start = new StartPageViewModel();
+            var events = new EventAggregator();
+            var kernel = new StandardKernel();
+            kernel.Bind<IEventAggregator>().ToConstant(events);
+            kernel.Bind<INotification>().ToConstant(new Notifications());
+            kernel.Bind<ObservableCollection<ITabPageViewModel>>().ToConstant(new ObservableCollection<ITabPageViewModel> { start, new DeployPageViewModel() });
+            IoC.GetInstance = (service, key) => kernel.Get(service);
+            var shellType = typeof(StartPageViewModel).Assembly.GetType("Seagull.IntegrationUI.Builder.Main.ViewModels.ShellViewModel");
+            var shell = kernel.Get(shellType);
+
+            events.Publish(new ShellNavigateActiveViewMessage(ShellNavigateActiveViewMessage.ViewID.Start));
+
+            var root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "All.sln")))
+            {
+                root = Path.GetDirectoryName(root);
+            }
+            var view = File.ReadAllText(Path.Combine(root, "008_SeagullIntegrationUIBuilderMain", "src", "Views", "ShellView.xaml"));
+            var hosted = Regex.Match(view, @"<ContentControl cal:View.Model=""\{Binding (\w+)\}""").Groups[1].Value;
+            Assert.Same(start, shellType.GetProperty(hosted).GetValue(shell));
         }
 
         [Fact]
