@@ -52,14 +52,13 @@ namespace PrintStation.Commands
         }
 
         /// <summary>
-        /// True when the file's type is printable: the site gave it an execute command (label
-        /// documents and command files).
+        /// True when the file is a label document, the only kind the print wizard prints.
         /// </summary>
         public bool IsPrintable()
         {
             RepositoryFile file = (RepositoryFile)Data;
             return file.FileInfo != null && file.FileInfo.Custom.ContainsKey("FileType")
-                && file.FileInfo.Custom.GetPropertyValue<FileTypeBase>("FileType").IsPrintable;
+                && file.FileInfo.Custom.GetPropertyValue<FileTypeBase>("FileType") is FileTypeBtw;
         }
     }
 }
