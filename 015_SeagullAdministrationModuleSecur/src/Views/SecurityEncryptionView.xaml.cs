@@ -9,7 +9,8 @@ namespace Seagull.Administration.Module.Security.Views
     {
         public SecurityEncryptionView()
         {
-            // Builds the NewKey, DeleteKey and EncryptDocuments controls declared in the XAML.
+            // Builds the key list, the NewKey, DeleteKey, ModifyKey and EncryptDocuments controls and
+            // the active key choice declared in the XAML.
             InitializeComponent();
         }
     }
