@@ -562,6 +562,20 @@ namespace BarTender.Services.Integrations
                     { "ActionName", Name },
                     { "MessageTimestampTicks", DateTime.Now.Ticks }
                 };
+
+                // The integration and integration file it runs in, by which the message views filter.
+                Integration integration = FindRootIntegration();
+                var fileGroup = integration == null ? null : integration.Parent as IntegrationFileActionGroup;
+                if (integration != null)
+                {
+                    properties.Add("IntegrationGUID", integration.GUID);
+                    properties.Add("IntegrationName", integration.Name);
+                }
+                if (fileGroup != null && fileGroup.IntegrationFile != null)
+                {
+                    properties.Add("IntegrationFileGUID", fileGroup.IntegrationFile.GUID);
+                    properties.Add("IntegrationFileName", fileGroup.IntegrationFile.Name);
+                }
                 _log.Write((LogLevel)(int)level, properties, "{0}", text);
             }
         }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.ServiceModel;
@@ -6,6 +8,8 @@ using System.Threading;
 using BarTender.Services.Integrations;
 using BarTender.Services.Integrations.Actions;
 using BarTender.Services.Integrations.Integrations;
+using Seagull.Framework.Logging;
+using Seagull.Framework.Logging.Targets;
 using Seagull.Framework.Services.Host;
 using Xunit;
 
@@ -158,6 +162,39 @@ namespace Seagull.Services.Integration.Server.Tests
 			Assert.False(Directory.Exists(Path.Combine(_folder, "test")));
 			Assert.False(File.Exists(Path.Combine(StorageFolder, file.GUID + ".btin")));
 			Assert.Equal(file.GUID, _server.IntegrationFiles.Single().GUID);
+		}
+
+		[Fact]
+		public void EngineMessagesNameTheirIntegrationAndIntegrationFile()
+		{
+			IntegrationFile file = CreateFile("Orders", null, 1, folderPath: "/dev/null/out");
+			var integration = (TimeTriggerIntegration)file.Actions.Actions[0];
+			var logged = new BlockingCollection<Dictionary<string, string>>();
+			var target = new LoggerMethodLogTarget { Name = "EngineMessages-" + _instanceName, LowestLogLevel = LogLevel.Error };
+			foreach (string item in new[] { "ActionGUID", "IntegrationGUID", "IntegrationName", "IntegrationFileGUID", "IntegrationFileName" })
+			{
+				target.LogEventLayouts.Add("${event-context:item=" + item + "}");
+			}
+			target.LogEvent += (sender, e) => logged.Add(e.Fields);
+			var configuration = new LoggerConfiguration();
+			configuration.Targets.Add(target);
+			configuration.Initialize();
+			DeployMethod deployMethod;
+			_server = new IntegrationServer();
+
+			_server.DeployIntegrationFile(file.ToXML(), Path.Combine(_folder, "Orders.btin"), false, false, out deployMethod);
+
+			Dictionary<string, string> fields = null;
+			Func<string, string> field = item => fields["'${event-context:item=" + item + "}'"];
+			do
+			{
+				Assert.True(logged.TryTake(out fields, 10000));
+			}
+			while (field("ActionGUID") != integration.Actions.Actions[0].GUID.ToString());
+			Assert.Equal(integration.GUID.ToString(), field("IntegrationGUID"));
+			Assert.Equal("Orders trigger", field("IntegrationName"));
+			Assert.Equal(file.GUID.ToString(), field("IntegrationFileGUID"));
+			Assert.Equal("Orders", field("IntegrationFileName"));
 		}
 	}
 }
