@@ -15,7 +15,7 @@ namespace BarTender.Services.Integrations
         IIntegrationAutomationService _channel = null;
 
         public IntegrationAutomationServiceWebClient(Uri baseAddress)
-            : base(baseAddress)
+            : base(new WebHttpBinding(), baseAddress)
         {
             _channel = this.CreateChannel();
         }
