@@ -18,14 +18,18 @@ namespace Seagull.Services.Hosts.Integration.Tests
 			var warnings = new List<string>();
 			var target = new LoggerMethodLogTarget { Name = "PrintSchedulerStartTest", LowestLogLevel = LogLevel.Warning };
 			target.LogEventLayouts.Add("${message}");
-			target.LogEvent += (sender, e) => warnings.Add(e.Fields["'${message}'"]);
+			target.LogEvent += (sender, e) => { lock (warnings) warnings.Add(e.Fields["'${message}'"]); };
 			var configuration = new LoggerConfiguration();
 			configuration.Targets.Add(target);
 			configuration.Initialize();
 
 			typeof(IntegrationWCFServices).GetMethod("StartPrintSchedulerWindowsService", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
 
-			Assert.Contains(warnings, warning => warning.Contains("Print Scheduler wait time"));
+			lock (warnings)
+			{
+				// Other hosts of the same test run may still log meanwhile.
+				Assert.Contains(warnings, warning => warning.Contains("Print Scheduler wait time"));
+			}
 		}
 	}
 }
