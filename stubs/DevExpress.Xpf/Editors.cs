@@ -525,6 +525,13 @@ namespace DevExpress.Xpf.Editors
 
         private readonly ObservableCollection<ButtonInfoBase> _buttons = new ObservableCollection<ButtonInfoBase>();
 
+        /// <summary>False hides the default button (the one that opens a popup editor's popup).</summary>
+        public bool AllowDefaultButton
+        {
+            get { return (bool)GetValue(AllowDefaultButtonProperty); }
+            set { SetValue(AllowDefaultButtonProperty, value); }
+        }
+
         /// <summary>False lets the value change only through the buttons or the popup.</summary>
         public bool IsTextEditable
         {

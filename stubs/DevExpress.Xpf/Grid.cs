@@ -7,6 +7,7 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using DevExpress.Utils;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Editors;
@@ -54,6 +55,14 @@ namespace DevExpress.Xpf.Grid
     {
         All,
         ViewportOnly
+    }
+
+    /// <summary>Where a table view shows the row that adds a new item, if at all.</summary>
+    public enum NewItemRowPosition
+    {
+        None,
+        Top,
+        Bottom
     }
 
     public enum GridMenuType
@@ -182,6 +191,78 @@ namespace DevExpress.Xpf.Grid
     }
 
     public delegate void GridRowValidationEventHandler(object sender, GridRowValidationEventArgs e);
+
+    /// <summary>The commands of a view, for bar items and buttons to bind (Commands.DeleteFocusedRow).</summary>
+    public class DataViewCommandsBase
+    {
+        private readonly DataViewBase _view;
+
+        internal DataViewCommandsBase(DataViewBase view)
+        {
+            _view = view;
+            DeleteFocusedRow = new ViewCommand(CanDeleteFocusedRow, DoDeleteFocusedRow);
+        }
+
+        /// <summary>Removes the focused row from the data control's items source (a list that can shrink).</summary>
+        public ICommand DeleteFocusedRow { get; private set; }
+
+        private IList FocusedRowList(out int listIndex)
+        {
+            var control = _view.DataControl;
+            listIndex = control == null ? -1 : control.GetListIndexByRowHandle(_view.FocusedRowHandle);
+            var list = control == null ? null : control.ItemsSource as IList;
+            return list == null || list.IsReadOnly || list.IsFixedSize || listIndex < 0 ? null : list;
+        }
+
+        private bool CanDeleteFocusedRow()
+        {
+            int listIndex;
+            return FocusedRowList(out listIndex) != null;
+        }
+
+        private void DoDeleteFocusedRow()
+        {
+            // A source that is no INotifyCollectionChanged (a BindingList) may have changed since the rows were read.
+            if (_view.DataControl != null)
+                _view.DataControl.RefreshData();
+            int listIndex;
+            var list = FocusedRowList(out listIndex);
+            if (list == null)
+                return;
+            list.RemoveAt(listIndex);
+            _view.DataControl.RefreshData();
+        }
+
+        private class ViewCommand : ICommand
+        {
+            private readonly Func<bool> _canExecute;
+
+            private readonly Action _execute;
+
+            public ViewCommand(Func<bool> canExecute, Action execute)
+            {
+                _canExecute = canExecute;
+                _execute = execute;
+            }
+
+            public event EventHandler CanExecuteChanged
+            {
+                add { CommandManager.RequerySuggested += value; }
+                remove { CommandManager.RequerySuggested -= value; }
+            }
+
+            public bool CanExecute(object parameter)
+            {
+                return _canExecute();
+            }
+
+            public void Execute(object parameter)
+            {
+                if (_canExecute())
+                    _execute();
+            }
+        }
+    }
 
     /// <summary>The row object behind a cell.</summary>
     public class RowData
@@ -543,7 +624,15 @@ namespace DevExpress.Xpf.Grid
 
         private readonly ObservableCollection<BarItem> _rowCellMenuCustomizations = new ObservableCollection<BarItem>();
 
+        private DataViewCommandsBase _commands;
+
         public DataControlBase DataControl { get; internal set; }
+
+        /// <summary>The view's commands (such as DeleteFocusedRow), acting on its data control's focused row.</summary>
+        public DataViewCommandsBase Commands
+        {
+            get { return _commands ?? (_commands = new DataViewCommandsBase(this)); }
+        }
 
         public int FocusedRowHandle
         {
@@ -686,6 +775,8 @@ namespace DevExpress.Xpf.Grid
 
         public static readonly DependencyProperty ShowIndicatorProperty = Dp.Register<TableView, bool>("ShowIndicator", true);
 
+        public static readonly DependencyProperty NewItemRowPositionProperty = Dp.Register<TableView, NewItemRowPosition>("NewItemRowPosition");
+
         /// <summary>Fits the columns to the view's width.</summary>
         public bool AutoWidth
         {
@@ -733,6 +824,15 @@ namespace DevExpress.Xpf.Grid
         {
             get { return (bool)GetValue(ShowIndicatorProperty); }
             set { SetValue(ShowIndicatorProperty, value); }
+        }
+
+        /// <summary>
+        /// Where the row that adds a new item shows. The stand-in draws no rows, so it keeps the setting only.
+        /// </summary>
+        public NewItemRowPosition NewItemRowPosition
+        {
+            get { return (NewItemRowPosition)GetValue(NewItemRowPositionProperty); }
+            set { SetValue(NewItemRowPositionProperty, value); }
         }
 
         /// <summary>
