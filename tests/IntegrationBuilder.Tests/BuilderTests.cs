@@ -3,12 +3,20 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
+using BarTender.Services.Integrations.Actions;
+using BarTender.Services.Integrations.Integrations;
 using Caliburn.Micro;
 using Ninject;
+using Ninject.Extensions.Factory;
+using Seagull.Framework.Undo;
+using Seagull.IntegrationUI.Builder.Main;
 using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels;
+using Seagull.IntegrationUI.Builder.Main.ViewModels.Actions;
+using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Messages;
 using Seagull.Security;
 using Seagull.Wpf.Mvvm.Services;
@@ -93,6 +101,42 @@ namespace IntegrationBuilder.Tests
             var view = File.ReadAllText(Path.Combine(root, "008_SeagullIntegrationUIBuilderMain", "src", "Views", "ShellView.xaml"));
             var hosted = Regex.Match(view, @"<ContentControl cal:View.Model=""\{Binding (\w+)\}""").Groups[1].Value;
             Assert.Same(start, shellType.GetProperty(hosted).GetValue(shell));
+        }
+
+        /// <summary>An integration's page without its views (they need WPF).</summary>
+        private class Integration : IntegrationViewModelBase
+        {
+            public Integration()
+                : base(new MessageQueueIntegration())
+            {
+            }
+        }
+
+        [Fact]
+        public void NewCommandLinePrintActionGetsAPageThatEditsItsCommandLine()
+        {
+            // The factory and action view model names as NinjectBindings.Load binds them (its views need WPF, so not Load itself).
+            var kernel = new StandardKernel();
+            kernel.Bind<IEventAggregator>().ToConstant(new EventAggregator());
+            kernel.Bind<UndoRedoOperation>().ToConstant(new UndoRedoOperation());
+            kernel.Bind<IViewModelFactory>().ToFactory(() => new NinjectBindings.UseFirstArgumentAsNameInstanceProvider());
+            Type[] types;
+            try { types = typeof(NinjectBindings).Assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+            foreach (var type in types.Where(t => t.Name.EndsWith("ViewModel") && !t.IsAbstract && typeof(ActionViewModelBase).IsAssignableFrom(t)))
+            {
+                kernel.Bind<IScreen>().To(type).Named(type.Name);
+            }
+            IoC.GetInstance = (service, key) => kernel.Get(service);
+            // As the new-action wizard makes the action and its group gives it a page.
+            var action = (BarTenderCommandLineAction)IntegrationActionFactory.CreateIntegrationAction(IntegrationActionFactory.ActionTypeId.CommandLinePrint);
+
+            var page = ActionGroupViewModel.CreateActionViewModelHierarchy(action, new Integration());
+
+            Assert.NotNull(page);
+            // The page's command line box binds CommandLineString (BarTenderCommandLineActionView.xaml).
+            page.GetType().GetProperty("CommandLineString").SetValue(page, "/P /C=2");
+            Assert.Equal("/P /C=2", (string)action.CommandLine.Value);
         }
 
         [Fact]
