@@ -201,6 +201,15 @@ namespace Seagull.Administration.Module.SystemDb.Properties {
         }
         
         /// <summary>
+        /// Looks up a localized string similar to Services.
+        /// </summary>
+        public static string GotoServicesPage {
+            get {
+                return ResourceManager.GetString("GotoServicesPage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         /// Looks up a localized string similar to Help.
         /// </summary>
         public static string Help {
@@ -233,6 +242,15 @@ namespace Seagull.Administration.Module.SystemDb.Properties {
         public static string LabelSuffix {
             get {
                 return ResourceManager.GetString("LabelSuffix", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        /// Looks up a localized string similar to Upgrade Database.
+        /// </summary>
+        public static string LaunchDatabaseWizardUpgrade {
+            get {
+                return ResourceManager.GetString("LaunchDatabaseWizardUpgrade", resourceCulture);
             }
         }
         
