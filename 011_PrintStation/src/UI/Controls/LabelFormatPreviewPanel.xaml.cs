@@ -1,4 +1,7 @@
+using System;
 using System.Windows.Controls;
+using PrintStation.DocumentLibrary.Utils;
+using Seagull.Repository;
 
 namespace PrintStation.UI.Controls
 {
@@ -10,6 +13,24 @@ namespace PrintStation.UI.Controls
         public LabelFormatPreviewPanel()
         {
             InitializeComponent();
+            DataContextChanged += (sender, e) =>
+            {
+                // A file printed without a command item (instant print) shows its own preview.
+                var file = e.NewValue as RepositoryFile;
+                if (file == null)
+                {
+                    PreviewImage.SetBinding(Image.SourceProperty, "BrowserItem.Image");
+                    return;
+                }
+                try
+                {
+                    PreviewImage.Source = RepositoryHelper.GetRepositoryFilePreviewImage(file);
+                }
+                catch (NullReferenceException)
+                {
+                    // The file has no preview: the name alone is shown.
+                }
+            };
         }
     }
 }
