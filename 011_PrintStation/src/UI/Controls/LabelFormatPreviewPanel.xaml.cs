@@ -15,7 +15,8 @@ namespace PrintStation.UI.Controls
             InitializeComponent();
             DataContextChanged += (sender, e) =>
             {
-                // A file printed without a command item (instant print) shows its own preview.
+                // A command item shows its browser item's image; a file printed without one (instant
+                // print) shows its own preview.
                 var file = e.NewValue as RepositoryFile;
                 if (file == null)
                 {
