@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -631,22 +630,11 @@ namespace DevExpress.Xpf.Editors
         public static readonly DependencyProperty AllowSpinOnMouseWheelProperty = Dp.Register<LookUpEditBase, bool>("AllowSpinOnMouseWheel", true);
 
         public static readonly DependencyProperty StyleSettingsProperty = Dp.Register<LookUpEditBase, BaseEditStyleSettings>("StyleSettings", null,
-            (d, e) =>
-            {
-                ((BaseEditStyleSettings)e.NewValue)?.ApplyToEdit((BaseEdit)d);
-                ((LookUpEditBase)d).SyncSelection();
-            });
+            (d, e) => ((BaseEditStyleSettings)e.NewValue)?.ApplyToEdit((BaseEdit)d));
 
         public static readonly DependencyProperty ItemContainerStyleProperty = Dp.Register<LookUpEditBase, Style>("ItemContainerStyle");
 
         private readonly Locker _selectionLocker = new Locker();
-
-        private readonly ObservableCollection<object> _selectedItems = new ObservableCollection<object>();
-
-        public LookUpEditBase()
-        {
-            _selectedItems.CollectionChanged += OnSelectedItemsChanged;
-        }
 
         /// <summary>The items; an IEnumerable, or none when unset.</summary>
         public object ItemsSource
@@ -678,12 +666,6 @@ namespace DevExpress.Xpf.Editors
         {
             get { return GetValue(SelectedItemProperty); }
             set { SetValue(SelectedItemProperty, value); }
-        }
-
-        /// <summary>The checked items, when the style settings let several items be chosen (<see cref="CheckedComboBoxStyleSettings"/>).</summary>
-        public ObservableCollection<object> SelectedItems
-        {
-            get { return _selectedItems; }
         }
 
         public int SelectedIndex
@@ -746,15 +728,9 @@ namespace DevExpress.Xpf.Editors
         {
             get
             {
-                var settings = StyleSettings as BaseComboBoxStyleSettings;
-                return settings != null && (ShowCustomItems ?? settings.ShowCustomItemsByDefault) ? settings.GetCustomItems(this) : Enumerable.Empty<CustomItem>();
+                var settings = StyleSettings as ComboBoxStyleSettings;
+                return ShowCustomItems == true && settings != null ? settings.GetCustomItems(this) : Enumerable.Empty<CustomItem>();
             }
-        }
-
-        /// <summary>Whether the edit value is the list of the checked items' values.</summary>
-        private bool IsMultipleSelection
-        {
-            get { return StyleSettings is CheckedComboBoxStyleSettings; }
         }
 
         public event ProcessNewValueEventHandler ProcessNewValue;
@@ -845,18 +821,6 @@ namespace DevExpress.Xpf.Editors
             _selectionLocker.DoLockedAction(() =>
             {
                 var items = ItemList;
-                if (IsMultipleSelection)
-                {
-                    var values = EditValue is string ? null : EditValue as IEnumerable;
-                    var chosen = values == null ? new List<object>() : values.Cast<object>().ToList();
-                    var checkedItems = items.Where(i => chosen.Contains(GetItemValue(i))).ToList();
-                    if (checkedItems.Count != _selectedItems.Count || checkedItems.Except(_selectedItems).Any())
-                    {
-                        _selectedItems.Clear();
-                        foreach (object item in checkedItems)
-                            _selectedItems.Add(item);
-                    }
-                }
                 int index = -1;
                 for (int i = 0; i < items.Count && index < 0; i++)
                 {
@@ -866,15 +830,6 @@ namespace DevExpress.Xpf.Editors
                 SelectedIndex = index;
                 SelectedItem = index < 0 ? null : items[index];
             });
-        }
-
-        /// <summary>Checked items changed: the edit value becomes the list of their values; the select-all item checks every item.</summary>
-        private void OnSelectedItemsChanged(object sender, NotifyCollectionChangedEventArgs e)
-        {
-            if (_selectionLocker || !IsMultipleSelection)
-                return;
-            var items = _selectedItems.OfType<CustomItem>().Any() ? ItemList : _selectedItems;
-            EditValue = items.Select(GetItemValue).ToList();
         }
 
         private void OnSelectedIndexChanged(int index)
@@ -1041,41 +996,21 @@ namespace DevExpress.Xpf.Editors
         }
     }
 
-    /// <summary>Base of the combo box editor settings; <see cref="GetCustomItems"/> gives the extra items its popup shows.</summary>
-    public class BaseComboBoxStyleSettings : BaseEditStyleSettings
+    /// <summary>Settings of a combo box editor; <see cref="GetCustomItems"/> gives the extra items its popup shows.</summary>
+    public class ComboBoxStyleSettings : BaseEditStyleSettings
     {
-        /// <summary>Whether the custom items show while the editor's ShowCustomItems is unset.</summary>
-        internal virtual bool ShowCustomItemsByDefault
-        {
-            get { return false; }
-        }
-
         protected internal virtual IEnumerable<CustomItem> GetCustomItems(LookUpEditBase editor)
         {
             return Enumerable.Empty<CustomItem>();
         }
     }
 
-    /// <summary>Settings of a combo box editor that chooses one item.</summary>
-    public class ComboBoxStyleSettings : BaseComboBoxStyleSettings
-    {
-    }
-
     /// <summary>
-    /// Settings of a combo box editor whose items are checked: the edit value is the list of the checked items'
-    /// values; the popup offers a select-all item unless ShowCustomItems is false.
+    /// Settings of a combo box editor whose items are checked: its edit value is the list of the checked items'
+    /// values. No popup is drawn here, so the editor shows the list it is given, the items' texts joined.
     /// </summary>
-    public class CheckedComboBoxStyleSettings : BaseComboBoxStyleSettings
+    public class CheckedComboBoxStyleSettings : BaseEditStyleSettings
     {
-        internal override bool ShowCustomItemsByDefault
-        {
-            get { return true; }
-        }
-
-        protected internal override IEnumerable<CustomItem> GetCustomItems(LookUpEditBase editor)
-        {
-            return new[] { new CustomItem { EditValue = this, DisplayText = "(Select All)" } };
-        }
     }
 
     /// <summary>An extra popup item that is not among the editor's items.</summary>
