@@ -61,7 +61,6 @@ namespace DevExpress.Xpf.Grid
     public enum NewItemRowPosition
     {
         None,
-        Top,
         Bottom
     }
 
