@@ -22,12 +22,20 @@ namespace Seagull.Services.Integration.Server.Tests
 	{
 		protected readonly string Folder = Path.Combine(Path.GetTempPath(), "IntegrationRun-" + Guid.NewGuid().ToString("N"));
 		private readonly string _instanceName = "Test-" + Guid.NewGuid().ToString("N");
-		private IntegrationServer _server;
+		protected IntegrationServer _server;
 
 		protected IntegrationFileRun()
 		{
 			Directory.CreateDirectory(Folder);
 			WcfDomainCache.SetValue("InstanceName", _instanceName);
+		}
+
+		/// <summary>
+		/// The integration server's local storage of the test's instance.
+		/// </summary>
+		protected string StorageFolder
+		{
+			get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Seagull", "Services", "Integrations", _instanceName); }
 		}
 
 		public virtual void Dispose()
@@ -37,10 +45,9 @@ namespace Seagull.Services.Integration.Server.Tests
 				_server.StopIntegrations();
 			}
 			Directory.Delete(Folder, true);
-			string storage = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Seagull", "Services", "Integrations", _instanceName);
-			if (Directory.Exists(storage))
+			if (Directory.Exists(StorageFolder))
 			{
-				Directory.Delete(storage, true);
+				Directory.Delete(StorageFolder, true);
 			}
 		}
 

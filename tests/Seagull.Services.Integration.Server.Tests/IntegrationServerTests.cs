@@ -10,7 +10,6 @@ using BarTender.Services.Integrations.Actions;
 using BarTender.Services.Integrations.Integrations;
 using Seagull.Framework.Logging;
 using Seagull.Framework.Logging.Targets;
-using Seagull.Framework.Services.Host;
 using Xunit;
 
 namespace Seagull.Services.Integration.Server.Tests
@@ -20,36 +19,8 @@ namespace Seagull.Services.Integration.Server.Tests
 	/// in its local storage (a folder of the machine's program data named by the service instance),
 	/// and their integrations run, stop and replay.
 	/// </summary>
-	public class IntegrationServerTests : IDisposable
+	public class IntegrationServerTests : IntegrationFileRun
 	{
-		private readonly string _folder = Path.Combine(Path.GetTempPath(), "IntegrationServer-" + Guid.NewGuid().ToString("N"));
-		private readonly string _instanceName = "Test-" + Guid.NewGuid().ToString("N");
-		private IntegrationServer _server;
-
-		public IntegrationServerTests()
-		{
-			Directory.CreateDirectory(_folder);
-			WcfDomainCache.SetValue("InstanceName", _instanceName);
-		}
-
-		private string StorageFolder
-		{
-			get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Seagull", "Services", "Integrations", _instanceName); }
-		}
-
-		public void Dispose()
-		{
-			if (_server != null)
-			{
-				_server.StopIntegrations();
-			}
-			Directory.Delete(_folder, true);
-			if (Directory.Exists(StorageFolder))
-			{
-				Directory.Delete(StorageFolder, true);
-			}
-		}
-
 		/// <summary>
 		/// A file whose integration fires every 20 ms (at most maxEvents times) and creates a folder,
 		/// by default the one its Out variable names.
@@ -64,19 +35,10 @@ namespace Seagull.Services.Integration.Server.Tests
 			return file;
 		}
 
-		private static void WaitFor(Func<bool> condition)
-		{
-			for (int i = 0; i < 200 && !condition(); i++)
-			{
-				Thread.Sleep(25);
-			}
-			Assert.True(condition());
-		}
-
 		[Fact]
 		public void ADeployedFileIsStoredAndItsIntegrationRunsWithTheFileVariables()
 		{
-			string source = Path.Combine(_folder, "Orders.btin");
+			string source = Path.Combine(Folder, "Orders.btin");
 			IntegrationFile file = CreateFile("", null, 1, folderPath: "%IntegrationFileFolder%%IntegrationFileNameWithoutExtension%-out");
 			_server = new IntegrationServer();
 			DeployMethod deployMethod;
@@ -86,7 +48,7 @@ namespace Seagull.Services.Integration.Server.Tests
 			Assert.Equal(DeployMethod.New, deployMethod);
 			Assert.Equal(source, deployed.SourcePath);
 			Assert.Equal("Orders", _server.GetNameOfIntegration(deployed));
-			WaitFor(() => Directory.Exists(Path.Combine(_folder, "Orders-out")));
+			WaitFor(() => Directory.Exists(Path.Combine(Folder, "Orders-out")));
 			Assert.True(File.Exists(Path.Combine(StorageFolder, file.GUID + ".btin")));
 
 			Assert.Throws<FaultException>(() => _server.DeployIntegrationFile(file.ToXML(), source, false, false, out deployMethod));
@@ -98,24 +60,24 @@ namespace Seagull.Services.Integration.Server.Tests
 		[Fact]
 		public void StoredFilesStartWithTheServerAndStopWhenRemoved()
 		{
-			IntegrationFile file = CreateFile("Endless", Path.Combine(_folder, "endless"), -1);
+			IntegrationFile file = CreateFile("Endless", Path.Combine(Folder, "endless"), -1);
 			Guid integrationGUID = file.Actions.Actions[0].GUID;
 			DeployMethod deployMethod;
 			_server = new IntegrationServer();
-			_server.DeployIntegrationFile(file.ToXML(), Path.Combine(_folder, "Endless.btin"), false, false, out deployMethod);
+			_server.DeployIntegrationFile(file.ToXML(), Path.Combine(Folder, "Endless.btin"), false, false, out deployMethod);
 			var running = _server.FindIntegration(file.GUID, integrationGUID);
-			WaitFor(() => Directory.Exists(Path.Combine(_folder, "endless")));
+			WaitFor(() => Directory.Exists(Path.Combine(Folder, "endless")));
 
 			_server.StopIntegrations();
 
 			Assert.Equal(IntegrationActionStatus.Canceled, running.Status);
 			Assert.Equal(WaitStatus.Canceled, running.Wait(0));
 
-			Directory.Delete(Path.Combine(_folder, "endless"));
+			Directory.Delete(Path.Combine(Folder, "endless"));
 			_server = new IntegrationServer();
 			var restarted = _server.FindIntegration(file.GUID, integrationGUID);
 			Assert.NotSame(running, restarted);
-			WaitFor(() => Directory.Exists(Path.Combine(_folder, "endless")));
+			WaitFor(() => Directory.Exists(Path.Combine(Folder, "endless")));
 
 			Assert.True(_server.RemoveIntegrationFile(file.GUID));
 			Assert.Equal(WaitStatus.Canceled, restarted.Wait(5000));
@@ -127,11 +89,11 @@ namespace Seagull.Services.Integration.Server.Tests
 		[Fact]
 		public void ManualIntegrationsRunWhenStartedAndEventsReplayWithTheirRecordedVariables()
 		{
-			IntegrationFile file = CreateFile("Manual", Path.Combine(_folder, "manual"), 1, IntegrationStartupType.Manual);
+			IntegrationFile file = CreateFile("Manual", Path.Combine(Folder, "manual"), 1, IntegrationStartupType.Manual);
 			Guid integrationGUID = file.Actions.Actions[0].GUID;
 			DeployMethod deployMethod;
 			_server = new IntegrationServer();
-			_server.DeployIntegrationFile(file.ToXML(), Path.Combine(_folder, "Manual.btin"), false, false, out deployMethod);
+			_server.DeployIntegrationFile(file.ToXML(), Path.Combine(Folder, "Manual.btin"), false, false, out deployMethod);
 			var integration = _server.FindIntegration(Guid.Empty, integrationGUID);
 			Assert.Equal(IntegrationActionStatus.Created, integration.Status);
 
@@ -140,26 +102,26 @@ namespace Seagull.Services.Integration.Server.Tests
 
 			_server.StartIntegration(file.GUID, Guid.Empty, integrationGUID);
 			Assert.Equal(WaitStatus.Completed, integration.Wait(5000));
-			Assert.True(Directory.Exists(Path.Combine(_folder, "manual")));
+			Assert.True(Directory.Exists(Path.Combine(Folder, "manual")));
 
 			var state = new IntegrationActionState();
-			state.Fields["Out"] = Path.Combine(_folder, "replayed");
+			state.Fields["Out"] = Path.Combine(Folder, "replayed");
 			Assert.True(_server.PlaybackIntegrationEvent(file.GUID, integrationGUID, state.ToXml()));
-			WaitFor(() => Directory.Exists(Path.Combine(_folder, "replayed")));
+			WaitFor(() => Directory.Exists(Path.Combine(Folder, "replayed")));
 			Assert.False(_server.PlaybackIntegrationEvent(file.GUID, Guid.NewGuid(), state.ToXml()));
 		}
 
 		[Fact]
 		public void ATestDeploymentIsNeitherStoredNorStarted()
 		{
-			IntegrationFile file = CreateFile("Test", Path.Combine(_folder, "test"), 1);
+			IntegrationFile file = CreateFile("Test", Path.Combine(Folder, "test"), 1);
 			DeployMethod deployMethod;
 			_server = new IntegrationServer();
 
-			_server.DeployIntegrationFile(file.ToXML(), Path.Combine(_folder, "Test.btin"), true, false, out deployMethod);
+			_server.DeployIntegrationFile(file.ToXML(), Path.Combine(Folder, "Test.btin"), true, false, out deployMethod);
 
 			Thread.Sleep(300);
-			Assert.False(Directory.Exists(Path.Combine(_folder, "test")));
+			Assert.False(Directory.Exists(Path.Combine(Folder, "test")));
 			Assert.False(File.Exists(Path.Combine(StorageFolder, file.GUID + ".btin")));
 			Assert.Equal(file.GUID, _server.IntegrationFiles.Single().GUID);
 		}
@@ -170,7 +132,7 @@ namespace Seagull.Services.Integration.Server.Tests
 			IntegrationFile file = CreateFile("Orders", null, 1, folderPath: "/dev/null/out");
 			var integration = (TimeTriggerIntegration)file.Actions.Actions[0];
 			var logged = new BlockingCollection<Dictionary<string, string>>();
-			var target = new LoggerMethodLogTarget { Name = "EngineMessages-" + _instanceName, LowestLogLevel = LogLevel.Error };
+			var target = new LoggerMethodLogTarget { Name = "EngineMessages-" + Guid.NewGuid(), LowestLogLevel = LogLevel.Error };
 			foreach (string item in new[] { "ActionGUID", "IntegrationGUID", "IntegrationName", "IntegrationFileGUID", "IntegrationFileName" })
 			{
 				target.LogEventLayouts.Add("${event-context:item=" + item + "}");
@@ -182,7 +144,7 @@ namespace Seagull.Services.Integration.Server.Tests
 			DeployMethod deployMethod;
 			_server = new IntegrationServer();
 
-			_server.DeployIntegrationFile(file.ToXML(), Path.Combine(_folder, "Orders.btin"), false, false, out deployMethod);
+			_server.DeployIntegrationFile(file.ToXML(), Path.Combine(Folder, "Orders.btin"), false, false, out deployMethod);
 
 			Dictionary<string, string> fields = null;
 			Func<string, string> field = item => fields["'${event-context:item=" + item + "}'"];

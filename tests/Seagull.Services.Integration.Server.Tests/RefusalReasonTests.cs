@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.ServiceModel;
 using BarTender.Services.Integrations;
 using BarTender.Services.Integrations.Integrations;
 using Seagull.Framework.Logging;
 using Seagull.Framework.Logging.Targets;
-using Seagull.Framework.Services.Host;
 using Seagull.Services.Integration.Contracts;
 using Xunit;
 
@@ -23,15 +21,13 @@ namespace Seagull.Services.Integration.Server.Tests
 	/// A file or request that cannot run says why: in the log (which the services forward to
 	/// messaging) and to the caller.
 	/// </summary>
-	public class RefusalReasonTests : IDisposable
+	public class RefusalReasonTests : IntegrationFileRun
 	{
-		private readonly string _instanceName = "Refusal-" + Guid.NewGuid().ToString("N");
 		private readonly List<string> _errors = new List<string>();
 
 		public RefusalReasonTests()
 		{
-			WcfDomainCache.SetValue("InstanceName", _instanceName);
-			var target = new LoggerMethodLogTarget { Name = "RefusalTest-" + _instanceName, LowestLogLevel = LogLevel.Error };
+			var target = new LoggerMethodLogTarget { Name = "RefusalTest-" + Guid.NewGuid(), LowestLogLevel = LogLevel.Error };
 			target.LogEventLayouts.Add("${message}");
 			target.LogEvent += (sender, e) => { lock (_errors) { _errors.Add(e.Fields["'${message}'"]); } };
 			var configuration = new LoggerConfiguration();
@@ -47,15 +43,6 @@ namespace Seagull.Services.Integration.Server.Tests
 			lock (_errors)
 			{
 				return _errors.ToArray();
-			}
-		}
-
-		public void Dispose()
-		{
-			string storage = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Seagull", "Services", "Integrations", _instanceName);
-			if (Directory.Exists(storage))
-			{
-				Directory.Delete(storage, true);
 			}
 		}
 
