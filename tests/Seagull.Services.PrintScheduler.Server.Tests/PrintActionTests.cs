@@ -9,6 +9,7 @@ using BarTender.Services.Integrations.Integrations;
 using Microsoft.Win32;
 using Seagull.BtSystem.Support;
 using Seagull.Framework.Services.Host;
+using Seagull.Services.Integration.Server.Tests;
 using Seagull.Services.PrintScheduler.Server.Data;
 using Xunit;
 
@@ -17,15 +18,14 @@ namespace Seagull.Services.PrintScheduler.Server.Tests
 	using Integration = global::BarTender.Services.Integrations.Integration;
 
 	/// <summary>
-	/// The print actions of an integration file run as the integration server runs a deployed file,
+	/// The print actions of an integration file deployed as the integration service deploys it,
 	/// printing through the print scheduler of the service's instance (hosted here on loopback, as its
 	/// program hosts it) on the print engine stand-in, whose print records are read. The licence is
 	/// written to a registry of the test process's own (Mono keeps the registry in the folder that
 	/// MONO_REGISTRY_PATH names).
 	/// </summary>
-	public class PrintActionTests : IDisposable
+	public class PrintActionTests : IntegrationFileRun
 	{
-		private readonly string _folder = Path.Combine(Path.GetTempPath(), "PrintActions-" + Guid.NewGuid().ToString("N"));
 		private readonly PrintSchedulerService _printScheduler = new PrintSchedulerService(false, IntPtr.Zero);
 		private readonly ServiceHost _host;
 		private readonly string _label;
@@ -37,48 +37,24 @@ namespace Seagull.Services.PrintScheduler.Server.Tests
 
 		public PrintActionTests()
 		{
-			Directory.CreateDirectory(_folder);
 			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(BarTenderLicensingRegistryInfo.RegistryPath))
 			{
 				key.SetValue("Edition", "Automation");
 			}
 			WcfDomainCache.SetValue("PrintSchedulerInstanceName", "Service");
-			_label = Path.Combine(_folder, "shelf.btw");
+			_label = Path.Combine(Folder, "shelf.btw");
 			File.WriteAllText(_label, "<Label><PrintSetup PrinterName=\"Shelf\" /><SubStrings><SubString Name=\"Item\" Type=\"Named\" Value=\"?\" /></SubStrings></Label>");
 			_host = new ServiceHost(_printScheduler);
 			_host.Open();
 			_printScheduler.Start();
 		}
 
-		public void Dispose()
+		public override void Dispose()
 		{
 			_printScheduler.Stop(100, true);
 			_host.Close();
 			new PrintSchedulerDb().DeleteDatabase();
-			Directory.Delete(_folder, true);
-		}
-
-		/// <summary>
-		/// Runs the actions for one event of an integration, as the integration server runs a deployed
-		/// file: read from the file's XML, with a run context of its own.
-		/// </summary>
-		private static Integration Run(params IntegrationAction[] actions)
-		{
-			var trigger = new TimeTriggerIntegration { IntervalMilliseconds = 0, MaxTriggerCount = 1 };
-			trigger.Actions.Actions.AddRange(actions);
-			var file = new IntegrationFile { Name = "Print", GUID = Guid.NewGuid() };
-			file.Actions.Actions.Add(trigger);
-			var integration = (Integration)IntegrationFile.FromXML(file.ToXML()).Actions.Actions[0];
-			integration.Run(new ActionContext(), true);
-			return integration;
-		}
-
-		/// <summary>
-		/// An action that makes the folder of that name (variables in it resolved) in the test folder.
-		/// </summary>
-		private CreateFolderAction MakeFolder(string name)
-		{
-			return new CreateFolderAction { Folder = { Path = Path.Combine(_folder, name) } };
+			base.Dispose();
 		}
 
 		/// <summary>
@@ -86,7 +62,7 @@ namespace Seagull.Services.PrintScheduler.Server.Tests
 		/// </summary>
 		private string[] TakePrintRecords()
 		{
-			string[] files = Directory.GetFiles(Path.Combine(Path.GetTempPath(), "PrintEngineStandIn")).Where(path => File.ReadAllText(path).Contains(_folder)).OrderBy(path => path).ToArray();
+			string[] files = Directory.GetFiles(Path.Combine(Path.GetTempPath(), "PrintEngineStandIn")).Where(path => File.ReadAllText(path).Contains(Folder)).OrderBy(path => path).ToArray();
 			string[] records = files.Select(File.ReadAllText).ToArray();
 			Array.ForEach(files, File.Delete);
 			return records;
@@ -102,12 +78,12 @@ namespace Seagull.Services.PrintScheduler.Server.Tests
 			print.NamedDataSources["Item"] = "%Item%";
 			print.MediaHandling.Action = MediaHandlingAction.Cut;
 			print.MediaHandling.Occurrence = MediaHandlingOccurrence.AfterEveryPage;
-			var missing = new PrintAction { Document = Path.Combine(_folder, "missing.btw"), PrintResponseVariable = "Missing", IgnoreErrors = true };
+			var missing = new PrintAction { Document = Path.Combine(Folder, "missing.btw"), PrintResponseVariable = "Missing", IgnoreErrors = true };
 
-			Integration integration = Run(input, print, missing, MakeFolder("%Response%-%Missing%"));
+			Integration integration = Deploy(OneEvent(), input, print, missing, MakeFolder("%Response%-%Missing%"));
 
 			Assert.Equal(WaitStatus.Completed, integration.Wait(20000));
-			Assert.True(Directory.Exists(Path.Combine(_folder, "Success-Failure")));
+			Assert.True(Directory.Exists(Path.Combine(Folder, "Success-Failure")));
 			Assert.Equal(IntegrationActionStatus.Faulted, integration.Actions.Actions[2].Status);
 			Assert.Contains("missing.btw", integration.Actions.Actions[2].LastErrorMessage);
 			string record = Assert.Single(TakePrintRecords());
@@ -124,20 +100,20 @@ namespace Seagull.Services.PrintScheduler.Server.Tests
 			var input = new SetVariablesAction();
 			input.Private_VariableDictionary["Label"] = _label;
 			var commandLine = new BarTenderCommandLineAction { CommandLine = { Value = "/F=\"%Label%\" /PRN=Dock /C=4 /PrintJobName=\"Night run\" /P /Close" } };
-			var batch = new BarTenderBatchAction { BatchXml = { Value = "<Batch>" + _folder + "</Batch>" }, PrintResponseVariable = "Batch" };
-			var script = new IntegrationCommandScriptAction { Script = { Value = "<Script>" + _folder + "</Script>" } };
+			var batch = new BarTenderBatchAction { BatchXml = { Value = "<Batch>" + Folder + "</Batch>" }, PrintResponseVariable = "Batch" };
+			var script = new IntegrationCommandScriptAction { Script = { Value = "<Script>" + Folder + "</Script>" } };
 
-			Integration integration = Run(input, commandLine, batch, script, MakeFolder("%Response%-%Batch%"));
+			Integration integration = Deploy(OneEvent(), input, commandLine, batch, script, MakeFolder("%Response%-%Batch%"));
 
 			Assert.Equal(WaitStatus.Completed, integration.Wait(20000));
-			Assert.True(Directory.Exists(Path.Combine(_folder, "Success-Success")));
+			Assert.True(Directory.Exists(Path.Combine(Folder, "Success-Success")));
 			string[] records = TakePrintRecords();
 			Assert.Equal(3, records.Length);
 			Assert.Contains("Printer: Dock", records[0]);
 			Assert.Contains("IdenticalCopiesOfLabel: 4", records[0]);
 			Assert.Contains("JobName: Night run", records[0]);
-			Assert.Contains("CommandScript: <Batch>" + _folder + "</Batch>", records[1]);
-			Assert.Contains("CommandScript: <Script>" + _folder + "</Script>", records[2]);
+			Assert.Contains("CommandScript: <Batch>" + Folder + "</Batch>", records[1]);
+			Assert.Contains("CommandScript: <Script>" + Folder + "</Script>", records[2]);
 		}
 	}
 }
