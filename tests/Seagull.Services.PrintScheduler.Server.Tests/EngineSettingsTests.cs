@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
 using System.Reflection;
-using Microsoft.Win32;
 using Seagull.BarTender.PrintServer;
-using Seagull.BtSystem.Support;
 using Seagull.Services.PrintScheduler.Server.Data;
 using Xunit;
 
@@ -17,18 +13,10 @@ namespace Seagull.Services.PrintScheduler.Server.Tests
     /// </summary>
     public class EngineSettingsTests
     {
-        static EngineSettingsTests()
-        {
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "PrintSchedulerTestRegistry" + Process.GetCurrentProcess().Id));
-        }
-
         [Fact]
         public void EachEngineTakesTheConfiguredOpenDocumentLimitAndIdleTime()
         {
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(BarTenderLicensingRegistryInfo.RegistryPath))
-            {
-                key.SetValue("Edition", "Automation");
-            }
+            PrintSchedulerServiceTests.SetLicensedEdition("Automation");
             new PrintSchedulerDb().DeleteDatabase();
             var service = new PrintSchedulerService(false, IntPtr.Zero);
             try

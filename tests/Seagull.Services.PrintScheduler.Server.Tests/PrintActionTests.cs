@@ -1,13 +1,10 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.ServiceModel;
 using BarTender.Services.Integrations;
 using BarTender.Services.Integrations.Actions;
 using BarTender.Services.Integrations.Integrations;
-using Microsoft.Win32;
-using Seagull.BtSystem.Support;
 using Seagull.Framework.Services.Host;
 using Seagull.Services.Integration.Server.Tests;
 using Seagull.Services.PrintScheduler.Server.Data;
@@ -20,9 +17,7 @@ namespace Seagull.Services.PrintScheduler.Server.Tests
 	/// <summary>
 	/// The print actions of an integration file deployed as the integration service deploys it,
 	/// printing through the print scheduler of the service's instance (hosted here on loopback, as its
-	/// program hosts it) on the print engine stand-in, whose print records are read. The licence is
-	/// written to a registry of the test process's own (Mono keeps the registry in the folder that
-	/// MONO_REGISTRY_PATH names).
+	/// program hosts it) on the print engine stand-in, whose print records are read.
 	/// </summary>
 	public class PrintActionTests : IntegrationFileRun
 	{
@@ -30,17 +25,9 @@ namespace Seagull.Services.PrintScheduler.Server.Tests
 		private readonly ServiceHost _host;
 		private readonly string _label;
 
-		static PrintActionTests()
-		{
-			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "PrintSchedulerTestRegistry" + Process.GetCurrentProcess().Id));
-		}
-
 		public PrintActionTests()
 		{
-			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(BarTenderLicensingRegistryInfo.RegistryPath))
-			{
-				key.SetValue("Edition", "Automation");
-			}
+			PrintSchedulerServiceTests.SetLicensedEdition("Automation");
 			WcfDomainCache.SetValue("PrintSchedulerInstanceName", "Service");
 			_label = Path.Combine(Folder, "shelf.btw");
 			File.WriteAllText(_label, "<Label><PrintSetup PrinterName=\"Shelf\" /><SubStrings><SubString Name=\"Item\" Type=\"Named\" Value=\"?\" /></SubStrings></Label>");

@@ -38,7 +38,7 @@ namespace Seagull.Services.PrintScheduler.Server.Tests
             new PrintSchedulerDb().DeleteDatabase();
         }
 
-        private static void SetLicensedEdition(string edition)
+        internal static void SetLicensedEdition(string edition)
         {
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(BarTenderLicensingRegistryInfo.RegistryPath))
             {
