@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using BarTender.Services.Integrations.Actions;
 using BarTender.Services.Integrations.Integrations;
@@ -120,10 +119,7 @@ namespace IntegrationBuilder.Tests
             kernel.Bind<IEventAggregator>().ToConstant(new EventAggregator());
             kernel.Bind<UndoRedoOperation>().ToConstant(new UndoRedoOperation());
             kernel.Bind<IViewModelFactory>().ToFactory(() => new NinjectBindings.UseFirstArgumentAsNameInstanceProvider());
-            Type[] types;
-            try { types = typeof(NinjectBindings).Assembly.GetTypes(); }
-            catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
-            foreach (var type in types.Where(t => t.Name.EndsWith("ViewModel") && !t.IsAbstract && typeof(ActionViewModelBase).IsAssignableFrom(t)))
+            foreach (var type in ViewBindingTests.Types("IntegrationBuilder").Where(t => t.Name.EndsWith("ViewModel") && !t.IsAbstract && typeof(ActionViewModelBase).IsAssignableFrom(t)))
             {
                 kernel.Bind<IScreen>().To(type).Named(type.Name);
             }

@@ -198,7 +198,7 @@ namespace IntegrationBuilder.Tests
         }
 
         /// <summary>The types that load here: views need WPF, view models do not.</summary>
-        private static IEnumerable<Type> Types(string assembly)
+        internal static IEnumerable<Type> Types(string assembly)
         {
             try
             {
