@@ -96,6 +96,8 @@ namespace Seagull.Services.Integration.Server.Tests
 			Assert.False(Directory.Exists(_folder));
 			Assert.Equal((int)IntegrationActionStatus.Created, response.Status);
 			Assert.Equal((int)WaitStatus.Faulted, response.WaitStatus);
+			Assert.EndsWith(": PrintServer cannot be run by this service.", response.LastErrorMessage);
+			Assert.Equal(response.LastErrorMessage, ActionResponse.FromXML<IntegrationActionResponse>(response.ResultXml).LastErrorMessage);
 
 			request.WaitForResponse = false;
 			Assert.Equal((int)WaitStatus.None, Execute(request).WaitStatus);

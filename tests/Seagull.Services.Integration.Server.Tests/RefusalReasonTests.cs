@@ -5,7 +5,6 @@ using BarTender.Services.Integrations;
 using BarTender.Services.Integrations.Integrations;
 using Seagull.Framework.Logging;
 using Seagull.Framework.Logging.Targets;
-using Seagull.Services.Integration.Contracts;
 using Xunit;
 
 namespace Seagull.Services.Integration.Server.Tests
@@ -74,19 +73,6 @@ namespace Seagull.Services.Integration.Server.Tests
 			Assert.Contains("XML document", fault.Message);
 			Assert.Contains(fault.Message, Errors());
 			Assert.Empty(server.IntegrationFiles);
-		}
-
-		[Fact]
-		public void ARefusedAutomationRequestAnswersWithTheReason()
-		{
-			var request = new IntegrationActionRequest { Name = "Refused request" };
-			request.Actions.Add(new RefusedAction { Name = "Refused" });
-
-			ExecuteActionResponse response = new IntegrationAutomationService().ExecuteAction(new ExecuteActionRequest { XML = request.ToXML() });
-
-			Assert.Equal((int)WaitStatus.Faulted, response.WaitStatus);
-			Assert.Equal("Refused: RefusedAction cannot be run by this service.", response.LastErrorMessage);
-			Assert.Equal(response.LastErrorMessage, ActionResponse.FromXML<IntegrationActionResponse>(response.ResultXml).LastErrorMessage);
 		}
 	}
 }
