@@ -140,10 +140,10 @@ namespace IntegrationBuilder.Tests
         {
             // As AppBootstrapper hands a further file to a new instance and then parses its arguments.
             IDictionary<string, string[]> args = CommandLine.ParseCommandLineArgs(
-                new[] { @"IntegrationFile=C:\Jobs\Orders.btin", "/nosplash" }, "/", true);
+                new[] { "/nosplash", @"IntegrationFile=C:\My Jobs\Orders.btin", "Other.btin" }, "/", true);
 
             Assert.True(args.ContainsKey("NoSplash"));
-            Assert.Equal(@"C:\Jobs\Orders.btin", args["integrationfile"].Single().Trim());
+            Assert.Equal(new[] { @"C:\My Jobs\Orders.btin" }, args["integrationfile"]);
         }
 
         [Fact]
