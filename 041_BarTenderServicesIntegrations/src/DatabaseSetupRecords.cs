@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Data.Common;
-using System.IO;
 using Seagull.Data.Core;
 using Seagull.Data.Databases;
 using Seagull.Data.XmlSerialization;

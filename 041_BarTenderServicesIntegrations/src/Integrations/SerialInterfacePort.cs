@@ -89,7 +89,6 @@ namespace BarTender.Services.Integrations.Integrations
 			get { return new List<int> { 5, 6, 7, 8 }; }
 		}
 
-
 		/// <summary>
 		/// Opens the port with these settings.
 		/// </summary>
