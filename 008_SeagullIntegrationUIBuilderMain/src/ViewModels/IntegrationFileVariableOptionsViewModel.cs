@@ -26,8 +26,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
         }
 
         /// <summary>
-        /// The variables view of the integration file, with its own titles; a view of its own, not
-        /// the one the integrations' variable pages share.
+        /// The variables view, with the integration file's titles: no view bears this view model's
+        /// name.
         /// </summary>
         public override object GetView(object context = null)
         {
