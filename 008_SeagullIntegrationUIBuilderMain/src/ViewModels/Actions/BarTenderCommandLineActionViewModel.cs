@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using Seagull.Framework.Undo;
 using BarTender.Services.Integrations.Actions;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
