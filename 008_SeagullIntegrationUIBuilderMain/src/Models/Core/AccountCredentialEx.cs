@@ -26,7 +26,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Models.Core
         /// </summary>
         public new String GetPassword() 
         {
-            return base._password.Value;
+            return base._password?.Value;
         }
     }
 }
