@@ -267,10 +267,10 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
                 string.Empty,
                 (selectedFileName) =>
                 {
-                    // Export writes the value with the system default ANSI code page and no byte
-                    // order mark.
-                    const bool addByteOrderMark = false;
-                    FileUtility.SaveAllTextToFile(selectedFileName, Encoding.Default, (string)SelectedCustomVariable.Value, addByteOrderMark);
+                    // Export writes the value as UTF-8 with a byte order mark (the encoding's
+                    // preamble), which the import reads back. An error is shown, not thrown.
+                    const bool throwIfError = false;
+                    FileUtility.SaveAllTextToFile(selectedFileName, Encoding.UTF8, (string)SelectedCustomVariable.Value, throwIfError);
                 }
             );
         }
