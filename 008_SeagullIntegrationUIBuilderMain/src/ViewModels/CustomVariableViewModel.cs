@@ -351,9 +351,9 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
             {
                 bool bCheckInLibrarinFile = false;
 
-                // Written with the system default code page. The check-in flag passed here is
-                // always false.
-                FileUtility.SaveAllTextToFile(selectedFileName, System.Text.Encoding.Default, this.Value.ToString(), bCheckInLibrarinFile);
+                // Written as UTF-8 with a byte order mark, which the import reads back. The
+                // check-in flag passed here is always false.
+                FileUtility.SaveAllTextToFile(selectedFileName, System.Text.Encoding.UTF8, this.Value.ToString(), bCheckInLibrarinFile);
             });
         }
 
