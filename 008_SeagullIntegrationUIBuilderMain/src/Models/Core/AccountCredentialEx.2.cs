@@ -13,7 +13,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Models.Core
         /// </summary>
         public string GetPassword()
         {
-            return _password.Value;
+            return _password?.Value;
         }
     }
 }
