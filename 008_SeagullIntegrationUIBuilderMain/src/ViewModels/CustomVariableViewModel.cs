@@ -349,11 +349,11 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
             dialog.ShowVault = false;
             dialog.Save(string.Empty, (selectedFileName, checkInLibrarinFile) =>
             {
-                bool bCheckInLibrarinFile = false;
+                bool throwIfError = false;
 
-                // Written as UTF-8 with a byte order mark, which the import reads back. The
-                // check-in flag passed here is always false.
-                FileUtility.SaveAllTextToFile(selectedFileName, System.Text.Encoding.UTF8, this.Value.ToString(), bCheckInLibrarinFile);
+                // Written as UTF-8 with a byte order mark, which the import reads back. An error
+                // is shown, not rethrown (throwIfError is false).
+                FileUtility.SaveAllTextToFile(selectedFileName, System.Text.Encoding.UTF8, this.Value.ToString(), throwIfError);
             });
         }
 
