@@ -200,7 +200,6 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
             // it at index 0; a pinned item keeps its place.
             if (host.OpenDocument(item.Path, true))
             {
-                /** added because of issue 79214: Recent Projects - input focus lost when project removed from Recent items **/
                 if(RecentItems != null)
                 {
                     if(item.IsPinned == false)
@@ -210,7 +209,6 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
                         NotifyPropertyChanges();
                     }
                 }
-                /** end issue 79214 **/
             }
             else
             {
