@@ -145,8 +145,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
 
             _fileDialog.Save(string.Empty, (string selectedFileName, bool checkInLibrarinFile) =>
             {
-                bool createBackupFile = false; // this is overwriting a file
-                FileUtility.SaveAllTextToFile(selectedFileName, Encoding.Default, EmbeddedValue, createBackupFile);
+                bool throwIfError = false; // an error is shown, not rethrown
+                FileUtility.SaveAllTextToFile(selectedFileName, Encoding.Default, EmbeddedValue, throwIfError);
             });
         }
 
