@@ -24,8 +24,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
             : base(integrationAction, integrationViewModel)
         {
             SaveFileActionEntity = integrationAction;
-            var canSetAllowBrowse = true;
-            DataTargetSourceViewModel = new DataTargetSourceViewModel(SaveFileActionEntity.Source, _variableListProvider, true, canSetAllowBrowse);
+            var includeBinaryEncoding = true;
+            DataTargetSourceViewModel = new DataTargetSourceViewModel(SaveFileActionEntity.Source, _variableListProvider, true, includeBinaryEncoding);
             // Reading CanAppendToFile here is what first builds the site selector, so
             // SaveFileActionEntity must already be assigned. A stored AppendToFile mode for a
             // target that cannot be appended to becomes CreateNewFileAlways, through the undoable
