@@ -15,8 +15,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
         {
             _xslTransformAction = integrationAction;
             DataTargetSourceViewModel = new ViewModels.Controls.DataTargetSourceViewModel(_xslTransformAction.Source, _variableListProvider, true, false);
-            bool includeBinaryEncoding = true;
-            XSLDataTargetSourceViewModel = new ViewModels.Controls.DataTargetSourceViewModel(_xslTransformAction.XSL, _variableListProvider, includeBinaryEncoding, false);
+            bool showExportButton = true;
+            XSLDataTargetSourceViewModel = new ViewModels.Controls.DataTargetSourceViewModel(_xslTransformAction.XSL, _variableListProvider, showExportButton, false);
         }
 
         /// <summary>
