@@ -192,8 +192,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
                 if (_connectionEncodingList == null)
                 {
                     // Built once on first access and reused for the life of this view model.
-                    bool filterUnicode = false;
-                    _connectionEncodingList = ActionTextEncodingHelper.GetEncodingList(filterUnicode);
+                    bool includingBinary = false;
+                    _connectionEncodingList = ActionTextEncodingHelper.GetEncodingList(includingBinary);
                 }
                 return _connectionEncodingList;
             }
