@@ -56,7 +56,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
             set
             {
                 UndoRedoOperation operation = this.UndoRedoOperation;
-                bool suppressDuplications = true;
+                bool updateCurrentValues = true;
                 operation.SubmitAndExecute(
                     this.RunMethod,
                     value,
@@ -64,7 +64,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                     {
                         this._actionGroup.RunMethod = settingValue;
                         this.NotifyOfPropertyChange(() => this.RunMethod);
-                    }, suppressDuplications);
+                    }, updateCurrentValues);
             }
         }
 
@@ -78,7 +78,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
             set
             {
                 UndoRedoOperation operation = this.UndoRedoOperation;
-                bool suppressDuplications = true;
+                bool updateCurrentValues = true;
                 operation.SubmitAndExecute(
                     this.LoopIterations,
                     value,
@@ -86,7 +86,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                     {
                         this._actionGroup.LoopIterations = settingValue;
                         this.NotifyOfPropertyChange(() => this.LoopIterations);
-                    }, suppressDuplications);
+                    }, updateCurrentValues);
             }
         }
 
