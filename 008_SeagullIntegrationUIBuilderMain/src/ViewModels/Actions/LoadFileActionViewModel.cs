@@ -39,10 +39,10 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
             // its settings come back when waiting is turned on again.
             this._waitForFileAction = this._waitForFileToArrive ? this._loadFileAction.WaitForFileAction : new WaitForFileAction();
 
-            var haveShare = false;
+            var canShowFileSystem = false;
             // This must exist before SetSourceOptionsFileStorageSiteViewModel runs, because that
             // method hands it the file system view model only when it is not null.
-            this.WaitForFileFolderOptionsViewModel = new FileFolderOptionsBaseViewModel(this._waitForFileAction, haveShare);
+            this.WaitForFileFolderOptionsViewModel = new FileFolderOptionsBaseViewModel(this._waitForFileAction, canShowFileSystem);
             this.SetSourceOptionsFileStorageSiteViewModel();
 
             this.DetectedFileSortOrderViewModel = new DetectedFileSortOrderViewModel(
