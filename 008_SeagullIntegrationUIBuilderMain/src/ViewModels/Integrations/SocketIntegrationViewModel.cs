@@ -273,12 +273,12 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
         {
             // An empty value is accepted. FindResource throws if the "IPAddressRegEx" resource is
             // not found.
-            if (string.IsNullOrEmpty((string)e.Value as string))
+            if (string.IsNullOrEmpty((string)e.Value))
                 return;
 
             Regex r = new Regex(Application.Current.FindResource("IPAddressRegEx") as string);
 
-            if (!r.IsMatch((string)e.Value as string))
+            if (!r.IsMatch((string)e.Value))
             {
                 e.IsValid = false;
                 e.ErrorType = DevExpress.XtraEditors.DXErrorProvider.ErrorType.Critical;
