@@ -1030,7 +1030,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
             {
                 // Null unless the active item is undoable and reports itself active; callers must
                 // handle null.
-                if (ActiveItem is IUndoable && ((IActivate)ActiveItem).IsActive)
+                if (ActiveItem is IUndoable && ActiveItem.IsActive)
                 {
                     // This could be caused by a caliburn bug which sometimes says ActiveItem
                     // is active when it is not.  Or perhaps simlple window switching.
