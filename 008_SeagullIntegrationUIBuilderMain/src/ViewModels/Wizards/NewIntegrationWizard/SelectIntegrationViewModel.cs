@@ -174,8 +174,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Wizards.NewIntegrationWi
         {
             // The "as" cast yields null when the type is not an Integration, which leaves the
             // result null.
-            Integration integration = Activator.CreateInstance(integrationInfo.Type) as Integration;
-            return integration;
+            return Activator.CreateInstance(integrationInfo.Type) as Integration;
         }
 
         private Dictionary<Type, Integration> _integrations = new Dictionary<Type, Integration>();
