@@ -210,8 +210,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
             {
                 // Only remote accounts have settings to edit; local disk and the document library
                 // have none.
-                bool canDoOptions = !(AssociatedFileSystem is LocalFileSystem) && !(AssociatedFileSystem is LibrarianFileSystem);
-                return canDoOptions;
+                return !(AssociatedFileSystem is LocalFileSystem) && !(AssociatedFileSystem is LibrarianFileSystem);
             }
         }
 
