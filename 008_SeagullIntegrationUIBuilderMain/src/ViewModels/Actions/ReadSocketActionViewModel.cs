@@ -159,7 +159,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                     _readSocketAction.Protocol = ReadFromInboundConnection ? SocketProtocol.TCPListener : _protocol;
                     // An inbound connection writes 1024 to the action. The user's port stays in
                     // _port for when inbound reading is turned off.
-                    _readSocketAction.Port = ReadFromInboundConnection ? 1024 : _port;
+                    _readSocketAction.Port = ReadFromInboundConnection ? SocketIntegration.DefaultPort : _port;
                     // An empty host address is how the action means the default interface. Inbound
                     // reading also clears it, while _hostIPAddress keeps the entered value.
                     _readSocketAction.HostIPAddress = UseDefaultNetworkInterface || ReadFromInboundConnection ? string.Empty : _hostIPAddress;

@@ -375,7 +375,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                 _sendSocketAction.Encoding = parentSocketIntegration.Encoding;
             }
             else
-                Port = 1024;
+                Port = SocketIntegration.DefaultPort;
         }
 
         /// <summary>
