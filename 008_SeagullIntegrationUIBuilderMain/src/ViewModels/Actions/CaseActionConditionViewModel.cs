@@ -132,8 +132,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
             private set
             {
                 // The setter does not store the value itself. It submits the old and new
-                // conditions to the undo operation, which applies them through ok.
-                UndoRedoOperation.SubmitAndExecute(Condition, value, ok, true);
+                // conditions to the undo operation, which applies them through ApplyCondition.
+                UndoRedoOperation.SubmitAndExecute(Condition, value, ApplyCondition, true);
             }
         }
         #endregion
@@ -176,7 +176,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 
         private void ExtractConditionProperties()
         {
-            // Set while UpdateCondition is writing. Without this, ok would replace the collection
+            // Set while UpdateCondition is writing. Without this, ApplyCondition would replace the collection
             // being edited with fresh operand objects.
             if (_disablePropertiesUpdate) return;
             try
@@ -344,7 +344,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
         /// assignment, so the notification carries the previous and new values in a
         /// culture-invariant form.
         /// </summary>
-        private void ok(CaseActionCondition settingValue)
+        private void ApplyCondition(CaseActionCondition settingValue)
         {
             string oldValue = _caseAction.CaseAction.CaseActionCondition == null
                                   ? null
