@@ -343,13 +343,13 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
 
             // We need to add the current file system to the list if they currently are using a cloud system
             // we don't want to force them into a diffferent option. 
-            FileSystemItem fileSystem1 = new FileSystemItem(AssociatedFileSystem); 
+            FileSystemItem currentFileSystemItem = new FileSystemItem(AssociatedFileSystem); 
 
             // When the target already uses local disk or the library, its own object is listed
             // instead of a new default one, so its settings stay selectable.
             if (AssociatedFileSystem is LocalFileSystem)
             {
-                fileStorageList.Add(fileSystem1);
+                fileStorageList.Add(currentFileSystemItem);
             }
             else
             {
@@ -357,7 +357,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
             }
             if (AssociatedFileSystem is LibrarianFileSystem)
             {
-                fileStorageList.Add(fileSystem1);
+                fileStorageList.Add(currentFileSystemItem);
             }
             else
             {
