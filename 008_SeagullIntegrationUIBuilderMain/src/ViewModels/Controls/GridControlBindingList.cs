@@ -60,9 +60,9 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
         {
             for (int i = startIndex; i < this.Count; i++)
             {
-                if (this.Items[i] is IHasBindingListParentData iHasBindingListParentData1)
+                if (this.Items[i] is IHasBindingListParentData iHasBindingListParentData)
                 {
-                    iHasBindingListParentData1.Index = i;
+                    iHasBindingListParentData.Index = i;
                 }
             }
         }
