@@ -757,11 +757,11 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
             {
                 Seagull.Wpf.BusyCursor.Wait();
                 IntegrationOptionsPageContainer movedItem = SelectedIntegration;
-                int oldIndex2 = Integrations.IndexOf(movedItem);
+                int currentIndex = Integrations.IndexOf(movedItem);
                 // The selected container's current position is looked up again instead of using
                 // oldIndex. The moved integration therefore has to be the selected one whenever
                 // this step runs, including on undo and redo.
-                Integrations.Move(oldIndex2, settingValue);
+                Integrations.Move(currentIndex, settingValue);
                 // The integration is taken out of the file and put back at the same index it now
                 // has in the list.
                 RootIntegrationFile.Remove(movedItem.Integration);
