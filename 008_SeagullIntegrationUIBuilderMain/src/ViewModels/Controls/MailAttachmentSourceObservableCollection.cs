@@ -210,11 +210,11 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls {
             // is recorded.
             if (attachmentSource != null) {
                 // Create new attachmentSource
-                MailAttachmentSource attachmentSource_ = ObservableMailAttachmentSource.CreateMailAttachmentSource(sourceType, attachmentSource, null);
+                MailAttachmentSource mailAttachmentSource = ObservableMailAttachmentSource.CreateMailAttachmentSource(sourceType, attachmentSource, null);
                 // If "report.pdf" already exists, this item becomes "report.pdf(1)".
-                attachmentSource_.Name = GetNextNewName(string.IsNullOrWhiteSpace(attachmentSourceName) ? _defaultName : attachmentSourceName);
+                mailAttachmentSource.Name = GetNextNewName(string.IsNullOrWhiteSpace(attachmentSourceName) ? _defaultName : attachmentSourceName);
 
-                var item = new ObservableMailAttachmentSource(attachmentSource_,
+                var item = new ObservableMailAttachmentSource(mailAttachmentSource,
                     _mailAttachmentSourceList,
                     sourceType,
                     _variableListProvider);
@@ -547,16 +547,16 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls {
         private string DoBrowseFolder(string initPath, bool librarian) {
             string path = FileUtility.ValidatePathExistence(initPath);
 
-            var vaultBrowser_ = IoC.Get<Librarian.FolderBrowser>();
-            vaultBrowser_.ShowVault = librarian;
-            vaultBrowser_.StartingFolder = Repository.Path.HasFilePrefix(path) ? path.Substring("file://".Length) : path;
-            vaultBrowser_.TopMost = true;
+            var vaultBrowser = IoC.Get<Librarian.FolderBrowser>();
+            vaultBrowser.ShowVault = librarian;
+            vaultBrowser.StartingFolder = Repository.Path.HasFilePrefix(path) ? path.Substring("file://".Length) : path;
+            vaultBrowser.TopMost = true;
 
-            if (vaultBrowser_.ShowDialog() != System.Windows.Forms.DialogResult.OK) {
+            if (vaultBrowser.ShowDialog() != System.Windows.Forms.DialogResult.OK) {
                 return null;
             }
 
-            return vaultBrowser_.SelectedPath;
+            return vaultBrowser.SelectedPath;
         }
 
         private void MoveMailAttachmentsSourceItem(int oldIndex, int newIndex) {
