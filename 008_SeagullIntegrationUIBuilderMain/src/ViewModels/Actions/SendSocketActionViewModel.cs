@@ -49,9 +49,9 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
         {
             _sendSocketAction = integrationAction;
 
-            const bool useIntegrationStorageSite = true;
+            const bool includeBinaryEncoding = true;
 
-            DataTargetSourceViewModel = new DataTargetSourceViewModel(_sendSocketAction.Source, _variableListProvider, true, useIntegrationStorageSite);
+            DataTargetSourceViewModel = new DataTargetSourceViewModel(_sendSocketAction.Source, _variableListProvider, true, includeBinaryEncoding);
             DataTargetSourceViewModel.PropertyChanged += OnDataTargetSourcePropertyChanged;
             // Encoding availability depends on both the source type and the file encoding, so both
             // are watched.
