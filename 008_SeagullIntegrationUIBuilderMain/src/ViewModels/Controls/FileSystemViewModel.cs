@@ -210,7 +210,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
             {
                 // Only remote accounts have settings to edit; local disk and the document library
                 // have none.
-                return !(AssociatedFileSystem is LocalFileSystem) && !(AssociatedFileSystem is LibrarianFileSystem);
+                bool canDoOptions = !(AssociatedFileSystem is LocalFileSystem) && !(AssociatedFileSystem is LibrarianFileSystem);
+                return canDoOptions;
             }
         }
 
