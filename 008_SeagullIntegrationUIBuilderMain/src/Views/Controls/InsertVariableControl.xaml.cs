@@ -446,7 +446,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
 			string newText = char.ConvertFromUtf32(character.Character);
 
 			// Some special character are excluded in data convertion if ExcludeCRLFHT value is true, 
-			// while activating the special character we have to manually escape it. #33339
+			// while activating the special character we have to manually escape it.
 			if ((character.Character >= 0 && character.Character <= 31) || character.Character == 127)
 			{
 				newText = Framework.Utility.CharacterAssistantConverter.EscapeControlChars(newText, this.ExcludeCRLFHT ? _skipControlChars : null, autoAdjustPrefix: false);
