@@ -397,8 +397,8 @@ namespace Seagull.IntegrationUI.Builder.Main.Models.Core
         {
             if (_allIntegrations)
             {
-                var documentModel = IoC.Get<DocumentModel>().MainIntegartionFile;
-                return documentModel.Actions.OfType<Integration>();
+                var integrationFile = IoC.Get<DocumentModel>().MainIntegartionFile;
+                return integrationFile.Actions.OfType<Integration>();
             }
             else
             {
