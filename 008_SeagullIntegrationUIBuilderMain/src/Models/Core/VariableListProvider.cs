@@ -372,7 +372,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Models.Core
 
             if (_integration != null)
             {
-                return ((IntegrationAction)_integration).GetVariableType(variableName);
+                return _integration.GetVariableType(variableName);
             }
             return typeof(string);
         }
