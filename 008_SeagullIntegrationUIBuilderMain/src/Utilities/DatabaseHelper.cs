@@ -73,7 +73,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                     ShowInTaskbar = false,
                     UseInternalBootStrapper = false,
                     SetupXML = connectionInfoString,
-                    SettingsService = new SettingsBase(new IntegrationBuilderSettingsProvider()) as IWpfWindowSettingService,
+                    SettingsService = new SettingsBase(new IntegrationBuilderSettingsProvider()),
                     SelectedConnectionType = defaultConnectionType,
                     AlwaysStoreCredentials = true
                 };
