@@ -47,7 +47,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                 // The repository path is mapped to a local file that receives the data before it
                 // is submitted.
                 var fileName = Instance.GetFileSystemPath(librarianFilePath, follow: false, assumeFile: false);
-                RepositoryFile sourceFile = RepositoryFile.FromPath(fileName as string, null);
+                RepositoryFile sourceFile = RepositoryFile.FromPath(fileName, null);
                 sourceFile.WriteAllText(data, encoding);
 
                 bool liveMode = false;
