@@ -17,7 +17,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
 
             foreach (ActionTextEncoding encoding in Enum.GetValues(typeof(ActionTextEncoding)))
             {
-                if ((int)encoding != (int)ActionTextEncoding.Binary &&
+                if (encoding != ActionTextEncoding.Binary &&
                     encoding != ActionTextEncoding.None)
                 {
                     // Add throws if two encodings share the same EncodingName.
