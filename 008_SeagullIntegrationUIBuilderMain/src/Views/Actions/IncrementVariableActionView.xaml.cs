@@ -19,7 +19,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Actions
 		public string SectionLabel
 		{
 			get { return (string)GetValue(SectionLabelProperty); }
-			set { SetValue(SectionLabelProperty, (string)value); }
+			set { SetValue(SectionLabelProperty, value); }
 		}
 
 		public static readonly DependencyProperty SectionLabelProperty =
@@ -29,7 +29,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Actions
 		public string SpinEditLabel
 		{
 			get { return (string)GetValue(SpinEditLabelProperty); }
-			set { SetValue(SpinEditLabelProperty, (string)value); }
+			set { SetValue(SpinEditLabelProperty, value); }
 		}
 
 		/// <summary>
