@@ -226,7 +226,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
                 }
                 SetVariableDataTypeToFilterControlClauseNodePanel(variableComboBox);
 
-                FixOperatorOperandDataType(((FrameworkElement)variableComboBox).DataContext as ClauseNode);
+                FixOperatorOperandDataType(variableComboBox.DataContext as ClauseNode);
             }
 
             UpdateCriteria();
