@@ -395,9 +395,9 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
         {
             if (base.IsKeyboardFocusWithin)
             {
-                VariableComboBox focusedVariable = GetContainerVariableComboBox(e.OriginalSource as FrameworkElement);
-                VariableComboBox on = GetContainerVariableComboBox(Keyboard.FocusedElement as FrameworkElement);
-                if (on != null && on != focusedVariable)
+                VariableComboBox pressedComboBox = GetContainerVariableComboBox(e.OriginalSource as FrameworkElement);
+                VariableComboBox focusedComboBox = GetContainerVariableComboBox(Keyboard.FocusedElement as FrameworkElement);
+                if (focusedComboBox != null && focusedComboBox != pressedComboBox)
                 {
                     Focus();
                 }
