@@ -268,10 +268,10 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
             else if (updatingProperty == ViewContextProperty)
             {
                 // UpdateTarget the view model.
-                BindingExpression viewContextBindingExp = BindingOperations.GetBindingExpression(this, ViewModelProperty);
-                if (viewContextBindingExp != null)
+                BindingExpression viewModelBindingExp = BindingOperations.GetBindingExpression(this, ViewModelProperty);
+                if (viewModelBindingExp != null)
                 {
-                    viewContextBindingExp.UpdateTarget();
+                    viewModelBindingExp.UpdateTarget();
                 }
             }
         }
