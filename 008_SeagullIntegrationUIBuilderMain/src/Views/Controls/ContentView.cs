@@ -127,7 +127,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
             {
                 // Only the type of the located view matters when a child of that type already
                 // exists; that child is reused and the located instance is not added.
-                UIElement newContetView = ViewLocator.LocateForModel(ViewModel, null, ViewContext);
+                UIElement newContentView = ViewLocator.LocateForModel(ViewModel, null, ViewContext);
 
                 bool displayed = false;
                 foreach (var child in _contentDispatcher.Children)
@@ -135,7 +135,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
                     var childView = child as FrameworkElement;
                     if (childView != null)
                     {
-                        if (Equals(childView.GetType(), newContetView.GetType()))
+                        if (Equals(childView.GetType(), newContentView.GetType()))
                         {
                             ShowContent(childView);
                             displayed = true;
@@ -152,15 +152,15 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
                     // An element that already has a visual parent cannot be added to another
                     // panel, so a new instance of the same type is made. Only UserControl types
                     // survive the cast; for any other type nothing is added.
-                    if (VisualTreeHelper.GetParent(newContetView) != null)
+                    if (VisualTreeHelper.GetParent(newContentView) != null)
                     {
-                        newContetView = Activator.CreateInstance(newContetView.GetType()) as UserControl;
+                        newContentView = Activator.CreateInstance(newContentView.GetType()) as UserControl;
                     }
 
-                    if (newContetView != null)
+                    if (newContentView != null)
                     {
-                        _contentDispatcher.Children.Add(newContetView);
-                        ShowContent((newContetView) as UserControl);
+                        _contentDispatcher.Children.Add(newContentView);
+                        ShowContent((newContentView) as UserControl);
                     }
                 }
             }
