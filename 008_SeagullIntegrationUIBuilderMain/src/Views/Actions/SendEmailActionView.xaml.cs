@@ -28,8 +28,8 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Actions
       if (!(sender is GridControl))
         return;
 
-      var gridContorl = sender as GridControl;
-      var collection = gridContorl.ItemsSource as MailAttachmentSourceObservableCollection;
+      var gridControl = sender as GridControl;
+      var collection = gridControl.ItemsSource as MailAttachmentSourceObservableCollection;
       if (collection == null)
         return;
 
