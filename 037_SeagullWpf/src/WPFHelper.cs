@@ -144,20 +144,20 @@ namespace Seagull.Wpf {
         /// collected.
         /// </summary>
         public static List<T> FindVisualChildren<T>(DependencyObject parent) where T : DependencyObject {
-            var chilren = new List<T>();
+            var children = new List<T>();
             for (var i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++) {
                 var child = VisualTreeHelper.GetChild(parent, i);
                 if (child != null && child is T) {
-                    chilren.Add(child as T);
+                    children.Add(child as T);
                 }
                 else {
                     var childOfChild = FindVisualChildren<T>(child);
                     if (childOfChild.Count > 0)
-                        chilren.AddRange(childOfChild);
+                        children.AddRange(childOfChild);
 
                 }
             }
-            return chilren;
+            return children;
         }
 
         public static T FindVisualParent<T>(DependencyObject source) where T : DependencyObject {
