@@ -76,7 +76,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
             // This handler is registered only on SymbolMenuButton, so sender is always one; the
             // menu is rebuilt each time the syntax type changes.
             SymbolMenuButton symbolMenuButton = sender as SymbolMenuButton;
-            symbolMenuButton.InitializPopupMenuContent();
+            symbolMenuButton.InitializePopupMenuContent();
         }
 
         #endregion Properties
@@ -87,7 +87,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
             // The property callback does not fire for the default value of true, so the
             // constructor builds the regex menu explicitly; InitializeComponent must run first so
             // SymbolMenu exists.
-            InitializPopupMenuContent();
+            InitializePopupMenuContent();
         }
 
         #region Private Methods
@@ -95,7 +95,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
         /// <summary>
         /// 初始化菜单显示内容
         /// </summary>
-        private void InitializPopupMenuContent()
+        private void InitializePopupMenuContent()
         {
             // 根据菜单项数据类型，初始化显示的菜单内容
             this.SymbolMenu.ItemLinks.Clear();

@@ -59,20 +59,20 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
         private static void OnIsRegularExpressionTypePropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs args)
         {
             SymbolMenuButton symbolMenuButton = sender as SymbolMenuButton;
-            symbolMenuButton.InitializPopupMenuContent();
+            symbolMenuButton.InitializePopupMenuContent();
         }
 
         public SymbolMenuButton()
         {
             InitializeComponent();
-            InitializPopupMenuContent();
+            InitializePopupMenuContent();
         }
 
         /// <summary>
         /// Rebuilds the menu items. This runs from the constructor, so at that point
         /// Application.Current.MainWindow must already exist to supply the font.
         /// </summary>
-        private void InitializPopupMenuContent()
+        private void InitializePopupMenuContent()
         {
             //Prevent initialization at design mode
             bool isInDesignMode = (bool)System.ComponentModel.DesignerProperties.IsInDesignModeProperty.GetMetadata(typeof(DependencyObject)).DefaultValue;
