@@ -8,18 +8,18 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
 	/// </summary>
 	internal class CheckApplicationInstalledHelper
 	{
-		public bool this[string appcationName]
+		public bool this[string applicationName]
 		{
 			get
 			{
-				if (string.IsNullOrEmpty(appcationName))
+				if (string.IsNullOrEmpty(applicationName))
 				{
 					return false;
 				}
 
 				// Only the text before the first space is checked, so "Name Extra" is looked up as
 				// "Name".
-				return SeagullAppManager.IsInstalled(appcationName.Split(' ')[0]);
+				return SeagullAppManager.IsInstalled(applicationName.Split(' ')[0]);
 			}
 		}
 	}

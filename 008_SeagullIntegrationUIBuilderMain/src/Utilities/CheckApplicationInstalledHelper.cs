@@ -9,15 +9,15 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
         /// Null or empty names give false. Only the text before the first space is checked, so "App
         /// Extra" checks "App".
         /// </summary>
-        public bool this[string appcationName]
+        public bool this[string applicationName]
         {
             get
             {
-                if (string.IsNullOrEmpty(appcationName))
+                if (string.IsNullOrEmpty(applicationName))
                 {
                     return false;
                 }
-                return SeagullAppManager.IsInstalled(appcationName.Split(' ')[0]);
+                return SeagullAppManager.IsInstalled(applicationName.Split(' ')[0]);
             }
         }
     }
