@@ -29,7 +29,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Integrations.ScheduledEventIn
         /// <summary>
         /// The "Last" option is shown only when the selected months differ in length.
         /// </summary>
-        private Visibility _visibilLastDay;
+        private Visibility _lastDayVisibility;
 
         public MonthDaysComboBox()
         {
@@ -104,9 +104,9 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Integrations.ScheduledEventIn
             // A single month length means "Last" is the same as a fixed day, so it is replaced by
             // that day below; for example, with only February in a 28-day year, Last becomes
             // Day28.
-            comboBox._visibilLastDay = determinedMonthDays.Count > 1 ? Visibility.Visible : Visibility.Hidden;
+            comboBox._lastDayVisibility = determinedMonthDays.Count > 1 ? Visibility.Visible : Visibility.Hidden;
 
-            if (comboBox._visibilLastDay == Visibility.Hidden)
+            if (comboBox._lastDayVisibility == Visibility.Hidden)
             {
                 if (md.HasFlag(MonthDays.DayLast))
                 {
@@ -166,7 +166,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Integrations.ScheduledEventIn
                     if (_theLastMonthDay == 31)
                     {
                         if (checkBox.Name == "DayLast32")
-                            checkBox.Visibility = _visibilLastDay;
+                            checkBox.Visibility = _lastDayVisibility;
                         else if(checkBox.Name == "DayLast31")
                             checkBox.Visibility = Visibility.Collapsed;
                         
@@ -174,7 +174,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Integrations.ScheduledEventIn
                     else if (_theLastMonthDay == 30)
                     {
                         if (checkBox.Name == "DayLast31")
-                            checkBox.Visibility = _visibilLastDay;
+                            checkBox.Visibility = _lastDayVisibility;
                         else if (checkBox.Name == "DayLast32")
                             checkBox.Visibility = Visibility.Collapsed; 
                     }
