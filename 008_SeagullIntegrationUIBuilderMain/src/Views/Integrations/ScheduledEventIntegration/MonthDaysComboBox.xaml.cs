@@ -197,8 +197,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Integrations.ScheduledEventIn
             // This relies on the x:Name values in the XAML.
             var match = Regex.Match(checkBox.Name, @"Day(?<dayCount>\d{2})");
             var dayCountInt = (Convert.ToInt32(match.Groups["dayCount"].Value));
-            var monthDay = (MonthDays)(1L << dayCountInt);
-            return monthDay;
+            return (MonthDays)(1L << dayCountInt);
         }
 
 
