@@ -24,8 +24,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Models.Core
                 if (string.IsNullOrWhiteSpace(Path))
                     return string.Empty;
 
-                var fileName = System.IO.Path.GetFileNameWithoutExtension(Path);
-                return fileName;
+                return System.IO.Path.GetFileNameWithoutExtension(Path);
             }
         }
 
