@@ -20,8 +20,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
 
 			bool createdNew;
 
-			var mutex = new Mutex(false, mutexName, out createdNew, securitySettings);
-			return mutex;
+			return new Mutex(false, mutexName, out createdNew, securitySettings);
 		}
 	}
 }
