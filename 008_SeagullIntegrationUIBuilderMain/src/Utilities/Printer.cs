@@ -149,10 +149,10 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
             // pass the path to see if this is a valid UNC root path
             try
             {
-                var isUNCRoot = new Uri(uncPath);
+                var uri = new Uri(uncPath);
                 // "\\server\" gives IsUnc true and AbsolutePath "/"; "\\server\share\" gives
                 // "/share/", so only server-level roots pass.
-                if (isUNCRoot.IsUnc && isUNCRoot.AbsolutePath == "/" )
+                if (uri.IsUnc && uri.AbsolutePath == "/" )
                     return true;
             }
             catch
