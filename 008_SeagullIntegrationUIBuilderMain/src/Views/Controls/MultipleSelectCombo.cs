@@ -39,20 +39,20 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
       void OnCustomDisplayText(Object sender, CustomDisplayTextEventArgs e)
       {
          var editor = sender as ComboBoxEdit;
-         var dataContext = ((ComboBoxEdit)sender).EditValue;
+         var selectedValues = ((ComboBoxEdit)sender).EditValue;
          var itemsSource = editor.ItemsSource;
-         if(((ComboBoxEdit)sender).DataContext == null || dataContext == null || itemsSource == null)
+         if(((ComboBoxEdit)sender).DataContext == null || selectedValues == null || itemsSource == null)
          {
             return;
          }
          // The actual value of ShowCustomItems is true... if it is false, no need to remove 1 item which is used for custom item
          var showCustomItemIndex = (editor.ShowCustomItems == null || editor.ShowCustomItems == true) ? 1 : 0;
-         var dataContextCount = GetItemCounts(dataContext);
+         var selectedValuesCount = GetItemCounts(selectedValues);
          var itemsSourceCount = GetItemCounts(itemsSource) - showCustomItemIndex;
          // More selected values than real items means the select-all entry is selected too.
          // Example: 3 items plus the custom entry gives 4 in the source and 3 real, and 4 selected
          // is more than 3. ItemsSource must then be an IDictionary.
-         if(dataContextCount > itemsSourceCount)
+         if(selectedValuesCount > itemsSourceCount)
          {
             var i = ((IDictionary)itemsSource).Values.GetEnumerator();
             i.MoveNext();
