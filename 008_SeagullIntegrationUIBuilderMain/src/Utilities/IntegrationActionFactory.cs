@@ -122,7 +122,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
             // Placeholder variable used as the default Source, Message, Body, Script or BatchXml
             // for most text-handling actions below. Editing this string changes the default input
             // of every one of them at once.
-            const string internalDefaultInputVariable1 = "%__internal_RuntimeOnly_UseDefaultInputVariable_{A17CB4B3-E71D-44D4-B1AD-CE1DD0E9CEC1}__%";
+            const string internalDefaultInputVariable = "%__internal_RuntimeOnly_UseDefaultInputVariable_{A17CB4B3-E71D-44D4-B1AD-CE1DD0E9CEC1}__%";
 
             if (addToMruActionList)
             {
@@ -170,7 +170,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                     return new IntegrationCommandScriptAction
                                {
                                    Name = Resources.NewActionWizard_IntegrationScriptAction_Name,
-                                   Script = DataTarget.CreateDataTarget(internalDefaultInputVariable1)
+                                   Script = DataTarget.CreateDataTarget(internalDefaultInputVariable)
                                };
 
                 // This and the next seven cases build the same StringTransformAction and differ
@@ -179,7 +179,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                     return new StringTransformAction
                                {
                                    Name = Resources.NewActionWizard_SearchAndReplaceAction_Name,
-                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable1),
+                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable),
                                    Type = StringTransformType.Replace
                                };
 
@@ -187,7 +187,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                     return new StringTransformAction
                                {
                                    Name = Resources.NewActionWizard_SearchAndInsertBeforeAction_Name,
-                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable1),
+                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable),
                                    Type = StringTransformType.InsertBefore
                                };
 
@@ -195,7 +195,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                     return new StringTransformAction
                                {
                                    Name = Resources.NewActionWizard_SearchAndInsertAfterAction_Name,
-                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable1),
+                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable),
                                    Type = StringTransformType.InsertAfter
                                };
 
@@ -203,7 +203,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                     return new StringTransformAction
                                {
                                    Name = Resources.NewActionWizard_SearchAndDeleteAction_Name,
-                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable1),
+                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable),
                                    Type = StringTransformType.Delete
                                };
 
@@ -211,7 +211,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                     return new StringTransformAction
                                {
                                    Name = Resources.NewActionWizard_SearchAndDeleteEverythingBeforeAction_Name,
-                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable1),
+                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable),
                                    Type = StringTransformType.DeleteBefore
                                };
 
@@ -219,7 +219,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                     return new StringTransformAction
                                {
                                    Name = Resources.NewActionWizard_SearchAndDeleteEverythingAfterAction_Name,
-                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable1),
+                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable),
                                    Type = StringTransformType.DeleteAfter
                                };
 
@@ -227,7 +227,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                     return new StringTransformAction
                                {
                                    Name = Resources.NewActionWizard_InsertBeforeStartOfSourceTextAction_Name,
-                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable1),
+                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable),
                                    Type = StringTransformType.InsertPrefix
                                };
 
@@ -235,7 +235,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                     return new StringTransformAction
                                {
                                    Name = Resources.NewActionWizard_InsertAfterEndOfSourceTextAction_Name,
-                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable1),
+                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable),
                                    Type = StringTransformType.InsertSuffix
                                };
 
@@ -246,7 +246,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                                {
                                    Name = Resources.NewActionWizard_XSLStyleSheetAction_Name,
                                    TransformType = XslTransformType.Generic,
-                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable1),
+                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable),
                                };
 
                 // This transform reads from the Response variable, obtained through
@@ -264,7 +264,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                                {
                                    Name = Resources.NewActionWizard_IBMWebSphereSensorEventsToBTXMLAction_Name,
                                    TransformType = XslTransformType.SensorEventsToBarTender,
-                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable1)
+                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable)
                                };
 
                 case ActionTypeId.IBMWebSphereSensorEventsToBTXMLWithPrintStatus:
@@ -272,7 +272,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                                {
                                    Name = Resources.NewActionWizard_IBMWebSphereSensorEventsToBTXMLWithPrintStatusAction_Name,
                                    TransformType = XslTransformType.SensorEventsToBarTenderWithPrintStatus,
-                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable1)
+                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable)
                                };
 
                 case ActionTypeId.OracleWMSAndMSCAPrintReponseToBTXML:
@@ -280,7 +280,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                                {
                                    Name = Resources.NewActionWizard_OracleWMSAndMSCAPrintRequestToBTXMLAction_Name,
                                    TransformType = XslTransformType.GenericSensorEventsToBarTender,
-                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable1)
+                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable)
                                };
 
                 case ActionTypeId.SAPAIIToBTXML:
@@ -288,7 +288,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                                {
                                    Name = Resources.NewActionWizard_SAPAIIToBTXML_Name,
                                    TransformType = XslTransformType.SapAiiToBarTender,
-                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable1)
+                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable)
                                };
 
                 // The read actions, like most file and variable actions below, get only a Name;
@@ -322,7 +322,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                     return new SaveFileAction
                                {
                                    Name = Resources.NewActionWizard_SaveFileAction_Name,
-                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable1)
+                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable)
                                };
 
                 // Serial port writes and WriteMessage preset the Message property rather than
@@ -331,21 +331,21 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                     return new WriteSerialPortAction
                                {
                                    Name = Resources.NewActionWizard_WriteSerialPortAction_Name,
-                                   Message = DataTarget.CreateDataTarget(internalDefaultInputVariable1)
+                                   Message = DataTarget.CreateDataTarget(internalDefaultInputVariable)
                                };
 
                 case ActionTypeId.SendSocketData:
                     return new SendSocketAction
                                {
                                    Name = Resources.NewActionWizard_SendSocketDataAction_Name,
-                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable1)
+                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable)
                                };
 
                 case ActionTypeId.SendWebRequest:
                     return new SendWebRequestAction
                                {
                                    Name = Resources.NewActionWizard_SendWebRequestAction_Name,
-                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable1)
+                                   Source = DataTarget.CreateDataTarget(internalDefaultInputVariable)
                                };
 
                 // Email and message queue actions prefill Body, not Source, with the default input
@@ -354,21 +354,21 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                     return new SendEmailAction
                                {
                                    Name = Resources.NewActionWizard_SendEmailAction_Name,
-                                   Body = DataTarget.CreateDataTarget(internalDefaultInputVariable1)
+                                   Body = DataTarget.CreateDataTarget(internalDefaultInputVariable)
                                };
 
                 case ActionTypeId.SendMessageQueue:
                     return new SendMessageQueueAction
                                {
                                    Name = Resources.NewActionWizard_SendMessageQueueAction_Name,
-                                   Body = DataTarget.CreateDataTarget(internalDefaultInputVariable1)
+                                   Body = DataTarget.CreateDataTarget(internalDefaultInputVariable)
                                };
 
                 case ActionTypeId.WriteMessage:
                     return new MessageAction
                                {
                                    Name = Resources.NewActionWizard_WriteMessageAction_Name,
-                                   Message = DataTarget.CreateDataTarget(internalDefaultInputVariable1)
+                                   Message = DataTarget.CreateDataTarget(internalDefaultInputVariable)
                                };
 
                 case ActionTypeId.SetVariables:
@@ -485,7 +485,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                     return new BarTenderBatchAction
                                {
                                    Name = Resources.NewActionWizard_BTXMLAction_Name,
-                                   BatchXml = DataTarget.CreateDataTarget(internalDefaultInputVariable1)
+                                   BatchXml = DataTarget.CreateDataTarget(internalDefaultInputVariable)
                                };
 
                 // ActionGroup gets a Name, unlike the loop and select groups that follow.
