@@ -91,7 +91,7 @@ namespace Seagull.Wpf.Mvvm
                     // type throws.
                     foreach (var childBinding in multibinding.Bindings)
                     {
-                        newMultibinding.Bindings.Add((childBinding.Clone() as BindingBase));
+                        newMultibinding.Bindings.Add(childBinding.Clone());
                     }
 
                     return newMultibinding;
@@ -114,7 +114,7 @@ namespace Seagull.Wpf.Mvvm
                         // with the first child highest.
                         foreach (var childBinding in priorityBinding.Bindings)
                         {
-                            newPriorityBinding.Bindings.Add((childBinding.Clone() as BindingBase));
+                            newPriorityBinding.Bindings.Add(childBinding.Clone());
                         }
 
                         return newPriorityBinding;
