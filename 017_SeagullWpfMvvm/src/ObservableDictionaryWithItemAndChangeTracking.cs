@@ -246,12 +246,12 @@ namespace Seagull.Wpf.Mvvm
             {
                 lock (_lock)
                 {
-                    TValue newItem;
+                    TValue oldItem;
                     var exists = TryGetValue(key,
-                                    out newItem);
+                                    out oldItem);
                     if (exists)
                     {
-                        _collection.Remove(newItem);
+                        _collection.Remove(oldItem);
                     }
 
                     _dictionary[key] = value;
