@@ -101,7 +101,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Behaviors
             string shrinkingChildName = GetShrinkWidthByChild(panel);
 
             // Calculates the total width of all other visible children
-            double totalWidthBefore = 0;
+            double otherChildrenWidth = 0;
             FrameworkElement shrinkingChild = null;
             bool hasVisibleElementsAfter = false;
             foreach (var obj in panel.Children)
@@ -125,7 +125,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Behaviors
                 double width = double.IsNaN(child.Width) ? 0 : child.Width;
                 // Take at least actual width into account.
                 width = Math.Max(width, child.ActualWidth);
-                totalWidthBefore += width + child.Margin.Left + child.Margin.Right;
+                otherChildrenWidth += width + child.Margin.Left + child.Margin.Right;
                 // NOTE: the Shrinking child's Margin will be shrunk accordingly
             }
             if (shrinkingChild != null)
@@ -136,7 +136,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Behaviors
                     // Example: panel 300, siblings 80 and 50 wide with margins of 5 on each side,
                     // shrinking child margins 2 and 2, gives 300 - 150 - 4 = 146. The floor of 1
                     // keeps the width positive when siblings overflow.
-                    shrinkingChild.MaxWidth = Math.Max(1, panelWidth - totalWidthBefore - margins);
+                    shrinkingChild.MaxWidth = Math.Max(1, panelWidth - otherChildrenWidth - margins);
                     // Width is pinned to the limit too, so the child fills exactly the space left
                     // rather than sizing to its content.
                     shrinkingChild.Width = shrinkingChild.MaxWidth;
