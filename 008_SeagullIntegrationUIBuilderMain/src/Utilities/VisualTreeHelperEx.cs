@@ -48,10 +48,10 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities {
             for (int i = 0; i < childrenCount; i++) {
                 DependencyObject child = VisualTreeHelper.GetChild(parent, i);
                 // If the child is of the correct type and matches the specified predicate, it is found.
-                T childType = child as T;
+                T typedChild = child as T;
                 // A child of type T that fails the predicate is not returned, but its own subtree
                 // is still searched below.
-                if (childType != null && (predicate == null || predicate(childType))) {
+                if (typedChild != null && (predicate == null || predicate(typedChild))) {
                     foundChild = (T)child;
                     break;
                 }
@@ -98,9 +98,9 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities {
             DependencyObject parent = GetVisualParent(child);
             // Find the parent that matches the specified type and predicate.
             while (parent != null) {
-                if (parent is T parentType) {
-                    if (predicate == null || predicate(parentType)) {
-                        return parentType;
+                if (parent is T typedParent) {
+                    if (predicate == null || predicate(typedParent)) {
+                        return typedParent;
                     }
                 }
                 // GetVisualParent returns only a Visual, a Visual3D or null, so this call never
