@@ -64,8 +64,8 @@ namespace Seagull.Wpf {
             for (var i = 0; i < childrenCount; i++) {
                 var child = VisualTreeHelper.GetChild(parent, i);
 
-                var childType = child as T;
-                if (childType == null) {
+                var typedChild = child as T;
+                if (typedChild == null) {
                     // Only non-T children are searched. A T whose name does not match is skipped
                     // together with its whole subtree.
                     foundChild = FindChildByName<T>(child, childName);
