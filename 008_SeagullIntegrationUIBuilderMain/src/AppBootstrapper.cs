@@ -237,12 +237,12 @@ namespace Seagull.IntegrationUI.Builder.Main
             if (dictionary.ContainsKey(CommandLine_IntegrationFile))
             {
                 ShellViewModel shellViewModel = IoC.Get<ShellViewModel>();
-                string[] mergePaths = dictionary[CommandLine_IntegrationFile];
+                string[] integrationFiles = dictionary[CommandLine_IntegrationFile];
                 // Only the first value of the IntegrationFile switch is opened; the rest are
                 // ignored.
-                if (mergePaths.Length >= 1)
+                if (integrationFiles.Length >= 1)
                 {
-                    shellViewModel.CommandLineOpenFile = mergePaths[0];                                      
+                    shellViewModel.CommandLineOpenFile = integrationFiles[0];                                      
                 }
             }
             else
