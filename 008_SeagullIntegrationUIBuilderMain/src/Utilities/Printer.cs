@@ -24,7 +24,6 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
 
         /// <summary>
         /// This method will return a collection of Installed Printers in the system
-        /// Case 80046
         /// </summary>
         /// <returns></returns>
         public static List<string> GetPrinters()
@@ -72,8 +71,6 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
         /// <summary>
         /// Get the Paper trays from the selected printer
         /// Idicate cancel using cancel token for pre-emptive cancel
-        /// 
-        /// Case 80046 - detect thrown exception returned from PaperSources call and eat it in this method
         /// </summary>
         /// <param name="printer">the printer</param>
         /// <param name="paperTrays">OUT param for the paper bin collection</param>
