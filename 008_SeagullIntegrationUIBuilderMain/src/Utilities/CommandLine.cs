@@ -45,10 +45,10 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
             var argLine = String.Join(optionPrefix, tokens);
             var uniqueSentinel = Guid.NewGuid().ToString();
 
-            var fixedLibMarkerFromConfiguration = Regex.Replace(argLine, @"lib://", uniqueSentinel, RegexOptions.IgnoreCase);
+            var protectedArgLine = Regex.Replace(argLine, @"lib://", uniqueSentinel, RegexOptions.IgnoreCase);
 
             // split the command line, ignoring empty entries.
-            var args = fixedLibMarkerFromConfiguration.Split(new[] { optionPrefix }, StringSplitOptions.RemoveEmptyEntries);
+            var args = protectedArgLine.Split(new[] { optionPrefix }, StringSplitOptions.RemoveEmptyEntries);
 
             // A prefix inside a value also splits it.
             foreach (var arg in args)
