@@ -9,7 +9,7 @@ using Seagull.Framework.Extensions;
 using Seagull.Framework.Logging;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Messages;
-using IntegrationUnderTest = Seagull.IntegrationUI.Builder.Main.Models.Core.DocumentModel;
+using Seagull.IntegrationUI.Builder.Main.Models.Core;
 
 namespace Seagull.IntegrationUI.Builder.Main
 {
@@ -51,7 +51,7 @@ namespace Seagull.IntegrationUI.Builder.Main
                         FindServiceInstances();
                     }
 
-                    IntegrationUnderTest documentModel = IoC.Get<IntegrationUnderTest>();
+                    DocumentModel documentModel = IoC.Get<DocumentModel>();
 
                     return _instanceName_Production_Test;
                 }
@@ -72,7 +72,7 @@ namespace Seagull.IntegrationUI.Builder.Main
                         FindServiceInstances();
                     }
 
-                    IntegrationUnderTest documentModel = IoC.Get<IntegrationUnderTest>();
+                    DocumentModel documentModel = IoC.Get<DocumentModel>();
 
                     return _instanceName_Production;
                 }
@@ -244,7 +244,7 @@ namespace Seagull.IntegrationUI.Builder.Main
             {
                 // Removes the file by the main file's GUID on the test instance. Failures are
                 // logged, not thrown.
-                var documentModel = IoC.Get<IntegrationUnderTest>();
+                var documentModel = IoC.Get<DocumentModel>();
 
                 var integrationService = new IntegrationServices.IntegrationService(Environment.MachineName, TestServiceInstanceName);
                 integrationService.RemoveIntegrationFile(documentModel.MainIntegartionFile.GUID);
