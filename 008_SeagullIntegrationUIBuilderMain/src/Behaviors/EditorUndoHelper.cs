@@ -68,22 +68,22 @@ namespace Seagull.IntegrationUI.Builder.Main.Behaviors
         {
             // Commands are redirected to the element returned by LayoutHelper.FindRoot; if none is
             // found the command continues as usual.
-            var focusedElement = (IInputElement)LayoutHelper.FindRoot(sender as FrameworkElement, false);
+            var rootElement = (IInputElement)LayoutHelper.FindRoot(sender as FrameworkElement, false);
 
-            if (focusedElement != null)
+            if (rootElement != null)
             {
                 if (e.Command == ApplicationCommands.Undo)
                 {
                     // Marking the event handled stops the editor's own CanExecute; commands other
                     // than undo and redo pass through untouched.
-                    e.CanExecute = ApplicationCommands.Undo.CanExecute(null, focusedElement);
+                    e.CanExecute = ApplicationCommands.Undo.CanExecute(null, rootElement);
                     e.Handled = true;
                     return;
                 }
 
                 if (e.Command == ApplicationCommands.Redo)
                 {
-                    e.CanExecute = ApplicationCommands.Redo.CanExecute(null, focusedElement);
+                    e.CanExecute = ApplicationCommands.Redo.CanExecute(null, rootElement);
                     e.Handled = true;
                 }
             }
@@ -91,22 +91,22 @@ namespace Seagull.IntegrationUI.Builder.Main.Behaviors
 
         private static void PreviewExecuteCommand(object sender, ExecutedRoutedEventArgs e)
         {
-            var focusedElement = (IInputElement)LayoutHelper.FindRoot(sender as FrameworkElement, false);
+            var rootElement = (IInputElement)LayoutHelper.FindRoot(sender as FrameworkElement, false);
 
             // With no target given, a routed command checks CanExecute against the keyboard focus.
-            if (focusedElement != null && e.Command.CanExecute(e.Parameter))
+            if (rootElement != null && e.Command.CanExecute(e.Parameter))
             {
                 if (e.Command == ApplicationCommands.Undo)
                 {
                     // Handled keeps the editor from also running its own undo.
-                    ApplicationCommands.Undo.Execute(null, focusedElement);
+                    ApplicationCommands.Undo.Execute(null, rootElement);
                     e.Handled = true;
                     return;
                 }
 
                 if (e.Command == ApplicationCommands.Redo)
                 {
-                    ApplicationCommands.Redo.Execute(null, focusedElement);
+                    ApplicationCommands.Redo.Execute(null, rootElement);
                     e.Handled = true;
                 }
             }
