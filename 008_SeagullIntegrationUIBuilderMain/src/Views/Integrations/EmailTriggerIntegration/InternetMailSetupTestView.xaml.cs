@@ -23,19 +23,19 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Integrations.EmailTriggerInte
         /// </summary>
         private void grid_ItemsSourceChanged(object sender, ItemsSourceChangedEventArgs e) {
             if (e.OldItemsSource != null) {
-                INotifyCollectionChanged arrayOldBeforeChange = e.OldItemsSource as INotifyCollectionChanged;
-                if (arrayOldBeforeChange != null) {
+                INotifyCollectionChanged oldItemsSource = e.OldItemsSource as INotifyCollectionChanged;
+                if (oldItemsSource != null) {
                     // Detach from the replaced list so its later changes stop refitting this grid
                     // and it holds no handler pointing at this window.
-                    arrayOldBeforeChange.CollectionChanged -= new NotifyCollectionChangedEventHandler(grid_ItemsSourceCollectionChanged);
+                    oldItemsSource.CollectionChanged -= new NotifyCollectionChangedEventHandler(grid_ItemsSourceCollectionChanged);
                 }
             }
             // Assigning a source does not refit by itself. Only later changes to the list do, and
             // sources without INotifyCollectionChanged, such as arrays, never do.
             if (e.NewItemsSource != null) {
-                INotifyCollectionChanged arrayNew = e.NewItemsSource as INotifyCollectionChanged;
-                if (arrayNew != null) {
-                    arrayNew.CollectionChanged += new NotifyCollectionChangedEventHandler(grid_ItemsSourceCollectionChanged);
+                INotifyCollectionChanged newItemsSource = e.NewItemsSource as INotifyCollectionChanged;
+                if (newItemsSource != null) {
+                    newItemsSource.CollectionChanged += new NotifyCollectionChangedEventHandler(grid_ItemsSourceCollectionChanged);
                 }
             }
         }
