@@ -186,11 +186,11 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
                 }
 
                 // Update binding source is necessary
-                var bindingSource = textEdit.GetBindingExpression(TextEdit.TextProperty);
+                var bindingExpression = textEdit.GetBindingExpression(TextEdit.TextProperty);
                 // Pushes the new text to the bound property now, rather than waiting for the
                 // editor's own update trigger. Unbound editors are skipped.
-                if (bindingSource != null)
-                    bindingSource.UpdateSource();
+                if (bindingExpression != null)
+                    bindingExpression.UpdateSource();
             }
         }
 
