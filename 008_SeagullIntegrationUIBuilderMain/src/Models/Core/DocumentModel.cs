@@ -497,7 +497,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Models.Core
         {
             foreach (var action in actionGroup)
             {
-                var actionInfo = availableActionTypes.Find(actionInfo2 => actionInfo2.Type == action.GetType());
+                var actionInfo = availableActionTypes.Find(info => info.Type == action.GetType());
 
                 AddMostRecentlyUsedAction(actionInfo, addToFirst: false);
 
