@@ -80,19 +80,19 @@ namespace Seagull.IntegrationUI.Builder.Main.Models.Core
         /// </summary>
         public static HashSet<string> CollectOperandPropertyVariables(CriteriaOperator criteriaOperator)
         {
-            HashSet<string> variableName = new HashSet<string>();
+            HashSet<string> variableNames = new HashSet<string>();
             DevExpressCriteriaWalker walker = new DevExpressCriteriaWalker();
             walker.OnVisit = (cw, co, args) =>
             {
                 OperandProperty operand = co as OperandProperty;
                 if (!ReferenceEquals(operand, null) && !string.IsNullOrWhiteSpace(operand.PropertyName))
                 {
-                    variableName.Add(operand.PropertyName.RemoveEnclosingChars('%'));
+                    variableNames.Add(operand.PropertyName.RemoveEnclosingChars('%'));
                 }
                 return false;
             };
             walker.Walk(criteriaOperator);
-            return variableName;
+            return variableNames;
         }
     }
 }
