@@ -88,8 +88,8 @@ namespace Seagull.IntegrationUI.Builder.Main.Models.Core
       {
          // Paths match exactly and case-sensitively, so "C:\a.btw" and "c:\A.btw" are separate
          // entries. An existing entry is left in place and not moved to the front.
-         var currentItem = this.Where(item => item.Path == filePath).ToList();
-         if (currentItem != null && currentItem.Count >= 1)
+         var currentItems = this.Where(item => item.Path == filePath).ToList();
+         if (currentItems != null && currentItems.Count >= 1)
          {
             return;
          }
