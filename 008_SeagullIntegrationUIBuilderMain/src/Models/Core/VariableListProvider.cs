@@ -372,7 +372,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Models.Core
 
             if (_integration != null)
             {
-                return ((IntegrationAction)_integration).GetVariableType(variableName);
+                return _integration.GetVariableType(variableName);
             }
             return typeof(string);
         }
@@ -397,8 +397,8 @@ namespace Seagull.IntegrationUI.Builder.Main.Models.Core
         {
             if (_allIntegrations)
             {
-                var documentModel = IoC.Get<DocumentModel>().MainIntegartionFile;
-                return documentModel.Actions.OfType<Integration>();
+                var integrationFile = IoC.Get<DocumentModel>().MainIntegartionFile;
+                return integrationFile.Actions.OfType<Integration>();
             }
             else
             {

@@ -59,20 +59,20 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
         private static void OnIsRegularExpressionTypePropertyChanged(DependencyObject sender, DependencyPropertyChangedEventArgs args)
         {
             SymbolMenuButton symbolMenuButton = sender as SymbolMenuButton;
-            symbolMenuButton.InitializPopupMenuContent();
+            symbolMenuButton.InitializePopupMenuContent();
         }
 
         public SymbolMenuButton()
         {
             InitializeComponent();
-            InitializPopupMenuContent();
+            InitializePopupMenuContent();
         }
 
         /// <summary>
         /// Rebuilds the menu items. This runs from the constructor, so at that point
         /// Application.Current.MainWindow must already exist to supply the font.
         /// </summary>
-        private void InitializPopupMenuContent()
+        private void InitializePopupMenuContent()
         {
             //Prevent initialization at design mode
             bool isInDesignMode = (bool)System.ComponentModel.DesignerProperties.IsInDesignModeProperty.GetMetadata(typeof(DependencyObject)).DefaultValue;
@@ -186,11 +186,11 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
                 }
 
                 // Update binding source is necessary
-                var bindingSource = textEdit.GetBindingExpression(TextEdit.TextProperty);
+                var bindingExpression = textEdit.GetBindingExpression(TextEdit.TextProperty);
                 // Pushes the new text to the bound property now, rather than waiting for the
                 // editor's own update trigger. Unbound editors are skipped.
-                if (bindingSource != null)
-                    bindingSource.UpdateSource();
+                if (bindingExpression != null)
+                    bindingExpression.UpdateSource();
             }
         }
 
