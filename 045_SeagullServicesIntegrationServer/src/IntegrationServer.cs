@@ -989,9 +989,9 @@ namespace Seagull.Services.Integration.Server
                             // Note!!! If the integration file already exists, replace the integration action with the new one (if it exists) 
                             // within the integration file. If a new integration event needs to be returned to the wider system as a parameter event,
                             // it will automatically restart that integration.
-                            bool result2 = currentIntegrationFile.Replace(newIntegration);
+                            bool replaced = currentIntegrationFile.Replace(newIntegration);
 
-                            if (result2 && isTestInstance == false)
+                            if (replaced && isTestInstance == false)
                             {
                                 if (newIntegration.StartupType == IntegrationStartupType.Automatic)
                                 {
