@@ -37,7 +37,7 @@ namespace Seagull.Services.Integration.Server
 
         public ExecuteActionResponse ExecuteAction(ExecuteActionRequest request)
         {
-            // Declared outside the outer try so the outer catch can report it. It stays NoWait
+            // Declared outside the outer try so the outer catch can report it. It stays None
             // unless a wait was requested and reached.
             WaitStatus waitStatus = WaitStatus.None;
             string refusal = null;
@@ -64,8 +64,8 @@ namespace Seagull.Services.Integration.Server
                     refusal = ex.FlattenMessage();
                     _log.Error(IntegrationAutomationResources.Msg_ActionFailedValidation, actionRequest.Name, refusal);
 
-                    // A validation failure becomes a Failed wait status only for callers that
-                    // wait; otherwise NoWait is kept.
+                    // A validation failure becomes a Faulted wait status only for callers that
+                    // wait; otherwise None is kept.
                     if (actionRequest.WaitForResponse)
                     {
                         waitStatus = WaitStatus.Faulted;

@@ -171,7 +171,7 @@ namespace Seagull.Services.Integration.Server
                 CreateDocumentPerformanceCounters(integrationFile);
 
                 // Files read from storage are not written back. isTestInstance defaults to false,
-                // so Startup integrations run.
+                // so Automatic integrations run.
                 LoadAndStartIntegrationFile(integrationFile, false);
 
                 // Write a log entry to the unified log which shows an integration file has been loaded
@@ -232,8 +232,8 @@ namespace Seagull.Services.Integration.Server
             // both.
             outDeployMethod = LoadAndStartIntegrationFile(integrationFile, isTestInstance == false, isTestInstance);
 
-            // For New and Replace, the deployed object itself is now the list entry. After a
-            // Merge, the list entry holds the merged state and is returned instead.
+            // For New and Replace, the deployed object itself is now the list entry. After an
+            // Update, the list entry holds the merged state and is returned instead.
             if (outDeployMethod == DeployMethod.New || outDeployMethod == DeployMethod.Replace)
             {
                 _log.Info(IntegrationResources.Msg_IntegrationFile_Loaded, GetNameOfIntegration(integrationFile));
@@ -967,7 +967,7 @@ namespace Seagull.Services.Integration.Server
                                 // Go through the new integration file and see if any Integration actions need to be started straight away
                                 foreach (Integrations.Integration integration in newIntegrationFile.Actions)
                                 {
-                                    // Only integrations with StartupType Startup run at load.
+                                    // Only integrations with StartupType Automatic run at load.
                                     // Others wait for an explicit StartIntegration call. Test
                                     // instances run none of them.
                                     if (integration != null && integration.StartupType == IntegrationStartupType.Automatic)
