@@ -56,9 +56,8 @@ namespace Seagull.Services.Integration.Server.Data
                 var instanceName = FindInstanceName();
 
                 string dataFileName = string.Format(_dbFileTemplate, instanceName);
-                string path = Path.Combine(databaseFolder, dataFileName);
 
-                return path;
+                return Path.Combine(databaseFolder, dataFileName);
             }
         }
 
