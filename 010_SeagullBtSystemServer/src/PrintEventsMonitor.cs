@@ -822,8 +822,8 @@ namespace Seagull.BtSystem.Server
             string machineName;
             if ( printer.Key.StartsWith( @"\\" ) )
             {
-              string job = printer.Key.Substring( 2 );
-              machineName = job.Substring( 0, job.IndexOf( '\\' ) );
+              string serverAndPrinter = printer.Key.Substring( 2 );
+              machineName = serverAndPrinter.Substring( 0, serverAndPrinter.IndexOf( '\\' ) );
             }
             else
               machineName = Utils.LocalMachineName;
