@@ -503,7 +503,7 @@ namespace Seagull.BtSystem.Server
 
       if ( m_enabled )
       {
-        if ( m_eventMonitor == (EventMonitor)null )
+        if ( m_eventMonitor == null )
         {
           m_eventMonitor = new Maestro.Interface.EventMonitor();
           m_eventMonitor.ErrorHandler = new Maestro.Interface.ErrorHandler( EventMonitorErrorHandler );
