@@ -160,7 +160,6 @@ namespace Seagull.Performance.SystemCounters
 			PerformanceCounterWriter performanceCounter = null;
 
 			PerformanceCounter counter;
-			PerformanceCounter baseCounter;
 
 			// Each case compares the installed counter type with the type the definition asks for.
 			// A category installed with other types therefore fails here instead of taking wrongly
@@ -189,12 +188,12 @@ namespace Seagull.Performance.SystemCounters
 						Boolean readOnly = false;
 						// The counter itself is opened here, not a " base" companion, since
 						// RateOfCountsPerSecond32 has none.
-						baseCounter = CreatePerformanceCounter(category, counterDefinition.CounterName, instance, isBaseCounter, readOnly);
+						counter = CreatePerformanceCounter(category, counterDefinition.CounterName, instance, isBaseCounter, readOnly);
 
-						if (baseCounter.CounterType != System.Diagnostics.PerformanceCounterType.RateOfCountsPerSecond32)
+						if (counter.CounterType != System.Diagnostics.PerformanceCounterType.RateOfCountsPerSecond32)
 							throw new PerformanceException(String.Format("Counter type does not match requested type of {0}.", counterDefinition.Type.ToString()));
 
-						performanceCounter = new PerformanceCounterWriter(baseCounter, counterDefinition);
+						performanceCounter = new PerformanceCounterWriter(counter, counterDefinition);
 
 						break;
 					}
