@@ -35,18 +35,18 @@ namespace Seagull.Performance.CounterDataSets
 		{
 			Name = name;
 
-			DataColumn c1 = _dataRecords.Columns.Add("Occurrence", typeof(ulong));
-			c1.AllowDBNull = false;
+			DataColumn occurrenceColumn = _dataRecords.Columns.Add("Occurrence", typeof(ulong));
+			occurrenceColumn.AllowDBNull = false;
 
-			DataColumn c2 = _dataRecords.Columns.Add("Value", typeof(long));
-			c2.AllowDBNull = false;
+			DataColumn valueColumn = _dataRecords.Columns.Add("Value", typeof(long));
+			valueColumn.AllowDBNull = false;
 
-			DataColumn c3 = _dataRecords.Columns.Add("DateAdded", typeof(DateTime));
-			c3.AllowDBNull = false;
+			DataColumn dateAddedColumn = _dataRecords.Columns.Add("DateAdded", typeof(DateTime));
+			dateAddedColumn.AllowDBNull = false;
 
 			// Occurrence is the primary key, so adding a duplicate occurrence throws
 			// ConstraintException.
-			_dataRecords.PrimaryKey = new DataColumn[] { c1 };
+			_dataRecords.PrimaryKey = new DataColumn[] { occurrenceColumn };
 		}
 
 		/// <summary>
