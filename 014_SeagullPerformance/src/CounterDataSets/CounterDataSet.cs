@@ -181,8 +181,7 @@ namespace Seagull.Performance.CounterDataSets
 			if (_dataRecords.Rows.Count > 0)
 			{
 				DataRow row = _dataRecords.Rows[_dataRecords.Rows.Count - 1];
-				CounterRecord record = new CounterRecord(row);
-				return record;
+				return new CounterRecord(row);
 			}
 
 			return null;

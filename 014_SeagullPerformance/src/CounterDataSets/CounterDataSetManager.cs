@@ -64,8 +64,7 @@ namespace Seagull.Performance.CounterDataSets
 			{
 				if (_counters.ContainsKey(counterName))
 				{
-					var result = _counters[counterName];
-					return result;
+					return _counters[counterName];
 				}
 				else
 				{
