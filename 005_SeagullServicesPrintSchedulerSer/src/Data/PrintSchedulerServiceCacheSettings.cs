@@ -32,7 +32,7 @@ namespace Seagull.Services.PrintScheduler.Server.Data
         /// Initialized to the value specified in the seagullServices.config file's
         /// "OpenDocumentRefreshTime" element.
         /// </summary>
-        private int _defualtOpenDocumentRefreshTime = -1; // -1 = Never refresh
+        private int _defaultOpenDocumentRefreshTime = -1; // -1 = Never refresh
         #endregion
 
         #region Constructors
@@ -55,7 +55,7 @@ namespace Seagull.Services.PrintScheduler.Server.Data
             // These assignments run only in this constructor. With the parameterless one, the
             // limit and idle-time fallbacks stay 0 and the refresh fallback stays -1.
             _defaultOpenDocumentIdleTime = configSettings.OpenDocumentIdleTime;
-            _defualtOpenDocumentRefreshTime = configSettings.OpenDocumentRefreshTime;
+            _defaultOpenDocumentRefreshTime = configSettings.OpenDocumentRefreshTime;
         }
         #endregion
 
@@ -170,7 +170,7 @@ namespace Seagull.Services.PrintScheduler.Server.Data
                 if (value < -1)
                 {
                     _log.Warning(PrintingResources.Msg_InvalidOpenDocumentRefreshTime, value);
-                    value = _defualtOpenDocumentRefreshTime;
+                    value = _defaultOpenDocumentRefreshTime;
                 }
                 
                 ServiceSettings.SetDbValue(e => e.CacheSetting_OpenDocumentRefreshTime, value);
@@ -179,18 +179,18 @@ namespace Seagull.Services.PrintScheduler.Server.Data
             {
                 try
                 {
-                    object defaultValue = _defualtOpenDocumentRefreshTime;
+                    object defaultValue = _defaultOpenDocumentRefreshTime;
                     int value = (int)ServiceSettings.GetDbValue(e => e.CacheSetting_OpenDocumentRefreshTime, defaultValue);
 
                     // The entity starts this column at -2. A row that never had a refresh time
                     // written therefore reads back as the configured default.
                     return value < 0 
-                        ? _defualtOpenDocumentRefreshTime 
+                        ? _defaultOpenDocumentRefreshTime 
                         : value;
                 }
                 catch
                 {
-                    return _defualtOpenDocumentRefreshTime;
+                    return _defaultOpenDocumentRefreshTime;
                 }
             }
         }
