@@ -153,8 +153,8 @@ namespace Seagull.BtSystem
 				// before restarting the service itself 
 				using (var scm = new ServiceControlManager(null, null, ServiceControlAccessRights.SC_MANAGER_ALL_ACCESS))
 				{
-					IntPtr scmHandle = scm.OpenService(cnServiceName, ServiceAccessRights.SERVICE_ALL_ACCESS);
-					if (scmHandle != IntPtr.Zero)
+					IntPtr serviceHandle = scm.OpenService(cnServiceName, ServiceAccessRights.SERVICE_ALL_ACCESS);
+					if (serviceHandle != IntPtr.Zero)
 					{
 						try
 						{
@@ -162,10 +162,10 @@ namespace Seagull.BtSystem
 							if (Environment.OSVersion.Version.Major == 6)
 							{
 								//Delayed Auto Start isn't needed on XP and doesn't work on Server 2003.
-								scm.SetDelayedAutoStart(scmHandle, true);
+								scm.SetDelayedAutoStart(serviceHandle, true);
 							}
 
-							scm.SetFailureActions(scmHandle, new ServiceFailureActions
+							scm.SetFailureActions(serviceHandle, new ServiceFailureActions
 							{
 								ResetPeriod = 86400, // 24 hours
 								Actions = new SC_ACTION[]
@@ -185,7 +185,7 @@ namespace Seagull.BtSystem
 						}
 						finally
 						{
-							scm.CloseServiceHandle(scmHandle);
+							scm.CloseServiceHandle(serviceHandle);
 						}
 					}
 				}
