@@ -31,10 +31,10 @@ namespace Seagull.BtSystem
         #region Native
 		private static readonly IntPtr HKEY_LOCAL_MACHINE = new IntPtr(unchecked((int)0x80000002L));
 
-		private const int KEY_QUERY_VALUE = (int)1;
-		private const int KEY_NOTIFY = (int)0x0010;
+		private const int KEY_QUERY_VALUE = 1;
+		private const int KEY_NOTIFY = 0x0010;
 
-		private const int STANDARD_RIGHTS_READ = (int)0x00020000;
+		private const int STANDARD_RIGHTS_READ = 0x00020000;
 
 		[DllImport("advapi32.dll", SetLastError = true)]
 		unsafe static extern int RegOpenKeyEx(IntPtr hKey, string subKey, uint options, int samDesired, out IntPtr phkResult);
