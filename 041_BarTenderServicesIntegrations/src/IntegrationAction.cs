@@ -71,7 +71,7 @@ namespace BarTender.Services.Integrations
             Credentials = new ActionCredentials();
             //Display the type name of each action in the job
             TypeName = string.Empty;
-            //BT_200646 - allow for the retry of actions that fail
+            //allow for the retry of actions that fail
             FailureRetries = 0;
             // RetryIntervalDefault is also used by the DefaultValue attribute on RetryInterval,
             // which keeps the two in step.
