@@ -219,7 +219,7 @@ namespace BarTender.Services.Integrations
             if (String.IsNullOrEmpty(xml)) {
                 throw new ArgumentException("The xml string must not be empty or null.");
             }
-            return (T)Serializer.FromString<T>(xml);
+            return Serializer.FromString<T>(xml);
         }
     }
  }
