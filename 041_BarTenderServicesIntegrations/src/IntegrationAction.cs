@@ -224,8 +224,7 @@ namespace BarTender.Services.Integrations
             // Null or empty input throws ArgumentException before the serializer is reached.
             if (String.IsNullOrEmpty(xml))
                 throw new ArgumentException("The xml string must not be empty or null.");
-            T deserializedInstance =  Seagull.Framework.Serialization.Serializer.FromString<T>(xml);
-            return deserializedInstance;
+            return Seagull.Framework.Serialization.Serializer.FromString<T>(xml);
         }
 
         /// <summary>

@@ -65,8 +65,7 @@ namespace BarTender.Services.Integrations
         {
             // Serializes the public properties under the default JavaScriptSerializer limits, so a
             // response whose JSON exceeds MaxJsonLength throws.
-            var json = new JavaScriptSerializer().Serialize(this);
-            return json;
+            return new JavaScriptSerializer().Serialize(this);
         }
 
 

@@ -26,8 +26,7 @@ namespace BarTender.Services.Integrations.Actions
       {
         mailPriority.ThrowIfNotDefined();
 
-        var systemMailPriority = (SystemMail.MailPriority)mailPriority;
-        return systemMailPriority;
+        return (SystemMail.MailPriority)mailPriority;
       }
       catch
       {
