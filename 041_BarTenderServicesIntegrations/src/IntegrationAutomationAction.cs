@@ -283,18 +283,18 @@ namespace BarTender.Services.Integrations
                 _cancellationTokenSource = null;
                 // The same token goes to StartNew and to OnRun. If it is cancelled before the task
                 // starts, the task ends Canceled without calling OnRun.
-                var tpl = token;
+                var runToken = token;
                 // An internal source is created only when no token is given. Cancel() therefore
                 // affects only runs started this way.
                 if (token == CancellationToken.None)
                 {
                     _cancellationTokenSource = new CancellationTokenSource();
-                    tpl = _cancellationTokenSource.Token;
+                    runToken = _cancellationTokenSource.Token;
                 }
 
                 // Begin execution in the background.
                 _tplTask = Task.Factory.StartNew(
-                    () => OnRun(tpl), tpl);
+                    () => OnRun(runToken), runToken);
             }
         }
 
