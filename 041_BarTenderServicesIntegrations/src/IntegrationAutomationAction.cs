@@ -333,8 +333,8 @@ namespace BarTender.Services.Integrations
         /// </returns>
         public bool Wait()
         {
-            // -1 is Timeout.Infinite, so this waits with no time limit.
-            return Wait(-1);
+            // Timeout.Infinite waits with no time limit.
+            return Wait(Timeout.Infinite);
         }
 
         /// <summary>
