@@ -384,8 +384,8 @@ namespace BarTender.Services.Integrations
             {
                 writer.WriteAttributeString("ShowStackTraceOnError", "true");
             }
-            // -1 is the value ReadXml assigns when the attribute is absent.
-            if (Timeout != -1)
+            // Timeout.Infinite is the value ReadXml assigns when the attribute is absent.
+            if (Timeout != System.Threading.Timeout.Infinite)
             {
                 writer.WriteAttributeString("Timeout", Timeout.ToString());
             }
@@ -508,7 +508,7 @@ namespace BarTender.Services.Integrations
             IgnoreErrors = ReadBooleanAttribute(reader, "IgnoreErrors", false);
             ReturnVariablesInResponse = ReadBooleanAttribute(reader, "ReturnVariablesInResponse", false);
             ShowStackTraceOnError = ReadBooleanAttribute(reader, "ShowStackTraceOnError", false);
-            Timeout = ReadIntegerAttribute(reader, "Timeout", -1);
+            Timeout = ReadIntegerAttribute(reader, "Timeout", System.Threading.Timeout.Infinite);
 
             // Read MinimumMessageLevel.
             string minLevelString = reader.GetAttribute("MinimumMessageLevel");
