@@ -163,18 +163,18 @@ namespace BarTender.Services.Integrations.Integrations
             // UTF-8: bytes C3 A9 C3 give one char with bytesUsed 3, and the decoder holds the last
             // byte until the next call or a flush.
             char[] charArray = new char[bufferLength];
-            int charsWriten = 0;
+            int charsWritten = 0;
             bool completed;
             Decoder.Convert(bufferIn, 0, bufferLength,
                 charArray,
                 0, charArray.Length,
                 bFlush,
                 out bytesUsed,
-                out charsWriten,
+                out charsWritten,
                 out completed);
-            if (charsWriten > 0)
+            if (charsWritten > 0)
             {
-                AppendBuffer(charArray, charsWriten);
+                AppendBuffer(charArray, charsWritten);
             }
             // This counts bytes consumed, not characters produced.
             ReceivedDataBytes += bytesUsed;
