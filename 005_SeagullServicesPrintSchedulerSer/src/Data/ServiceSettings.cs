@@ -120,15 +120,15 @@ namespace Seagull.Services.PrintScheduler.Server.Data
         /// <returns></returns>
         public static object GetDbValue(Expression<Func<ServiceSettingsEntity, object>> property, object defaultValue)
         {
-            using (var _dbContext = new Data.PrintSchedulerDbContext())
+            using (var dbContext = new Data.PrintSchedulerDbContext())
             {
                 // This creates the database on first use, so the query below does not fail against
                 // a missing database.
-                _dbContext.Database.CreateIfNotExists();
+                dbContext.Database.CreateIfNotExists();
 
                 // The settings table is used as a single row. Only the row with ServiceSettingsID
                 // 1 is read, and any other rows are ignored.
-                var settings = _dbContext.Settings.Where(table => table.ServiceSettingsID == 1).FirstOrDefault();
+                var settings = dbContext.Settings.Where(table => table.ServiceSettingsID == 1).FirstOrDefault();
 
                 if (settings == null)
                 {
@@ -138,10 +138,10 @@ namespace Seagull.Services.PrintScheduler.Server.Data
                 }
                 else
                 {
-                    _dbContext.Settings.Attach(settings);
+                    dbContext.Settings.Attach(settings);
                 }
 
-                var entityContext = _dbContext.Entry(settings);
+                var entityContext = dbContext.Entry(settings);
 
                 // The expression must select a mapped property of ServiceSettingsEntity. The
                 // stored value is returned boxed as object.
@@ -155,27 +155,27 @@ namespace Seagull.Services.PrintScheduler.Server.Data
         /// </summary>
         public static void SetDbValue(Expression<Func<ServiceSettingsEntity, object>> property, object value)
         {
-            using (var _dbContext = new Data.PrintSchedulerDbContext())
+            using (var dbContext = new Data.PrintSchedulerDbContext())
             {
-                _dbContext.Database.CreateIfNotExists();
+                dbContext.Database.CreateIfNotExists();
 
-                var settings = _dbContext.Settings.Where(table => table.ServiceSettingsID == 1).FirstOrDefault();
+                var settings = dbContext.Settings.Where(table => table.ServiceSettingsID == 1).FirstOrDefault();
 
                 if (settings == null)
                 {
                     // In a new row every other property keeps its default value.
                     settings = new ServiceSettingsEntity();
 
-                    var entityContext = _dbContext.Entry(settings);
+                    var entityContext = dbContext.Entry(settings);
                     entityContext.Property(property).CurrentValue = value;
 
-                    _dbContext.Settings.Add(settings);
+                    dbContext.Settings.Add(settings);
                 }
                 else
                 {
-                    _dbContext.Settings.Attach(settings);
+                    dbContext.Settings.Attach(settings);
                     // first set the updated value on the database context
-                    var entityContext = _dbContext.Entry(settings);
+                    var entityContext = dbContext.Entry(settings);
                     entityContext.Property(property).CurrentValue = value;
                     // This forces the column into the update even when the new value equals the
                     // stored one.
@@ -184,7 +184,7 @@ namespace Seagull.Services.PrintScheduler.Server.Data
 
                 // Only the one property is marked modified, so the other columns of the row are
                 // left as they are.
-                _dbContext.SaveChanges();
+                dbContext.SaveChanges();
             }
         }
 
