@@ -503,7 +503,7 @@ namespace Seagull.BtSystem.Server
 
       if ( m_enabled )
       {
-        if ( m_eventMonitor == (EventMonitor)null )
+        if ( m_eventMonitor == null )
         {
           m_eventMonitor = new Maestro.Interface.EventMonitor();
           m_eventMonitor.ErrorHandler = new Maestro.Interface.ErrorHandler( EventMonitorErrorHandler );
@@ -822,8 +822,8 @@ namespace Seagull.BtSystem.Server
             string machineName;
             if ( printer.Key.StartsWith( @"\\" ) )
             {
-              string job = printer.Key.Substring( 2 );
-              machineName = job.Substring( 0, job.IndexOf( '\\' ) );
+              string serverAndPrinter = printer.Key.Substring( 2 );
+              machineName = serverAndPrinter.Substring( 0, serverAndPrinter.IndexOf( '\\' ) );
             }
             else
               machineName = Utils.LocalMachineName;

@@ -71,7 +71,7 @@ namespace BarTender.Services.Integrations
             Credentials = new ActionCredentials();
             //Display the type name of each action in the job
             TypeName = string.Empty;
-            //BT_200646 - allow for the retry of actions that fail
+            //allow for the retry of actions that fail
             FailureRetries = 0;
             // RetryIntervalDefault is also used by the DefaultValue attribute on RetryInterval,
             // which keeps the two in step.
@@ -224,8 +224,7 @@ namespace BarTender.Services.Integrations
             // Null or empty input throws ArgumentException before the serializer is reached.
             if (String.IsNullOrEmpty(xml))
                 throw new ArgumentException("The xml string must not be empty or null.");
-            T deserializedInstance =  Seagull.Framework.Serialization.Serializer.FromString<T>(xml);
-            return deserializedInstance;
+            return Seagull.Framework.Serialization.Serializer.FromString<T>(xml);
         }
 
         /// <summary>
