@@ -297,7 +297,7 @@ namespace Seagull.Security.Encryptor
 			{
 				// Rows showing the target key are skipped. Rows still retrieving or showing
 				// unknown never match a key's text, so they are encrypted.
-				if (item.SubItems[1].Text == GetPasswordString(newEncryption))
+				if (item.SubItems[ItemPassword].Text == GetPasswordString(newEncryption))
 				{
 					// The encryption already is the same as the key the user
 					// wants to assign to it
@@ -319,7 +319,7 @@ namespace Seagull.Security.Encryptor
 				// twice.
 				if (item.Tag == null)
 				{
-					item.SubItems[1].Text = string.Format(PasswordBrackets, Resources.PasswordEncrypting);
+					item.SubItems[ItemPassword].Text = string.Format(PasswordBrackets, Resources.PasswordEncrypting);
 
 					SetEncryptionTask task = new SetEncryptionTask(item.Text, newEncryption);
 					item.Tag = task;
@@ -410,7 +410,7 @@ namespace Seagull.Security.Encryptor
 					display = string.Format(PasswordBrackets, BtStrings.IDS_UNKNOWN);
 				}
 
-				item.SubItems[1].Text = display;
+				item.SubItems[ItemPassword].Text = display;
 			}
 
             EnableButtons();
