@@ -34,7 +34,7 @@ namespace Seagull.DataViewer {
 
       //about dialog
       {
-        ((AboutBase)Splash.Instance).Title = BtStrings.IDS_BARTENDER_HISTORY_EXPLORER_SHORTNAME;
+        Splash.Instance.Title = BtStrings.IDS_BARTENDER_HISTORY_EXPLORER_SHORTNAME;
         Splash.Instance.CollectData();
         ((AboutBase)Splash.Instance).Show();
       }
@@ -57,7 +57,7 @@ namespace Seagull.DataViewer {
 
     static void AboutDialogClicked(object sender, EventArgs e) {
       AboutDialog ad = new AboutDialog();
-      ((AboutBase)ad).Title = BtStrings.IDS_BARTENDER_HISTORY_EXPLORER_SHORTNAME;
+      ad.Title = BtStrings.IDS_BARTENDER_HISTORY_EXPLORER_SHORTNAME;
       ad.CollectData();
       // The sender must be a Form, or this cast throws.
       ad.ShowDialog((Form)sender);
