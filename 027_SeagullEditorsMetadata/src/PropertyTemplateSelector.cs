@@ -28,18 +28,14 @@ namespace Seagull.Editors.Metadata
             //Based on the Key value of the KeyValuePair we pick from the resource which DataTemplate to use 
             //to draw the cell and return it
 
-            DataTemplate template;
-
             // Case-sensitive match against MetadataProperties.Author.
             if (propVal.Key == "Author") //this is the key for people picker
             {
-                template = element.FindResource("PropertyGridAuthorTemplate") as DataTemplate;
-                return template;
+                return element.FindResource("PropertyGridAuthorTemplate") as DataTemplate;
             }
             else
             {
-                DataTemplate template2 = element.FindResource("PropertyGridTextTemplate") as DataTemplate;
-                return template2;
+                return element.FindResource("PropertyGridTextTemplate") as DataTemplate;
             }
         }
     }
