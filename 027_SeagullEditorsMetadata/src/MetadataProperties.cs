@@ -14,8 +14,7 @@ namespace Seagull.Editors.Metadata
         public const string Title = "Title";
         public const string Application = "Application";
         /// <summary>
-        /// PropertyTemplateSelector compares against the literal "Author", so changing this value
-        /// breaks the author template choice.
+        /// PropertyTemplateSelector picks the author template for the row with this key.
         /// </summary>
         public const string Author = "Author";
         public const string Company = "Company";

@@ -29,7 +29,7 @@ namespace Seagull.Editors.Metadata
             //to draw the cell and return it
 
             // Case-sensitive match against MetadataProperties.Author.
-            if (propVal.Key == "Author") //this is the key for people picker
+            if (propVal.Key == MetadataProperties.Author) //this is the key for people picker
             {
                 return element.FindResource("PropertyGridAuthorTemplate") as DataTemplate;
             }
