@@ -100,10 +100,10 @@ namespace Seagull.Editors.Metadata
                 // through to the fallback below.
                 using (RegistryKey rootKey = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Office\Common\UserInfo"))
                 {
-                    string userName = rootKey.GetValue("UserName") as string;
-                    DefaultUserName = !string.IsNullOrEmpty(userName) ? userName : "";
-                    userName = rootKey.GetValue("Company") as string;
-                    DefaultCompanyName = !string.IsNullOrEmpty(userName) ? userName : "";
+                    string value = rootKey.GetValue("UserName") as string;
+                    DefaultUserName = !string.IsNullOrEmpty(value) ? value : "";
+                    value = rootKey.GetValue("Company") as string;
+                    DefaultCompanyName = !string.IsNullOrEmpty(value) ? value : "";
                     // Returning here skips the directory query; it only runs when the registry
                     // read failed.
                     return;
