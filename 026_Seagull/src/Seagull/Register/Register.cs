@@ -672,11 +672,11 @@ namespace Seagull.Register
             // instead of assigned.
             if (user.Properties["UserFlags"].Count == 0)
             {
-                user.Properties["UserFlags"].Add((int)0x10040);
+                user.Properties["UserFlags"].Add(0x10040);
             }
             else
             {
-                user.Properties["UserFlags"][0] = (int)0x10040;
+                user.Properties["UserFlags"][0] = 0x10040;
             }
 
             // SetPassword is called through Invoke. The password is set on every run, including
