@@ -187,10 +187,10 @@ namespace Seagull.Register
             /// </summary>
             private static void GiveUserAccess(FileSystemSecurity security, string userSID, FileSystemRights access = FileSystemRights.FullControl)
             {
-                var btsu_sid = new SecurityIdentifier(userSID);
+                var sid = new SecurityIdentifier(userSID);
                 // the rule is set by account name, so the SID is translated first
-                var btsu_name = (NTAccount)btsu_sid.Translate(typeof(NTAccount));
-                GiveUserAccess(security, btsu_name, access);
+                var account = (NTAccount)sid.Translate(typeof(NTAccount));
+                GiveUserAccess(security, account, access);
             }
 
             private static void GiveUserAccess(FileSystemSecurity security, NTAccount account, FileSystemRights access = FileSystemRights.FullControl)
