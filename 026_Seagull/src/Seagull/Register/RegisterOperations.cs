@@ -222,8 +222,8 @@ namespace Seagull.Register
                 // but don't inherit from the parent
                 dacl.SetAccessRuleProtection(true, false);
 
-                GiveUserAccess(dacl, "S-1-5-32-544" /* Local Administrators */);
-                GiveUserAccess(dacl, "S-1-5-32-545" /* Local Users */, FileSystemRights.Read);
+                GiveUserAccess(dacl, ProtectedUserAccount.adminGroupSID);
+                GiveUserAccess(dacl, ProtectedUserAccount.usersGroupSID, FileSystemRights.Read);
                 if (btsu_exists)
                 {
                     GiveUserAccess(dacl, new NTAccount(account.Name));
