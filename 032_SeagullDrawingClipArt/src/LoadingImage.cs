@@ -35,7 +35,7 @@ namespace Seagull.Drawing.ClipArt
             // shows the decoded bitmap. That bitmap is still unset if the result was Invalid.
             if (loadingImage.SourceImage == null || loadingImage.SourceImage.ImageState == ClipArtImageContainer.State.Downloading)
             {
-                loadingImage.Source = loadingImage.gf.Frames[(int)ev.NewValue];
+                loadingImage.Source = loadingImage.gf.Frames[newValue];
             }
             else
             {
