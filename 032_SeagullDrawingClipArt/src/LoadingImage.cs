@@ -35,7 +35,7 @@ namespace Seagull.Drawing.ClipArt
             // shows the decoded bitmap. That bitmap is still unset if the result was Invalid.
             if (loadingImage.SourceImage == null || loadingImage.SourceImage.ImageState == ClipArtImageContainer.State.Downloading)
             {
-                loadingImage.Source = loadingImage.gf.Frames[newValue];
+                loadingImage.Source = loadingImage.gifDecoder.Frames[newValue];
             }
             else
             {
@@ -73,13 +73,13 @@ namespace Seagull.Drawing.ClipArt
                 else if (source.ImageState == ClipArtImageContainer.State.Downloading)
                 {
                     loadingImage.Stretch = Stretch.None;
-                    loadingImage.gf = new GifBitmapDecoder(_animationUri, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.Default);
+                    loadingImage.gifDecoder = new GifBitmapDecoder(_animationUri, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.Default);
                     // The duration is the frame count divided by 10, which plays about 10 frames
                     // per second. For example, 25 frames give 2 s plus 500 ms, so 2.5 s per loop,
                     // running from frame 0 to the last frame and repeating.
-                    loadingImage.anim = new Int32Animation(0, loadingImage.gf.Frames.Count - 1, new Duration(new TimeSpan(0, 0, 0, loadingImage.gf.Frames.Count / 10, (int)(((loadingImage.gf.Frames.Count / 10.0) - (loadingImage.gf.Frames.Count / 10)) * 1000))));
+                    loadingImage.anim = new Int32Animation(0, loadingImage.gifDecoder.Frames.Count - 1, new Duration(new TimeSpan(0, 0, 0, loadingImage.gifDecoder.Frames.Count / 10, (int)(((loadingImage.gifDecoder.Frames.Count / 10.0) - (loadingImage.gifDecoder.Frames.Count / 10)) * 1000))));
                     loadingImage.anim.RepeatBehavior = RepeatBehavior.Forever;
-                    loadingImage.Source = loadingImage.gf.Frames[0];
+                    loadingImage.Source = loadingImage.gifDecoder.Frames[0];
                     // The animation is not started here. The next OnRender starts it because this
                     // flag is false.
                     loadingImage.animationIsWorking = false;
@@ -129,7 +129,7 @@ namespace Seagull.Drawing.ClipArt
         /// </summary>
         private static Uri _animationUri = new Uri(@"pack://application:,,,/Seagull.Drawing.ClipArt;component/Resources/updating.gif", UriKind.RelativeOrAbsolute);
         
-        GifBitmapDecoder gf;
+        GifBitmapDecoder gifDecoder;
         Int32Animation anim;
         BitmapImage _bitmapImage;
 
