@@ -82,7 +82,6 @@ namespace Seagull.Drawing.ClipArt.Collections
         /// </summary>
         void collection_OnCancel(object sender, EventArgs e)
         {
-            IPictureCollection collection = sender as IPictureCollection;
             if (_parent != null)
             {
                 // Called with no arguments, Control.BeginInvoke passes the control as sender and
