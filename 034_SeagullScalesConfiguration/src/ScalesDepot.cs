@@ -233,16 +233,16 @@ namespace Seagull.Scales.Configuration
             if (oldProtocolName != newProtocolName)
             {
                 // Update scale protocols map
-                ProtocolBase scale = null;
-                scaleModelsDepot.ScaleProtocolsMap.TryGetValue(oldProtocolName, out scale);
-                if (null != scale)
+                ProtocolBase protocol = null;
+                scaleModelsDepot.ScaleProtocolsMap.TryGetValue(oldProtocolName, out protocol);
+                if (null != protocol)
                 {
                     // The old key is removed before the protocol is renamed and stored under the
                     // new key. The indexer overwrites any protocol already held under the new
                     // name.
                     scaleModelsDepot.ScaleProtocolsMap.Remove(oldProtocolName);
-                    scale.Name = newProtocolName;
-                    scaleModelsDepot.ScaleProtocolsMap[newProtocolName] = scale;
+                    protocol.Name = newProtocolName;
+                    scaleModelsDepot.ScaleProtocolsMap[newProtocolName] = protocol;
                 }
 
                 // Update scales list
