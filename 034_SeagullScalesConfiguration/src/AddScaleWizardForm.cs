@@ -173,7 +173,7 @@ namespace Seagull.Scales.Configuration
 					// model's own default is left unchanged.
 					tcpPortSettings.HostNameOrIpAddress = Dns.GetHostName().ToUpperInvariant();
 
-					_scaleDefinition.PortSettings = tcpPortSettings as PortSettings;
+					_scaleDefinition.PortSettings = tcpPortSettings;
 				}
 			}
 		}

@@ -132,7 +132,7 @@ namespace Seagull.Scales.Configuration
                     {
                         // The default is cloned so that edits made here never change the caller's
                         // default object.
-                        _tcpPortSettings = (defaultTcpIpPortSettings as PortSettings).Clone() as TcpPortSettings;
+                        _tcpPortSettings = defaultTcpIpPortSettings.Clone() as TcpPortSettings;
                     }
                 }
                 else
@@ -142,7 +142,7 @@ namespace Seagull.Scales.Configuration
                     _tcpPortSettings = portSettings as TcpPortSettings;
                     if (defaultSerialPortSettings != null)
                     {
-                        _serialPortSettings = (defaultSerialPortSettings as PortSettings).Clone() as SerialPortSettings;
+                        _serialPortSettings = defaultSerialPortSettings.Clone() as SerialPortSettings;
                     }
                 }
             }
