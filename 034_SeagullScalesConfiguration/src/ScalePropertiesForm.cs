@@ -774,10 +774,6 @@ namespace Seagull.Scales.Configuration
         /// </summary>
         private void ConnectionPage_Load()
         {
-            if (_scaleDefinition.PortSettings != null)
-            {
-                string portName = _scaleDefinition.PortSettings.PortName;
-            }
             // Set up our scale model.
             ScaleModel scaleModel = null;
             
