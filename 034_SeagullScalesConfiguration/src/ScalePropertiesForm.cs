@@ -823,13 +823,10 @@ namespace Seagull.Scales.Configuration
             // Create a controller from our criteria.
             IScale scaleProtocol = GetScaleProtocol(_selectedProtocolName);
 
-            // Create a scale from our current settings: this is a temporary scale not added to the collection.
-            ScaleDefinition tempScale = _scaleDefinition;
-
             // Run the test dialog.
 
             // Using _uniqueScaleNames, resulted in an untestable scale if the scale was unsaved.
-            ScaleTestForm scaleTestForm = new ScaleTestForm(tempScale, scaleProtocol);
+            ScaleTestForm scaleTestForm = new ScaleTestForm(_scaleDefinition, scaleProtocol);
             // The test gets the same ScaleDefinition object and the protocol for
             // _selectedProtocolName, which is null when that name is not in ScaleProtocolsMap.
             scaleTestForm.ShowDialog(this);
