@@ -324,10 +324,10 @@ namespace Seagull.Scales.Configuration
 
                 // Check whether the edited protocol was the default before the combo items change,
                 // so the default can be moved to the edited object afterwards.
-                bool dp = _selectedProtocol == _defaultProtocol;
+                bool wasDefault = _selectedProtocol == _defaultProtocol;
                 defaultProtocolCombo.Items.Remove(_selectedProtocol);
                 defaultProtocolCombo.Items.Add(definedProtocolForm.DefinedProtocol);
-                if (dp)
+                if (wasDefault)
                 {
                     defaultProtocolCombo.SelectedItem = definedProtocolForm.DefinedProtocol;
                 }
@@ -367,7 +367,7 @@ namespace Seagull.Scales.Configuration
                         MessageBoxIcon.Question);
                     if (dr == DialogResult.Yes)
                     {
-                        bool dp = _selectedProtocol == _defaultProtocol;
+                        bool wasDefault = _selectedProtocol == _defaultProtocol;
                         defaultProtocolCombo.Items.Remove(_selectedProtocol);
                         _scaleModelsDepot.ScaleProtocolsMap.Remove(_selectedProtocol.Name);
 
@@ -402,7 +402,7 @@ namespace Seagull.Scales.Configuration
                         // If the removed protocol was the default, fall back to the first
                         // remaining ticked protocol. If none remain, there is no default and
                         // ValidateControl rejects the page.
-                        if (dp && defaultProtocolCombo.Items.Count > 0)
+                        if (wasDefault && defaultProtocolCombo.Items.Count > 0)
                         {
                             defaultProtocolCombo.SelectedIndex = 0;
                         }
