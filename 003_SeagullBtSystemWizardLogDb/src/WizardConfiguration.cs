@@ -879,7 +879,7 @@ namespace Seagull.BtSystem.Wizard.LogDb
 
                                     if (keyNameUC.EndsWith("BARTENDER") || displayNameUC.EndsWith("(BARTENDER)"))
                                     {
-                                        if (majorVersion < 11)
+                                        if (majorVersion < SQLServer2012Version)
                                         {
                                             this.SQLUninstallGUID32bit = Convert.ToString(myKey.GetValue("UninstallString"));
                                             uninstallKey.Close();
