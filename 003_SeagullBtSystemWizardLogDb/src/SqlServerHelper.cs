@@ -28,7 +28,7 @@ namespace Seagull.BtSystem.Wizard.LogDb
 		public static bool IsExpressInstalled(string instancename, int sqlMajorVersion)
 		{
 			string instanceName;
-			int backSlashIndex;
+			int dollarIndex;
 			bool isExpress = false;
 			
 			string wmiNameSpace = String.Empty;
@@ -46,11 +46,11 @@ namespace Seagull.BtSystem.Wizard.LogDb
 			
 			try
 			{
-			    string wmiProperty = string.Format("SELECT * FROM {0} WHERE SQLServiceType = 1 AND PropertyName = 'SKUNAME'",
+			    string wmiQuery = string.Format("SELECT * FROM {0} WHERE SQLServiceType = 1 AND PropertyName = 'SKUNAME'",
                                                     "SqlServiceAdvancedProperty");
 
 				using (ManagementObjectSearcher managementObjectSearcher =
-					new ManagementObjectSearcher(wmiNameSpace, wmiProperty))
+					new ManagementObjectSearcher(wmiNameSpace, wmiQuery))
 				{
 					if (managementObjectSearcher.Get().Count == 0)
 						return false;
@@ -60,10 +60,10 @@ namespace Seagull.BtSystem.Wizard.LogDb
 						// The instance name follows '$' in the service name, e.g. MSSQL$SQLEXPRESS
 						// becomes sqlexpress. A name without '$' is compared whole.
 						instanceName = result["ServiceName"].ToString().ToLowerInvariant();
-						backSlashIndex = instanceName.IndexOf('$');
-						if (backSlashIndex > -1)
+						dollarIndex = instanceName.IndexOf('$');
+						if (dollarIndex > -1)
 						{
-							instanceName = instanceName.Substring(backSlashIndex + 1);
+							instanceName = instanceName.Substring(dollarIndex + 1);
 						}
 
 						// When several rows match, the last one decides.
