@@ -618,20 +618,20 @@ namespace Seagull.BtSystem.Wizard.LogDb
 
                 // put back button before next button
                 pos.Column = 0;
-                m_tlpButtons.SetCellPosition((Control)m_btnBack, pos);
+                m_tlpButtons.SetCellPosition(m_btnBack, pos);
 
                 pos.Column = 1;
-                m_tlpButtons.SetCellPosition((Control)m_btnNext, pos);
+                m_tlpButtons.SetCellPosition(m_btnNext, pos);
                 }
             else
                 {
                 pos = new TableLayoutPanelCellPosition(0, 0);
 
                 // swap back button with next button
-                m_tlpButtons.SetCellPosition((Control)m_btnNext, pos);
+                m_tlpButtons.SetCellPosition(m_btnNext, pos);
 
                 ++pos.Column;
-                m_tlpButtons.SetCellPosition((Control)m_btnBack, pos);
+                m_tlpButtons.SetCellPosition(m_btnBack, pos);
                 }
             }
 
