@@ -108,7 +108,7 @@ namespace Seagull.BtSystem.Wizard.LogDb
             add
             {
                 m_OnWriteEntry += value;
-                if ((MessageWriteHandler)value == m_lastMessageBoxWritter)
+                if (value == m_lastMessageBoxWritter)
                 {
                     m_showSeagullMessage = true;
                 }
@@ -116,7 +116,7 @@ namespace Seagull.BtSystem.Wizard.LogDb
             remove
             {
                 m_OnWriteEntry -= value;
-                if ((MessageWriteHandler)value == m_lastMessageBoxWritter)
+                if (value == m_lastMessageBoxWritter)
                 {
                     m_showSeagullMessage = false;
                 }
