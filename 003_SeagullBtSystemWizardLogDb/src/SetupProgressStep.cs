@@ -47,8 +47,7 @@ namespace Seagull.BtSystem.Wizard.LogDb
 			if (m_config.SilentMode)
 			{
 				// Silent mode runs setup on the calling thread and returns its result.
-				bool rv = e.PerformSetup();
-				return rv;
+				return e.PerformSetup();
 			}
 			
 			if (m_setupWorker == null)
