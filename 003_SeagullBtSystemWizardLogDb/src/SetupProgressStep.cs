@@ -29,7 +29,7 @@ namespace Seagull.BtSystem.Wizard.LogDb
 			// Setup runs at most once. Re-entering the step after an attempt does nothing more.
 			if (m_config.SetupAttempted) return true;
 			
-			WizardEngine e = WizardEngine.Instance;
+			WizardEngine engine = WizardEngine.Instance;
 
 			// Makes sure that the database name will be set to the default database instead of the 
 			// database used before the Cancel was clicked.
@@ -47,7 +47,7 @@ namespace Seagull.BtSystem.Wizard.LogDb
 			if (m_config.SilentMode)
 			{
 				// Silent mode runs setup on the calling thread and returns its result.
-				return e.PerformSetup();
+				return engine.PerformSetup();
 			}
 			
 			if (m_setupWorker == null)
