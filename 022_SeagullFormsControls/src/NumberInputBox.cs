@@ -656,8 +656,7 @@ namespace Seagull.Forms.Controls
         return "";
       }
 
-      string strValue           = currencyVal.ToString( newCulture );
-      return strValue;
+      return currencyVal.ToString( newCulture );
 
     }
 
