@@ -713,7 +713,7 @@ namespace Seagull.Forms.Controls
             // Multiline is final, since UpdateSize can change Multiline.
             this.FocusController = new FocusController(this, this.CurrentControl);
 
-            // The maskbox inside the textbox can capture the up and down arrow keys, see bug 13037
+            // The maskbox inside the textbox can capture the up and down arrow keys,
             // so we force focus to change
             if (!this.Multiline)
             {

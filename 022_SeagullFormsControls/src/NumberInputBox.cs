@@ -820,7 +820,6 @@ namespace Seagull.Forms.Controls
     private void BtNumberControl_Leave( object sender, EventArgs e )
     {
       //
-      // Bug #18791:
       // They may have changed the edit value to something outside
       // the allowable range.  Force it back in bounds
       //
