@@ -61,7 +61,6 @@ namespace Seagull.Editors.Script
 
             InitializeComponent();
 
-            // Fix for DevEx bug 17690.
             // We need to set the ShowRootLines property of the DXTreeView control to true so that changing the
             // LineStyle property takes affect.
             _scriptAssistantObjectTree.ShowRootLines = true;
@@ -463,7 +462,7 @@ namespace Seagull.Editors.Script
                             // parse the script library text and add file content to the folder
                             AddScriptLibraryItems(scriptLibraryName, text, snippetFolder);
 
-                            // only add them in when we have data - see CDD defect WS13875. This is mainly a TEC BDT only issue.  If they 
+                            // only add them in when we have data. This is mainly a TEC BDT only issue.  If they 
                             // aren't using it, we don't need to add it in
                             if (snippetFolder.GetFlattenedList().Count > 0)
                             {
