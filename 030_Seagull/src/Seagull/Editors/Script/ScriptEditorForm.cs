@@ -83,10 +83,10 @@ namespace Seagull.Editors.Script
 			_formSplitControl.Panel1.Controls.Add(_editorPanel);
 
 			// Shortcuts set in code rather than in the designer.
-			_fileMenu_ExitWithoutSaving.ItemShortcut = new BarShortcut((Keys)(Keys.F4 | Keys.Control));
+			_fileMenu_ExitWithoutSaving.ItemShortcut = new BarShortcut(Keys.F4 | Keys.Control);
 
-			_editMenu_Advanced_Comment_Lines.ItemShortcut = new BarShortcut((Keys)(Keys.Insert | Keys.Control));
-			_editMenu_Advanced_Uncomment_Lines.ItemShortcut = new BarShortcut((Keys)(Keys.Insert | Keys.Shift | Keys.Control));
+			_editMenu_Advanced_Comment_Lines.ItemShortcut = new BarShortcut(Keys.Insert | Keys.Control);
+			_editMenu_Advanced_Uncomment_Lines.ItemShortcut = new BarShortcut(Keys.Insert | Keys.Shift | Keys.Control);
 
 			_controller.SelectedDocumentChanged += Controller_SelectedDocumentChanged;
 			_controller.EditorCaratPositionChanged += Controller_EditorCaratPositionChanged;
