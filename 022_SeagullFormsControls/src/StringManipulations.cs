@@ -18,11 +18,11 @@ namespace Seagull.Forms.Controls
 			{
 				return s;
 			}
-			string postamble = string.Empty;
+			string padded = string.Empty;
 			switch(alignment)
 			{
 				case PadAlignment.Right:
-					postamble = s;
+					padded = s;
 					break;
 				default:
 					break;
@@ -31,17 +31,17 @@ namespace Seagull.Forms.Controls
 			// overshoots minimumLength.
 			for (int pad = minimumLength-s.Length, i = 0; i < pad; i++)
 			{
-				postamble += padCharacter;
+				padded += padCharacter;
 			}
 			switch(alignment)
 			{
 				case PadAlignment.Left:
-					postamble += s;
+					padded += s;
 					break;
 				default:
 					break;
 			}
-			return postamble;
+			return padded;
 		}
 	}
 }
