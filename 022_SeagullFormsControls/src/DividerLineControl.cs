@@ -96,7 +96,7 @@ namespace Seagull.Forms.Controls
 					else
 					{
 						// the divider line should be centered, with the text immediately in the center.
-						textRectangle.X = textRectangle.Left + (int)((textRectangle.Width-width)/2);
+						textRectangle.X = textRectangle.Left + (textRectangle.Width-width)/2;
 						// For example, a 200-pixel inset area with a 50-pixel caption puts it 75
 						// pixels in from the inset left edge.
 						textRectangle.Width = width;
