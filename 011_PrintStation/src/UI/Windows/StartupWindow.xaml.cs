@@ -87,7 +87,7 @@ namespace PrintStation.UI.Windows
             // path shows the same message as one that does not exist.
             try
             {
-                //For some XP combinations 'RepositoryFolder.FromPath' throws the IO ArgumentException( TFS 37254 and 37255 are related)
+                //For some XP combinations 'RepositoryFolder.FromPath' throws the IO ArgumentException
                 //So the If structure is used to handle this situation.
                 repoFolderExists = RepositoryFolder.FromPath(this.SiteLocation).Exists();
             }
