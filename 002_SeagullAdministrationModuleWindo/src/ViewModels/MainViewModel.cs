@@ -132,7 +132,7 @@ namespace Seagull.Administration.Module.WindowsServices.ViewModels
         {
             string servicesServerPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, _servicesServer);
             // The client and the server must use this same pipe name.
-            _pipeClient = new NamedPipeClient("BarTender.6ACA8518D7C04B239894467B13A7E09B");
+            _pipeClient = new NamedPipeClient(Constants.PipeName);
 
             _jobObject = new JobObject();
 
