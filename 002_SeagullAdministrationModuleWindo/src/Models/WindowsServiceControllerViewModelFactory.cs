@@ -15,8 +15,7 @@ namespace Seagull.Administration.Module.WindowsServices.Models
         public WindowsServiceControllerViewModel CreateWindowsServiceControllerViewModel(string serviceName, string serviceTitle, string serviceDescription, NamedPipeClient<ServiceResponse, ServiceRequest> pipeClient, IProcessWrapperStatus processStatus)
         {
             ServiceControlClient client = new ServiceControlClient(serviceName, pipeClient, processStatus);
-            WindowsServiceControllerViewModel windowsServiceControllerViewModel = new WindowsServiceControllerViewModel(serviceName, serviceTitle, serviceDescription, client);
-            return windowsServiceControllerViewModel;
+            return new WindowsServiceControllerViewModel(serviceName, serviceTitle, serviceDescription, client);
         }
     }
 }
