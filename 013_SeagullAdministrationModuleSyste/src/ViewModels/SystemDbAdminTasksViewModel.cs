@@ -406,8 +406,7 @@ namespace Seagull.Administration.Module.SystemDb.ViewModels
         private bool AwaitMaintenanceCompletion()
         {
             // Returns true while the model still reports maintenance running.
-            var isRestoreDone = _adminTasksModel.IsMaintenanceRunning;
-            return isRestoreDone;
+            return _adminTasksModel.IsMaintenanceRunning;
         }
 
         /// <summary>
