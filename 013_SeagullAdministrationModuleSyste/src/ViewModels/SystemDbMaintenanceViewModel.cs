@@ -171,7 +171,7 @@ namespace Seagull.Administration.Module.SystemDb.ViewModels
         /// </summary>
         public DateTime? LastRunTime
         {
-            get { return (DateTime?)_lastRunTime.Value; }
+            get { return _lastRunTime.Value; }
             private set { _lastRunTime.Value = value; }
         }
 
