@@ -87,15 +87,14 @@ namespace Seagull.Administration.Module.Security.ViewModels {
 
 		/// <summary>
 		/// Subscribes before base initialization so status changes raised during it are seen. Each
-		/// model may be absent, hence the null checks. The cast throws if the model does not
-		/// implement INotifyPropertyChanged.
+		/// model may be absent, hence the null checks.
 		/// </summary>
 		protected override void OnInitModule() {
 			if(_systemServiceStatusModel!=null) {
-				((INotifyPropertyChanged)_systemServiceStatusModel).PropertyChanged += OnSystemServiceStatusModelPropertyChanged;
+				_systemServiceStatusModel.PropertyChanged += OnSystemServiceStatusModelPropertyChanged;
 			}
 			if(_systemDbStatusModel!=null) {
-				((INotifyPropertyChanged)_systemDbStatusModel).PropertyChanged += OnSystemDbStatusModelPropertyChanged;
+				_systemDbStatusModel.PropertyChanged += OnSystemDbStatusModelPropertyChanged;
 			}
 			base.OnInitModule();
 		}
@@ -107,10 +106,10 @@ namespace Seagull.Administration.Module.Security.ViewModels {
 		protected override void OnDeactivate(bool close) {
 			if(close) {
 				if(_systemServiceStatusModel!=null) {
-					((INotifyPropertyChanged)_systemServiceStatusModel).PropertyChanged -= OnSystemServiceStatusModelPropertyChanged;
+					_systemServiceStatusModel.PropertyChanged -= OnSystemServiceStatusModelPropertyChanged;
 				}
 				if(_systemDbStatusModel!=null) {
-					((INotifyPropertyChanged)_systemDbStatusModel).PropertyChanged -= OnSystemDbStatusModelPropertyChanged;
+					_systemDbStatusModel.PropertyChanged -= OnSystemDbStatusModelPropertyChanged;
 				}	
 			}
 			base.OnDeactivate(close);			
