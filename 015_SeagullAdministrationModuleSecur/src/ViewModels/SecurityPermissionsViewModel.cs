@@ -476,8 +476,7 @@ namespace Seagull.Administration.Module.Security.ViewModels
         private IEnumerable<UserAccountViewModel> UsersNotInSecurityPrincipals(IEnumerable<UserAccountViewModel> users)
         {
             // Check for duplicates in the current list using the principal's SID.
-            IEnumerable<UserAccountViewModel> usersToAdd = users.Where(u => SecurityPrincipals.All(sp => sp.SID != u.SID));
-            return usersToAdd;
+            return users.Where(u => SecurityPrincipals.All(sp => sp.SID != u.SID));
         }
         #endregion
 
