@@ -77,9 +77,9 @@ namespace Seagull.Administration.Module.Security.Models
 
             // Domain accounts take precedence: a local account whose name matches a domain name,
             // ignoring case, is dropped, so "Admin" and "admin" leave only the domain entry.
-            var combinedResults = localResults.Where(lr => !domainResults.Any(dr => dr.Name.ToLower() == lr.Name.ToLower()));
+            var localOnlyResults = localResults.Where(lr => !domainResults.Any(dr => dr.Name.ToLower() == lr.Name.ToLower()));
             var results = domainResults.ToList();
-            results.AddRange(combinedResults);
+            results.AddRange(localOnlyResults);
             return results.OrderBy(user => user.Name).ToList();
         }
 
