@@ -54,7 +54,7 @@ namespace Seagull.Administration.Module.Security.ViewModels
         /// <summary>
         /// Ctor - sets members from params
         /// </summary>
-        public ApplicationPermissionViewModel(SecurityPrincipalViewModel securityPrincipal, SecurityApplication applicaton, SecurityPermission permission,
+        public ApplicationPermissionViewModel(SecurityPrincipalViewModel securityPrincipal, SecurityApplication application, SecurityPermission permission,
             bool allowed, bool denied, bool defaultAllowed, bool defaultDenied)
         {
             // Suspend change tracking temporarily in this ctor. - all members are kept
@@ -70,7 +70,7 @@ namespace Seagull.Administration.Module.Security.ViewModels
             // propagate from the start.
             RelatedPermissions.ItemChanged += RelatedPermissions_ItemChanged;            
 
-            Application = applicaton;
+            Application = application;
             ApplicationName = SecurityManager.SecurityApplicationText(Application);
             PermissionType = permission;
             PermissionName = SecurityManager.PermissionNames[PermissionType];
