@@ -160,7 +160,7 @@ namespace Seagull.IntegrationUI.Management.ViewModels
                 MessagesViewModel == null)
             {
                 MessagesViewModel = new MessagesViewModel(integrationServer.MessageWatcher);
-                ((IScreen)MessagesViewModel).ConductWith(this);
+                MessagesViewModel.ConductWith(this);
             }
             if (MessagesViewModel is MessagesViewModel)
             {
