@@ -88,7 +88,7 @@ namespace Seagull.IntegrationUI.Management.Models
             {
                 // A server not in the collection clears the selection. A valid selection triggers
                 // a connect attempt.
-                _activeItem = (Contains(value)) ? ((IntegrationServer)value) : null;
+                _activeItem = (Contains(value)) ? value : null;
 
                 if (_activeItem != null)
                 {
