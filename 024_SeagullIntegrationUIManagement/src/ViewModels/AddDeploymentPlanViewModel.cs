@@ -137,10 +137,10 @@ namespace Seagull.IntegrationUI.Management.ViewModels
                     if (settings.DeploymentSchedule.DeploymentScheduleMethod != DeploymentScheduleMethod.Immediately)
                     {
                         if (settings.DeploymentSchedule.DeploymentScheduleMethod == DeploymentScheduleMethod.OnSpecifiedDate)
-                            DeploymentScheduleOptionsViewModel.StartTime = (DateTime)settings.DeploymentSchedule.Schedule.StartTime;
+                            DeploymentScheduleOptionsViewModel.StartTime = settings.DeploymentSchedule.Schedule.StartTime;
                         else
                         {
-                            TimeSpan dayTime = new TimeSpan(((DateTime)settings.DeploymentSchedule.Schedule.StartTime).Hour,
+                            TimeSpan dayTime = new TimeSpan(settings.DeploymentSchedule.Schedule.StartTime.Hour,
                                                     settings.DeploymentSchedule.Schedule.StartTime.Minute,
                                                     settings.DeploymentSchedule.Schedule.StartTime.Second);
                             DeploymentScheduleOptionsViewModel.StartTime = DeploymentScheduleOptionsViewModel.StartTime.Date + dayTime;
