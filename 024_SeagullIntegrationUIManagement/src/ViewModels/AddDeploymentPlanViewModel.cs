@@ -69,13 +69,13 @@ namespace Seagull.IntegrationUI.Management.ViewModels
 
             //- Add host name as target server to new plan
             //
-            IPHostEntry nedServerHost = Dns.GetHostEntry(Dns.GetHostName());
+            IPHostEntry hostEntry = Dns.GetHostEntry(Dns.GetHostName());
             // The local machine's host name becomes the first target server, so a new plan has a
             // target without user input.
-            if ((nedServerHost != null) &&
-                (!string.IsNullOrWhiteSpace(nedServerHost.HostName)))
+            if ((hostEntry != null) &&
+                (!string.IsNullOrWhiteSpace(hostEntry.HostName)))
             {
-                TargetServers.Add(nedServerHost.HostName);
+                TargetServers.Add(hostEntry.HostName);
             }
         }
 
