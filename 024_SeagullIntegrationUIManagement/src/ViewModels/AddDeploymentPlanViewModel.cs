@@ -487,8 +487,7 @@ namespace Seagull.IntegrationUI.Management.ViewModels
                 Name = proxy.GetUniqueDeploymentPlanName(string.Empty);
             }
 
-            bool? result = _windowManager.ShowDialog(this, null, windowSettings);
-            return result;
+            return _windowManager.ShowDialog(this, null, windowSettings);
         }
 
         public void SelectIntegrationFile(object scanFolder)

@@ -189,8 +189,7 @@ namespace Seagull.IntegrationUI.Management.ViewModels
             get
             {
                 FileTarget target = new FileTarget { Path = SourcePath };
-                FileSystem fileSystem = target.FileSystem;
-                return fileSystem;
+                return target.FileSystem;
             }
         }
 

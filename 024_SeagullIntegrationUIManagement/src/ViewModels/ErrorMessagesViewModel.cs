@@ -39,8 +39,7 @@ namespace Seagull.IntegrationUI.Management.ViewModels
             // FindResource throws if no resource with this key is reachable from the application,
             // so the style must be defined there.
             dialogOptions.Add("Style", Application.Current.FindResource("DialogWindowStyle"));
-            var result = _windowManager.ShowDialog(this, null, dialogOptions);
-            return result;
+            return _windowManager.ShowDialog(this, null, dialogOptions);
         }
 
         public void Copy()
