@@ -437,16 +437,16 @@ namespace Seagull.IntegrationUI.Management.ViewModels
 
         public void SelectIntegrationFile(object scanFolder)
         {
-            var scanViewModel = IoC.Get<IntegrationFileDialog>();
+            var integrationFileDialog = IoC.Get<IntegrationFileDialog>();
 
             if (!string.IsNullOrWhiteSpace(SourcePath))
             {
-                scanViewModel.InitialDirectory = Path.GetDirectory(SourcePath);
+                integrationFileDialog.InitialDirectory = Path.GetDirectory(SourcePath);
             }
 
             // In edit mode the SourcePath setter raises PropertyChanged, so choosing a file
             // re-evaluates the OK button.
-            scanViewModel.Open(selectedFile =>
+            integrationFileDialog.Open(selectedFile =>
             {
 				SourcePath = selectedFile;
             });
