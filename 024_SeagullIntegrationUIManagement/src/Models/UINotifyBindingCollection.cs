@@ -82,8 +82,8 @@ namespace Seagull.IntegrationUI.Management.Models
         }
         protected void RaiseListChanged(Object state)
         {
-            var listargargs = state as ListChangedEventArgs;
-            base.OnListChanged(listargargs);
+            var e = state as ListChangedEventArgs;
+            base.OnListChanged(e);
         }
         public void Dispose()
         {
