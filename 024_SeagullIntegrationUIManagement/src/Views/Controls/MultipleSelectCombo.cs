@@ -41,11 +41,11 @@ namespace Seagull.IntegrationUI.Management.Views.Controls
         {
             var control = sender as ComboBoxEdit;
 
-            var selectionCount = control.EditValue;
+            var selectedItems = control.EditValue;
             var itemsSource = control.ItemsSource;
 
             if (control.DataContext == null 
-                || selectionCount == null 
+                || selectedItems == null 
                 || itemsSource == null)
             {
                 return;
@@ -56,7 +56,7 @@ namespace Seagull.IntegrationUI.Management.Views.Controls
 
             // With ShowCustomItems on, one fewer item is expected. Example: 8 items and 8 selected
             // gives 8 > 7, so the selection counts as all.
-            if (GetItemCounts(selectionCount) > GetItemCounts(itemsSource) - customItemOn)
+            if (GetItemCounts(selectedItems) > GetItemCounts(itemsSource) - customItemOn)
             {
                 // From here on, ItemsSource must be an IDictionary; its first value is compared
                 // with the display text.
