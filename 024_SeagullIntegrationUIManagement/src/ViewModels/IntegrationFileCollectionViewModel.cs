@@ -282,7 +282,7 @@ namespace Seagull.IntegrationUI.Management.ViewModels
             if (activeItemGuid != Guid.Empty && _integrationFileCollection.Count > 0)
             {
                 // Reloaded items are matched to the old selection by GUID, not by reference.
-                var selectedIntegrationFile = _integrationFileCollection.Where(name => name.GUID == activeItemGuid).FirstOrDefault();
+                var selectedIntegrationFile = _integrationFileCollection.Where(integrationFile => integrationFile.GUID == activeItemGuid).FirstOrDefault();
                 if (selectedIntegrationFile != null)
                 {
                     SelectedIntegrationFileViewModel = _integrationFileViewModels[selectedIntegrationFile];
