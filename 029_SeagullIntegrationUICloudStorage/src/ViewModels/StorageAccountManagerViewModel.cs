@@ -169,8 +169,8 @@ namespace Seagull.IntegrationUI.CloudStorage.ViewModels
 
             if (account is AmazonS3StorageAccount)
             {
-                var wdsAccount = account as AmazonS3StorageAccount;
-                if (wdsAccount != null) return new AmazonS3OptionsViewModel(wdsAccount, this);
+                var amazonS3Account = account as AmazonS3StorageAccount;
+                if (amazonS3Account != null) return new AmazonS3OptionsViewModel(amazonS3Account, this);
             }
 
             throw new NotImplementedException();
