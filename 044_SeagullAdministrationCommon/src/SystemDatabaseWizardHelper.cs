@@ -75,8 +75,8 @@ namespace Seagull.Administration.Common
                 args.Add(String.Format(_languageParam, currentLanguage));
             }
 
-            var mainWindowHandle = new WindowInteropHelper(Application.Current.MainWindow);
-            args.Add(String.Format(_parentHwndParam, mainWindowHandle.Handle.ToInt32()));
+            var mainWindowInterop = new WindowInteropHelper(Application.Current.MainWindow);
+            args.Add(String.Format(_parentHwndParam, mainWindowInterop.Handle.ToInt32()));
 
             // Exactly one of the upgrade and maintenance flags is always passed.
             if (doUpgradeMode)
