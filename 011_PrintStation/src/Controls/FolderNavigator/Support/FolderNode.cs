@@ -21,13 +21,13 @@ namespace PrintStation.Controls.FolderNavigator.Support
         /// registration name must use "Name".
         /// </summary>
         public static readonly DependencyProperty DisplayNameProperty = DependencyProperty.Register("Name", typeof(String), typeof(FolderNode),
-            new UIPropertyMetadata((object) ""));
+            new UIPropertyMetadata(""));
         public static readonly DependencyProperty IsSelectedProperty = DependencyProperty.Register("IsSelected", typeof(Boolean), typeof(FolderNode),
-            new UIPropertyMetadata((object) false));
+            new UIPropertyMetadata(false));
         public static readonly DependencyProperty IsExpandedProperty = DependencyProperty.Register("IsExpanded", typeof(Boolean), typeof(FolderNode),
-            new UIPropertyMetadata((object) false));
+            new UIPropertyMetadata(false));
         public static readonly DependencyProperty ShowLoadingBarProperty = DependencyProperty.Register("ShowLoadingBar", typeof(Boolean), typeof(FolderNode),
-            new UIPropertyMetadata((object)false));
+            new UIPropertyMetadata(false));
         /// <summary>
         /// Has no default value. It stays null until UseDefaultImage or a caller sets it.
         /// </summary>
