@@ -2510,7 +2510,7 @@ namespace PrintStation
          // when available.
          if (item is RepositoryFolder)
          {
-            GetSubFolderInformation(browserItem as DocumentBrowserItem);
+            GetSubFolderInformation(browserItem);
          }
 
          // Check if we need to remove the "no matches found data"
@@ -2797,7 +2797,7 @@ namespace PrintStation
                         if (identity is SecurityIdentifier)
                         {
                            SecurityIdentifier nextIdentityId = identity as SecurityIdentifier;
-                           if (nextIdentityId != (SecurityIdentifier)null)
+                           if (nextIdentityId != null)
                            {
                               foreach (UserAccountInfo validUser in siteData.ValidVisibleUsers)
                               {
