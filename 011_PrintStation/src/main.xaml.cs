@@ -3689,8 +3689,6 @@ namespace PrintStation
 
       private void SetFullScreen(bool fullScreen, bool checkPermission)
       {
-         ImageSourceConverter converter = new ImageSourceConverter();
-
          if (fullScreen)
          {
             // Save size and positioning for restore.
