@@ -167,25 +167,25 @@ namespace PrintStation.UI.Controls
           returnValue = !oldFolder.FullName.Equals(newFolder.FullName, StringComparison.CurrentCultureIgnoreCase);
         }
 
-        Controls.DocumentBrowserItem newItem = oldVersion as Controls.DocumentBrowserItem;
+        Controls.DocumentBrowserItem oldItem = oldVersion as Controls.DocumentBrowserItem;
         
         // An old version that is not a DocumentBrowserItem always counts as changed.
-        if(newItem == null)
+        if(oldItem == null)
         {
           return true;
         }
         
-        if(ShowInfoInToolTip != newItem.ShowInfoInToolTip)
+        if(ShowInfoInToolTip != oldItem.ShowInfoInToolTip)
         {
           return true;
         }
 
-        if(ShowToolTip != newItem.ShowToolTip)
+        if(ShowToolTip != oldItem.ShowToolTip)
         {
           return true;
         }
 
-        if(ShowCommentInToolTip != newItem.ShowCommentInToolTip)
+        if(ShowCommentInToolTip != oldItem.ShowCommentInToolTip)
         {
           return true;
         }
