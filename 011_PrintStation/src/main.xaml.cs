@@ -1699,7 +1699,7 @@ namespace PrintStation
          currentApp.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new DispatcherOperationCallback(InitializeLabelBrowserAsync), null);
       }
 
-      private object InitializeLabelBrowserAsync(object escMessage)
+      private object InitializeLabelBrowserAsync(object notUsed)
       {
          BusyCursor.Wait();
 
