@@ -424,7 +424,7 @@ namespace PrintStation
             (
                 new UpdateBrowser(() =>
                 {
-                   char[] pathSeperators = new char[] { System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar };
+                   char[] pathSeparators = new char[] { System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar };
                    switch (e.ActionType)
                    {
                       case LibraryChangeAction.Add:
@@ -432,7 +432,7 @@ namespace PrintStation
                          {
                             if (e.FolderData != null && e.FolderData.Folder != null)
                             {
-                               IFolderNode parentNode = _folderTreeViewNavigator.GetParentNodeByPath(e.FolderData.Folder.FullName, pathSeperators);
+                               IFolderNode parentNode = _folderTreeViewNavigator.GetParentNodeByPath(e.FolderData.Folder.FullName, pathSeparators);
 
                                if (parentNode != null && parentNode is FolderNode)
                                {
@@ -481,7 +481,7 @@ namespace PrintStation
 
                          if (_appData.ShowNavigationTree && !string.IsNullOrEmpty(e.FolderName))
                          {
-                            IFolderNode parentNode = _folderTreeViewNavigator.GetParentNodeByPath(e.FolderName, pathSeperators);
+                            IFolderNode parentNode = _folderTreeViewNavigator.GetParentNodeByPath(e.FolderName, pathSeparators);
                             if (parentNode != null)
                             {
                                IFolderNode nodeToRemove = _folderTreeViewNavigator.GetChildByPath(parentNode, e.FolderName);
@@ -540,7 +540,7 @@ namespace PrintStation
                          {
                             if (e.FolderData != null && e.FolderData.Folder != null)
                             {
-                               IFolderNode parentNode = _folderTreeViewNavigator.GetParentNodeByPath(e.OldFolderName, pathSeperators);
+                               IFolderNode parentNode = _folderTreeViewNavigator.GetParentNodeByPath(e.OldFolderName, pathSeparators);
                                if (parentNode != null)
                                {
                                   int nodeToRenameIndex = _folderTreeViewNavigator.GetChildIndexByPath(parentNode, e.OldFolderName);
@@ -1313,7 +1313,7 @@ namespace PrintStation
 
          // Create two lists to help with updating the home site as well
          // as missaligned files and folders.
-         List<Site> upadtedPrintSites = new List<Site>();
+         List<Site> updatedPrintSites = new List<Site>();
          List<Site> deletedPrintSites = new List<Site>();
 
          // Changed sites are rebuilt first. Then any home site whose id no longer appears in the
@@ -1322,7 +1322,7 @@ namespace PrintStation
          {
             foreach (PrintSiteData printSite in _appData.PublicLibraries.PrintSiteDataCollection)
             {
-               UpdateOrAddPrintSite(printSite, upadtedPrintSites, deletedPrintSites);
+               UpdateOrAddPrintSite(printSite, updatedPrintSites, deletedPrintSites);
             }
          }
 
@@ -1363,15 +1363,15 @@ namespace PrintStation
             }
          }
 
-         if (upadtedPrintSites.Count > 0)
+         if (updatedPrintSites.Count > 0)
          {
             // delete the old pointers saved in the history stack
             Stack<IHistoryItem> backHistoryStack = _historyNavigator.BackHistoryStack;
             Stack<IHistoryItem> forwardHistoryStack = _historyNavigator.ForwardHistoryStack;
 
-            for (int i = 0; i < upadtedPrintSites.Count; i++)
+            for (int i = 0; i < updatedPrintSites.Count; i++)
             {
-               Site changedPrintSite = upadtedPrintSites[i];
+               Site changedPrintSite = updatedPrintSites[i];
                ResetHistoryStackItemsForSite(backHistoryStack, changedPrintSite);
                ResetHistoryStackItemsForSite(forwardHistoryStack, changedPrintSite);
             }
@@ -1745,13 +1745,13 @@ namespace PrintStation
          // C:\Labels. The executable path in the first argument never matches. The result is null
          // when the argument is absent, and "/Folder=" yields an empty string, which callers treat
          // the same as absent.
-         string arguementIndicator = "/" + argumentName + "=";
+         string argumentIndicator = "/" + argumentName + "=";
          foreach (string arg in System.Environment.GetCommandLineArgs())
          {
-            if (arg.StartsWith(arguementIndicator, StringComparison.InvariantCultureIgnoreCase))
+            if (arg.StartsWith(argumentIndicator, StringComparison.InvariantCultureIgnoreCase))
             {
                // Found it
-               return arg.Substring(arguementIndicator.Length).Trim(new char[] { '"' });
+               return arg.Substring(argumentIndicator.Length).Trim(new char[] { '"' });
             }
          }
 
@@ -1913,18 +1913,18 @@ namespace PrintStation
          );
       }
 
-      private void AddHistoryItem(ISite site, string folder, bool showRooFolder)
+      private void AddHistoryItem(ISite site, string folder, bool showRootFolder)
       {
          // A visit to the single site's root is recorded as a home entry, so Back returns to the
          // home view. For example, with one site rooted at R, viewing R adds a HomeHistoryItem
          // while viewing R\A adds a SiteHistoryItem.
          if (site == null || (_homeSites.Count == 1 && _singleSiteRootPath.Equals(folder)))
          {
-            _historyNavigator.AddHistoryItem(new HomeHistoryItem() { Site = null, Folder = folder, ShowRootFolder = showRooFolder });
+            _historyNavigator.AddHistoryItem(new HomeHistoryItem() { Site = null, Folder = folder, ShowRootFolder = showRootFolder });
          }
          else
          {
-            _historyNavigator.AddHistoryItem(new SiteHistoryItem() { Site = site, Folder = folder, ShowRootFolder = showRooFolder });
+            _historyNavigator.AddHistoryItem(new SiteHistoryItem() { Site = site, Folder = folder, ShowRootFolder = showRootFolder });
          }
       }
 
@@ -2762,7 +2762,7 @@ namespace PrintStation
          return false;
       }
 
-      private Site AddSiteToSiteCollection(PrintSiteData siteData, bool initilizeRootPath)
+      private Site AddSiteToSiteCollection(PrintSiteData siteData, bool initializeRootPath)
       {
          // Determine if the logged on user has permission to see this site.
          WindowsIdentity currentLoggedInUser = WindowsIdentity.GetCurrent();
@@ -2827,7 +2827,7 @@ namespace PrintStation
          Site newDocLibSite = CreateSingleSystemSite(siteData);
          if (newDocLibSite != null)
          {
-            if (initilizeRootPath)
+            if (initializeRootPath)
             {
                newDocLibSite.InitalizeRootPath();
             }
@@ -3033,11 +3033,11 @@ namespace PrintStation
 
             // File system native document objects.
             FileTypeBase newButtonFileTypeBtw = new FileTypeBtw();
-            FileTypeBase newButtonFileTypeBtxlm = new FileTypeBtXml();
+            FileTypeBase newButtonFileTypeBtxml = new FileTypeBtXml();
             FileTypeBase newButtonFileTypeBtb = new FileTypeBtBatch();
             // The shortcut type is built from the three native types. It is registered below with
             // the label print command.
-            FileTypeLnk newButtonFileTypeLnk = new FileTypeLnk(new FileTypeBase[] { newButtonFileTypeBtw, newButtonFileTypeBtxlm, newButtonFileTypeBtb });
+            FileTypeLnk newButtonFileTypeLnk = new FileTypeLnk(new FileTypeBase[] { newButtonFileTypeBtw, newButtonFileTypeBtxml, newButtonFileTypeBtb });
 
             // Query object mapping filter.
             FileTypeFilterer fileTypeFilterer = new FileTypeFilterer();
@@ -3048,7 +3048,7 @@ namespace PrintStation
 
             // Add file types to the filterer.
             fileTypeFilterer.AddFileType(CreateLabelBrowserFileType(InitializeFileType(newButtonFileTypeBtw), labelCommand, PrintStation.Properties.Resources.Control_BarTenderLabelFormatDescription));
-            fileTypeFilterer.AddFileType(CreateLabelBrowserFileType(InitializeFileType(newButtonFileTypeBtxlm), commandFileCommand, PrintStation.Properties.Resources.Control_BarTenderXMLScriptDescription));
+            fileTypeFilterer.AddFileType(CreateLabelBrowserFileType(InitializeFileType(newButtonFileTypeBtxml), commandFileCommand, PrintStation.Properties.Resources.Control_BarTenderXMLScriptDescription));
             fileTypeFilterer.AddFileType(CreateLabelBrowserFileType(InitializeFileType(newButtonFileTypeBtb), commandFileCommand, PrintStation.Properties.Resources.Control_BarTenderBatchDescription));
             fileTypeFilterer.AddFileType(CreateLabelBrowserFileType(InitializeFileType(newButtonFileTypeLnk), labelCommand, PrintStation.Properties.Resources.Control_BarTenderLabelFormatDescription));
 
@@ -3272,17 +3272,17 @@ namespace PrintStation
       /// Matches by the end of a dictionary's Source and returns the first hit. Dictionaries
       /// without a Source are skipped. The result is -1 when the name is empty or not found.
       /// </summary>
-      private int FolderTreeNavigatorMergedDictionaryIndex(string resourceFileNameWithExtention)
+      private int FolderTreeNavigatorMergedDictionaryIndex(string resourceFileNameWithExtension)
       {
          int index = -1;
-         if (string.IsNullOrEmpty(resourceFileNameWithExtention))
+         if (string.IsNullOrEmpty(resourceFileNameWithExtension))
          {
             return index;
          }
 
          for (int i = 0; i < _folderTreeViewNavigator.Resources.MergedDictionaries.Count; i++)
          {
-            if (_folderTreeViewNavigator.Resources.MergedDictionaries[i].Source != null && _folderTreeViewNavigator.Resources.MergedDictionaries[i].Source.ToString().EndsWith(resourceFileNameWithExtention))
+            if (_folderTreeViewNavigator.Resources.MergedDictionaries[i].Source != null && _folderTreeViewNavigator.Resources.MergedDictionaries[i].Source.ToString().EndsWith(resourceFileNameWithExtension))
             {
                index = i;
                break;
