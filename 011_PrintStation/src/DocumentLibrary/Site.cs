@@ -196,14 +196,14 @@ namespace PrintStation.DocumentLibrary
 			        if (folderItem != null)
 			        {
 						// remove the old folder
-						string controlingDirectory = Seagull.Repository.Path.GetDirectory(e.OldFullPath);
-						if (!string.IsNullOrEmpty(controlingDirectory))
+						string oldDirectory = Seagull.Repository.Path.GetDirectory(e.OldFullPath);
+						if (!string.IsNullOrEmpty(oldDirectory))
 						{
 							lock (_data)
 							{
-								if (_data.ContainsKey(controlingDirectory))
+								if (_data.ContainsKey(oldDirectory))
 								{
-									this._data[controlingDirectory].RemoveFolderByName(Seagull.Repository.Path.GetFileName(e.OldFullPath));
+									this._data[oldDirectory].RemoveFolderByName(Seagull.Repository.Path.GetFileName(e.OldFullPath));
 								}
 							}
 						}
@@ -831,11 +831,11 @@ namespace PrintStation.DocumentLibrary
 
 			if (!_isInitialized)
 			{
-				Thread initThead = new Thread(new ParameterizedThreadStart(InitDataThreadProc));
-				initThead.IsBackground = true;
+				Thread initThread = new Thread(new ParameterizedThreadStart(InitDataThreadProc));
+				initThread.IsBackground = true;
 				// The loader gets no dispatcher or callback and reads unfiltered, because it only
 				// primes the cache.
-				initThead.Start(new DataAsyncArgs(null, this.RootFolder, false, null));
+				initThread.Start(new DataAsyncArgs(null, this.RootFolder, false, null));
 			}
 		}
 
