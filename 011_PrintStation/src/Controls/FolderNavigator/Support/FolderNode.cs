@@ -235,17 +235,17 @@ namespace PrintStation.Controls.FolderNavigator.Support
         {
             get
             {
-                return _useDefaulImage;
+                return _useDefaultImage;
             }
             set
             {
                 // Setting the same value does nothing. Setting false clears Image, so the caller
                 // must supply an image.
-                if (value != _useDefaulImage)
+                if (value != _useDefaultImage)
                 {
-                    _useDefaulImage = value;
+                    _useDefaultImage = value;
 
-                    if (_useDefaulImage)
+                    if (_useDefaultImage)
                     {
                         this.Image = ImageWorker.GetImage("PrintStation.Controls.FolderNavigator.Icons.Folder.png");
                     }
@@ -269,7 +269,7 @@ namespace PrintStation.Controls.FolderNavigator.Support
         /// <summary>
         /// Indicator whether to use the default image
         /// </summary>
-        private bool _useDefaulImage;
+        private bool _useDefaultImage;
 
         #endregion
 
