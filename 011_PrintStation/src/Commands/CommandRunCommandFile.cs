@@ -28,17 +28,17 @@ namespace PrintStation.Commands
         #region Private properties
 
         PrintStation.Support.AppData _appData;
-        Window _ownerGrid;
+        Window _owner;
         LabelBrowser _labelBrowser;
         private FolderNavigator _folderNavigator;
         PrintStation.Controls.BreadCrumbControl.BreadCrumbControl _breadCrumb;
         #endregion Private Properties
 
         #region Constructors
-        public CommandRunCommandFile(AppData appData, Window ownerGrid, LabelBrowser labelBrowser, FolderNavigator folderNavigator, PrintStation.Controls.BreadCrumbControl.BreadCrumbControl breadCrumb)
+        public CommandRunCommandFile(AppData appData, Window owner, LabelBrowser labelBrowser, FolderNavigator folderNavigator, PrintStation.Controls.BreadCrumbControl.BreadCrumbControl breadCrumb)
         {
             this._appData = appData;
-            this._ownerGrid = ownerGrid;
+            this._owner = owner;
             this._labelBrowser = labelBrowser;
             this._folderNavigator = folderNavigator;
             this._breadCrumb = breadCrumb;
@@ -73,7 +73,7 @@ namespace PrintStation.Commands
                         mode = CommandRunCommandFile_PrintWizard.WizardMode.InstantPrint;
                     }
 
-                    CommandRunCommandFile_PrintWizard command = new CommandRunCommandFile_PrintWizard(mode, _appData, _ownerGrid, _labelBrowser, _folderNavigator, _breadCrumb);
+                    CommandRunCommandFile_PrintWizard command = new CommandRunCommandFile_PrintWizard(mode, _appData, _owner, _labelBrowser, _folderNavigator, _breadCrumb);
                     command.Execute(item);
                 }
                 else
