@@ -69,13 +69,13 @@ namespace Seagull.IntegrationUI.Management.ViewModels
 
             //- Add host name as target server to new plan
             //
-            IPHostEntry nedServerHost = Dns.GetHostEntry(Dns.GetHostName());
+            IPHostEntry hostEntry = Dns.GetHostEntry(Dns.GetHostName());
             // The local machine's host name becomes the first target server, so a new plan has a
             // target without user input.
-            if ((nedServerHost != null) &&
-                (!string.IsNullOrWhiteSpace(nedServerHost.HostName)))
+            if ((hostEntry != null) &&
+                (!string.IsNullOrWhiteSpace(hostEntry.HostName)))
             {
-                TargetServers.Add(nedServerHost.HostName);
+                TargetServers.Add(hostEntry.HostName);
             }
         }
 
@@ -137,10 +137,10 @@ namespace Seagull.IntegrationUI.Management.ViewModels
                     if (settings.DeploymentSchedule.DeploymentScheduleMethod != DeploymentScheduleMethod.Immediately)
                     {
                         if (settings.DeploymentSchedule.DeploymentScheduleMethod == DeploymentScheduleMethod.OnSpecifiedDate)
-                            DeploymentScheduleOptionsViewModel.StartTime = (DateTime)settings.DeploymentSchedule.Schedule.StartTime;
+                            DeploymentScheduleOptionsViewModel.StartTime = settings.DeploymentSchedule.Schedule.StartTime;
                         else
                         {
-                            TimeSpan dayTime = new TimeSpan(((DateTime)settings.DeploymentSchedule.Schedule.StartTime).Hour,
+                            TimeSpan dayTime = new TimeSpan(settings.DeploymentSchedule.Schedule.StartTime.Hour,
                                                     settings.DeploymentSchedule.Schedule.StartTime.Minute,
                                                     settings.DeploymentSchedule.Schedule.StartTime.Second);
                             DeploymentScheduleOptionsViewModel.StartTime = DeploymentScheduleOptionsViewModel.StartTime.Date + dayTime;
@@ -487,8 +487,7 @@ namespace Seagull.IntegrationUI.Management.ViewModels
                 Name = proxy.GetUniqueDeploymentPlanName(string.Empty);
             }
 
-            bool? result = _windowManager.ShowDialog(this, null, windowSettings);
-            return result;
+            return _windowManager.ShowDialog(this, null, windowSettings);
         }
 
         public void SelectIntegrationFile(object scanFolder)

@@ -21,13 +21,13 @@ namespace PrintStation.Controls.FolderNavigator.Support
         /// registration name must use "Name".
         /// </summary>
         public static readonly DependencyProperty DisplayNameProperty = DependencyProperty.Register("Name", typeof(String), typeof(FolderNode),
-            new UIPropertyMetadata((object) ""));
+            new UIPropertyMetadata(""));
         public static readonly DependencyProperty IsSelectedProperty = DependencyProperty.Register("IsSelected", typeof(Boolean), typeof(FolderNode),
-            new UIPropertyMetadata((object) false));
+            new UIPropertyMetadata(false));
         public static readonly DependencyProperty IsExpandedProperty = DependencyProperty.Register("IsExpanded", typeof(Boolean), typeof(FolderNode),
-            new UIPropertyMetadata((object) false));
+            new UIPropertyMetadata(false));
         public static readonly DependencyProperty ShowLoadingBarProperty = DependencyProperty.Register("ShowLoadingBar", typeof(Boolean), typeof(FolderNode),
-            new UIPropertyMetadata((object)false));
+            new UIPropertyMetadata(false));
         /// <summary>
         /// Has no default value. It stays null until UseDefaultImage or a caller sets it.
         /// </summary>
@@ -235,17 +235,17 @@ namespace PrintStation.Controls.FolderNavigator.Support
         {
             get
             {
-                return _useDefaulImage;
+                return _useDefaultImage;
             }
             set
             {
                 // Setting the same value does nothing. Setting false clears Image, so the caller
                 // must supply an image.
-                if (value != _useDefaulImage)
+                if (value != _useDefaultImage)
                 {
-                    _useDefaulImage = value;
+                    _useDefaultImage = value;
 
-                    if (_useDefaulImage)
+                    if (_useDefaultImage)
                     {
                         this.Image = ImageWorker.GetImage("PrintStation.Controls.FolderNavigator.Icons.Folder.png");
                     }
@@ -269,7 +269,7 @@ namespace PrintStation.Controls.FolderNavigator.Support
         /// <summary>
         /// Indicator whether to use the default image
         /// </summary>
-        private bool _useDefaulImage;
+        private bool _useDefaultImage;
 
         #endregion
 
