@@ -123,7 +123,7 @@ namespace Seagull.Services.StorageSite.Server
       return new CloudAccountResponse
       {
         Error = false,
-        CloudAccount = (account as CloudStorageAccount)
+        CloudAccount = cloudAccount
       };
     }
 
