@@ -408,11 +408,10 @@ namespace Seagull.Services.StorageSite.Server
         }
 
       }
-      var response = new CloudAccountCollectionResponse
+      return new CloudAccountCollectionResponse
       {
         Accounts = accounts
       };
-      return response;
 
     }
 
