@@ -455,8 +455,8 @@ namespace Seagull.Services.StorageSite.Server
 
       lock (_collectionLock)
       {
-        StorageAccount temp;
-        if (_accountCollection.TryGetValue(request.NewAccountName, out temp))
+        StorageAccount existingAccount;
+        if (_accountCollection.TryGetValue(request.NewAccountName, out existingAccount))
         {
           return new CloudAccountResponse
           {
