@@ -61,8 +61,7 @@ namespace Seagull.Services.StorageSite.Server.AccountStorageBackends
 
                 using (var reader = new StreamReader(_storageFilePath))
                 {
-                    var deserialized = xmlSerializer.Deserialize(reader);
-                    storageAccounts = deserialized as List<StorageAccount>;
+                    storageAccounts = xmlSerializer.Deserialize(reader) as List<StorageAccount>;
                 }
 
                 foreach (var storageAccount in storageAccounts)
