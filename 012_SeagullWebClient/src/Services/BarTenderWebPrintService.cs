@@ -737,7 +737,7 @@ namespace Seagull.Web.Client.Services
 
             WebOperationContext.Current.OutgoingResponse.Headers.Add("Cache-Control", "no-cache");
 
-            return 2;
+            return VERSION_NUMBER;
         }
         #endregion
 
