@@ -174,18 +174,18 @@ namespace Seagull.Data.Configuration.DataAccess
             var typeTypePairs = new System.Collections.Generic.List<Tuple<string, string>>();
             // The list is reused: first it holds the string type, then it is cleared and refilled
             // with the date and time types.
-            var typse = new System.Collections.Generic.List<string> { typeof(string).FullName };
+            var types = new System.Collections.Generic.List<string> { typeof(string).FullName };
             var singleton = ProviderDataTypesSingleton.Instance;
-            if (!singleton.GetPrefixSuffixSet(recordSet.DbConnectionType, typse, storageTypePairs, recordSet.Connection.ConnectionString))
+            if (!singleton.GetPrefixSuffixSet(recordSet.DbConnectionType, types, storageTypePairs, recordSet.Connection.ConnectionString))
             {
                 // A failed lookup passes null rather than an empty list to the grammar.
                 storageTypePairs = null;
             }
 
-            typse.Clear();
-            typse.Add(typeof(DateTime).FullName);
-            typse.Add(typeof(TimeSpan).FullName);
-            if (!singleton.GetPrefixSuffixSet(recordSet.DbConnectionType, typse, typeTypePairs, recordSet.Connection.ConnectionString))
+            types.Clear();
+            types.Add(typeof(DateTime).FullName);
+            types.Add(typeof(TimeSpan).FullName);
+            if (!singleton.GetPrefixSuffixSet(recordSet.DbConnectionType, types, typeTypePairs, recordSet.Connection.ConnectionString))
             {
                 typeTypePairs = null;
             }
