@@ -199,17 +199,13 @@ namespace Seagull.Data.Configuration.DataAccess
                     {
                         const string Start = null;
                         const string End = null;
-                        var stype = storageTypePairs;
-                        var ttype = typeTypePairs;
-                        return new BtSqlFilterGrammar(Start, End, stype, ttype);
+                        return new BtSqlFilterGrammar(Start, End, storageTypePairs, typeTypePairs);
                     }
                 default:
                     {
                         var start = recordSet.SyntaxHelper.BeginQuote; 
                         var end = recordSet.SyntaxHelper.EndQuote; 
-                        var stype = storageTypePairs;
-                        var ttype = typeTypePairs;
-                        return new BtSqlFilterGrammar(start, end, stype, ttype);
+                        return new BtSqlFilterGrammar(start, end, storageTypePairs, typeTypePairs);
                     }
             }
         }
