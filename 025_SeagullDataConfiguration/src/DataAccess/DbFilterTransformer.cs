@@ -170,24 +170,24 @@ namespace Seagull.Data.Configuration.DataAccess
                 return null;
             }
 
-            var storageTypePairs = new System.Collections.Generic.List<Tuple<string, string>>();
-            var typeTypePairs = new System.Collections.Generic.List<Tuple<string, string>>();
+            var stringTypePairs = new System.Collections.Generic.List<Tuple<string, string>>();
+            var dateTypePairs = new System.Collections.Generic.List<Tuple<string, string>>();
             // The list is reused: first it holds the string type, then it is cleared and refilled
             // with the date and time types.
             var types = new System.Collections.Generic.List<string> { typeof(string).FullName };
             var singleton = ProviderDataTypesSingleton.Instance;
-            if (!singleton.GetPrefixSuffixSet(recordSet.DbConnectionType, types, storageTypePairs, recordSet.Connection.ConnectionString))
+            if (!singleton.GetPrefixSuffixSet(recordSet.DbConnectionType, types, stringTypePairs, recordSet.Connection.ConnectionString))
             {
                 // A failed lookup passes null rather than an empty list to the grammar.
-                storageTypePairs = null;
+                stringTypePairs = null;
             }
 
             types.Clear();
             types.Add(typeof(DateTime).FullName);
             types.Add(typeof(TimeSpan).FullName);
-            if (!singleton.GetPrefixSuffixSet(recordSet.DbConnectionType, types, typeTypePairs, recordSet.Connection.ConnectionString))
+            if (!singleton.GetPrefixSuffixSet(recordSet.DbConnectionType, types, dateTypePairs, recordSet.Connection.ConnectionString))
             {
-                typeTypePairs = null;
+                dateTypePairs = null;
             }
 
             // Odbc and Text get null quote delimiters; every other type uses the syntax helper's
@@ -199,13 +199,13 @@ namespace Seagull.Data.Configuration.DataAccess
                     {
                         const string Start = null;
                         const string End = null;
-                        return new BtSqlFilterGrammar(Start, End, storageTypePairs, typeTypePairs);
+                        return new BtSqlFilterGrammar(Start, End, stringTypePairs, dateTypePairs);
                     }
                 default:
                     {
                         var start = recordSet.SyntaxHelper.BeginQuote; 
                         var end = recordSet.SyntaxHelper.EndQuote; 
-                        return new BtSqlFilterGrammar(start, end, storageTypePairs, typeTypePairs);
+                        return new BtSqlFilterGrammar(start, end, stringTypePairs, dateTypePairs);
                     }
             }
         }
