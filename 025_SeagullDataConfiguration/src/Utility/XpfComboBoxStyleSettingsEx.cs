@@ -57,8 +57,8 @@ namespace Seagull.Data.Configuration.Utility
     public class CustomItemWithEditHook : CustomItem
     {
         /// <summary>   Shows the prompt editor. </summary>
-        /// <param name="makeNewPrompt">   The name of the prompt to show. </param>
-        public void ShowPromptEditor(string makeNewPrompt)
+        /// <param name="promptName">   The name of the prompt to show. </param>
+        public void ShowPromptEditor(string promptName)
         {
             // If the view model does not implement the prompt provider, the call does nothing.
             var promptProvider = EditValue as IDxFilterControlPromptProvider;
@@ -67,7 +67,7 @@ namespace Seagull.Data.Configuration.Utility
                 return;
             }
 
-            promptProvider.ShowPromptEditor(makeNewPrompt);
+            promptProvider.ShowPromptEditor(promptName);
         }
     }
 }
