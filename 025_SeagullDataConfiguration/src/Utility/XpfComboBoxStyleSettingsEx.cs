@@ -48,8 +48,7 @@ namespace Seagull.Data.Configuration.Utility
         {
             // Each call returns one custom item whose EditValue is the parent view model. The
             // converter and ShowPromptEditor test that value for the prompt provider interface.
-            var items = new List<CustomItem> { new CustomItemWithEditHook { EditValue = ParentViewModel } };
-            return items;
+            return new List<CustomItem> { new CustomItemWithEditHook { EditValue = ParentViewModel } };
         }
     }
 
