@@ -300,15 +300,15 @@ namespace Seagull.BtSystem.DataAccess
         {
             if (bUseSelectedAsKey == false)
             {
-                // The two flags swap roles. Example: false gives key 1 and fields 3; true gives
-                // key 3 and fields 1.
-                keyFlag = 1;
-                fieldFlag = 3;
+                // The two flags swap roles. Example: false gives key Key and fields Selected; true
+                // gives key Selected and fields Key.
+                keyFlag = DbFlags.Key;
+                fieldFlag = DbFlags.Selected;
             }
             else
             {
-                keyFlag = 3;
-                fieldFlag = 1;
+                keyFlag = DbFlags.Selected;
+                fieldFlag = DbFlags.Key;
             }
         }
 
@@ -373,15 +373,15 @@ namespace Seagull.BtSystem.DataAccess
                 switch (cmdType)
                 {
                     case ECommandType.Delete:
-                        // Flag 1 restricts the statement by key fields. Flag 4 restricts it by the
+                        // Key restricts the statement by key fields. Where restricts it by the
                         // fields marked through FlagSelectedForWhere.
-                        this.m_connection.Command.CommandText = this.m_SqlAssistant.EmitDelete(this, bUseKeyFields ? 1 : 4);
+                        this.m_connection.Command.CommandText = this.m_SqlAssistant.EmitDelete(this, bUseKeyFields ? DbFlags.Key : DbFlags.Where);
                         break;
                     case ECommandType.InsertNoKey:
                         this.m_connection.Command.CommandText = this.m_SqlAssistant.EmitInsert(this, false);
                         break;
                     case ECommandType.Update:
-                        this.m_connection.Command.CommandText = this.m_SqlAssistant.EmitUpdate(this, bUseKeyFields ? 1 : 4);
+                        this.m_connection.Command.CommandText = this.m_SqlAssistant.EmitUpdate(this, bUseKeyFields ? DbFlags.Key : DbFlags.Where);
                         break;
                     default:
                         // !WARN! Did not parse this command type into SQL field
@@ -543,7 +543,7 @@ namespace Seagull.BtSystem.DataAccess
 
             // The lookup takes an exclusive lock, which holds inside the enclosing transaction up
             // to the insert below.
-            cmd.CommandText = this.m_SqlAssistant.EmitSelect(this, ESqlSelect.Fields, ETableLockType.Exclusive, 1, keyFlag);  // 1
+            cmd.CommandText = this.m_SqlAssistant.EmitSelect(this, ESqlSelect.Fields, ETableLockType.Exclusive, DbFlags.Key, keyFlag);  // 1
 
             object queryVal = cmd.ExecuteScalar();
             object iSqlScalar = null;
@@ -628,27 +628,27 @@ namespace Seagull.BtSystem.DataAccess
 
         public void ToggleAllSelected(bool bOnOff)
         {
-            // This sets or clears flag 3 on every field, with no filter and no exclusion.
-            ToggleAllFlags(3, 0x0, 0x0, bOnOff, true);
+            // This sets or clears Selected on every field, with no filter and no exclusion.
+            ToggleAllFlags(DbFlags.Selected, DbFlags.None, DbFlags.None, bOnOff, true);
         }
 
         public void ToggleAllSelectedExcept(int excludedFlag, bool bOnOff)
         {
-            ToggleAllFlags(3, 0x0, excludedFlag, bOnOff, true);
+            ToggleAllFlags(DbFlags.Selected, DbFlags.None, excludedFlag, bOnOff, true);
         }
 
         public void FlagSelectedForWhere(bool bOnOff)
         {
-            // Fields carrying flag 3 get flag 4 set. Because old flags are removed, flag 3 is
+            // Fields carrying Selected get Where set. Because old flags are removed, Selected is
             // toggled to the opposite value. With true, the selected fields move into the where
             // set.
-            ToggleAllFlags(4, 3, 0x0, bOnOff, true);
+            ToggleAllFlags(DbFlags.Where, DbFlags.Selected, DbFlags.None, bOnOff, true);
         }
 
         public void FlagSelectedForSubKey(bool bOnOff)
         {
-            // Fields carrying flag 3, except those with flag 1, get flag 2. Flag 3 itself is kept.
-            ToggleAllFlags(2, 3, 1, bOnOff, false);
+            // Fields carrying Selected, except those with Key, get SubKey. Selected itself is kept.
+            ToggleAllFlags(DbFlags.SubKey, DbFlags.Selected, DbFlags.Key, bOnOff, false);
         }
 
         // Internal access routines to modify int flag fields on internal database fields. 
@@ -661,13 +661,13 @@ namespace Seagull.BtSystem.DataAccess
             foreach (IDbField dbFld in m_dbFields)
             {
                 if (dbFld == null) { continue; }
-                if ((excludedFlag != 0x0) && dbFld.Test(excludedFlag)) { continue; }
+                if ((excludedFlag != DbFlags.None) && dbFld.Test(excludedFlag)) { continue; }
 
-                if (filterFlag == 0x0 || dbFld.Test(filterFlag))
+                if (filterFlag == DbFlags.None || dbFld.Test(filterFlag))
                 {
                     if (bRemoveOld)
                     {
-                        if (filterFlag != 0x0)
+                        if (filterFlag != DbFlags.None)
                         {
                             // Unflag the select list flag on select[xx]. 
                             // If flag==selected then we clear it so that removeOld clears the 'this selected' before setting again.

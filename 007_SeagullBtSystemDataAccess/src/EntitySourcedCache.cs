@@ -181,7 +181,7 @@ namespace Seagull.BtSystem.DataAccess
         /// <returns>An item from the cache or null if not found.</returns>
         public TItem Find<TEntity>(Predicate<TItem> match, TEntity entity, ETableLockType lockType) where TEntity : BaseDataEntity, new()
         {
-            // Passes keyFlag 3, so a lazy cache skips LoadSingle, which needs keyFlag 1. On a miss
+            // Passes keyFlag 3, so a lazy cache skips LoadSingle, which needs DbFlags.Key. On a miss
             // it goes straight to the insert-if-not-found step.
             return (Find(match, entity, 3, false, lockType));
         }
@@ -203,7 +203,7 @@ namespace Seagull.BtSystem.DataAccess
                     item = Find(match);
                 }
             }
-            else if (keyFlag == 1)
+            else if (keyFlag == DbFlags.Key)
             {
                 item = LoadSingle(match, entity, keyFlag, lockType);
             }
@@ -214,7 +214,7 @@ namespace Seagull.BtSystem.DataAccess
 
             // Reaching here means storage gave no match either. The entity is saved unique, so a
             // miss can create a row, and its copy is cached.
-            entity.ToggleAllSelectedExcept(1, true);
+            entity.ToggleAllSelectedExcept(DbFlags.Key, true);
             bool bExisted;
             entity.SaveEntityUnique(keyFlag, out bExisted);
             item = CopyItem(entity);

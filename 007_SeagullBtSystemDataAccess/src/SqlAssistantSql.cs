@@ -97,9 +97,9 @@ namespace Seagull.BtSystem.DataAccess
         public override string EmitInsert(IDataEntity iEntity, bool bAutoNumber)
         {
             Dictionary<string, string> namesValues = new Dictionary<string, string>();
-            // Flag 3 selects the inserted columns and null fields are dropped. An entity whose
+            // Selected picks the inserted columns and null fields are dropped. An entity whose
             // selected fields are all null yields an empty string.
-            int nRet = CollectDbFields(iEntity, 3, false, namesValues);
+            int nRet = CollectDbFields(iEntity, DbFlags.Selected, false, namesValues);
             if (nRet == 0)
             {
                 return string.Empty;
@@ -154,7 +154,7 @@ namespace Seagull.BtSystem.DataAccess
             Dictionary<string, string> namesValues = new Dictionary<string, string>();
             Dictionary<string, string> wherePairs = new Dictionary<string, string>();
 
-            CollectDbFields(iEntity, 3, namesValues, keyFlag, wherePairs);
+            CollectDbFields(iEntity, DbFlags.Selected, namesValues, keyFlag, wherePairs);
             // Both lists must be non-empty. Without SET columns the statement is invalid, and
             // without WHERE pairs it would touch every row.
             if (namesValues.Count == 0 || wherePairs.Count == 0)
