@@ -10,14 +10,14 @@ namespace Seagull.BtSystem.DataAccess
     {
         #region Fields - Generated
 
-        DbField<int> m_blobID = new DbField<int>("BlobID", int.MinValue, 1);
+        DbField<int> m_blobID = new DbField<int>("BlobID", int.MinValue, DbFlags.Key);
 
         /// <summary>
         /// The content goes through DbBlob rather than DbField and is exposed as a byte array.
         /// </summary>
-        DbBlob m_blob = new DbBlob("Blob", 0);
-        DbField<int> m_checksumAll = new DbField<int>("ChecksumAll", 0);
-        DbField<Guid> m_formatGUID = new DbField<Guid>("FormatGUID", 0);
+        DbBlob m_blob = new DbBlob("Blob", DbFlags.None);
+        DbField<int> m_checksumAll = new DbField<int>("ChecksumAll", DbFlags.None);
+        DbField<Guid> m_formatGUID = new DbField<Guid>("FormatGUID", DbFlags.None);
 
         #endregion Fields - Generated
 

@@ -8,10 +8,10 @@ namespace Seagull.BtSystem.DataAccess
     {
         #region Fields - Generated
 
-        DbField<int> m_fileNameID = new DbField<int>("FileNameID", int.MinValue, 1);
+        DbField<int> m_fileNameID = new DbField<int>("FileNameID", int.MinValue, DbFlags.Key);
 
-        DbField<string> m_name = new DbField<string>("Name", 0);
-        DbBlob m_secondaryKey = new DbBlob("SecondaryKey", 0);
+        DbField<string> m_name = new DbField<string>("Name", DbFlags.None);
+        DbBlob m_secondaryKey = new DbBlob("SecondaryKey", DbFlags.None);
 
         #endregion Fields - Generated
 

@@ -9,23 +9,23 @@ namespace Seagull.BtSystem.DataAccess
   public class BtFormatsEntity : BaseDataEntity
   {
     /// <summary>
-    /// This is the key column. Only key fields are built with int.MinValue and a trailing 1; every
-    /// other field passes 0.
+    /// This is the key column. Only key fields are built with int.MinValue and DbFlags.Key; every
+    /// other field passes DbFlags.None.
     /// </summary>
-    DbField<int> m_formatID = new DbField<int>("FormatID", int.MinValue, 1);
-    DbField<int> m_baseFileNameID = new DbField<int>("BaseFileNameID", 0);
-    DbField<int> m_bTVersion = new DbField<int>("BTVersion", 0);
-    DbField<int> m_checksumAll = new DbField<int>("ChecksumAll", 0);
-    DbField<int> m_checksumPageSetup = new DbField<int>("ChecksumPageSetup", 0);
-    DbField<int> m_checksumPCMActions = new DbField<int>("ChecksumPCMActions", 0);
-    DbField<int> m_checksumPCMScript = new DbField<int>("ChecksumPCMScript", 0);
-    DbField<int> m_checksumPrintMethod = new DbField<int>("ChecksumPrintMethod", 0);
-    DbField<int> m_checksumRegionalSettings = new DbField<int>("ChecksumRegionalSettings", 0);
-    DbField<int> m_fileNameID = new DbField<int>("FileNameID", 0);
-    DbField<byte> m_flags = new DbField<byte>("Flags", 0);
-    DbField<System.Guid> m_formatGUID = new DbField<System.Guid>("FormatGUID", 0);
-    DbField<DateTime> m_modifiedDateTime = new DbField<DateTime>("ModifiedDateTime", 0);
-    DbField<int> m_revision = new DbField<int>("Revision", 0);
+    DbField<int> m_formatID = new DbField<int>("FormatID", int.MinValue, DbFlags.Key);
+    DbField<int> m_baseFileNameID = new DbField<int>("BaseFileNameID", DbFlags.None);
+    DbField<int> m_bTVersion = new DbField<int>("BTVersion", DbFlags.None);
+    DbField<int> m_checksumAll = new DbField<int>("ChecksumAll", DbFlags.None);
+    DbField<int> m_checksumPageSetup = new DbField<int>("ChecksumPageSetup", DbFlags.None);
+    DbField<int> m_checksumPCMActions = new DbField<int>("ChecksumPCMActions", DbFlags.None);
+    DbField<int> m_checksumPCMScript = new DbField<int>("ChecksumPCMScript", DbFlags.None);
+    DbField<int> m_checksumPrintMethod = new DbField<int>("ChecksumPrintMethod", DbFlags.None);
+    DbField<int> m_checksumRegionalSettings = new DbField<int>("ChecksumRegionalSettings", DbFlags.None);
+    DbField<int> m_fileNameID = new DbField<int>("FileNameID", DbFlags.None);
+    DbField<byte> m_flags = new DbField<byte>("Flags", DbFlags.None);
+    DbField<System.Guid> m_formatGUID = new DbField<System.Guid>("FormatGUID", DbFlags.None);
+    DbField<DateTime> m_modifiedDateTime = new DbField<DateTime>("ModifiedDateTime", DbFlags.None);
+    DbField<int> m_revision = new DbField<int>("Revision", DbFlags.None);
 
     public BtFormatsEntity()
             : base("BtFormats")

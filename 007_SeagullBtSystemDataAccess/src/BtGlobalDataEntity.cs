@@ -8,27 +8,27 @@ namespace Seagull.BtSystem.DataAccess
   public class BtGlobalDataEntity : BaseDataEntity
   {
     /// <summary>
-    /// This is the key column, the only field here built with int.MinValue and a trailing 1.
+    /// This is the key column, the only field here built with int.MinValue and DbFlags.Key.
     /// </summary>
-    DbField<int> m_id = new DbField<int>("Id", int.MinValue, 1);
-    DbField<string> m_name = new DbField<string>("Name", 0);
-    DbField<System.Guid> m_dataGuid = new DbField<System.Guid>("DataGuid", 0);
+    DbField<int> m_id = new DbField<int>("Id", int.MinValue, DbFlags.Key);
+    DbField<string> m_name = new DbField<string>("Name", DbFlags.None);
+    DbField<System.Guid> m_dataGuid = new DbField<System.Guid>("DataGuid", DbFlags.None);
     /// <summary>
     /// Held through DbBit and exposed as bool. Setting it only changes this object's field.
     /// </summary>
-    DbBit m_isLocked = new DbBit("IsLocked", 0);
-    DbField<string> m_lockHost = new DbField<string>("LockHost", 0);
-    DbField<int> m_lockPID = new DbField<int>("LockPID", 0);
+    DbBit m_isLocked = new DbBit("IsLocked", DbFlags.None);
+    DbField<string> m_lockHost = new DbField<string>("LockHost", DbFlags.None);
+    DbField<int> m_lockPID = new DbField<int>("LockPID", DbFlags.None);
     /// <summary>
     /// Nothing in this class converts LockTimeUTC or WriteTimeUTC to or from UTC. They are stored
     /// as given.
     /// </summary>
-    DbField<DateTime> m_lockTimeUTC = new DbField<DateTime>("LockTimeUTC", 0);
-    DbField<DateTime> m_writeTimeUTC = new DbField<DateTime>("WriteTimeUTC", 0);
-    DbBlob m_blob = new DbBlob("Blob", 0);
-    DbField<int> m_formatVersion = new DbField<int>("FormatVersion", 0);
-    DbField<int> m_dataSourceType = new DbField<int>("DataSourceType", 0);
-    DbField<int> m_parentFolderId = new DbField<int>("ParentFolderId", 0);
+    DbField<DateTime> m_lockTimeUTC = new DbField<DateTime>("LockTimeUTC", DbFlags.None);
+    DbField<DateTime> m_writeTimeUTC = new DbField<DateTime>("WriteTimeUTC", DbFlags.None);
+    DbBlob m_blob = new DbBlob("Blob", DbFlags.None);
+    DbField<int> m_formatVersion = new DbField<int>("FormatVersion", DbFlags.None);
+    DbField<int> m_dataSourceType = new DbField<int>("DataSourceType", DbFlags.None);
+    DbField<int> m_parentFolderId = new DbField<int>("ParentFolderId", DbFlags.None);
 
     public BtGlobalDataEntity()
             : base("BtGlobalData")

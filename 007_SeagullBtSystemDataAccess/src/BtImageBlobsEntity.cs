@@ -8,16 +8,16 @@ namespace Seagull.BtSystem.DataAccess
   public class BtImageBlobsEntity : BaseDataEntity
   {
     /// <summary>
-    /// This is the key column, marked by int.MinValue and a trailing 1, unlike the other fields.
+    /// This is the key column, marked by int.MinValue and DbFlags.Key, unlike the other fields.
     /// </summary>
-    DbField<int> m_id = new DbField<int>("Id", int.MinValue, 1);
-    DbBlob m_blob = new DbBlob("Blob", 0);
+    DbField<int> m_id = new DbField<int>("Id", int.MinValue, DbFlags.Key);
+    DbBlob m_blob = new DbBlob("Blob", DbFlags.None);
     /// <summary>
     /// A long, not a DateTime; this class applies no time conversion.
     /// </summary>
-    DbField<long> m_modifiedUtc = new DbField<long>("ModifiedUtc", 0);
-    DbBlob m_secondaryKey = new DbBlob("SecondaryKey", 0);
-    DbField<string> m_type = new DbField<string>("Type", 0);
+    DbField<long> m_modifiedUtc = new DbField<long>("ModifiedUtc", DbFlags.None);
+    DbBlob m_secondaryKey = new DbBlob("SecondaryKey", DbFlags.None);
+    DbField<string> m_type = new DbField<string>("Type", DbFlags.None);
 
     public BtImageBlobsEntity()
             : base("BtImageBlobs")

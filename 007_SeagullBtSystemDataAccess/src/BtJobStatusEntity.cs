@@ -8,23 +8,23 @@ namespace Seagull.BtSystem.DataAccess
   public class BtJobStatusEntity : BaseDataEntity
   {
     /// <summary>
-    /// This is the key column, the only one built with int.MinValue and a trailing 1.
+    /// This is the key column, the only one built with int.MinValue and DbFlags.Key.
     /// </summary>
-    DbField<int> m_jobStatusID = new DbField<int>("JobStatusID", int.MinValue, 1);
+    DbField<int> m_jobStatusID = new DbField<int>("JobStatusID", int.MinValue, DbFlags.Key);
     /// <summary>
     /// ChangeDateTime and UTC are both plain longs. Neither is derived from the other in this
     /// class.
     /// </summary>
-    DbField<long> m_changeDateTime = new DbField<long>("ChangeDateTime", 0);
+    DbField<long> m_changeDateTime = new DbField<long>("ChangeDateTime", DbFlags.None);
     /// <summary>
     /// Stored through DbBit and exposed as bool.
     /// </summary>
-    DbBit m_changeDaylightSavings = new DbBit("ChangeDaylightSavings", 0);
-    DbField<int> m_jobStateID = new DbField<int>("JobStateID", 0);
-    DbField<int> m_printerStatusID = new DbField<int>("PrinterStatusID", 0);
-    DbField<int> m_printJobID = new DbField<int>("PrintJobID", 0);
-    DbField<int> m_timeZone = new DbField<int>("TimeZone", 0);
-    DbField<long> m_uTC = new DbField<long>("UTC", 0);
+    DbBit m_changeDaylightSavings = new DbBit("ChangeDaylightSavings", DbFlags.None);
+    DbField<int> m_jobStateID = new DbField<int>("JobStateID", DbFlags.None);
+    DbField<int> m_printerStatusID = new DbField<int>("PrinterStatusID", DbFlags.None);
+    DbField<int> m_printJobID = new DbField<int>("PrintJobID", DbFlags.None);
+    DbField<int> m_timeZone = new DbField<int>("TimeZone", DbFlags.None);
+    DbField<long> m_uTC = new DbField<long>("UTC", DbFlags.None);
 
     public BtJobStatusEntity()
             : base("BtJobStatus")

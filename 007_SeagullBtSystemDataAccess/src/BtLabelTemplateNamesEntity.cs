@@ -7,10 +7,10 @@ namespace Seagull.BtSystem.DataAccess
   public class BtLabelTemplateNamesEntity : BaseDataEntity
   {
     /// <summary>
-    /// This is the key column, built with int.MinValue and a trailing 1, unlike Name.
+    /// This is the key column, built with int.MinValue and DbFlags.Key, unlike Name.
     /// </summary>
-    DbField<int> m_templateNameID = new DbField<int>("TemplateNameID", int.MinValue, 1);
-    DbField<string> m_name = new DbField<string>("Name", 0);
+    DbField<int> m_templateNameID = new DbField<int>("TemplateNameID", int.MinValue, DbFlags.Key);
+    DbField<string> m_name = new DbField<string>("Name", DbFlags.None);
 
     public BtLabelTemplateNamesEntity()
             : base("BtLabelTemplateNames")

@@ -6,20 +6,20 @@ namespace Seagull.BtSystem.DataAccess
   /// </summary>
   public class BtLicenseServerCheckEntity : BaseDataEntity
   {
-    DbField<int> m_licenseServerID = new DbField<int>("LicenseServerID", int.MinValue, 1);
+    DbField<int> m_licenseServerID = new DbField<int>("LicenseServerID", int.MinValue, DbFlags.Key);
     /// <summary>
-    /// Built with the same int.MinValue and trailing 1 as LicenseServerID. Only LicenseServerID,
+    /// Built with the same int.MinValue and DbFlags.Key as LicenseServerID. Only LicenseServerID,
     /// though, receives the values returned by the lookup and insert methods.
     /// </summary>
-    DbField<int> m_printJobID = new DbField<int>("PrintJobID", int.MinValue, 1);
-    DbBit m_asyncCheck = new DbBit("AsyncCheck", 0);
-    DbField<int> m_checkResultID = new DbField<int>("CheckResultID", 0);
-    DbField<int> m_checkTypeReasonStringID = new DbField<int>("CheckTypeReasonStringID", 0);
-    DbField<int> m_retries = new DbField<int>("Retries", 0);
+    DbField<int> m_printJobID = new DbField<int>("PrintJobID", int.MinValue, DbFlags.Key);
+    DbBit m_asyncCheck = new DbBit("AsyncCheck", DbFlags.None);
+    DbField<int> m_checkResultID = new DbField<int>("CheckResultID", DbFlags.None);
+    DbField<int> m_checkTypeReasonStringID = new DbField<int>("CheckTypeReasonStringID", DbFlags.None);
+    DbField<int> m_retries = new DbField<int>("Retries", DbFlags.None);
     /// <summary>
     /// The column and property are named Timout, as they stand.
     /// </summary>
-    DbField<int> m_timout = new DbField<int>("Timout", 0);
+    DbField<int> m_timout = new DbField<int>("Timout", DbFlags.None);
 
     public BtLicenseServerCheckEntity()
             : base("BtLicenseServerCheck")

@@ -7,17 +7,17 @@ namespace Seagull.BtSystem.DataAccess
   public class BtObjectChecksumsEntity : BaseDataEntity
   {
     /// <summary>
-    /// This is the key column, the only field here with int.MinValue and a trailing 1.
+    /// This is the key column, the only field here with int.MinValue and DbFlags.Key.
     /// </summary>
-    DbField<int> m_checksumID = new DbField<int>("ChecksumID", int.MinValue, 1);
+    DbField<int> m_checksumID = new DbField<int>("ChecksumID", int.MinValue, DbFlags.Key);
     /// <summary>
     /// Here FormatID is an ordinary field built with 0. In BtFormatsEntity the same column name is
     /// the key.
     /// </summary>
-    DbField<int> m_formatID = new DbField<int>("FormatID", 0);
-    DbField<int> m_objectNameID = new DbField<int>("ObjectNameID", 0);
-    DbField<int> m_objectTypeStringID = new DbField<int>("ObjectTypeStringID", 0);
-    DbField<int> m_value = new DbField<int>("Value", 0);
+    DbField<int> m_formatID = new DbField<int>("FormatID", DbFlags.None);
+    DbField<int> m_objectNameID = new DbField<int>("ObjectNameID", DbFlags.None);
+    DbField<int> m_objectTypeStringID = new DbField<int>("ObjectTypeStringID", DbFlags.None);
+    DbField<int> m_value = new DbField<int>("Value", DbFlags.None);
 
     public BtObjectChecksumsEntity()
             : base("BtObjectChecksums")

@@ -6,12 +6,12 @@ namespace Seagull.BtSystem.DataAccess
   /// </summary>
   public class BtObjectNamesEntity : BaseDataEntity
   {
-    DbField<int> m_objectNameID = new DbField<int>("ObjectNameID", int.MinValue, 1);
-    DbField<string> m_name = new DbField<string>("Name", 0);
+    DbField<int> m_objectNameID = new DbField<int>("ObjectNameID", int.MinValue, DbFlags.Key);
+    DbField<string> m_name = new DbField<string>("Name", DbFlags.None);
     /// <summary>
     /// A blob column, exposed as a byte array.
     /// </summary>
-    DbBlob m_secondaryKey = new DbBlob("SecondaryKey", 0);
+    DbBlob m_secondaryKey = new DbBlob("SecondaryKey", DbFlags.None);
 
     public BtObjectNamesEntity()
             : base("BtObjectNames")

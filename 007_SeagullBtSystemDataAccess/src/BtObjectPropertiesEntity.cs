@@ -8,16 +8,16 @@ namespace Seagull.BtSystem.DataAccess
   public class BtObjectPropertiesEntity : BaseDataEntity
   {
     /// <summary>
-    /// This is the key column, the only one built with int.MinValue and a trailing 1.
+    /// This is the key column, the only one built with int.MinValue and DbFlags.Key.
     /// </summary>
-    DbField<int> m_objectPropertyID = new DbField<int>("ObjectPropertyID", int.MinValue, 1);
-    DbField<int> m_objectID = new DbField<int>("ObjectID", 0);
-    DbField<int> m_objectNameID = new DbField<int>("ObjectNameID", 0);
+    DbField<int> m_objectPropertyID = new DbField<int>("ObjectPropertyID", int.MinValue, DbFlags.Key);
+    DbField<int> m_objectID = new DbField<int>("ObjectID", DbFlags.None);
+    DbField<int> m_objectNameID = new DbField<int>("ObjectNameID", DbFlags.None);
     /// <summary>
     /// Matches the key column name of BtObjectPropertyValuesEntity. Here it is an ordinary field
     /// built with 0.
     /// </summary>
-    DbField<int> m_objectPropertyValueID = new DbField<int>("ObjectPropertyValueID", 0);
+    DbField<int> m_objectPropertyValueID = new DbField<int>("ObjectPropertyValueID", DbFlags.None);
 
     public BtObjectPropertiesEntity()
             : base("BtObjectProperties")

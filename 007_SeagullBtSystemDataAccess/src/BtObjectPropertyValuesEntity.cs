@@ -8,14 +8,14 @@ namespace Seagull.BtSystem.DataAccess
   public class BtObjectPropertyValuesEntity : BaseDataEntity
   {
     /// <summary>
-    /// This is the key column, marked by int.MinValue and a trailing 1.
+    /// This is the key column, marked by int.MinValue and DbFlags.Key.
     /// </summary>
-    DbField<int> m_objectPropertyValueID = new DbField<int>("ObjectPropertyValueID", int.MinValue, 1);
+    DbField<int> m_objectPropertyValueID = new DbField<int>("ObjectPropertyValueID", int.MinValue, DbFlags.Key);
     /// <summary>
     /// A blob column, exposed as a byte array.
     /// </summary>
-    DbBlob m_secondaryKey = new DbBlob("SecondaryKey", 0);
-    DbField<string> m_string = new DbField<string>("String", 0);
+    DbBlob m_secondaryKey = new DbBlob("SecondaryKey", DbFlags.None);
+    DbField<string> m_string = new DbField<string>("String", DbFlags.None);
 
     public BtObjectPropertyValuesEntity()
             : base("BtObjectPropertyValues")

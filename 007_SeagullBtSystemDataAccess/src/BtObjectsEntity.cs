@@ -8,18 +8,18 @@ namespace Seagull.BtSystem.DataAccess
   public class BtObjectsEntity : BaseDataEntity
   {
     /// <summary>
-    /// This is the key column, the only field built with int.MinValue and a trailing 1.
+    /// This is the key column, the only field built with int.MinValue and DbFlags.Key.
     /// </summary>
-    DbField<int> m_objectID = new DbField<int>("ObjectID", int.MinValue, 1);
+    DbField<int> m_objectID = new DbField<int>("ObjectID", int.MinValue, DbFlags.Key);
     /// <summary>
     /// A blob column, exposed as a byte array.
     /// </summary>
-    DbBlob m_imageKey = new DbBlob("ImageKey", 0);
-    DbField<int> m_objectNameID = new DbField<int>("ObjectNameID", 0);
-    DbField<int> m_objectParentTypeStringID = new DbField<int>("ObjectParentTypeStringID", 0);
-    DbField<int> m_objectTypeStringID = new DbField<int>("ObjectTypeStringID", 0);
-    DbField<int> m_pageTemplateID = new DbField<int>("PageTemplateID", 0);
-    DbField<int> m_printedLabelID = new DbField<int>("PrintedLabelID", 0);
+    DbBlob m_imageKey = new DbBlob("ImageKey", DbFlags.None);
+    DbField<int> m_objectNameID = new DbField<int>("ObjectNameID", DbFlags.None);
+    DbField<int> m_objectParentTypeStringID = new DbField<int>("ObjectParentTypeStringID", DbFlags.None);
+    DbField<int> m_objectTypeStringID = new DbField<int>("ObjectTypeStringID", DbFlags.None);
+    DbField<int> m_pageTemplateID = new DbField<int>("PageTemplateID", DbFlags.None);
+    DbField<int> m_printedLabelID = new DbField<int>("PrintedLabelID", DbFlags.None);
 
     public BtObjectsEntity()
             : base("BtObjects")

@@ -7,15 +7,15 @@ namespace Seagull.BtSystem.DataAccess
   public class BtOutputFileNamesEntity : BaseDataEntity
   {
     /// <summary>
-    /// This is the key column, built with int.MinValue and a trailing 1, unlike the other two
+    /// This is the key column, built with int.MinValue and DbFlags.Key, unlike the other two
     /// fields.
     /// </summary>
-    DbField<int> m_fileNameID = new DbField<int>("FileNameID", int.MinValue, 1);
-    DbField<string> m_name = new DbField<string>("Name", 0);
+    DbField<int> m_fileNameID = new DbField<int>("FileNameID", int.MinValue, DbFlags.Key);
+    DbField<string> m_name = new DbField<string>("Name", DbFlags.None);
     /// <summary>
     /// A blob column, exposed as a byte array.
     /// </summary>
-    DbBlob m_secondaryKey = new DbBlob("SecondaryKey", 0);
+    DbBlob m_secondaryKey = new DbBlob("SecondaryKey", DbFlags.None);
 
     public BtOutputFileNamesEntity()
             : base("BtOutputFileNames")

@@ -7,15 +7,15 @@ namespace Seagull.BtSystem.DataAccess
   public class BtPageTemplatesEntity : BaseDataEntity
   {
     /// <summary>
-    /// This is the key column, the only one with int.MinValue and a trailing 1.
+    /// This is the key column, the only one with int.MinValue and DbFlags.Key.
     /// </summary>
-    DbField<int> m_pageTemplateID = new DbField<int>("PageTemplateID", int.MinValue, 1);
-    DbField<int> m_printJobID = new DbField<int>("PrintJobID", 0);
-    DbField<int> m_printedPageNumber = new DbField<int>("PrintedPageNumber", 0);
+    DbField<int> m_pageTemplateID = new DbField<int>("PageTemplateID", int.MinValue, DbFlags.Key);
+    DbField<int> m_printJobID = new DbField<int>("PrintJobID", DbFlags.None);
+    DbField<int> m_printedPageNumber = new DbField<int>("PrintedPageNumber", DbFlags.None);
     /// <summary>
     /// Stored through DbBit and exposed as bool.
     /// </summary>
-    DbBit m_isBack = new DbBit("IsBack", 0);
+    DbBit m_isBack = new DbBit("IsBack", DbFlags.None);
 
     public BtPageTemplatesEntity()
             : base("BtPageTemplates")

@@ -2,26 +2,26 @@ namespace Seagull.BtSystem.DataAccess
 {
     /// <summary>
     /// Row of the ScSecurityEvents table. SecurityEventID is the only field built with int.MinValue
-    /// and 1; every other field passes 0.
+    /// and DbFlags.Key; every other field passes DbFlags.None.
     /// </summary>
     public class ScSecurityEventsEntity : BaseDataEntity
     {
         #region Fields - Generated
 
-        DbField<int> m_securityEventID = new DbField<int>("SecurityEventID", int.MinValue, 1);
+        DbField<int> m_securityEventID = new DbField<int>("SecurityEventID", int.MinValue, DbFlags.Key);
 
-        DbField<int> m_application = new DbField<int>("Application", 0);
-        DbField<int> m_digitalSignatureID = new DbField<int>("DigitalSignatureID", 0);
+        DbField<int> m_application = new DbField<int>("Application", DbFlags.None);
+        DbField<int> m_digitalSignatureID = new DbField<int>("DigitalSignatureID", DbFlags.None);
         /// <summary>
         /// EventDateTime and EventUTC are held as long values, not DateTime.
         /// </summary>
-        DbField<long> m_eventDateTime = new DbField<long>("EventDateTime", 0);
-        DbField<int> m_eventTypeID = new DbField<int>("EventTypeID", 0);
-        DbField<long> m_eventUTC = new DbField<long>("EventUTC", 0);
-        DbField<int> m_loginOverrideID = new DbField<int>("LoginOverrideID", 0);
-        DbField<int> m_permission = new DbField<int>("Permission", 0);
-        DbField<int> m_serverID = new DbField<int>("ServerID", 0);
-        DbField<int> m_userID = new DbField<int>("UserID", 0);
+        DbField<long> m_eventDateTime = new DbField<long>("EventDateTime", DbFlags.None);
+        DbField<int> m_eventTypeID = new DbField<int>("EventTypeID", DbFlags.None);
+        DbField<long> m_eventUTC = new DbField<long>("EventUTC", DbFlags.None);
+        DbField<int> m_loginOverrideID = new DbField<int>("LoginOverrideID", DbFlags.None);
+        DbField<int> m_permission = new DbField<int>("Permission", DbFlags.None);
+        DbField<int> m_serverID = new DbField<int>("ServerID", DbFlags.None);
+        DbField<int> m_userID = new DbField<int>("UserID", DbFlags.None);
 
         #endregion Fields - Generated
 

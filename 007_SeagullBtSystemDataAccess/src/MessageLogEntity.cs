@@ -8,7 +8,7 @@ namespace Seagull.BtSystem.DataAccess
         /// The key field starts at Int32.MinValue, the same value the base returns when no key
         /// comes back, so an unsaved entity and a failed save look alike.
         /// </summary>
-        private DbField<int>		m_messageEventID =			new DbField<int>("MessageEventID", Int32.MinValue, 1);
+        private DbField<int>		m_messageEventID =			new DbField<int>("MessageEventID", Int32.MinValue, DbFlags.Key);
         private DbField<int>		m_applicationID =			new DbField<int>("ApplicationID");
         private DbField<int>		m_categoryStringID =		new DbField<int>("CategoryStringID");
         private DbField<long>		m_eventDateTime =			new DbField<long>("EventDateTime");

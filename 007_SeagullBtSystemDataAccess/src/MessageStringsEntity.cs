@@ -6,7 +6,7 @@ namespace Seagull.BtSystem.DataAccess
         /// <summary>
         /// StringId is the key, starting at int.MinValue until a lookup or insert sets it.
         /// </summary>
-        private DbField<int>	m_stringId =	new DbField<int>("StringId", int.MinValue, 1);
+        private DbField<int>	m_stringId =	new DbField<int>("StringId", int.MinValue, DbFlags.Key);
         private DbBlob			m_secondaryKey = new DbBlob("SecondaryKey");
         private DbField<string>	m_text =		new DbField<string>("Text");
         #endregion Implementation
