@@ -585,8 +585,7 @@ namespace Seagull.BtSystem.DataAccess
 
         protected string GetCommandText(ECommandType cmdType)
         {
-            ECommandType cmdENum = (ECommandType)cmdType;
-            switch (cmdENum)
+            switch (cmdType)
             {
                 case ECommandType.Delete:
                     return BtStrings.IDS_DB_DELETE;
