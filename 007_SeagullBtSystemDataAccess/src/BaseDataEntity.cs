@@ -510,10 +510,10 @@ namespace Seagull.BtSystem.DataAccess
                 }
                 // An InvalidOperationException is flagged as a broken connection so callers can
                 // tell it from SQL failures.
-                EntityException eeex = this.PrepareEntityException(this.GetCommandText(cmdType), ex);
-                eeex.ConnectionBroken = true;
+                EntityException entityException = this.PrepareEntityException(this.GetCommandText(cmdType), ex);
+                entityException.ConnectionBroken = true;
 
-                throw eeex;
+                throw entityException;
             }
             catch (Exception ex)
             {
