@@ -190,17 +190,17 @@ namespace Seagull.BtSystem.DataAccess.SqlClient
         public DbOperationFlags OperationRights { get; set; }
 
         // Modified forms to help determine operations allowed for the named database.
-        public bool CanConnect { get { return !IsAccessDenied && !((int)Rights < (int)DbAccessRights.BasicRead); } }
+        public bool CanConnect { get { return !IsAccessDenied && !(Rights < DbAccessRights.BasicRead); } }
         /// <summary>
         /// Rights are compared by their integer value, so the declared order of DbAccessRights
         /// defines the levels. Any value at or above BasicCreate passes.
         /// </summary>
-        public bool CanCreateOn { get { return !IsAccessDenied && !((int)Rights < (int)DbAccessRights.BasicCreate); } }
+        public bool CanCreateOn { get { return !IsAccessDenied && !(Rights < DbAccessRights.BasicCreate); } }
         /// <summary>
         /// This uses the same ordered comparison against Update, so reordering the enum members
         /// changes who may upgrade.
         /// </summary>
-        public bool CanUpgrade { get { return !IsAccessDenied && !((int)Rights < (int)DbAccessRights.Update); } }
+        public bool CanUpgrade { get { return !IsAccessDenied && !(Rights < DbAccessRights.Update); } }
         /// <summary>
         /// Unlike the checks above, this requires exactly FullControl rather than any level at or
         /// above it.
