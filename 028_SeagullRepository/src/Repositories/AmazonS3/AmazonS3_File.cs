@@ -183,8 +183,8 @@ namespace Seagull.Repository.Repositories.AmazonS3
 
                 try
                 {
-                    var older = _client.DownloadObject(_bucket, _s3ObjectName);
-                    return encoding.GetString(older);
+                    var bytes = _client.DownloadObject(_bucket, _s3ObjectName);
+                    return encoding.GetString(bytes);
                 }
                 catch (Exception ex)
                 {
