@@ -521,8 +521,7 @@ namespace Seagull.Repository.Repositories.AmazonS3
         public override bool Exists(CancellationToken? cancelToken)
         {
             // Exceptions from this call are not passed through WrapException.
-            var result = AsyncTaskHelper.RunFuncAsync(() => _client.ObjectExists(_bucket, _s3ObjectName), cancelToken);
-            return result;
+            return AsyncTaskHelper.RunFuncAsync(() => _client.ObjectExists(_bucket, _s3ObjectName), cancelToken);
         }
 
         /// <summary>
