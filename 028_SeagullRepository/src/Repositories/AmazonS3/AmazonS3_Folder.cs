@@ -497,14 +497,14 @@ namespace Seagull.Repository.Repositories.AmazonS3
         /// <summary>
         /// Normalizes a path to any AmazonS3 resource.
         /// </summary>
-        private string ResolveFolderPath(string newFileName)
+        private string ResolveFolderPath(string newFolderName)
         {
-            if (Path.HasAmazonS3Prefix(newFileName) || Path.HasCloudPrefix(newFileName))
+            if (Path.HasAmazonS3Prefix(newFolderName) || Path.HasCloudPrefix(newFolderName))
             {
-                return newFileName;
+                return newFolderName;
             }
             Uri baseUri = new Uri(FullName);
-            Uri uriTemp = new Uri(baseUri, newFileName);
+            Uri uriTemp = new Uri(baseUri, newFolderName);
             return string.Format("{0}{1}{2}", _prefix, _client.AccountName, uriTemp.LocalPath);
         }
         #endregion
