@@ -428,7 +428,7 @@ namespace Seagull.Repository.Repositories.Dropbox
                 var fileItem = deletedItem as TElDropboxDataStorageFile;
              
                                 
-                var psbFileList = addedItems.FindAll(it =>
+                var matchingFiles = addedItems.FindAll(it =>
                 {
                     var itemAsFile = it as TElDropboxDataStorageFile;
                     if (itemAsFile == null || fileItem == null)
@@ -445,9 +445,9 @@ namespace Seagull.Repository.Repositories.Dropbox
                     return (sizeMatched && modMatched);
                 });
 
-                if (psbFileList.Count == 1) // Rename
+                if (matchingFiles.Count == 1) // Rename
                 {
-                    var newItem = psbFileList[0];
+                    var newItem = matchingFiles[0];
 
                     // Removing the new item keeps it from also raising Created.
                     addedItems.Remove(newItem);
