@@ -582,14 +582,14 @@ namespace Seagull.Repository.Repositories.Dropbox
 
         private string GetFullUriPath(TElDropboxDataStorageObject item)
         {
-            string versionPath = string.Empty;
+            string displayPath = string.Empty;
 
             if (item is TElDropboxDataStorageFolder)
-                versionPath = (item as TElDropboxDataStorageFolder).PathDisplay;
+                displayPath = (item as TElDropboxDataStorageFolder).PathDisplay;
             else if (item is TElDropboxDataStorageFile)
-                versionPath = (item as TElDropboxDataStorageFile).PathDisplay;
+                displayPath = (item as TElDropboxDataStorageFile).PathDisplay;
             
-            return string.Format("{0}{1}{2}", _prefix, _client.AccountName, versionPath);
+            return string.Format("{0}{1}{2}", _prefix, _client.AccountName, displayPath);
         }
 
         private static bool IsDirectory(TElDropboxDataStorageObject storageObj)
