@@ -525,20 +525,20 @@ namespace Seagull.Repository.Repositories.SFTP
 
 						if (isSizeDifferent || isMTimeDifferent)
 						{
-							RepositoryItem item1 = null;
+							RepositoryItem changedItem = null;
 
 							if (compareItem.Attributes.Directory && NotifingFor(NotifyFilters.DirectoryName))
 							{
-								item1 = new SFTP_Folder($"{uriPath}/{compareItem.Name}", this.RepositorySettings);
+								changedItem = new SFTP_Folder($"{uriPath}/{compareItem.Name}", this.RepositorySettings);
 							}
 							else if (NotifingFor(NotifyFilters.FileName))
 							{
-								item1 = new SFTP_File($"{uriPath}/{compareItem.Name}", this.RepositorySettings);
+								changedItem = new SFTP_File($"{uriPath}/{compareItem.Name}", this.RepositorySettings);
 							}
 
-							if (item1 != null)
+							if (changedItem != null)
 							{
-								OnChanged(new RepositoryWatcherEventArgs(WatcherChangeTypes.Changed, item1.FullName, item1.Name, item1));
+								OnChanged(new RepositoryWatcherEventArgs(WatcherChangeTypes.Changed, changedItem.FullName, changedItem.Name, changedItem));
 							}
 						}
 					}
