@@ -424,8 +424,7 @@ namespace Seagull.Repository.Repositories.OneDrive
             }
             this.FullName = _path;
             this.Name = Path.GetFileName(_path);
-            var tempUri = new Uri(_path);
-            _referencePath = tempUri.LocalPath;
+            _referencePath = new Uri(_path).LocalPath;
         }
 
         /// <summary>
