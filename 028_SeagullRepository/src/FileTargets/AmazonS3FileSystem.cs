@@ -24,8 +24,7 @@ namespace Seagull.Repository.FileTargets
 	{
 		public override FileSystem Clone()
 		{
-			AmazonS3FileSystem newFileSystem = this.MemberwiseClone() as AmazonS3FileSystem;
-			return newFileSystem;
+			return this.MemberwiseClone() as AmazonS3FileSystem;
 		}
 
 		public override bool IsCompatiblePath(string path)

@@ -45,9 +45,7 @@ namespace Seagull.Repository.FileTargets
 
 		public override FileSystem Clone()
 		{
-			LibrarianFileSystem newFileSystem = this.MemberwiseClone() as LibrarianFileSystem;
-
-			return newFileSystem;
+			return this.MemberwiseClone() as LibrarianFileSystem;
 		}
 
 		[XmlIgnore()]

@@ -49,8 +49,7 @@ namespace Seagull.Repository.FileTargets
         {
             // A shallow copy is enough here because this class adds only Name, and strings are
             // immutable.
-            var clone = MemberwiseClone() as VariableFileSystem;
-            return clone;
+            return MemberwiseClone() as VariableFileSystem;
         }
 
         /// <summary>
