@@ -114,8 +114,7 @@ namespace Seagull.Repository.Repositories.Ftp
                     return;
                 }
 
-                var lwt = FtpUtilities.ParseDateTimeString(match.Groups["Timestamp"].Value);
-                LastWriteTime_Internal = lwt;
+                LastWriteTime_Internal = FtpUtilities.ParseDateTimeString(match.Groups["Timestamp"].Value);
                 base.Name = match.Groups["Name"].Value;
                 _style = Style.Micorsoft;
             }
@@ -134,8 +133,7 @@ namespace Seagull.Repository.Repositories.Ftp
                 _fileCode = match.Groups["FileCode"].Value;
                 _owner = match.Groups["Owner"].Value;
                 _group = match.Groups["Group"].Value;
-                var lwt = FtpUtilities.ParseDateTimeString(match.Groups["Timestamp"].Value);
-                LastWriteTime_Internal = lwt;
+                LastWriteTime_Internal = FtpUtilities.ParseDateTimeString(match.Groups["Timestamp"].Value);
                 base.Name = match.Groups["Name"].Value;
                 _style = Style.Unix;
             }
