@@ -63,8 +63,7 @@ namespace Seagull.Repository
         {
             // MemberwiseClone makes a shallow copy. Every field here is a string, int or bool, so
             // the copy shares no mutable state with this instance.
-            var ret = MemberwiseClone() as ConnectionSettings;
-            return ret;
+            return MemberwiseClone() as ConnectionSettings;
         }
 
         #endregion
