@@ -91,8 +91,7 @@ namespace Seagull.BtSystem.DataAccess.SqlClient
         {
             // The first match wins if two entries share a name, and the result is null when
             // nothing matches. With ignoreCase true, "Labels" and "LABELS" compare equal.
-            DbCharacteristics result = _characteristics.FirstOrDefault(c => string.Compare(c.DatabaseName, databaseName, ignoreCase) == 0);
-            return result;
+            return _characteristics.FirstOrDefault(c => string.Compare(c.DatabaseName, databaseName, ignoreCase) == 0);
         }
 
         // Determine the Database options the user can manage, based upon
