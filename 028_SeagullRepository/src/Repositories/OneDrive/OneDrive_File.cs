@@ -215,8 +215,7 @@ namespace Seagull.Repository.Repositories.OneDrive
                     string directory = Path.GetDirectory(_path);
                     string destination = Path.Combine(directory, newFileName);
 
-                    Uri temp = new Uri(destination);
-                    string localDestination = temp.LocalPath;
+                    string localDestination = new Uri(destination).LocalPath;
 
                     // An existing target is deleted first when overwrite is set; otherwise the
                     // rename is refused before anything changes.
@@ -252,8 +251,7 @@ namespace Seagull.Repository.Repositories.OneDrive
 
             return Helpers.AsyncTaskHelper.RunFuncAsync(() =>
             {
-                Uri temp = new Uri(destination);
-                string localDestination = temp.LocalPath;
+                string localDestination = new Uri(destination).LocalPath;
 
 
                 // Comparing account-relative paths catches a copy onto itself before any remote
@@ -295,8 +293,7 @@ namespace Seagull.Repository.Repositories.OneDrive
 
             Helpers.AsyncTaskHelper.RunActionAsync(() =>
             {
-                Uri temp = new Uri(destination);
-                string localDestination = temp.LocalPath;
+                string localDestination = new Uri(destination).LocalPath;
 
                 if (this._referencePath.Equals(localDestination))
                 {
