@@ -375,7 +375,7 @@ namespace Seagull.Repository.Repositories.OneDrive
         {
             try
             {
-                SeagullOneDriveFile temp = _oneDriveClient.GetFile(path, false);
+                _oneDriveClient.GetFile(path, false);
                 return true;
             }
             catch (FileNotFoundException)
