@@ -504,8 +504,8 @@ namespace Seagull.Repository.Repositories.AmazonS3
                 return newFolderName;
             }
             Uri baseUri = new Uri(FullName);
-            Uri uriTemp = new Uri(baseUri, newFolderName);
-            return string.Format("{0}{1}{2}", _prefix, _client.AccountName, uriTemp.LocalPath);
+            Uri combinedUri = new Uri(baseUri, newFolderName);
+            return string.Format("{0}{1}{2}", _prefix, _client.AccountName, combinedUri.LocalPath);
         }
         #endregion
     }
