@@ -123,7 +123,7 @@ namespace Seagull.Services.StorageSite.Server
       return new CloudAccountResponse
       {
         Error = false,
-        CloudAccount = (account as CloudStorageAccount)
+        CloudAccount = cloudAccount
       };
     }
 
@@ -408,11 +408,10 @@ namespace Seagull.Services.StorageSite.Server
         }
 
       }
-      var response = new CloudAccountCollectionResponse
+      return new CloudAccountCollectionResponse
       {
         Accounts = accounts
       };
-      return response;
 
     }
 
@@ -456,8 +455,8 @@ namespace Seagull.Services.StorageSite.Server
 
       lock (_collectionLock)
       {
-        StorageAccount temp;
-        if (_accountCollection.TryGetValue(request.NewAccountName, out temp))
+        StorageAccount existingAccount;
+        if (_accountCollection.TryGetValue(request.NewAccountName, out existingAccount))
         {
           return new CloudAccountResponse
           {

@@ -170,24 +170,24 @@ namespace Seagull.Data.Configuration.DataAccess
                 return null;
             }
 
-            var storageTypePairs = new System.Collections.Generic.List<Tuple<string, string>>();
-            var typeTypePairs = new System.Collections.Generic.List<Tuple<string, string>>();
+            var stringTypePairs = new System.Collections.Generic.List<Tuple<string, string>>();
+            var dateTypePairs = new System.Collections.Generic.List<Tuple<string, string>>();
             // The list is reused: first it holds the string type, then it is cleared and refilled
             // with the date and time types.
-            var typse = new System.Collections.Generic.List<string> { typeof(string).FullName };
+            var types = new System.Collections.Generic.List<string> { typeof(string).FullName };
             var singleton = ProviderDataTypesSingleton.Instance;
-            if (!singleton.GetPrefixSuffixSet(recordSet.DbConnectionType, typse, storageTypePairs, recordSet.Connection.ConnectionString))
+            if (!singleton.GetPrefixSuffixSet(recordSet.DbConnectionType, types, stringTypePairs, recordSet.Connection.ConnectionString))
             {
                 // A failed lookup passes null rather than an empty list to the grammar.
-                storageTypePairs = null;
+                stringTypePairs = null;
             }
 
-            typse.Clear();
-            typse.Add(typeof(DateTime).FullName);
-            typse.Add(typeof(TimeSpan).FullName);
-            if (!singleton.GetPrefixSuffixSet(recordSet.DbConnectionType, typse, typeTypePairs, recordSet.Connection.ConnectionString))
+            types.Clear();
+            types.Add(typeof(DateTime).FullName);
+            types.Add(typeof(TimeSpan).FullName);
+            if (!singleton.GetPrefixSuffixSet(recordSet.DbConnectionType, types, dateTypePairs, recordSet.Connection.ConnectionString))
             {
-                typeTypePairs = null;
+                dateTypePairs = null;
             }
 
             // Odbc and Text get null quote delimiters; every other type uses the syntax helper's
@@ -199,17 +199,13 @@ namespace Seagull.Data.Configuration.DataAccess
                     {
                         const string Start = null;
                         const string End = null;
-                        var stype = storageTypePairs;
-                        var ttype = typeTypePairs;
-                        return new BtSqlFilterGrammar(Start, End, stype, ttype);
+                        return new BtSqlFilterGrammar(Start, End, stringTypePairs, dateTypePairs);
                     }
                 default:
                     {
                         var start = recordSet.SyntaxHelper.BeginQuote; 
                         var end = recordSet.SyntaxHelper.EndQuote; 
-                        var stype = storageTypePairs;
-                        var ttype = typeTypePairs;
-                        return new BtSqlFilterGrammar(start, end, stype, ttype);
+                        return new BtSqlFilterGrammar(start, end, stringTypePairs, dateTypePairs);
                     }
             }
         }

@@ -48,8 +48,7 @@ namespace Seagull.Data.Configuration.Utility
         {
             // Each call returns one custom item whose EditValue is the parent view model. The
             // converter and ShowPromptEditor test that value for the prompt provider interface.
-            var items = new List<CustomItem> { new CustomItemWithEditHook { EditValue = ParentViewModel } };
-            return items;
+            return new List<CustomItem> { new CustomItemWithEditHook { EditValue = ParentViewModel } };
         }
     }
 
@@ -57,8 +56,8 @@ namespace Seagull.Data.Configuration.Utility
     public class CustomItemWithEditHook : CustomItem
     {
         /// <summary>   Shows the prompt editor. </summary>
-        /// <param name="makeNewPrompt">   The name of the prompt to show. </param>
-        public void ShowPromptEditor(string makeNewPrompt)
+        /// <param name="promptName">   The name of the prompt to show. </param>
+        public void ShowPromptEditor(string promptName)
         {
             // If the view model does not implement the prompt provider, the call does nothing.
             var promptProvider = EditValue as IDxFilterControlPromptProvider;
@@ -67,7 +66,7 @@ namespace Seagull.Data.Configuration.Utility
                 return;
             }
 
-            promptProvider.ShowPromptEditor(makeNewPrompt);
+            promptProvider.ShowPromptEditor(promptName);
         }
     }
 }

@@ -183,8 +183,8 @@ namespace Seagull.Repository.Repositories.AmazonS3
 
                 try
                 {
-                    var older = _client.DownloadObject(_bucket, _s3ObjectName);
-                    return encoding.GetString(older);
+                    var bytes = _client.DownloadObject(_bucket, _s3ObjectName);
+                    return encoding.GetString(bytes);
                 }
                 catch (Exception ex)
                 {
@@ -521,8 +521,7 @@ namespace Seagull.Repository.Repositories.AmazonS3
         public override bool Exists(CancellationToken? cancelToken)
         {
             // Exceptions from this call are not passed through WrapException.
-            var result = AsyncTaskHelper.RunFuncAsync(() => _client.ObjectExists(_bucket, _s3ObjectName), cancelToken);
-            return result;
+            return AsyncTaskHelper.RunFuncAsync(() => _client.ObjectExists(_bucket, _s3ObjectName), cancelToken);
         }
 
         /// <summary>

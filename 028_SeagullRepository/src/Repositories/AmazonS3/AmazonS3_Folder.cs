@@ -497,15 +497,15 @@ namespace Seagull.Repository.Repositories.AmazonS3
         /// <summary>
         /// Normalizes a path to any AmazonS3 resource.
         /// </summary>
-        private string ResolveFolderPath(string newFileName)
+        private string ResolveFolderPath(string newFolderName)
         {
-            if (Path.HasAmazonS3Prefix(newFileName) || Path.HasCloudPrefix(newFileName))
+            if (Path.HasAmazonS3Prefix(newFolderName) || Path.HasCloudPrefix(newFolderName))
             {
-                return newFileName;
+                return newFolderName;
             }
             Uri baseUri = new Uri(FullName);
-            Uri uriTemp = new Uri(baseUri, newFileName);
-            return string.Format("{0}{1}{2}", _prefix, _client.AccountName, uriTemp.LocalPath);
+            Uri combinedUri = new Uri(baseUri, newFolderName);
+            return string.Format("{0}{1}{2}", _prefix, _client.AccountName, combinedUri.LocalPath);
         }
         #endregion
     }

@@ -428,7 +428,7 @@ namespace Seagull.Repository.Repositories.Dropbox
                 var fileItem = deletedItem as TElDropboxDataStorageFile;
              
                                 
-                var psbFileList = addedItems.FindAll(it =>
+                var matchingFiles = addedItems.FindAll(it =>
                 {
                     var itemAsFile = it as TElDropboxDataStorageFile;
                     if (itemAsFile == null || fileItem == null)
@@ -445,9 +445,9 @@ namespace Seagull.Repository.Repositories.Dropbox
                     return (sizeMatched && modMatched);
                 });
 
-                if (psbFileList.Count == 1) // Rename
+                if (matchingFiles.Count == 1) // Rename
                 {
-                    var newItem = psbFileList[0];
+                    var newItem = matchingFiles[0];
 
                     // Removing the new item keeps it from also raising Created.
                     addedItems.Remove(newItem);
@@ -582,14 +582,14 @@ namespace Seagull.Repository.Repositories.Dropbox
 
         private string GetFullUriPath(TElDropboxDataStorageObject item)
         {
-            string versionPath = string.Empty;
+            string displayPath = string.Empty;
 
             if (item is TElDropboxDataStorageFolder)
-                versionPath = (item as TElDropboxDataStorageFolder).PathDisplay;
+                displayPath = (item as TElDropboxDataStorageFolder).PathDisplay;
             else if (item is TElDropboxDataStorageFile)
-                versionPath = (item as TElDropboxDataStorageFile).PathDisplay;
+                displayPath = (item as TElDropboxDataStorageFile).PathDisplay;
             
-            return string.Format("{0}{1}{2}", _prefix, _client.AccountName, versionPath);
+            return string.Format("{0}{1}{2}", _prefix, _client.AccountName, displayPath);
         }
 
         private static bool IsDirectory(TElDropboxDataStorageObject storageObj)
