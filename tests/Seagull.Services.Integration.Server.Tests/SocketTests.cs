@@ -29,7 +29,11 @@ namespace Seagull.Services.Integration.Server.Tests
 
 			using (var client = new TcpClient())
 			{
-				client.Connect(IPAddress.Loopback, port);
+				for (int i = 0; i < 200 && !client.Connected; i++)
+				{
+					try { client.Connect(IPAddress.Loopback, port); }
+					catch (SocketException) { Thread.Sleep(25); }
+				}
 				byte[] records = Encoding.UTF8.GetBytes("first;second;");
 				client.GetStream().Write(records, 0, records.Length);
 				string expected = "HI;seen first from 127.0.0.1;OK first;seen second from 127.0.0.1;OK second;";
