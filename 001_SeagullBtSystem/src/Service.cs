@@ -87,7 +87,7 @@ namespace Seagull.BtSystem
 
 		private CommonSecurityDescriptor GetUsersSecurityDescriptor()
 		{
-			SecurityIdentifier sidEveryone = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
+			SecurityIdentifier sidEveryone = new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null);
 			DiscretionaryAcl dacl = new DiscretionaryAcl(false, false, 1);
 
 			dacl.AddAccess(AccessControlType.Allow, sidEveryone, unchecked((int)0xFFFFFFFF), InheritanceFlags.None, PropagationFlags.None);
