@@ -87,7 +87,8 @@ namespace Seagull.BtSystem.Wizard.LogDb
             /*
              * Select, MessageID, Procedure, Need NoOp, End info.
              */
-            block.HasSelectDatabase = ContainsUse(sScript);
+            if (ContainsUse(sScript))
+                block.HasSelectDatabase = true;
             String sMessageID = GetMessageID(sScript);
             if (!String.IsNullOrEmpty(sMessageID))
                 block.MessageID = sMessageID;
