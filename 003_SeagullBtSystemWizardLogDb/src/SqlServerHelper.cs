@@ -357,9 +357,9 @@ namespace Seagull.BtSystem.Wizard.LogDb
 			// by " = abc;", the result ends " = ***;".
 			for (; iIndex < sb.Length && char.IsWhiteSpace(sb[iIndex]); iIndex++) { }
 			iIndex++;
-			// Masking stops at the first whitespace or punctuation character, or at the end of the
+			// Masking stops at the first whitespace or ';' character, or at the end of the
 			// string.
-			for (; iIndex < sb.Length && !(char.IsWhiteSpace(sb[iIndex]) || char.IsPunctuation(sb[iIndex])); iIndex++)
+			for (; iIndex < sb.Length && !(char.IsWhiteSpace(sb[iIndex]) || sb[iIndex] == ';'); iIndex++)
 			{
 				sb[iIndex] = '*';
 			}
