@@ -551,6 +551,7 @@ namespace Seagull.BtSystem.DataAccess
             if (queryVal != null)
             {
                 bExisted = true;
+                this.ToggleAllSelected(false);
                 iSqlScalar = Convert.ChangeType(queryVal, typeof(int));
                 return (int)iSqlScalar;
             }
