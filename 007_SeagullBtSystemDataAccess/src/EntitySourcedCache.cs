@@ -155,8 +155,12 @@ namespace Seagull.BtSystem.DataAccess
 
             item = default(TItem);
             m_cacheLock.AcquireReaderLock(-1);
+            try
             {
                 item = m_cache.Find(match);
+            }
+            finally
+            {
                 m_cacheLock.ReleaseReaderLock();
             }
             return (item);
@@ -324,7 +328,7 @@ namespace Seagull.BtSystem.DataAccess
                 m_cacheLock.AcquireWriterLock(-1);
                 {
                     itemNew = m_cache.Find(match);
-                    if (itemNew == null)
+                    if (itemNew == null && item != null)
                     {
                         AddItem(item);
                     }
