@@ -115,14 +115,14 @@ namespace Seagull.IntegrationUI.Builder.Main.Behaviors
         {
             var edit = sender as BaseEdit;
 
-            // NewValue must be a string or null, because any other type makes the cast throw.
+            // NewValue of any type is converted to its text form before checking for empty text.
             // Pinning the current actual size before the new text applies stops the editor from
             // resizing to fit it. Empty text leaves the size alone.
-            if (_autoWidth && !String.IsNullOrEmpty((string)e.NewValue))
+            if (_autoWidth && !String.IsNullOrEmpty(Convert.ToString(e.NewValue)))
             {
                 edit.Width = edit.ActualWidth;
             }
-            if (_autoHeight && !String.IsNullOrEmpty((string)e.NewValue))
+            if (_autoHeight && !String.IsNullOrEmpty(Convert.ToString(e.NewValue)))
             {
                 edit.Height = edit.ActualHeight;
             }
