@@ -92,7 +92,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Behaviors
 
       protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
       {
-         if (e.Property == FileSystemProperty)
+         if (e.Property == FileSystemProperty && this.AssociatedComboBox != null)
          {
             // Autocomplete is only turned on for file systems this behavior can list. The old list
             // is cleared because it came from another file system.
@@ -267,8 +267,9 @@ namespace Seagull.IntegrationUI.Builder.Main.Behaviors
                      }
                   }
 
-                  // The sequences are lazy, so the enumeration, and any exception it raises,
-                  // happens when the combo box reads them.
+                  // The sequences are lazy, so they are listed here on the worker thread, where any
+                  // exception the enumeration raises is caught.
+                  fileNames = fileNames.ToList();
                   this.Dispatcher.Invoke(
                      (Action)delegate
                         {
