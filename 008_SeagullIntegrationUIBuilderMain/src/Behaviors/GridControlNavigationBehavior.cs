@@ -76,7 +76,8 @@ namespace Seagull.IntegrationUI.Builder.Main.Behaviors
             // With no rows or no focused row, only Tab is handled, by leaving the grid.
             if (null != itemsSource && itemsSource.Count != 0 && null != AssociatedObject.GetFocusedRow())
             {
-                if (e.Key == Key.Tab || e.Key == Key.Right)
+                bool isShiftTab = e.Key == Key.Tab && ModifierKeysHelper.IsShiftPressed(ModifierKeysHelper.GetKeyboardModifiers(e));
+                if ((e.Key == Key.Tab && !isShiftTab) || e.Key == Key.Right)
                 {
                     int nextRowCounts;
                     GridColumn nextSelectableColumn = GetNextSelectableColumn(CurrentSelectedColumn, out nextRowCounts);
@@ -109,7 +110,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Behaviors
                     return;
                 }
 
-                if (e.Key == Key.Left)
+                if (e.Key == Key.Left || isShiftTab)
                 {
                     int prevRowCounts;
                     CurrentSelectedColumn = GetPreviousSelectableColumn(CurrentSelectedColumn, out prevRowCounts);
@@ -118,6 +119,12 @@ namespace Seagull.IntegrationUI.Builder.Main.Behaviors
                     // above.
                     if (rowHandle - prevRowCounts < 0)
                     {
+                        if (isShiftTab)
+                        {
+                            GoToNextSiblingControl(e);
+                            return;
+                        }
+
                         GridView.FocusedRowHandle = itemsSource.Count - 1;
                     }
                     else
