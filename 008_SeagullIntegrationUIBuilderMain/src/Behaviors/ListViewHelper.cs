@@ -39,7 +39,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Behaviors
                 var lvItem = (ListViewItem)list.ItemContainerGenerator.ContainerFromItem(item);
                 // Only an item whose own container holds focus gets selected. Focus moving to the
                 // list itself selects nothing.
-                if (lvItem.IsFocused)
+                if (lvItem != null && lvItem.IsFocused)
                     lvItem.IsSelected = true;
             }
         }
