@@ -132,7 +132,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Models.Core
             {
                 // Only returns variables when all-action mode is on or an action was supplied.
                 // All-action mode reads _integration.Actions, so it also needs an integration.
-                if (UseAllActionsVariables || _action != null)
+                if (UseAllActionsVariables ? _integration != null : _action != null)
                 {
                     var varList = IntegrationVariableList;
 
