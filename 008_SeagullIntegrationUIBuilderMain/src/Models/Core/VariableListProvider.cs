@@ -180,8 +180,8 @@ namespace Seagull.IntegrationUI.Builder.Main.Models.Core
 
                 bool useIntegrationTriggerEventCompletedVariables = (Filter == VariableAvailableWhen.TriggerEventCompleted);
                 // Without an action, only TriggerEventCompleted continues. It uses the outputs of
-                // all actions in _integration.
-                if (!useIntegrationTriggerEventCompletedVariables && _action == null)
+                // all actions in _integration, so it needs an integration.
+                if ((!useIntegrationTriggerEventCompletedVariables && _action == null) || (useIntegrationTriggerEventCompletedVariables && _integration == null))
                 {
                     return null; 
                 }
