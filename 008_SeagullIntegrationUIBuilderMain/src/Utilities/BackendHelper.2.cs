@@ -73,11 +73,11 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
                 // earlier ones.
                 var existingActionNames = new List<string>(CollectNamesInActionGroup(rootActionGroup));
                 // Every action in the new subtree, including the group itself, is renamed from the
-                // same base name. The names in the batch come out as consecutive numbered
-                // variants.
+                // same base name, or from its own name when no base name is given. With a shared
+                // base name the names in the batch come out as consecutive numbered variants.
                 foreach (IntegrationAction action in CollectActions(newAction))
                 {
-                    MakeUniqueName(existingActionNames, action, baseName);
+                    MakeUniqueName(existingActionNames, action, baseName ?? action.Name);
                     existingActionNames.Add(action.Name);
                 }
             }
