@@ -132,9 +132,9 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
             else
             {
                 // get rid of the path after the 3rd occurrance of backslash
-                var pattern = new Regex(@"\\\\\w+\\");
-                // For example, "\\server\share\file.txt" matches "\\server\"; the server name must
-                // be word characters only.
+                var pattern = new Regex(@"\\\\[\w.-]+\\");
+                // For example, "\\server\share\file.txt" matches "\\server\"; the server name may
+                // hold word characters, hyphens and dots.
                 var uncPart = pattern.Match(directoryPath);
 
                 if (!uncPart.Success)
