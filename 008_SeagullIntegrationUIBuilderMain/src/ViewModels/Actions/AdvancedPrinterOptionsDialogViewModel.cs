@@ -26,23 +26,23 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 
          // Each support flag is read once and has no setter, so it stays fixed for the life of the
          // dialog. Each flag is paired below with the option it gates.
-         _prnSupportStaticGraphics = prnSupportPerformance.m_prnSupportsStaticGraphic;
+         _prnSupportStaticGraphics = prnSupportPerformance != null && prnSupportPerformance.m_prnSupportsStaticGraphic;
          _allowStaticGraphics = printAction.AllowStaticGraphics;
 
-         _prnSupportStaticObjects = prnSupportPerformance.m_prnSupportsStaticLabel;
+         _prnSupportStaticObjects = prnSupportPerformance != null && prnSupportPerformance.m_prnSupportsStaticLabel;
          _allowStaticObjects = printAction.AllowStaticObjects;
 
-         _prnSupportSerialization = prnSupportPerformance.m_prnSupportsSerialization;
+         _prnSupportSerialization = prnSupportPerformance != null && prnSupportPerformance.m_prnSupportsSerialization;
          _allowSerialization = printAction.AllowSerialization;
 
          // Label format support gates variable data optimization, not an option of its own name.
-         _prnSupportLabelFormat = prnSupportPerformance.m_prnSupportsLabelFormat;
+         _prnSupportLabelFormat = prnSupportPerformance != null && prnSupportPerformance.m_prnSupportsLabelFormat;
          _allowVariableDataOptimization = printAction.AllowVariableDataOptimization;
 
-         _prnSupportGraphicsCaching = prnSupportPerformance.m_prnSupportsGraphicCache;
+         _prnSupportGraphicsCaching = prnSupportPerformance != null && prnSupportPerformance.m_prnSupportsGraphicCache;
          _allowGraphicsCaching = printAction.AllowGraphicsCaching;
 
-         _prnSupportFormatCaching = prnSupportPerformance.m_prnSupportsFormatCache;
+         _prnSupportFormatCaching = prnSupportPerformance != null && prnSupportPerformance.m_prnSupportsFormatCache;
          _allowFormatCaching = printAction.AllowFormatCaching;
          // The TrueType font warning has no support flag, so it is always editable and is returned
          // exactly as stored.
