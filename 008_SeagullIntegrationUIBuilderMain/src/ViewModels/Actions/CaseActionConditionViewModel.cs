@@ -204,6 +204,9 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
             try
             {
                 _disablePropertiesUpdate = true;
+                // Adding operands below raises CollectionChanged, which must not start a nested
+                // rebuild.
+                _disableConditionUpdate = true;
 
                 // Every case below reads index 0, so an empty list gets one suggested value first.
                 if (ConditionOperands.Count == 0)
@@ -237,7 +240,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                         break;
                 }
             }
-            finally { _disablePropertiesUpdate = false; }
+            finally { _disablePropertiesUpdate = false; _disableConditionUpdate = false; }
         }
 
         /// <summary>
