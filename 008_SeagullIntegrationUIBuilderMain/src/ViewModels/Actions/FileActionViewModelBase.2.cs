@@ -65,7 +65,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                     SourceFile.Path = Utility.IntegrationBuilderDefaultFolder("") + "\\";
                 }
 
-                if (DestinationFile != null)
+                if (DestinationFile != null && SourceFile != null)
                 {
                     DestinationFile.Path = SourceFile.Path;
                 }
