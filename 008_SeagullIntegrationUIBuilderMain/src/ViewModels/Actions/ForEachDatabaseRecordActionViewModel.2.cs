@@ -42,9 +42,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                     DataTarget target = _forEachDBRecordAction.RecordSet as DataTarget;
                     SelectedVariableName = VariableNameHelper.StripBrackets((string)target.Value);
 
-                    // The stripped name is compared with the tagged form of EventData, so this is
-                    // true only if the stored name still carries its tags after stripping.
-                    UseEventData = (_selectedVariableName == VariableNames.GetVariableWithTags("EventData"));
+                    // The stripped name is compared with the untagged EventData name.
+                    UseEventData = (_selectedVariableName == "EventData");
                 }
                 else
                 {
@@ -181,6 +180,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
             _variableNameList = null;
             // Runs through the setter, so the change goes through the undo operation.
             SelectedVariableName = VariableNameHelper.StripBrackets(_selectedVariableName);
+            if (UseEventData)
+                _forEachDBRecordAction.RecordSet = DataTarget.CreateDataTarget(VariableNames.GetVariableWithTags("EventData"));
         }
 
         protected override void OnActivate()
