@@ -44,7 +44,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                     // matches entries in VariableNameList.
                     SelectedVariableName = ((string)dataTarget.Value).RemoveTags();
 
-                    UseEventData = (_selectedVariableName == VariableNames.GetVariableWithTags("EventData", true));
+                    UseEventData = (_selectedVariableName == VariableNames.GetVariableWithTags("EventData", true).RemoveTags());
                 }
                 else
                 {
