@@ -392,7 +392,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                         return;
 
                     // If any goto action points to this action, update the target action name.
-                    if ((_gotoAction.TargetActionName == oldActionName))
+                    if (!string.IsNullOrEmpty(oldActionName) && !string.IsNullOrEmpty(newActionName)
+                        && _gotoAction.TargetActionName == oldActionName)
                     {
                         // The model is written directly, bypassing the TargetActionName setter and
                         // its undo entry.
