@@ -181,8 +181,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                 // CanShowQueryPrompts.
                 _savedNamedDataSources = _printAction.NamedDataSources;
                 _savedQueryPrompts = _printAction.QueryPrompts;
-                CanShowNamedDataSources = _printAction.NamedDataSources.Count > 0;
-                CanShowQueryPrompts = _printAction.QueryPrompts.Count > 0;
+                CanShowNamedDataSources = _printAction.NamedDataSources != null && _printAction.NamedDataSources.Count > 0;
+                CanShowQueryPrompts = _printAction.QueryPrompts != null && _printAction.QueryPrompts.Count > 0;
                 SelectDefaultDatabaseSource();                
             }
         }
@@ -793,6 +793,10 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                 this.UndoRedoOperation.SubmitAndExecute<string>(SelectedRecordSetVariable, value, (settingValue) =>
                 {
                     _selectedRecordSetVariable = settingValue;
+                    if (_selectedDatabaseSource == DatabaseSource.Variable && CurrentRecordSet != null && CurrentRecordSet.Type == RecordSetType.DataSourceFromIntegration)
+                    {
+                        CurrentRecordSet.DataSourceVariableName = settingValue;
+                    }
                     NotifyOfPropertyChange(() => SelectedRecordSetVariable);
                 }
                 );
@@ -1170,7 +1174,12 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                     // This indexes element 0 directly. It assumes the Variable option is offered
                     // only when at least one record set variable exists, as
                     // GetDatabaseSourceDictionary ensures.
-                    if (string.IsNullOrWhiteSpace(SelectedRecordSetVariable))
+                    if (CurrentRecordSet != null && CurrentRecordSet.Type == RecordSetType.DataSourceFromIntegration && RecordSetVariables.Contains(CurrentRecordSet.DataSourceVariableName))
+                    {
+                        _selectedRecordSetVariable = CurrentRecordSet.DataSourceVariableName;
+                        NotifyOfPropertyChange(() => SelectedRecordSetVariable);
+                    }
+                    else if (string.IsNullOrWhiteSpace(SelectedRecordSetVariable))
                     {
                         SelectedRecordSetVariable = RecordSetVariables[0];
                     }
@@ -1946,6 +1955,10 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
             SubStrings subStrings = resultParams.ContainsKey("SubStrings") ? resultParams["SubStrings"] as SubStrings : null;
             if (subStrings != null)
             {
+                if (newAction.NamedDataSources == null)
+                {
+                    newAction.NamedDataSources = new SerializableBinaryStringDictionary();
+                }
                 newAction.NamedDataSources.Clear();
                 foreach (SubString subString in subStrings)
                 {
@@ -1967,6 +1980,10 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                 //update query prompts
                 if (dbQueryPrompts != null)
                 {
+                    if (newAction.QueryPrompts == null)
+                    {
+                        newAction.QueryPrompts = new List<QueryPromptData>();
+                    }
                     newAction.QueryPrompts.Clear();
                     foreach (Seagull.BarTender.Print.Database.QueryPrompt prompt in dbQueryPrompts)
                     {
@@ -2079,7 +2096,17 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                     _printAction.RecordSets = settingValue.RecordSets;
                 }
 
+                _printAction.UseDatabase = settingValue.UseDatabase;
                 UpdateDatabaseOptions(_printAction.UseDatabase, _printAction.RecordSets);
+
+                if (resultParams.ContainsKey("PageSetup.Tray"))
+                {
+                    this._paperTray = settingValue.PaperTray ?? string.Empty;
+                    this._printAction.PaperTray = this._paperTray;
+                    this._usePaperTray = !string.IsNullOrWhiteSpace(this._paperTray);
+                    NotifyOfPropertyChange(() => PaperTray);
+                    NotifyOfPropertyChange(() => UsePaperTray);
+                }
 
                 if (printSetup != null)
                 {
