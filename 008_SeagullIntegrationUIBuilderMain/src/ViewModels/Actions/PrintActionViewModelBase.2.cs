@@ -45,19 +45,31 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
             }
             set
             {
+                bool previousPrintSummary = this.ReturnPrintSummary;
+                bool previousLabelData = this.ReturnLabelData;
                 UndoRedoOperation.SubmitAndExecute(this.ReturnPrintData, value, (settingValue) =>
                 {
                     _printActionBase.ReturnPrintData = settingValue;
                     this.NotifyOfPropertyChange(() => this.ReturnPrintData);
 
                     // The summary and label data are only returned alongside print data, so
-                    // clearing print data also clears both. These nested setters each submit their
-                    // own undo operation; the checksum setting stays independent.
-                    if (!settingValue)
+                    // clearing print data also clears both. Both are restored when this change is
+                    // undone; the checksum setting stays independent.
+                    if (settingValue == value)
                     {
-                        this.ReturnPrintSummary = false;
-                        this.ReturnLabelData = false;
+                        if (!settingValue)
+                        {
+                            _printActionBase.ReturnPrintSummary = false;
+                            _printActionBase.ReturnLabelData = false;
+                        }
                     }
+                    else
+                    {
+                        _printActionBase.ReturnPrintSummary = previousPrintSummary;
+                        _printActionBase.ReturnLabelData = previousLabelData;
+                    }
+                    this.NotifyOfPropertyChange(() => this.ReturnPrintSummary);
+                    this.NotifyOfPropertyChange(() => this.ReturnLabelData);
                 });
             }
         }
