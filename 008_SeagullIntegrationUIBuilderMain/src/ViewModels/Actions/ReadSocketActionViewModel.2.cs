@@ -106,6 +106,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                         // setter, so the forced change is not recorded as an undo step.
                         _readSocketAction.ReadFromInboundConnection = IsParentTCPSocketIntegration ? _readFromInboundConnection : false;
                         _readSocketAction.Protocol = ReadFromInboundConnection ? SocketProtocol.TCP : _protocol;
+                        _readSocketAction.Port = ReadFromInboundConnection ? 1024 : _port;
+                        _readSocketAction.HostIPAddress = UseDefaultNetworkInterface || ReadFromInboundConnection ? String.Empty : _hostIPAddress;
                         NotifyOfPropertyChange(() => ReadFromInboundConnection);
                         NotifyOfPropertyChange(() => Protocol);
                         NotifyOfPropertyChange(() => Port);
