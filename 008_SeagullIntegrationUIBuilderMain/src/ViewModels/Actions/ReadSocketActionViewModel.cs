@@ -103,6 +103,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                             // means TCPListener; otherwise the last protocol the user chose is
                             // used.
                             _readSocketAction.Protocol = ReadFromInboundConnection ? SocketProtocol.TCPListener : _protocol;
+                            _readSocketAction.Port = ReadFromInboundConnection ? SocketIntegration.DefaultPort : _port;
+                            _readSocketAction.HostIPAddress = UseDefaultNetworkInterface || ReadFromInboundConnection ? string.Empty : _hostIPAddress;
                             NotifyOfPropertyChange(() => ReadFromInboundConnection);
                             NotifyOfPropertyChange(() => Protocol);
                             NotifyOfPropertyChange(() => Port);
