@@ -134,6 +134,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                       settingValue =>
                       {
                           _inBoundConnection = settingValue;
+                          if (_action is ReadSerialPortAction) ((ReadSerialPortAction)_action).ReadFromInboundCounnection = settingValue;
+                          if (_action is WriteSerialPortAction) ((WriteSerialPortAction)_action).SendToInboundCounnection = settingValue;
                           NotifyOfPropertyChange(() => InBoundConnectionEnabled);
                           // When the inbound connection is used, the action's own port settings
                           // are disabled, and the other way round.
@@ -219,6 +221,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                         settingValue =>
                         {
                             _encoding = settingValue.Key;
+                            if (_action is ReadSerialPortAction) ((ReadSerialPortAction)_action).Encoding = settingValue.Key;
+                            if (_action is WriteSerialPortAction) ((WriteSerialPortAction)_action).Encoding = settingValue.Key;
                             NotifyOfPropertyChange(() => SelectedConnectionEncoding);
                         },
                         true,
