@@ -108,6 +108,13 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
         };
         // The view model is rebuilt so that it wraps the replacement FileTarget.
         SourceFile = new FileStorageSiteSelectionViewModel(_renameFileAction.SourceFile);
+        SourceFile.PropertyChanged += (s, e) =>
+        {
+          if (e.PropertyName == Utility.GetPropertyName(() => SourceFile.FileSystem))
+          {
+            _renameFileAction.DestinationFile.FileSystem = SourceFile.FileDataSystem.File.FileSystem;
+          }
+        };
       }
     }
   }
