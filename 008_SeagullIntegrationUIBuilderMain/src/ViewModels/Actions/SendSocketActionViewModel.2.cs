@@ -45,6 +45,10 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
             : base(integrationAction, parentActionGroupViewModel, integrationViewModel, optionsPageContainer) 
         {
             _sendSocketAction = integrationAction;
+            if (_sendSocketAction.SendTimeout > 0)
+            {
+                _sendTimeout = _sendSocketAction.SendTimeout / 1000;
+            }
             DataTargetSourceViewModel = new DataTargetSourceViewModel(_sendSocketAction.Source, _variableListProvider, false, true);
             // UTF-8 with BOM chosen as the file encoding turns off the separate socket encoding
             // choice.
