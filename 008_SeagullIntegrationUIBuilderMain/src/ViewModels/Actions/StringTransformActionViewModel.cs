@@ -473,9 +473,12 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                         _spinMaxOccurrences = settingValue;
                         NotifyOfPropertyChange(() => SpinMaxOccurrences);
 
-                        // Written even when OccurrenceTypeValue is not FirstOccurrences, so
-                        // spinning while All is selected still changes the stored count.
-                        MaxOccurrences = settingValue;
+                        // Written only while FirstOccurrences is chosen, so spinning while All or
+                        // FirstOnly is selected leaves the stored count alone.
+                        if (_occurrenceTypeValue == OccurrenceType.FirstOccurrences)
+                        {
+                            MaxOccurrences = settingValue;
+                        }
                     },
                     true);
                 }
