@@ -39,7 +39,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
             }
             else if (e.Key == Key.Down)
             {
-                if (itemList.IndexOf(SelectedItem) == itemList.Count - 1)
+                if (itemList.Count > 0 && itemList.IndexOf(SelectedItem) == itemList.Count - 1)
                 {
                     SelectedItem = itemList[0];
                     e.Handled = true;
