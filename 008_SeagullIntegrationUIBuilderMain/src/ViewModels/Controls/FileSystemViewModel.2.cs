@@ -233,7 +233,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
 
             foreach (FileSystemItem item in this.FileStorageSites)
             {
-                if (item.FileSystem.IsCompatiblePath(path))
+                if (item.FileSystem != null && item.FileSystem.IsCompatiblePath(path))
                 {
                     return item;
                 }
