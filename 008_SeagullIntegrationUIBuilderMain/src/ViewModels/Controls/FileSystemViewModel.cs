@@ -431,7 +431,10 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
                     {
                         // Set without undo, and with the same object that goes into the list, so
                         // the lookup below finds it.
-                        AssociatedFileSystem = fileSystem; // make sure we use the same file system object in the view. 
+                        if (object.ReferenceEquals(fileSystem, null) == false)
+                        {
+                            AssociatedFileSystem = fileSystem; // make sure we use the same file system object in the view. 
+                        }
                         _selectedCloudAccountName = string.Empty;
                     }
 
