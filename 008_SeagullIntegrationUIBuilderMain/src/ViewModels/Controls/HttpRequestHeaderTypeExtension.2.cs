@@ -136,9 +136,10 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
             List<string> desProperties = value.ToUserString().Split(',').ToList();
             if (desProperties.Count > 1)
             {
-                // The editor name is matched case-insensitively. Only ComboBox, SpinEdit and
-                // DateEdit are recognised; every other name maps to TextEdit.
-                if (String.Compare(desProperties[1], "ComboBox", true) == 0)
+                // The editor name is matched case-insensitively. Only ComboBox (or DropDownList),
+                // SpinEdit and DateEdit are recognised; every other name maps to TextEdit.
+                if (String.Compare(desProperties[1], "ComboBox", true) == 0
+                    || String.Compare(desProperties[1], "DropDownList", true) == 0)
                 {
                     return HttpRequestHeaderControlType.ComboBox;
                 }
