@@ -621,6 +621,9 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls {
                     _selectedMailAttachmentSource = this[this.Count - 1];
                 }
             }
+            else {
+                _selectedMailAttachmentSource = null;
+            }
             NotifyMailAttachmentsSourcesChanged();
         }
 
