@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
+using System.Linq;
 using Seagull.Framework.Undo;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Caliburn.Micro;
@@ -254,7 +255,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
                 var index = IndexOf(item);
                 if (index == -1)
                     return;
-                _stringPairSource.Remove(item.DictionaryKey);
+                if (!this.Any(p => !ReferenceEquals(p, item) && p.DictionaryKey == item.DictionaryKey))
+                    _stringPairSource.Remove(item.DictionaryKey);
                 Remove(item);
                 // The selection moves to the item now at the same index, or to the last item if
                 // the deleted one was last.
