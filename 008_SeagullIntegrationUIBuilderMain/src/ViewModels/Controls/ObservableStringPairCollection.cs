@@ -113,6 +113,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
                 }
                 catch (ArgumentOutOfRangeException)
                 {
+                    _stringPairSource.Remove(selectedItem.DictionaryKey);
                     this.InsertStringPair(0, selectedItem);
                 }
             }, false);
