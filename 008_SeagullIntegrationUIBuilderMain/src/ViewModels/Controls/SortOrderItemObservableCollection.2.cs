@@ -107,9 +107,10 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
                 _detectedFileSortOrderList.Remove(item);
                 _detectedFileSortOrderList.Insert(e.NewStartingIndex, item);
 
+                int oldStartingIndex = _oldStartingIndex;
                 UndoRedoOperation.Submit(new UndoableCommand<ObservableSortOrderItem>(null, null,
-                                                   (ObservableSortOrderItem _) => { MoveSortOrderItem(_oldStartingIndex, e.NewStartingIndex); },
-                                                   (ObservableSortOrderItem _) => { MoveSortOrderItem(e.NewStartingIndex, _oldStartingIndex); }, false));
+                                                   (ObservableSortOrderItem _) => { MoveSortOrderItem(oldStartingIndex, e.NewStartingIndex); },
+                                                   (ObservableSortOrderItem _) => { MoveSortOrderItem(e.NewStartingIndex, oldStartingIndex); }, false));
             }
         }
 
@@ -265,6 +266,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
             _sortOrderAction = SortOrderAction.InsertItem;
             _detectedFileSortOrderList.Insert(index, item.Data);
             this.Insert(index, item);
+            _sortOrderAction = SortOrderAction.None;
             _selectedObservableSortOrderItem = this[index];
 
             NotifyDetectedFileSortOrdersChanged();
