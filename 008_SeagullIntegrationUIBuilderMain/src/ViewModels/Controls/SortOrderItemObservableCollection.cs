@@ -110,11 +110,12 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
             _detectedFileSortOrderList.Insert(e.NewStartingIndex, tmpSortOrderItem);
             // The drop has already happened, so the command is only submitted, not executed. Undo
             // and redo replay the move through MoveSortOrderItem.
+            var oldStartingIndex = _oldStartingIndex;
             var doCommand = new UndoableCommand<ObservableSortOrderItem>(
               null,
               null,
-              _ => MoveSortOrderItem(_oldStartingIndex, e.NewStartingIndex),
-              _ => MoveSortOrderItem(e.NewStartingIndex, _oldStartingIndex),
+              _ => MoveSortOrderItem(oldStartingIndex, e.NewStartingIndex),
+              _ => MoveSortOrderItem(e.NewStartingIndex, oldStartingIndex),
               false);
             UndoRedoOperation.Submit(doCommand);
             // Listeners of CommandExecuted are told about the drag as if the service had run it.
