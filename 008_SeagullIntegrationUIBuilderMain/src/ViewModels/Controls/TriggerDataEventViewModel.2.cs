@@ -30,6 +30,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
             _triggerDataEventSelected = _triggerDataEvent;
 
             _showDisconnectEventData = showDisconnectEventData;
+            _disconnectTriggerDataEvent = triggerDataEvent as DisconnectedStreamDataEvent;
             _triggerDataEventItems = CreateTriggerEventItemList( _showDisconnectEventData );
         }
         #endregion Constructor
@@ -70,7 +71,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
 
                 // Runs through the undo stack with the current item as the old value, so undo
                 // restores the previous choice and, since save is true, also the saved choice.
-                UndoRedoOperation.SubmitAndExecute( _triggerDataEventItem, value, ( settingValue ) => { SetSelectedTriggerDataEventItem( settingValue, true ); } );
+                UndoRedoOperation.SubmitAndExecute( SelectedTriggerDataEventItem, value, ( settingValue ) => { SetSelectedTriggerDataEventItem( settingValue, true ); } );
             }
         }
 
@@ -321,6 +322,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
         /// </summary>
         private void SetSelectedTriggerDataEventItem( TriggerDataEventItem newDataEventItem, bool saveTriggerDataEvent = true )
         {
+            if( newDataEventItem == null ) return;
             _triggerDataEventItem = newDataEventItem;
             // An item without an event leaves _triggerDataEvent unchanged, though the item itself
             // is still stored as selected.
