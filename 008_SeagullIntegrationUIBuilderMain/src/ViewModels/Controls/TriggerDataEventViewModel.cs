@@ -38,6 +38,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
         {
             _triggerDataEvent = triggerDataEvent;
             _triggerDataEventSelected = _triggerDataEvent;
+            _disconnectTriggerDataEvent = triggerDataEvent as DisconnectedStreamDataEvent;
             _showDisconnectEventData = showDisconnectEventData;
             _triggerDataEventItems = CreateTriggerEventItemList(_showDisconnectEventData);
         }
