@@ -38,18 +38,19 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Dialogs.AddAssemblyRefer
             get
             {
                 // Every read of this property for the .NET, COM or Browse tab adds an entry to the
-                // recent list, so repeated reads add duplicates. It also assumes
-                // RecentAssemblyInfoList has already created the list.
+                // recent list, so repeated reads add duplicates. It goes through
+                // RecentAssemblyInfoList, which creates the list if needed.
                 switch (SelectedAssemblyCollection)
                 {
                     case AssemblyCollection.DotNet:
-                        _recentAssemblyInfoList.Add(SelectedDotNetAssembly);
+                        if (SelectedDotNetAssembly != null)
+                            RecentAssemblyInfoList.Add(SelectedDotNetAssembly);
                         return SelectedDotNetAssembly;
                     case AssemblyCollection.COM:
-                        _recentAssemblyInfoList.Add(SelectedComAssembly);
+                        RecentAssemblyInfoList.Add(SelectedComAssembly);
                         return SelectedComAssembly;
                     case AssemblyCollection.Browse:
-                        _recentAssemblyInfoList.Add(ScriptAssemblyReferenceItem.CreateInstance(SelectedBrowseFilePath));
+                        RecentAssemblyInfoList.Add(ScriptAssemblyReferenceItem.CreateInstance(SelectedBrowseFilePath));
                         // A second instance is created here, separate from the one stored in the
                         // recent list.
                         return ScriptAssemblyReferenceItem.CreateInstance(SelectedBrowseFilePath);
@@ -146,9 +147,9 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Dialogs.AddAssemblyRefer
             {
                 if (_selectedDotNetAssembly == null)
                 {
-                    // Throws if no .NET assemblies were found, because index 0 does not exist in
-                    // an empty list.
-                    _selectedDotNetAssembly = DotNetAssemblyInfoList[0];
+                    // Stays null if no .NET assemblies were found, because an empty list has no
+                    // first item.
+                    _selectedDotNetAssembly = DotNetAssemblyInfoList.FirstOrDefault();
                 }
                 return _selectedDotNetAssembly;
             }
