@@ -3,6 +3,7 @@ using Seagull.IntegrationUI.Builder.Main.Utilities;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Caliburn.Micro;
@@ -44,15 +45,16 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Dialogs.AddAssemblyRefer
                 switch (SelectedAssemblyCollection)
                 {
                     case AssemblyCollection.DotNet:
-                        _recentAssemblyInfoList.Add(SelectedDotNetAssembly);
+                        if (SelectedDotNetAssembly != null)
+                            RecentAssemblyInfoList.Add(SelectedDotNetAssembly);
                         return SelectedDotNetAssembly;
 
                     case AssemblyCollection.COM:
-                        _recentAssemblyInfoList.Add(SelectedComAssembly);
+                        RecentAssemblyInfoList.Add(SelectedComAssembly);
                         return SelectedComAssembly;
 
                     case AssemblyCollection.Browse:
-                        _recentAssemblyInfoList.Add(ScriptAssemblyReferenceItem.CreateInstance(SelectedBrowseFilePath));
+                        RecentAssemblyInfoList.Add(ScriptAssemblyReferenceItem.CreateInstance(SelectedBrowseFilePath));
                         // Builds a second item from the same path; the returned object is not the
                         // one placed in the recent list.
                         return ScriptAssemblyReferenceItem.CreateInstance(SelectedBrowseFilePath);
@@ -109,7 +111,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Dialogs.AddAssemblyRefer
                             // Only keys shaped like "vN.N..." qualify; the three characters after
                             // 'v' are parsed as a version, e.g. "v2.0.50727" gives "2.0", and kept
                             // only between 1 and 4.
-                            if (subKeyName.Length >= 4 && subKeyName[0] == 'v' && subKeyName[2] == '.' && float.TryParse(subKeyName.Substring(1, 3), out dotNetVersion) && dotNetVersion >= 1f && dotNetVersion <= 4f)
+                            if (subKeyName.Length >= 4 && subKeyName[0] == 'v' && subKeyName[2] == '.' && float.TryParse(subKeyName.Substring(1, 3), NumberStyles.Float, CultureInfo.InvariantCulture, out dotNetVersion) && dotNetVersion >= 1f && dotNetVersion <= 4f)
                             {
                                 assemblyFolders.AddRange(GetInstalledDotNetAssemblyFolderList(registryKey, subKeyName + @"\AssemblyFoldersEx"));
                             }
@@ -154,7 +156,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Dialogs.AddAssemblyRefer
             {
                 // Defaults to the first listed assembly when nothing has been chosen.
                 if (_selectedDotNetAssembly == null)
-                    _selectedDotNetAssembly = DotNetAssemblyInfoList[0];
+                    _selectedDotNetAssembly = DotNetAssemblyInfoList.FirstOrDefault();
                 return _selectedDotNetAssembly;
             }
             set
