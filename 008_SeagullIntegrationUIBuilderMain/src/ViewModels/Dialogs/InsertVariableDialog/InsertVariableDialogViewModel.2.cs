@@ -51,7 +51,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Dialogs.InsertVariableDi
 			// Must run after the lists are set, because the category list is built once on first
 			// access. If the remembered category is not offered, fall back to the first one
 			// available.
-			if (VariableCategoryList.FindIndex(pair => pair.Key == SelectedVariableCategory) < 0)
+			if (VariableCategoryList.Count > 0 &&
+				VariableCategoryList.FindIndex(pair => pair.Key == SelectedVariableCategory) < 0)
 			{
 				SelectedVariableCategory = VariableCategoryList[0].Key;
 			}
