@@ -253,7 +253,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
                     // next.
                     if (_fileDialog == null)
                     {
-                        _fileDialog = new FileDialog { Filter = Filter, ShowVault = true, CheckFileExists = true, CheckPathExists = false, OverwritePrompt = true, InitialDirectory = InitialDirectory };
+                        _fileDialog = new FileDialog { ShowVault = true, CheckFileExists = true, CheckPathExists = false, OverwritePrompt = true, InitialDirectory = InitialDirectory };
                     }
                     return _fileDialog;
                 }
