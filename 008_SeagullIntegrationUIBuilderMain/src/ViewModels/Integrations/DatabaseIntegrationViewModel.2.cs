@@ -378,6 +378,13 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
                     return;
                 }
 
+                int parsedLastValue;
+                if (value != null && !int.TryParse(value, out parsedLastValue))
+                {
+                    NotifyOfPropertyChange(() => FieldIncreasingLastValue);
+                    return;
+                }
+
                 // A changed last value on the configured field means any stored progress no longer
                 // matches, so the property file is deleted before the undoable change is
                 // submitted. That deletion happens outside the undo action, so undoing the value
@@ -392,7 +399,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
                 {
                     _increasingLastValue = settingValue;
                     // The string is kept for display and the parsed integer goes to the detection
-                    // method; text that does not parse throws inside the undo action.
+                    // method; text that does not parse is rejected before it is submitted.
                     increasingDetectionMethod.DefaultLastValue = Convert.ToInt32(_increasingLastValue);
                     NotifyOfPropertyChange(() => FieldIncreasingLastValue);
                 });
