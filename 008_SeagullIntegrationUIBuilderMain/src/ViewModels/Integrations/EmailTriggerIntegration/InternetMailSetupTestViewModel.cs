@@ -106,6 +106,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations.EmailTrigge
 
 			// Subscribed before BeginExecute so the completion of a run that ends at once is not
 			// missed.
+			this.CancelOrClose = Properties.Resources.EmailTriggerIntegration_MailSetupTest_CancelProcess;
 			Coroutine.Completed += OnCoroutineCompleted;
 			Coroutine.BeginExecute(MailSetupTesting().GetEnumerator());
 		}
