@@ -418,10 +418,10 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
                 // replacement of ResponseAction does not rebuild the container.
                 if (_responseActionOptionsPageContainer == null && _savedResponseActionGroup != null)
                 {
-                    // This reads ResponseAction, not the saved group, so it fails with null if the
-                    // getter runs while processing is disabled before the container is cached.
-                    _webRequestIntegration.ResponseAction.Name = Resources.WebRequestIntegration_ResponseActions_OptionsPageName;
-                    _responseActionOptionsPageContainer = new ActionOptionsPageContainer(_webRequestIntegration.ResponseAction, this, false);                    
+                    // This reads the saved group, which is set whether processing is enabled or
+                    // disabled.
+                    _savedResponseActionGroup.Name = Resources.WebRequestIntegration_ResponseActions_OptionsPageName;
+                    _responseActionOptionsPageContainer = new ActionOptionsPageContainer(_savedResponseActionGroup, this, false);                    
                 }
                 return _responseActionOptionsPageContainer;
             }
