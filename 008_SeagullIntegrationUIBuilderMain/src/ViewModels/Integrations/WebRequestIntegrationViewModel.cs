@@ -408,8 +408,8 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
                     if (_savedResponseActionGroup != null)
                     {
                         // Change the name so that it suits the Response Action.
-                        _webRequestIntegration.ResponseAction.Name = Builder.Main.Properties.Resources.WebRequestIntegration_ResponseActions_OptionsPageName;
-                        _responseActionOptionsPageContainer = new ActionOptionsPageContainer(_webRequestIntegration.ResponseAction, this, false);
+                        _savedResponseActionGroup.Name = Builder.Main.Properties.Resources.WebRequestIntegration_ResponseActions_OptionsPageName;
+                        _responseActionOptionsPageContainer = new ActionOptionsPageContainer(_savedResponseActionGroup, this, false);
                     }
                 }
                 return _responseActionOptionsPageContainer;
