@@ -64,9 +64,10 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
             {
                 // Each edit goes through the undo stack, so the lambda also runs on undo and redo
                 // and must raise the change notice itself.
+                var file = _integrationFile;
                 UndoRedoOperation.SubmitAndExecute(IntegrationFileName, value, settingValue =>
                 {
-                    _integrationFile.Name = settingValue;
+                    file.Name = settingValue;
                     NotifyOfPropertyChange(() => IntegrationFileName);
                 });
             }
@@ -77,9 +78,10 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
             get { return _integrationFile.Description; }
             set
             {
+                var file = _integrationFile;
                 UndoRedoOperation.SubmitAndExecute(Description, value, settingValue =>
                 {
-                    _integrationFile.Description = settingValue;
+                    file.Description = settingValue;
                     NotifyOfPropertyChange(() => Description);
                 });
             }
