@@ -80,6 +80,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
 					{
 						if (IsViewActive)
 						{
+							_isDirty = true;
 							const bool forceDeployment = true;
 							var selectIntegration = Guid.Empty;
 							DeployActiveDocument(forceDeployment, selectIntegration);
