@@ -415,7 +415,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
 							// is removed by GUID, then the content is deployed as a test file.
 							if (forceDeployment || IsDeploymentRequired(serviceIntegrationFiles))
 							{
-								ActivateItem(TestPageLoadingViewModel);
+								Execute.OnUIThread(() => ActivateItem(TestPageLoadingViewModel));
 								service.RemoveIntegrationFile(documentGuid);
 
 								var deploySettings =
@@ -453,9 +453,12 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
 						var message = string.Format(Resources.Msg_DeployToBuilderIntegrationServiceFailed,
 							ex.FlattenMessage());
 
-						TestPageErrorViewModel.Message = message;
 						_log.Error(message);
-						ActivateItem(TestPageErrorViewModel);
+						Execute.OnUIThread(() =>
+							{
+								TestPageErrorViewModel.Message = message;
+								ActivateItem(TestPageErrorViewModel);
+							});
 					}
 				});
 		}
