@@ -205,7 +205,10 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
 
         public void DeleteSelectedVariable()
         {
-            DeleteCustomVariable(SelectedCustomVariable);
+            if (SelectedCustomVariable != null)
+            {
+                DeleteCustomVariable(SelectedCustomVariable);
+            }
         }
 
         protected virtual string NewVariableDefaultNamePrefix
