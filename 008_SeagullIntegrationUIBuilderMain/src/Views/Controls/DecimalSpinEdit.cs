@@ -90,8 +90,8 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
             // "2.50000" becomes "2.5".
             if (!((Boolean)(e.NewValue)) && !String.IsNullOrEmpty(this.Text))
             {
-                decimal decimalvalue = Convert.ToDecimal(this.Text);
-                this.Text = decimalvalue.ToString("0.#####");
+                decimal decimalvalue = Convert.ToDecimal(this.Text, Thread.CurrentThread.CurrentUICulture);
+                this.Text = decimalvalue.ToString("0.#####", Thread.CurrentThread.CurrentUICulture);
             }
         }
 
