@@ -43,6 +43,8 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
 
 			// Kept so a later delete of a pending new row can commit that edit on the same view.
 			_dataView = dataView;
+			if (this._editorContextMenu == null)
+				return;
 			// Clipboard items are enabled only while a cell is in edit mode and their routed
 			// command can run now.
 			CutMenuItem.IsEnabled = dataView.IsEditing && CutMenuItem.Command.CanExecute(null);
