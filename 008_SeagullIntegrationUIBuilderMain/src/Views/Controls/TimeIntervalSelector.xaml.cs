@@ -270,9 +270,9 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
             }
 
             /// <summary>
-            /// Does nothing if the current unit is allowed or no unit is allowed. Otherwise there
-            /// is no break, so the result is the last allowed unit in enum value order, and each
-            /// step along the way converts the value.
+            /// Does nothing if the current unit is allowed or no unit is allowed. Otherwise the
+            /// result is the first allowed unit in enum value order, and the value is converted
+            /// once to it.
             /// </summary>
             public void ValidateTimeIntervalUnit(Utilities.TimeUnit enableTimeUnitTypes)
             {
@@ -284,6 +284,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
                             enableTimeUnitTypes.HasFlag(unit))
                         {
                             TimeIntervalUnit = unit;
+                            break;
                         }
                     }
                 }
