@@ -343,7 +343,10 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
 
             if (newValue is VariableEntry)
             {
-                value = (newValue as VariableEntry).Name;
+                if (!(newValue as VariableEntry).IsToOpenVariableDialog)
+                {
+                    value = (newValue as VariableEntry).Name;
+                }
             }
             else if (newValue is string)
             {
