@@ -431,7 +431,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
             string newSelectedVariable = null;
             if (newValue is VariableEntry)
             {
-                newSelectedVariable = (newValue as VariableEntry).Name;
+                newSelectedVariable = (newValue as VariableEntry).IsToOpenVariableDialog ? null : (newValue as VariableEntry).Name;
             }
             else if (newValue is string)
             {
