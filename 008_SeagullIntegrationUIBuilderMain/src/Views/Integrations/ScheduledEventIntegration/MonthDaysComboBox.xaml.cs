@@ -84,7 +84,11 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Integrations.ScheduledEventIn
                 determinedMonthDays.Add(31);
             }
             var md = comboBox.Days;
-            // If no month is selected, the list is empty and Max throws.
+            // If no month is selected, the list is empty and the days are left as they are.
+            if (determinedMonthDays.Count == 0)
+            {
+                return;
+            }
             comboBox._theLastMonthDay = determinedMonthDays.Max();
             if (comboBox._theLastMonthDay == 30)
             {
