@@ -108,6 +108,8 @@ namespace Seagull.BtSystem.Server
       {
         try
         {
+          // Queued before OnJobFinalized releases the job's guid.
+          SubmitStatus( JobState.Completed, null );
           OnJobFinalized();
 
           DataServiceTrace.TraceVerbose(MsgNum.IDS_COMPLETED_PRINT_JOB, DataServiceTrace.CategoryBtSystemService, String.Format(BtStrings.IDS_COMPLETED_PRINT_JOB, eventInfo.JobName, SpoolerId.ToString()));
@@ -645,6 +647,7 @@ namespace Seagull.BtSystem.Server
         // Also drops the printer's collection if the failed add left it empty.
         RemovePrintJob( printerName, spoolerId );
         DataServiceTrace.TraceError( MsgNum.IDS_CANNOT_ADD_NEW_PRINT_JOB, DataServiceTrace.CategoryBtSystemService, BtStrings.IDS_CANNOT_ADD_NEW_PRINT_JOB + ": ", ex );
+        throw;
       }
     }
 
