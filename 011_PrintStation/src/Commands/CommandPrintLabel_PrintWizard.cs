@@ -593,7 +593,10 @@ namespace PrintStation.Commands
 
         messages.Add(new Message(ex.Message, 0, MessageSeverity.Error, ""));
 
-        DisplayPrintMessages(messages, _repositoryFile.FileInfo.FullName);
+        if (_repositoryFile.FileInfo != null)
+        {
+          DisplayPrintMessages(messages, _repositoryFile.FileInfo.FullName);
+        }
       }
     }
 
