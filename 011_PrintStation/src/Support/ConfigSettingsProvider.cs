@@ -169,7 +169,16 @@ namespace PrintStation.Support
                     }
                     else if (setting.SerializeAs == SettingsSerializeAs.Xml)
                     {
-                        value.SerializedValue = settingNode.OuterXml;
+                        // The stored element is named after the setting, so it is handed back
+                        // under the root name that XmlSerializer expects for the type.
+                        XmlTypeMapping mapping = new XmlReflectionImporter().ImportTypeMapping(setting.PropertyType);
+                        XmlElement typedNode = config.CreateElement(mapping.ElementName, mapping.Namespace);
+                        typedNode.InnerXml = settingNode.InnerXml;
+                        foreach (XmlAttribute attr in settingNode.Attributes)
+                        {
+                            typedNode.SetAttribute(attr.Name, attr.Value);
+                        }
+                        value.SerializedValue = typedNode.OuterXml;
                     }
                 }
                 else
@@ -274,7 +283,7 @@ namespace PrintStation.Support
                     else if (setting.Property.SerializeAs == SettingsSerializeAs.String)
                     {
                         // Set the inner text to the value of the setting (for non-nested XML)
-                        settingNode.InnerText = setting.SerializedValue.ToString();
+                        settingNode.InnerText = Convert.ToString(setting.SerializedValue);
                     }
                     else if (setting.Property.SerializeAs == SettingsSerializeAs.Xml)
                     {
