@@ -144,14 +144,17 @@ namespace PrintStation.UI.Controls
             RepositoryFile file1 = obj1.Data as RepositoryFile;
             RepositoryFile file2 = obj2.Data as RepositoryFile;
 
-            // When neither file carries a FileType entry, only the names are compared.
-            if ((file1.FileInfo == null || !file1.FileInfo.Custom.ContainsKey("FileType")) && (file2.FileInfo == null || !file2.FileInfo.Custom.ContainsKey("FileType")))
+            FileTypeBase ft1 = (file1.FileInfo != null && file1.FileInfo.Custom.ContainsKey("FileType")) ? file1.FileInfo.Custom.GetPropertyValue<FileTypeBase>("FileType") : null;
+            FileTypeBase ft2 = (file2.FileInfo != null && file2.FileInfo.Custom.ContainsKey("FileType")) ? file2.FileInfo.Custom.GetPropertyValue<FileTypeBase>("FileType") : null;
+
+            // When neither file carries a FileType, only the names are compared. A file without one
+            // sorts after a file with one.
+            if (ft1 == null && ft2 == null)
             {
               return cbn.Compare(obj1, obj2);
             }
-
-            FileTypeBase ft1 = file1.FileInfo.Custom.GetPropertyValue<FileTypeBase>("FileType");
-            FileTypeBase ft2 = file2.FileInfo.Custom.GetPropertyValue<FileTypeBase>("FileType");
+            if (ft1 == null) { return 1; }
+            if (ft2 == null) { return -1; }
 
             // A lower SortOrder comes first, e.g. 1 before 2. On equal SortOrder the names decide.
             if (ft1.SortOrder < ft2.SortOrder)
