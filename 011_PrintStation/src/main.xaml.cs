@@ -1540,7 +1540,7 @@ namespace PrintStation
                if (_homeSites[i] is Site && _homeSites[i].SiteId == siteData.Id)
                {
                   // if the site needs reordered
-                  if (i != librarySortOrderIndex)
+                  if (librarySortOrderIndex != -1 && i != librarySortOrderIndex)
                   {
                      // remove and insert accordingly
                      Site changedPrintSite = _homeSites[i] as Site;
@@ -1865,11 +1865,11 @@ namespace PrintStation
          site.GetDataAsyncForPath(site.RootFolder, true,
              (path, e) =>
              {
-                SetCurrentSite(site);
                 // A site whose root cannot be read is removed from the home list, and the view
                 // returns home.
                 if (e.SiteData == null)
                 {
+                   SetCurrentSite(site);
                    RemoveSiteFromCollection(site);
 
                    HomeButtonClicked(null, null);
@@ -1879,6 +1879,7 @@ namespace PrintStation
                 // A response for a path the user has already navigated away from is ignored.
                 if (CurrentPathBeingShown.Equals(path, StringComparison.CurrentCultureIgnoreCase))
                 {
+                   SetCurrentSite(site);
                    if (e.SiteData.Files.Count > 0 || !_appData.ShowNavigationTree)
                    {
                       _breadCrumb.SetPath(path);
