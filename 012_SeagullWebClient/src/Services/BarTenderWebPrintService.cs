@@ -703,9 +703,17 @@ namespace Seagull.Web.Client.Services
                     return errorResponse;
                 }
 
-                // The stored object itself is returned, so Success and JobName written here stay
-                // on it, and later events keep adding to the same JobStatuses list.
-                var response = _printJobStatuses[printJobName];
+                // A copy taken under the lock is returned, so events that arrive later do not
+                // change the list while the response is serialized.
+                var stored = _printJobStatuses[printJobName];
+                var response = new PrintJobStatusResponse();
+                response.Done = stored.Done;
+                response.CompletedSuccessfully = stored.CompletedSuccessfully;
+                response.ErrorMessage = stored.ErrorMessage;
+                foreach (var status in stored.JobStatuses)
+                {
+                    response.JobStatuses.Add(status);
+                }
                 response.Success = true;
                 response.JobName = printJobName;
 
