@@ -395,12 +395,12 @@ namespace Seagull.Administration.Module.SystemDb.ViewModels
 
             Action doWaitRestoreDb = CleanupAfterRestore;
 
-            // Each continuation is NotOnFaulted and NotOnCanceled, so cleanup runs only when the
-            // restore call and the polling both complete normally. ExecuteSynchronously asks for
+            // The polling continuation is NotOnFaulted and NotOnCanceled, while cleanup runs however
+            // the restore call and the polling end. ExecuteSynchronously asks for
             // each step to run on the thread that finished the previous one.
             doRestoreDb.DoNow(CancellationToken.None)
                 .ThenDoAtIntervalUntil(doCheckRestoreDbDone, false, new TimeSpan(0,0,2), token, TaskContinuationOptions.NotOnFaulted | TaskContinuationOptions.NotOnCanceled | TaskContinuationOptions.ExecuteSynchronously)
-                .ThenDo(doWaitRestoreDb, CancellationToken.None, TaskContinuationOptions.NotOnFaulted | TaskContinuationOptions.NotOnCanceled | TaskContinuationOptions.ExecuteSynchronously);
+                .ThenDo(doWaitRestoreDb, CancellationToken.None, TaskContinuationOptions.ExecuteSynchronously);
         }
 
         private bool AwaitMaintenanceCompletion()
