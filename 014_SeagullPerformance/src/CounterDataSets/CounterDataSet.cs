@@ -160,7 +160,10 @@ namespace Seagull.Performance.CounterDataSets
 		{
 			// Builds on the last added value, not on the last record still kept. After Clear it
 			// starts from 0.
-			return this.AddRecord(_lastValue + 1);
+			lock (_writeLock)
+			{
+				return this.AddRecord(_lastValue + 1);
+			}
 		}
 
 		/// <summary>
@@ -197,9 +200,12 @@ namespace Seagull.Performance.CounterDataSets
 		{
 			List<CounterRecord> records = new List<CounterRecord>();
 
-			for (int i = 0; i < _dataRecords.Rows.Count; i++)
+			lock (_writeLock)
 			{
-				records.Add(new CounterRecord(_dataRecords.Rows[i]));
+				for (int i = 0; i < _dataRecords.Rows.Count; i++)
+				{
+					records.Add(new CounterRecord(_dataRecords.Rows[i]));
+				}
 			}
 
 			return records;
