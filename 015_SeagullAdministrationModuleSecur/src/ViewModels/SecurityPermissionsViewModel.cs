@@ -445,7 +445,7 @@ namespace Seagull.Administration.Module.Security.ViewModels
                     indexToRemove--;
 
                 RemoveSecurityPrincipal(principalToRemove);
-                SelectedSecurityPrincipal = SecurityPrincipals.ElementAt(indexToRemove);
+                SelectedSecurityPrincipal = SecurityPrincipals.ElementAtOrDefault(indexToRemove);
 
                 // The count has dropped, so Remove may now be disabled.
                 NotifyOfPropertyChange(() => CanRemove);
