@@ -100,7 +100,7 @@ namespace Seagull.Administration.Module.Security.ViewModels
 		{
 			if (e.PropertyName == PropertyUtility.GetPropertyName(() => IsSecurityEnabled))
 			{
-				IsSecurityEnabled = _securityModel.IsSecurityEnabled;
+				NotifyOfPropertyChange(() => IsSecurityEnabled);
 				// A change raised by the model after construction counts as an unsaved edit.
 				HasDataChanged |= !InitializationInProgress;
 			}
@@ -138,10 +138,12 @@ namespace Seagull.Administration.Module.Security.ViewModels
                 // one property.
                 if (e.PropertyName == PropertyUtility.GetPropertyName(() => iModel.Status))
                 {
+                    RefreshModalNotifications();
                     NotifyOfPropertyChange(() => SystemDatabaseStatus);
                 }
                 else if (e.PropertyName == PropertyUtility.GetPropertyName(() => iModel.IsUpgradeRequired))
                 {
+                    RefreshModalNotifications();
                     NotifyOfPropertyChange(() => SystemDatabaseStatus);
                 }
                 else if (e.PropertyName == PropertyUtility.GetPropertyName(() => iModel.ConnectionErrorMessage))
