@@ -44,10 +44,20 @@ namespace Seagull.Wpf.Mvvm
                                          XPath = binding.XPath
                                      };
 
-                // Source is assigned only when the original has one.
+                // Source, ElementName and RelativeSource are each assigned only when the original has one.
                 if (binding.Source != null)
                 {
                     newBinding.Source = binding.Source;
+                }
+
+                if (binding.ElementName != null)
+                {
+                    newBinding.ElementName = binding.ElementName;
+                }
+
+                if (binding.RelativeSource != null)
+                {
+                    newBinding.RelativeSource = binding.RelativeSource;
                 }
 
                 // ValidationRules has no setter, so the same rule instances are added one by one.
