@@ -47,7 +47,15 @@ namespace Seagull.IntegrationUI.Messaging.Models
                 if (_changesCount == MaxChangesCount)
                 {
                     _changesCount = 0;
-                    PostListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
+                    var reset = new ListChangedEventArgs(ListChangedType.Reset, -1);
+                    if (Context != null)
+                    {
+                        PostListChanged(reset);
+                    }
+                    else
+                    {
+                        Execute.OnUIThread(() => RaiseListChanged(reset));
+                    }
                 }
             }
         }
