@@ -90,6 +90,7 @@ namespace SupportCollector
 			set
 			{
 				footerTextLabel.Text = value;
+				SetText();
 			}
 		}
 
@@ -102,6 +103,7 @@ namespace SupportCollector
 			set
 			{
 				customTextLabel.Text = value;
+				SetText();
 			}
 		}
 		#endregion
