@@ -490,7 +490,7 @@ namespace Seagull.Forms.Controls
             }
 
             // check for validation settings failure
-            if (ValidationSettings != null && ValidationSettings.ValidateAndReportError(comboBoxEdit.EditValue.ToString()))
+            if (ValidationSettings != null && ValidationSettings.ValidateAndReportError(Convert.ToString(comboBoxEdit.EditValue)))
             {
                 // indicate the error
                 comboBoxEdit.ErrorText = ValidationSettings.ErrorMessage;
