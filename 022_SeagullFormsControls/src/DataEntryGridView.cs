@@ -114,7 +114,7 @@ namespace Seagull.Forms.Controls
       // The Quantity and checkbox selector columns are not counted against FieldsInUse. Example: 5
       // visible columns with Quantity first and checkbox selection gives 3 to compare.
       int visibleColumnCount = this.VisibleColumns.Count;
-      if (this.VisibleColumns[0].FieldName == "Quantity")
+      if (visibleColumnCount > 0 && this.VisibleColumns[0].FieldName == "Quantity")
       {
         visibleColumnCount--;
       }      
