@@ -130,9 +130,9 @@ namespace Seagull.Forms.Controls
             else
             {
                textSize = TextRenderer.MeasureText(g, this.Text, this.Font, new Size(Int32.MaxValue, Int32.MaxValue), textFormatFlags);   
-               size.Width = (int)Math.Ceiling(textSize.Width);
+               size.Width = (int)Math.Ceiling(textSize.Width) + this.Padding.Horizontal;
             }
-            size.Height = (int)Math.Ceiling(textSize.Height);
+            size.Height = (int)Math.Ceiling(textSize.Height) + this.Padding.Vertical;
          }
          // Setting Size raises OnResize, which calls back here; the second pass computes the same
          // size and stops.
