@@ -745,7 +745,6 @@ namespace Seagull.Forms.Controls
       // already equals the bar's, so no second BoundValueChanged is raised.
       if (_trackBar.Value != Value)
       {
-        System.Windows.Forms.Application.DoEvents();
         _trackBar.Value = Value;
 
         if (this.BoundValueChanged != null)
