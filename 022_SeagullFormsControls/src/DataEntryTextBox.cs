@@ -528,8 +528,8 @@ namespace Seagull.Forms.Controls
 
                 this._editMask = mask;
 
-                // Literals are saved in the value only for left-to-right masks.
-                this.CurrentControl.Properties.Mask.SaveLiteral = _rightToLeft ? false : true;
+                // Literals are saved in the value only for left-to-right masks that keep them.
+                this.CurrentControl.Properties.Mask.SaveLiteral = (_rightToLeft || removeLiterals) ? false : true;
                 this.CurrentControl.Properties.Mask.UseMaskAsDisplayFormat = true;
                 this.CurrentControl.Properties.Mask.PlaceHolder = _placeHolder;
                 this.CurrentControl.Properties.Mask.IgnoreMaskBlank = false;
@@ -863,7 +863,7 @@ namespace Seagull.Forms.Controls
                 else
                 {
                     // When nothing matches, the previous value is kept instead of the pasted one.
-                    outputText = e.OldValue as string;
+                    outputText = (e.OldValue as string) ?? string.Empty;
                 }
 
                 if (ValidationSettings != null)
@@ -996,7 +996,7 @@ namespace Seagull.Forms.Controls
             {
                 // ValidateAndReportError returns true on failure. Cancelling then keeps focus in
                 // the editor.
-                if (ValidationSettings.ValidateAndReportError(this.textEdit1.EditValue.ToString()))
+                if (ValidationSettings.ValidateAndReportError(Convert.ToString(this.textEdit1.EditValue)))
                 {
                     this.CurrentControl.ErrorText = ValidationSettings.ErrorMessage;
                     e.Cancel = true;
