@@ -11,7 +11,7 @@ namespace Seagull.Forms.Controls
 			this.AutoPopDelay = 5000;
 			this.InitialDelay = 200;
 			this.ReshowDelay = 200;
-			this.ToolTipStyle = ToolTipStyle.SuperTip;
+			this.ToolTipType = ToolTipType.SuperTip;
 		}
 	}
 }

@@ -17,7 +17,7 @@ namespace DevExpress.Utils
 
 	public enum FormatType { None, Numeric, DateTime, Custom }
 
-	public enum ToolTipStyle { Default, Windows7, SuperTip }
+	public enum ToolTipType { Default, Standard, SuperTip }
 
 	/// <summary>How a value is turned into display text.</summary>
 	public class FormatInfo
@@ -145,7 +145,7 @@ namespace DevExpress.Utils
 		public int AutoPopDelay { get { return _tip.AutoPopDelay; } set { _tip.AutoPopDelay = value; } }
 		public int InitialDelay { get { return _tip.InitialDelay; } set { _tip.InitialDelay = value; } }
 		public int ReshowDelay { get { return _tip.ReshowDelay; } set { _tip.ReshowDelay = value; } }
-		public ToolTipStyle ToolTipStyle { get; set; }
+		public ToolTipType ToolTipType { get; set; }
 
 		public void SetToolTip(Control control, string toolTip) { _tip.SetToolTip(control, toolTip); }
 
