@@ -66,6 +66,10 @@ namespace Seagull.Forms.Controls
 			if (disposing && (this.components != null)) {
 				this.components.Dispose();
 			}
+			if (disposing && this._editingEndTimer != null) {
+				this._editingEndTimer.Dispose();
+				this._editingEndTimer = null;
+			}
 			base.Dispose(disposing);
 		}
 
@@ -149,8 +153,8 @@ namespace Seagull.Forms.Controls
 
 		public bool AllowNullInput
 		{
-			get { return this.dateEdit.Properties.AllowNullInput == DevExpress.Utils.DefaultBoolean.False; }
-			set { this.dateEdit.Properties.AllowNullInput = value ? DevExpress.Utils.DefaultBoolean.False : DevExpress.Utils.DefaultBoolean.True; }
+			get { return this.dateEdit.Properties.AllowNullInput == DevExpress.Utils.DefaultBoolean.True; }
+			set { this.dateEdit.Properties.AllowNullInput = value ? DevExpress.Utils.DefaultBoolean.True : DevExpress.Utils.DefaultBoolean.False; }
 		}
 		public bool ShowClock {
 			get { return this.dateEdit.Properties.VistaEditTime == DevExpress.Utils.DefaultBoolean.False; }
@@ -492,7 +496,12 @@ namespace Seagull.Forms.Controls
 			DataEntryControlUtility.PostControlValueChanged(this._HWndToNotify);
 
 			if (this._datetimechanged != null) {
-				this.BeginInvoke(this._datetimechanged, this, new EventArgs());
+				try {
+					this.BeginInvoke(this._datetimechanged, this, new EventArgs());
+				}
+				catch (InvalidOperationException) {
+					// no window handle (not yet created or already destroyed); nothing to notify
+				}
 			}
 		}
 
