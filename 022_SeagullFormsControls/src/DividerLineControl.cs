@@ -37,7 +37,7 @@ namespace Seagull.Forms.Controls
 
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			Rectangle r = e.ClipRectangle;
+			Rectangle r = this.ClientRectangle;
 			Pen hilitePen = new Pen(SystemColors.ButtonHighlight, Thickness);
 			Pen shadowPen = new Pen(SystemColors.ButtonShadow, 1.0f);
 
