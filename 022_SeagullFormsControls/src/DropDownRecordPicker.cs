@@ -702,7 +702,7 @@ namespace Seagull.Forms.Controls
 				if (popupControl != null)
 				{
 					PopupGridLookUpEditForm popupWindow = popupControl.PopupWindow as PopupGridLookUpEditForm;
-					if (popupWindow != null)
+					if (popupWindow != null && _popUpSize != Size.Empty)
 					{
 						// _popUpSize stays 0 by 0 unless the Load handler or LoadView has set it.
 						popupWindow.Size = _popUpSize;
