@@ -124,6 +124,7 @@ namespace Seagull.Forms.Controls {
                 this.InputControl.GotFocus -= new EventHandler(this.Control_Enter);
                 this.InputControl.LostFocus -= new EventHandler(this.Control_Leave);
                 this.InputControl.PreviewKeyDown -= new PreviewKeyDownEventHandler(this.Control_PreviewKeyDown);
+                _timer.Stop();
 
                 this.Interface = null;
                 this.InputControl = null;
