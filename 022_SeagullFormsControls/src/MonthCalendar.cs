@@ -155,12 +155,13 @@ namespace Seagull.Forms.Controls
 			get
 			{
 				// Limits are stored without the offset and shown with it. With a one-hour Offset,
-				// setting MinDate to 10:00 stores 09:00, and reading it gives 10:00 again.
-				return _control.Properties.MinValue + Offset;
+				// setting MinDate to 10:00 stores 09:00, and reading it gives 10:00 again. No limit
+				// (DateTime.MinValue) is shown as it is.
+				return _control.Properties.MinValue == DateTime.MinValue ? DateTime.MinValue : _control.Properties.MinValue + Offset;
 			}
 			set
 			{
-				DateTime newValue = value - Offset;
+				DateTime newValue = value == DateTime.MinValue ? DateTime.MinValue : value - Offset;
 				// The current date is moved inside the new limit before the limit is stored.
 				// DateTime.MinValue clears the limit and leaves the date alone.
 				if (newValue != DateTime.MinValue && _control.DateTime < newValue)
@@ -174,16 +175,16 @@ namespace Seagull.Forms.Controls
 		{
 			get
 			{
-				return _control.Properties.MaxValue + Offset;
+				return _control.Properties.MaxValue == DateTime.MinValue ? DateTime.MinValue : _control.Properties.MaxValue + Offset;
 			}
 			set
 			{
-				DateTime newValue = value - Offset;
+				DateTime newValue = value == DateTime.MinValue ? DateTime.MinValue : value - Offset;
 				if (newValue != DateTime.MinValue && _control.DateTime > newValue)
 				{
 					_control.DateTime = newValue;
 				}
-				_control.Properties.MaxValue = value - Offset;
+				_control.Properties.MaxValue = newValue;
 			}
 		}
 		public new bool TabStop
