@@ -811,6 +811,10 @@ namespace Seagull.Forms.Controls
     private void baseSpinEdit_Properties_ButtonPressed( object sender,ButtonPressedEventArgs e )
     {
       // Plus steps up. Minus and any other button kind step down.
+      if (ReadOnly)
+      {
+        return;
+      }
       DoIncrement(sender, e.Button.Kind == DevExpress.XtraEditors.Controls.ButtonPredefines.Plus);
     }
     /// <summary>
@@ -823,6 +827,10 @@ namespace Seagull.Forms.Controls
       // They may have changed the edit value to something outside
       // the allowable range.  Force it back in bounds
       //
+      if( string.IsNullOrEmpty( Value ) || !IsValidNumber )
+      {
+        return;
+      }
       DecimalValue      = ValidateRange( DecimalValue, _minValue, _maxValue );
     }
     private void calcEdit_Properties_EditValueChanged(object sender, EventArgs e)
