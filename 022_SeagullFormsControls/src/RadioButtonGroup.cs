@@ -410,6 +410,19 @@ namespace Seagull.Forms.Controls
          this.ClientSize = clientSize;
       }
 
+      /// <summary>
+      /// An inherited reading order follows the parent, so the buttons move to the panel that
+      /// now shows.
+      /// </summary>
+      protected override void OnRightToLeftChanged(EventArgs e)
+      {
+         base.OnRightToLeftChanged(e);
+         if( _readingOrder == RightToLeft.Inherit )
+         {
+            this.ReadingOrder = RightToLeft.Inherit;
+         }
+      }
+
       protected override void OnPaintBackground(PaintEventArgs e)
       {
          if( this.BackColor == Color.Transparent )
@@ -476,7 +489,7 @@ namespace Seagull.Forms.Controls
       private string _initialValue = string.Empty;
 
       private Orientation _orientation = Orientation.Vertical;
-      private RightToLeft _readingOrder = RightToLeft.Yes;
+      private RightToLeft _readingOrder = RightToLeft.Inherit;
       private string _toolTipText = string.Empty;
       private RadioButtonGroupItemCollection _items = new RadioButtonGroupItemCollection();
       private IntPtr _HWndToNotify = IntPtr.Zero;
