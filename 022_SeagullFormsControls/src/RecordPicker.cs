@@ -90,6 +90,11 @@ namespace Seagull.Forms.Controls
                     InitializeColumns();
                 }
 
+                if (_columnInfo == null)
+                {
+                    _columnInfo = new List<RecordPickerColumnInfo>();
+                }
+
                 _columnInfo.Clear();
                 AddColumnsForNewFields();
                 UpdateColumnVisibility();
@@ -705,6 +710,8 @@ namespace Seagull.Forms.Controls
                 }
             }
 
+            list = list.Where(r => r != null).ToArray();
+
             // Sorted by data-source index, so the string is built in record order whatever the
             // grid's sorting or grouping.
             Array.Sort(list, new RowIndexComparer());
@@ -947,7 +954,7 @@ namespace Seagull.Forms.Controls
         /// </summary>
         private void ValidateQuantityDictionary()
         {
-            var selectedRows = gridView.GetSelectedRows();
+            var selectedRows = gridView.GetSelectedRows().Select(r => gridView.GetDataSourceRowIndex(r)).ToArray();
 
             var currentRows = new List<int>();
             foreach (var quantity in _quantities)
