@@ -38,6 +38,9 @@ namespace Seagull.IntegrationUI.Management.Models
                 integrationServiceConnectionInfo.Address = Environment.MachineName;
                 this.AddIntegrationServer(integrationServiceConnectionInfo);
 
+                integrationServiceConnectionInfo = new IntegrationServiceConnectionInfo();
+                integrationServiceConnectionInfo.Address = Environment.MachineName;
+
                 // The session ID is part of the name, so each user session on one machine gets a
                 // distinct instance name.
                 integrationServiceConnectionInfo.ServiceInstanceName = "Desktop-" + Environment.UserName + "-" + System.Diagnostics.Process.GetCurrentProcess().SessionId.ToString();
@@ -179,9 +182,11 @@ namespace Seagull.IntegrationUI.Management.Models
                 //Since we are not using ApplicationBootstrapper just create the server object anyway just so its in the UI, but not connected.
             }
 
-            this.ActiveItem = server;
-
             this.Add(server);
+
+            // Set past the ActiveItem setter, which would connect the server a second time.
+            _activeItem = server;
+            NotifyOfPropertyChange(PropertyUtility.GetPropertyName(() => ActiveItem));
 
             return server;
         }
