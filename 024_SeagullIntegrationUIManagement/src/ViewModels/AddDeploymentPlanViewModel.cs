@@ -544,7 +544,8 @@ namespace Seagull.IntegrationUI.Management.ViewModels
         /// Recomputes IsOKEnabled from scratch against the loaded plan, so undoing an edit disables
         /// OK again. For example, changing a daily 08:00 schedule to 09:00 enables OK, and setting
         /// it back to 08:00 disables it. Only edit dialogs have an original plan. The original must
-        /// have at least one deployment, a schedule and retry settings.
+        /// have at least one deployment. A schedule or retry settings it lacks were loaded as the
+        /// defaults, and are compared as those.
         /// </summary>
         public void CheckForPropertyChanges(DateTime? startDate = null, DateTime? startTime = null)
         {
@@ -555,8 +556,10 @@ namespace Seagull.IntegrationUI.Management.ViewModels
             IntegrationDeploymentSettings originalDeployment = _originalDeploymentPlan.Deployments[0];
             if (originalDeployment == null)
                 return;
+            DeploymentSchedule originalSchedule = originalDeployment.DeploymentSchedule ?? new DeploymentSchedule();
+            DeploymentRetrySettings originalRetrySettings = originalDeployment.DeploymentRetrySettings ?? new DeploymentRetrySettings();
 
-            if (this.DeploymentScheduleOptionsViewModel.DeploymentScheduleMethod != originalDeployment.DeploymentSchedule.DeploymentScheduleMethod)
+            if (this.DeploymentScheduleOptionsViewModel.DeploymentScheduleMethod != originalSchedule.DeploymentScheduleMethod)
                 hasChanged = true;
 
             // Each method compares only the fields it uses. Recurring methods compare the time of
@@ -565,23 +568,23 @@ namespace Seagull.IntegrationUI.Management.ViewModels
             {
                 case DeploymentScheduleMethod.OnSpecifiedDate:
                     DateTime dayTime = DeploymentScheduleOptionsViewModel.StartTime;
-                    if (dayTime.CompareTo(originalDeployment.DeploymentSchedule.Schedule.StartTime) != 0)
+                    if (dayTime.CompareTo(originalSchedule.Schedule.StartTime) != 0)
                         hasChanged = true;
                     break;
                 case DeploymentScheduleMethod.OnSpecifiedDayOfWeek:
-                    if ((DeploymentScheduleOptionsViewModel.DaysOfWeek != originalDeployment.DeploymentSchedule.Schedule.DaysOfWeek) ||
-                        (this.DeploymentScheduleOptionsViewModel.StartTime.TimeOfDay.CompareTo(originalDeployment.DeploymentSchedule.Schedule.StartTime.TimeOfDay) != 0))
+                    if ((DeploymentScheduleOptionsViewModel.DaysOfWeek != originalSchedule.Schedule.DaysOfWeek) ||
+                        (this.DeploymentScheduleOptionsViewModel.StartTime.TimeOfDay.CompareTo(originalSchedule.Schedule.StartTime.TimeOfDay) != 0))
                         hasChanged = true;
                     break;
                 case DeploymentScheduleMethod.OnSpecifiedDayOfMonth:
-                    if ((DeploymentScheduleOptionsViewModel.DayOfMonth != (MonthDays)originalDeployment.DeploymentSchedule.Schedule.DaysOfMonth[0]) ||
-                        (this.DeploymentScheduleOptionsViewModel.StartTime.TimeOfDay.CompareTo(originalDeployment.DeploymentSchedule.Schedule.StartTime.TimeOfDay) != 0))
+                    if ((DeploymentScheduleOptionsViewModel.DayOfMonth != (MonthDays)originalSchedule.Schedule.DaysOfMonth[0]) ||
+                        (this.DeploymentScheduleOptionsViewModel.StartTime.TimeOfDay.CompareTo(originalSchedule.Schedule.StartTime.TimeOfDay) != 0))
                         hasChanged = true;
                     break;
                 case DeploymentScheduleMethod.OnSpecifiedWeekDayOfMonth:
-                    if ((DeploymentScheduleOptionsViewModel.WeeksOfMonth != originalDeployment.DeploymentSchedule.Schedule.WeeksOfMonth) ||
-                        (DeploymentScheduleOptionsViewModel.DaysOfWeek != originalDeployment.DeploymentSchedule.Schedule.DaysOfWeek) ||
-                        (this.DeploymentScheduleOptionsViewModel.StartTime.TimeOfDay.CompareTo(originalDeployment.DeploymentSchedule.Schedule.StartTime.TimeOfDay) != 0))
+                    if ((DeploymentScheduleOptionsViewModel.WeeksOfMonth != originalSchedule.Schedule.WeeksOfMonth) ||
+                        (DeploymentScheduleOptionsViewModel.DaysOfWeek != originalSchedule.Schedule.DaysOfWeek) ||
+                        (this.DeploymentScheduleOptionsViewModel.StartTime.TimeOfDay.CompareTo(originalSchedule.Schedule.StartTime.TimeOfDay) != 0))
                         hasChanged = true;
                     break;
             }
@@ -590,11 +593,11 @@ namespace Seagull.IntegrationUI.Management.ViewModels
             // not have been updated yet when the message arrives.
             if (startTime != null)
             {
-                if (originalDeployment.DeploymentSchedule.Schedule.StartTime.TimeOfDay.CompareTo(((DateTime)startTime).TimeOfDay) != 0)
+                if (originalSchedule.Schedule.StartTime.TimeOfDay.CompareTo(((DateTime)startTime).TimeOfDay) != 0)
                     hasChanged = true;
                 else if (this.DeploymentScheduleOptionsViewModel.DeploymentScheduleMethod == DeploymentScheduleMethod.OnSpecifiedDate)
                 {
-                    if (this.DeploymentScheduleOptionsViewModel.StartTime.CompareTo(originalDeployment.DeploymentSchedule.Schedule.StartTime) != 0)
+                    if (this.DeploymentScheduleOptionsViewModel.StartTime.CompareTo(originalSchedule.Schedule.StartTime) != 0)
                         hasChanged = true;
                 }
             }
@@ -602,7 +605,7 @@ namespace Seagull.IntegrationUI.Management.ViewModels
             if (startDate != null)
             {
                 DateTime setStartTime = (DateTime)startDate;
-                if (originalDeployment.DeploymentSchedule.Schedule.StartTime.CompareTo(setStartTime) != 0)
+                if (originalSchedule.Schedule.StartTime.CompareTo(setStartTime) != 0)
                     hasChanged = true;
             }
 
@@ -613,10 +616,10 @@ namespace Seagull.IntegrationUI.Management.ViewModels
                 (string.Compare(SourcePath, originalDeployment.SourcePath, true) != 0) ||
                 (Overwrite != originalDeployment.Overwrite) ||
                 (!originalDeployment.TargetServers.SequenceEqual(TargetServers)) ||
-                ((DeploymentRetrySettings != null) && RetryDeployment != originalDeployment.DeploymentRetrySettings.RetryDeployment) ||
-                ((DeploymentRetrySettings != null) && RetryWhenServiceStarts != originalDeployment.DeploymentRetrySettings.RetryWhenServiceStarts) ||
-                ((DeploymentRetrySettings != null) && DeploymentRetries != originalDeployment.DeploymentRetrySettings.DeploymentRetries) ||
-                ((DeploymentRetrySettings != null) && TimeBetweenRetries != originalDeployment.DeploymentRetrySettings.TimeBetweenRetries) ||
+                ((DeploymentRetrySettings != null) && RetryDeployment != originalRetrySettings.RetryDeployment) ||
+                ((DeploymentRetrySettings != null) && RetryWhenServiceStarts != originalRetrySettings.RetryWhenServiceStarts) ||
+                ((DeploymentRetrySettings != null) && DeploymentRetries != originalRetrySettings.DeploymentRetries) ||
+                ((DeploymentRetrySettings != null) && TimeBetweenRetries != originalRetrySettings.TimeBetweenRetries) ||
                 (hasChanged))
             {
                 IsOKEnabled = true;
