@@ -501,6 +501,8 @@ namespace Seagull.IntegrationUI.Management.ViewModels
 			}
 
 			bool isChanged = false;
+			// Retry settings the original lacks were loaded as the defaults, and are compared as those.
+			DeploymentRetrySettings originalRetrySettings = _originalScheduledDeployment.DeploymentRetrySettings ?? new DeploymentRetrySettings();
 
 			// If the DeploymentScheduleMethod has changed
 			if (DeploymentScheduleOptionsViewModel.DeploymentScheduleMethod != _originalScheduledDeployment.DeploymentSchedule.DeploymentScheduleMethod)
@@ -580,10 +582,10 @@ namespace Seagull.IntegrationUI.Management.ViewModels
 				|| Overwrite != _originalScheduledDeployment.Overwrite
 				|| !_originalScheduledDeployment.TargetServers.SequenceEqual(TargetServers)
 				|| DeploymentRetrySettings != null
-				&& (RetryDeployment != _originalScheduledDeployment.DeploymentRetrySettings.RetryDeployment
-				|| RetryWhenServiceStarts != _originalScheduledDeployment.DeploymentRetrySettings.RetryWhenServiceStarts
-				|| DeploymentRetries != _originalScheduledDeployment.DeploymentRetrySettings.DeploymentRetries
-				|| TimeBetweenRetries != _originalScheduledDeployment.DeploymentRetrySettings.TimeBetweenRetries)
+				&& (RetryDeployment != originalRetrySettings.RetryDeployment
+				|| RetryWhenServiceStarts != originalRetrySettings.RetryWhenServiceStarts
+				|| DeploymentRetries != originalRetrySettings.DeploymentRetries
+				|| TimeBetweenRetries != originalRetrySettings.TimeBetweenRetries)
 				|| isChanged)
 			{
 				IsOKEnabled = true;
