@@ -22,6 +22,7 @@ namespace Seagull.IntegrationUI.Management.ViewModels
         [Inject]
         public IntegrationActionCollectionViewModel(IntegrationActionCollection integrationActionCollection)
         {
+            _integrationActionCollection = integrationActionCollection;
         }
         #endregion
 
