@@ -271,6 +271,7 @@ namespace Seagull.IntegrationUI.Management.ViewModels
             // selection to restore.
             Guid activeItemGuid = (SelectedIntegrationFile != null) ? SelectedIntegrationFile.GUID : Guid.Empty;
             _integrationFileCollection.Clear();
+            SelectedIntegrationFileViewModel = null;
 
             // Reloading happens only when a service client exists and answers. Otherwise the list
             // stays empty.
