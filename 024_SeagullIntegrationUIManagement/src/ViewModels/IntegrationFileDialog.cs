@@ -93,6 +93,7 @@ namespace Seagull.IntegrationUI.Management.ViewModels
                     FileDialog.LoadViewSettings(_dialogSettingsName);
                     FileDialog.LoadPathSettings(_dialogSettingsName);
 
+                    FileDialog.CheckFileExists = true;
                     DialogResult result = FileDialog.Open();
                     // Read before the result check so that the error message can name the file.
                     fileName = FileDialog.FileName;
@@ -133,6 +134,7 @@ namespace Seagull.IntegrationUI.Management.ViewModels
                 {
                     FileDialog.LoadViewSettings(_dialogSettingsName);
                     FileDialog.LoadPathSettings(_dialogSettingsName);
+                    FileDialog.CheckFileExists = false;
                     DialogResult result = FileDialog.Save();
                     fileName = FileDialog.FileName;
 
