@@ -64,7 +64,10 @@ namespace Seagull.IntegrationUI.Management.ViewModels
                 }
                 // Uses the file GUID and the integration's IntegrationGUID as filter keys. It
                 // depends on IntegrationServer already being set.
-                UpdateMessageViewModel(IntegrationServer, _integrationFile.GUID, integration.IntegrationGUID);
+                if (integration != null)
+                {
+                    UpdateMessageViewModel(IntegrationServer, _integrationFile.GUID, integration.IntegrationGUID);
+                }
             }
         }
 
