@@ -104,7 +104,7 @@ namespace Seagull.IntegrationUI.Management.Views
 
       if (!Utility.HasPermissionToDeploy(SourcePath.Text))
       {
-        DialogResult = true;
+        DialogResult = false;
         return;
       }
 
