@@ -32,10 +32,10 @@ namespace Seagull.IntegrationUI.Management.Views.DeploymentScheduleOptions
 
         private void StartTimeDateEdit_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if(sender == StartTimeDateEdit)
+            if(sender == StartTimeDateEdit && StartTimeDateEdit.EditValue is DateTime)
             {
-                // Publishes only the new start time, with null as the first argument. EditValue
-                // must hold a DateTime here, or the cast throws.
+                // Publishes only the new start time, with null as the first argument. Nothing is
+                // published while EditValue does not hold a DateTime.
                 _eventAggregator.Publish(new DeploymentScheduleOptionsPropertyChangedMessage(null, (DateTime)StartTimeDateEdit.EditValue));
             }
         }
