@@ -23,7 +23,7 @@ namespace Seagull.IntegrationUI.Management.Views.DeploymentScheduleOptions
 
         private void StartTimeDateEdit_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (sender == StartTimeDateEdit)
+            if (sender == StartTimeDateEdit && StartTimeDateEdit.EditValue is DateTime)
             {
                 _eventAggregator.Publish(new DeploymentScheduleOptionsPropertyChangedMessage(null, (DateTime)StartTimeDateEdit.EditValue));
             }
