@@ -26,12 +26,16 @@ namespace Seagull.IntegrationUI.Management.Views.DeploymentScheduleOptions
         #region TextChanged Combined Implementation
         /// <summary>
         /// Combines the date part of StartDateEdit with the time of StartTimeEdit. Milliseconds are
-        /// dropped: date D with time 14:30:15.250 gives D at 14:30:15. Both editors must hold a
-        /// DateTime, or the casts throw.
+        /// dropped: date D with time 14:30:15.250 gives D at 14:30:15. If either editor holds no
+        /// DateTime, nothing is published.
         /// </summary>
         private void StartDateEdit_TextChanged(object sender, TextChangedEventArgs e)
         {
             if (sender != StartDateEdit)
+            {
+                return;
+            }
+            if (!(StartDateEdit.EditValue is DateTime) || !(StartTimeEdit.EditValue is DateTime))
             {
                 return;
             }
@@ -50,6 +54,10 @@ namespace Seagull.IntegrationUI.Management.Views.DeploymentScheduleOptions
         private void StartTimeEdit_TextChanged(object sender, TextChangedEventArgs e)
         {
             if (sender != StartTimeEdit)
+            {
+                return;
+            }
+            if (!(StartTimeEdit.EditValue is DateTime) || !(StartDateEdit.EditValue is DateTime))
             {
                 return;
             }
