@@ -22,6 +22,8 @@ namespace NetFwTypeLib
     [Guid("644EFD52-CCF9-486C-97A2-39F352570B30"), ComImport, TypeIdentifier]
     public interface INetFwAuthorizedApplications : IEnumerable
     {
+        void _VtblGap1_1();
+
         [DispId(2)]
         void Add([In, MarshalAs(UnmanagedType.Interface)] INetFwAuthorizedApplication app);
 
@@ -36,6 +38,8 @@ namespace NetFwTypeLib
     [ComImport, TypeIdentifier, Guid("C0E9D7FA-E07E-430A-B19A-090CE82D92E2")]
     public interface INetFwOpenPorts : IEnumerable
     {
+        void _VtblGap1_1();
+
         [DispId(2)]
         void Add([In, MarshalAs(UnmanagedType.Interface)] INetFwOpenPort Port);
 
@@ -49,7 +53,9 @@ namespace NetFwTypeLib
     [ComImport, TypeIdentifier, Guid("174A0DDA-E9F9-449D-993B-21AB667CA456")]
     public interface INetFwProfile
     {
+        void _VtblGap1_11();
         INetFwOpenPorts GloballyOpenPorts { [DispId(8)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        void _VtblGap2_1();
         INetFwAuthorizedApplications AuthorizedApplications { [DispId(10)] [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 
@@ -71,6 +77,8 @@ namespace NetFwTypeLib
         NET_FW_SCOPE_ Scope { [DispId(5)]
         get; [DispId(5)] [param: In] set; }
 
+        void _VtblGap1_2();
+
         bool Enabled { [DispId(7)]
         get; [DispId(7)] [param: In] set; }
     }
@@ -89,6 +97,8 @@ namespace NetFwTypeLib
 
         NET_FW_SCOPE_ Scope { [DispId(4)]
         get; [DispId(4)] [param: In] set; }
+
+        void _VtblGap1_2();
 
         bool Enabled { [DispId(6)]
         get; [DispId(6)] [param: In] set; }
