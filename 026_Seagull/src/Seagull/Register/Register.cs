@@ -231,6 +231,7 @@ namespace Seagull.Register
                 {
                     param.Add(args[i]);
                 }
+                i--;
 
                 ret.Add(new Instruction(op.op, param));
             }
@@ -366,7 +367,15 @@ namespace Seagull.Register
                             break;
                         case Operation.AddUsersToGroup:
                             // Two phases: waits until every AddUser job has finished.
-                            AwaitUAPhase(2);
+                            try { AwaitUAPhase(2); }
+                            catch
+                            {
+                                // DetermineBestGroup will not run, so remove the test accounts here.
+                                var ignore = new StringBuilder();
+                                ProtectedUserAccount.RemoveAccount(ProtectedUserAccount.TestUserS, ignore);
+                                ProtectedUserAccount.RemoveAccount(ProtectedUserAccount.TestUserA, ignore);
+                                throw;
+                            }
                             ProtectedUserAccount.DetermineBestGroup(output);
                             break;
                         case Operation.Firewall: RegisterOperations.RegisterFirewallException(param[0], param[1]); break;
@@ -665,8 +674,8 @@ namespace Seagull.Register
 
             account.userEntry = user;
 
-            user.Properties["FullName"].Add(account.FullName);
-            user.Properties["Description"].Add(account.Description);
+            user.Properties["FullName"].Value = account.FullName;
+            user.Properties["Description"].Value = account.Description;
 
             // An account that was just created may not have the property yet, so it is added
             // instead of assigned.
