@@ -134,12 +134,13 @@ namespace Seagull.Editors.Metadata
                 return false;
             }
             // The same name reuses the cached FileInfo, whose values are read on first access and
-            // not refreshed here.
+            // refreshed here.
             if (_fileName != fileName)
             {
                 _fileName = fileName;
                 _fileInfo = new FileInfo(fileName);
             }
+            _fileInfo.Refresh();
             return true;
         }
 
