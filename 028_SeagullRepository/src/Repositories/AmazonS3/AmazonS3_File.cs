@@ -385,8 +385,12 @@ namespace Seagull.Repository.Repositories.AmazonS3
 
                 try
                 {
-                    // If we're copying this object its because we want to copy/paste it, so we don't
-                    // need to check if the overwrite flag is set
+                    // With overwrite false, an existing destination object is an error.
+                    if (!overwrite && _client.ObjectExists(destinationBucket, destinationName))
+                    {
+                        throw new RepositoryException(string.Format(Resources.Msg_FileSystem_FileExists, destination));
+                    }
+
                     _client.CopyObject(_bucket, _s3ObjectName, destinationBucket, destinationName);
                 }
                 catch (Exception ex)
