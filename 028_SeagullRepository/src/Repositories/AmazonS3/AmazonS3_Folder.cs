@@ -162,7 +162,7 @@ namespace Seagull.Repository.Repositories.AmazonS3
                         {
                             // Keys ending in "/" are folder markers, not files. A null filter
                             // accepts every file.
-                            if (!obj.Key.EndsWith("/"))
+                            if (!obj.Key.EndsWith("/") && obj.Key.IndexOf('/', _folderPath.Length) < 0)
                             {
                                 AmazonS3_File file = new AmazonS3_File(obj.FullPath, this.Settings, _client);
                                 if (object.ReferenceEquals(filter, null) || filter.IsMatch(file))
@@ -198,10 +198,10 @@ namespace Seagull.Repository.Repositories.AmazonS3
                 if (!string.IsNullOrEmpty(searchPattern))
                 {
                     // Glob to regex, e.g. "*.txt" becomes ".*\.txt" and "?" matches one character.
-                    // The regex is not anchored and is tested against the full key, folder part
-                    // included.
+                    // The regex is anchored and is tested against the name after the folder
+                    // prefix.
                     string regExPattern = Regex.Escape(searchPattern).Replace("\\*", ".*").Replace("\\?", ".");
-                    regExp = new Regex(regExPattern, RegexOptions.IgnoreCase);
+                    regExp = new Regex("^" + regExPattern + "$", RegexOptions.IgnoreCase);
                     usePattern = true;
                 }
 
@@ -213,9 +213,9 @@ namespace Seagull.Repository.Repositories.AmazonS3
                         IEnumerable<AmazonS3Object> objects = _client.ListObjects(_bucket, _folderPath);
                         foreach (AmazonS3Object obj in objects)
                         {
-                            if (!usePattern || regExp.IsMatch(obj.Key))
+                            if (!usePattern || regExp.IsMatch(obj.Key.Substring(_folderPath.Length)))
                             {
-                                if (!obj.Key.EndsWith("/"))
+                                if (!obj.Key.EndsWith("/") && obj.Key.IndexOf('/', _folderPath.Length) < 0)
                                 {
                                     retVal.Add(new AmazonS3_File(obj.FullPath, this.Settings, _client));
                                 }
@@ -309,8 +309,8 @@ namespace Seagull.Repository.Repositories.AmazonS3
                     catch (RepositoryFileAlreadyExistsException)
                     {
                         // A file refused as already existing keeps the source folder from being
-                        // deleted. Errors from subfolders are ignored, and their contents may stay
-                        // behind.
+                        // deleted. Errors from subfolders are ignored, and any contents left
+                        // behind keep the source folder as well.
                         empty = false;
                     }
                 }
@@ -326,9 +326,10 @@ namespace Seagull.Repository.Repositories.AmazonS3
                     }
                 }
 
+                empty = empty && _client.ListObjects(_bucket, _folderPath).All(obj => string.Equals(obj.Key, _folderPath));
                 if (empty)
                 {
-                    // empty is always true here, so the delete is recursive.
+                    // Only the marker is left here, so the delete is recursive.
                     this.Delete(empty);
                 }
 
