@@ -306,7 +306,7 @@ namespace Seagull.Repository.Repositories.Librarian
         }
 
         /// <summary>
-        /// Subscriptions are rebuilt immediately. The value is then kept so that a later Path
+        /// Subscriptions are rebuilt immediately. The value is also kept so that a later Path
         /// change rebuilds with the same filters.
         /// </summary>
         public override System.IO.NotifyFilters NotifyFilter
@@ -314,8 +314,8 @@ namespace Seagull.Repository.Repositories.Librarian
             get { return _filters; }
             set
             {
-                SubscribeBasedOnFilter(value);
                 _filters = value;
+                if (_watcher != null) SubscribeBasedOnFilter(value);
             }
         }
 
@@ -430,6 +430,7 @@ namespace Seagull.Repository.Repositories.Librarian
                 // it.
                 if ((filters & System.IO.NotifyFilters.LastWrite) == System.IO.NotifyFilters.LastWrite)
                 {
+                    _watcher.CheckedIn -= Watcher_CheckedIn;
                     _watcher.CheckedIn += new EventHandler<Seagull.Librarian.Core.VaultWatcherArgs>(Watcher_CheckedIn);
                     _watcher.RolledBack -= Watcher_RolledBack;
                     _watcher.WorkflowStateChanged -= Watcher_WorkflowStateChanged;
