@@ -48,7 +48,7 @@ namespace Seagull.Repository.Repositories.OneDrive
             {
                 _path = string.Format("{0}{1}{2}", prefix, client.AccountName, file.Path);
             }
-            this.FullName = _path;
+            UpdateName();
 
         }
 
@@ -268,7 +268,7 @@ namespace Seagull.Repository.Repositories.OneDrive
                         throw new RepositoryException(string.Format(Resources.Msg_Repository_FolderExists, destination));
                     }
                     SeagullOneDriveFile copiedFile = _oneDriveClient.CopyFileTo(this._fileObject, localDestination);
-                    return new OneDrive_File(copiedFile, string.Empty, _oneDriveClient, this.Settings);
+                    return new OneDrive_File(copiedFile, _prefix, _oneDriveClient, this.Settings);
                 }
                 catch (IOException ex)
                 {
