@@ -157,6 +157,7 @@ namespace Seagull.Repository.Repositories.SFTP
 					if (CancelToken.IsCancellationRequested)
 					{
 						EnableRaisingEvents = false;
+						isRunning = false;
 					}
 				}
 				while (dueTime <= 0 && isRunning != false);
@@ -251,7 +252,7 @@ namespace Seagull.Repository.Repositories.SFTP
 				{
 					item = new SFTP_Folder($"{uriPath}/{addedItem.Name}", RepositorySettings);
 				}
-				else if (NotifingFor(NotifyFilters.FileName))
+				else if (!addedItem.Attributes.Directory && NotifingFor(NotifyFilters.FileName))
 				{
 					item = new SFTP_File($"{uriPath}/{addedItem.Name}", RepositorySettings);
 				}
@@ -334,7 +335,7 @@ namespace Seagull.Repository.Repositories.SFTP
 			}
 
 			Uri uri = new Uri(uriPath);
-			string filePath = uri.AbsolutePath;
+			string filePath = Uri.UnescapeDataString(uri.AbsolutePath);
 
 			// List the remote directory and get all files that match the specified mask.
 			ArrayList foundObjects = new ArrayList();
@@ -585,6 +586,7 @@ namespace Seagull.Repository.Repositories.SFTP
 				if (result == 0)
 				{
 					_sftpClient.KeyStorage.Add(sshKey);  //only when the file is successfully loaded, it's added to the storage
+					_sftpClient.Username = this.RepositorySettings.Authorization.UserName;
 					_sftpClient.AuthenticationTypes = _sftpClient.AuthenticationTypes | AuthTypePublicKey;
 				}
 				else
