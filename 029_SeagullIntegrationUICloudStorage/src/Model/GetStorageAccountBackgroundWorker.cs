@@ -87,7 +87,7 @@ namespace Seagull.IntegrationUI.CloudStorage.Model
                 // An error happened.
                 eventArg.Error = e.Error;
             }
-            else
+            else if (!e.Cancelled)
             {
                 eventArg.Accounts = e.Result as List<StorageAccount>;
             }
