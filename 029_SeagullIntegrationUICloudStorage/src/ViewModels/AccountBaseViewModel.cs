@@ -25,8 +25,8 @@ namespace Seagull.IntegrationUI.CloudStorage.ViewModels
         private StorageAccount _account;
         protected StorageAccountManagerViewModel _mgr;
         /// <summary>
-        /// Vault key the account was loaded under. It is set only by the constructor that takes an
-        /// existing account, so for new accounts it stays empty and saving removes nothing.
+        /// Vault key the account was loaded or last saved under. It is set by the constructor that takes an
+        /// existing account and after each save, so for new accounts it stays empty until the first save.
         /// </summary>
         private String _oldAccountName = String.Empty;
         private IEventAggregator _eventAggregator = IoC.Get<IEventAggregator>();
@@ -151,7 +151,7 @@ namespace Seagull.IntegrationUI.CloudStorage.ViewModels
                 {
                     CloudAccountVault vault = new CloudAccountVault();
                     // Vault entries are keyed by UrlAccountName, not by the display name.
-                    vault.RemoveAccount(_account.UrlAccountName);
+                    vault.RemoveAccount(String.IsNullOrWhiteSpace(_oldAccountName) ? _account.UrlAccountName : _oldAccountName);
                     OnAccountDeleted();
                 }
             }
@@ -184,6 +184,7 @@ namespace Seagull.IntegrationUI.CloudStorage.ViewModels
                     }
 
                     vault.AddAccount(this._account);
+                    _oldAccountName = this._account.UrlAccountName;
                     OnAccountSaved();
                 }
             }
