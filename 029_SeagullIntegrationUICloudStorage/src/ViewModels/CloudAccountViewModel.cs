@@ -250,6 +250,8 @@ namespace Seagull.IntegrationUI.CloudStorage.ViewModels
                         }
                         catch (Exception ex)
                         {
+                            AuthenticationStatus = AuthenticationStatusEnum.Not_Authorized;
+
                             // Without a registered notification service the error is only logged.
                             var notificationService = IoC.Get<INotification>();
                             if (notificationService != null)
