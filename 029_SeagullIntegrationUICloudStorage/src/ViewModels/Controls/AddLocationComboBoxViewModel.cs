@@ -38,6 +38,8 @@ namespace Seagull.IntegrationUI.CloudStorage.ViewModels.Controls
             set
             {
                 this._selectedLocation = value;
+                if (value == null)
+                    return;
 
                 // Queued on the UI thread so the add and the reset run after the ComboBox finishes
                 // its own selection change. Clearing the selection lets the same type be picked
