@@ -34,6 +34,11 @@ namespace Seagull.IntegrationUI.CloudStorage.ViewModels
         public HostedAccountViewModel(string accountName, StorageAccountManagerViewModel mgr)
             : base(mgr)
         {
+            var account = mgr.CreateNewHostedStorageAccount<FtpStorageAccount>(accountName);
+
+            this._ftpOptionViewModel = new FtpOptionViewModel(account);
+            this._ftpOptionViewModel.PropertyChanged += OptionViewModelChange;
+            this.Account = account;
         }
 
         /// <summary>
