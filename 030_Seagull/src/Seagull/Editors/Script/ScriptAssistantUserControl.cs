@@ -661,9 +661,11 @@ namespace Seagull.Editors.Script
             StringBuilder sbSnippetText = new StringBuilder();
             StringBuilder sbScriptText = new StringBuilder();
             string snippetText = line.TrimStart(new char[] { ' ' });
-            // The first procedure.Length characters of the trimmed line are dropped as the
-            // keyword, so the trimmed line is expected to start with it.
-            snippetText = snippetText.Remove(0, procedure.Length);
+            // Everything up to and including the keyword token is dropped, so modifiers before
+            // the keyword are removed with it.
+            string[] words = snippetText.Split(new char[] { ' ' });
+            int keywordIndex = Array.FindIndex(words, s => String.Compare(s, procedure, true) == 0);
+            snippetText = String.Join(" ", words, keywordIndex + 1, words.Length - keywordIndex - 1);
             snippetText = snippetText.TrimStart(new char[] { ' ' });
             int iPos = snippetText.IndexOf('(');
             // A line with no '(' keeps everything after the keyword as the name, so "Sub Reset"
@@ -833,10 +835,11 @@ namespace Seagull.Editors.Script
 
                         // Remove the ScriptLibraries and its children's nodes stored in dictionary
                         List<string> trees = new List<string>();
+                        string libraryKey = _rootFolder.Name + "." + Resources1.ScriptLibraries + "." + scriptLibraryName.Replace('.', '_');
 
                         foreach (KeyValuePair<string, TreeNode> pair in _treeNodeDictionary)
                         {
-                            if (pair.Key.StartsWith(_rootFolder.Name + "." + Resources1.ScriptLibraries + "." + scriptLibraryName.Replace('.', '_')))
+                            if (pair.Key == libraryKey || pair.Key.StartsWith(libraryKey + "."))
                                 trees.Add(pair.Key);
                         }
 
@@ -965,10 +968,11 @@ namespace Seagull.Editors.Script
                     {
                         // Remove the ScriptLibraries and its children's nodes stored in dictionary
                         List<string> trees = new List<string>();
+                        string libraryKey = _rootFolder.Name + "." + Resources1.ScriptLibraries + "." + scriptLibraryName.Replace('.', '_');
 
                         foreach (KeyValuePair<string, TreeNode> pair in _treeNodeDictionary)
                         {
-                            if (pair.Key.StartsWith(_rootFolder.Name + "." + Resources1.ScriptLibraries + "." + scriptLibraryName.Replace('.', '_')))
+                            if (pair.Key == libraryKey || pair.Key.StartsWith(libraryKey + "."))
                                 trees.Add(pair.Key);
                         }
 
