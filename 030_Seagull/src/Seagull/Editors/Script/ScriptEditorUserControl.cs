@@ -1433,13 +1433,17 @@ namespace Seagull.Editors.Script
         /// </summary>
         private void ProtectedStatusBarItem_ItemClick(object sender, ItemClickEventArgs e)
         {
+            if (!_protectedStatusBarCheckEditBar.Enabled)
+            {
+                return;
+            }
             bool oldValue = (bool)_protectedStatusBarCheckEditBar.EditValue;
             _isProtected = !oldValue;
             _protectedStatusBarCheckEditBar.EditValue = _isProtected;
 
             if (this.ProtectedChanged != null)
             {
-                ScriptEditorEventArgs args = new ScriptEditorEventArgs(_controller.ActiveDocument, this.IsProtected);
+                ScriptEditorEventArgs args = new ScriptEditorEventArgs(_controller != null ? _controller.ActiveDocument : null, this.IsProtected);
                 this.ProtectedChanged(this, args);
             }
         }
@@ -1449,7 +1453,7 @@ namespace Seagull.Editors.Script
             _isProtected = !(bool)_protectedStatusBarCheckEditBar.EditValue;
             if (this.ProtectedChanged != null)
             {
-                ScriptEditorEventArgs args = new ScriptEditorEventArgs(_controller.ActiveDocument, this.IsProtected);
+                ScriptEditorEventArgs args = new ScriptEditorEventArgs(_controller != null ? _controller.ActiveDocument : null, this.IsProtected);
                 this.ProtectedChanged(this, args);
             }
         }
