@@ -200,11 +200,11 @@ namespace Seagull.Editors.Script
             _viewOptions.Font = new Font(fontName, fontSize, fontStyle);
 
             // get the theme
-            if (_colorThemeDropdown.SelectedItem.ToString() == Resources.Resources.Dark)
+            if (Convert.ToString(_colorThemeDropdown.SelectedItem) == Resources.Resources.Dark)
             {
                 _viewOptions.Theme = Themes.Dark;
             }
-            else if (_colorThemeDropdown.SelectedItem.ToString() == Resources.Resources.Monochrome)
+            else if (Convert.ToString(_colorThemeDropdown.SelectedItem) == Resources.Resources.Monochrome)
             {
                 _viewOptions.Theme = Themes.Monochrome;
             }
