@@ -32,7 +32,7 @@ namespace Seagull.Drawing.ClipArt
             int newValue = (int)ev.NewValue;
 
             // When the first tick arrives after the download has ended, it stops the animation and
-            // shows the decoded bitmap. That bitmap is still unset if the result was Invalid.
+            // shows the image for the container's final state.
             if (loadingImage.SourceImage == null || loadingImage.SourceImage.ImageState == ClipArtImageContainer.State.Downloading)
             {
                 loadingImage.Source = loadingImage.gifDecoder.Frames[newValue];
@@ -40,7 +40,7 @@ namespace Seagull.Drawing.ClipArt
             else
             {
                 loadingImage.BeginAnimation(LoadingImage.FrameIndexProperty, null);
-                loadingImage.Source = loadingImage._bitmapImage;
+                SourceImageCallback(loadingImage, new DependencyPropertyChangedEventArgs(SourceImageProperty, null, loadingImage.SourceImage));
             }
             loadingImage.InvalidateVisual();
         }
@@ -98,6 +98,7 @@ namespace Seagull.Drawing.ClipArt
                         using (MemoryStream ms = new MemoryStream())
                         {
                             source.Image.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                            ms.Seek(0, SeekOrigin.Begin);
                             bitmapImage = new BitmapImage();
                             bitmapImage.BeginInit();
                             bitmapImage.StreamSource = ms;
