@@ -199,7 +199,12 @@ namespace Seagull.Administration.Module.FileLocations.ViewModels
 			{
 				_locationSetup.ImportSettings(fileDialog.FileName);
 				// Rebuilds the row view models from the imported settings.
+				_locations = new List<FileLocationViewModel>();
 				LoadLocations();
+				NotifyOfPropertyChange(() => Locations);
+				if (IsActive)
+					foreach (var location in _locations)
+						((IActivate)location).Activate();
 			}
 		}
 
