@@ -325,8 +325,12 @@ namespace Seagull.Scales.Configuration
                 // Check whether the edited protocol was the default before the combo items change,
                 // so the default can be moved to the edited object afterwards.
                 bool wasDefault = _selectedProtocol == _defaultProtocol;
+                bool inCombo = defaultProtocolCombo.Items.Contains(_selectedProtocol);
                 defaultProtocolCombo.Items.Remove(_selectedProtocol);
-                defaultProtocolCombo.Items.Add(definedProtocolForm.DefinedProtocol);
+                if (inCombo)
+                {
+                    defaultProtocolCombo.Items.Add(definedProtocolForm.DefinedProtocol);
+                }
                 if (wasDefault)
                 {
                     defaultProtocolCombo.SelectedItem = definedProtocolForm.DefinedProtocol;
