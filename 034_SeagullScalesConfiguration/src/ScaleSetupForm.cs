@@ -531,7 +531,7 @@ namespace Seagull.Scales.Configuration
             {
                 if (scaleSetupTabControl.TabPages[userDefinedProtocolsTabPage.Name] == null)
                 {
-                    scaleSetupTabControl.TabPages.Insert(2, userDefinedProtocolsTabPage);
+                    scaleSetupTabControl.TabPages.Add(userDefinedProtocolsTabPage);
                 }
             }
             else
