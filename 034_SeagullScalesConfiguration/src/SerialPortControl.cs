@@ -188,7 +188,6 @@ namespace Seagull.Scales.Configuration
             parityComboBox.Items.Add(new ParityItem(Properties.Resources.IdsMark, Parity.Mark));
             parityComboBox.Items.Add(new ParityItem(Properties.Resources.IdsSpace, Parity.Space));
 
-            stopBitsComboBox.Items.Add(new StopBitsItem(Properties.Resources.IdsNone, StopBits.None));
             stopBitsComboBox.Items.Add(new StopBitsItem(Properties.Resources.IdsOne, StopBits.One));
             stopBitsComboBox.Items.Add(new StopBitsItem(Properties.Resources.IdsOnePointFive, StopBits.OnePointFive));
             stopBitsComboBox.Items.Add(new StopBitsItem(Properties.Resources.IdsTwo, StopBits.Two));
