@@ -189,8 +189,8 @@ namespace Seagull.Scales.Configuration
             }
 
             _userDefinedProtocol.Name = protocolName;
-            _userDefinedProtocol.StableWeightCommand = ScaleStrings.ConvertToByteArray(stableWeightCommandTextBox.Text);
-            _userDefinedProtocol.ImmediateWeightCommand = ScaleStrings.ConvertToByteArray(immediateWeightCommandTextBox.Text);
+            _userDefinedProtocol.StableWeightCommand = ScaleStrings.ConvertToByteArray(stableWeightCommand);
+            _userDefinedProtocol.ImmediateWeightCommand = ScaleStrings.ConvertToByteArray(immediateWeightCommand);
             _userDefinedProtocol.StableWeightResponsePattern = stableResponse;
             _userDefinedProtocol.ImmediateWeightResponsePattern = immediateResponse;
 
