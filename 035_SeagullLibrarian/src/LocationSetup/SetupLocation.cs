@@ -368,15 +368,17 @@ namespace Seagull.Librarian.LocationSetup
 
       string newLocation;
 
-      // Same order as Copy: the move runs from the old path first, and the new path is applied
-      // only if the move succeeded.
-      return
+      // Validation runs before the move, which reads the old path first. Once the move succeeds the
+      // new path is applied, since the data now lives there.
+      if (!DoSelect(parent, out newLocation) || !_setup.ValidateSelection(this, newLocation)) return false;
 
-        DoSelect(parent, out newLocation) &&
+      if (!_strategy.Move(CurrentPath, parent, newLocation)) return false;
 
-        _strategy.Move(CurrentPath, parent, newLocation) &&
+      _strategy.Create(newLocation);
 
-        ApplySelection(newLocation);
+      SetPendingValue(newLocation);
+
+      return true;
 
     }
 
@@ -487,9 +489,13 @@ namespace Seagull.Librarian.LocationSetup
       // back.
       _pendingValue = IsModified ? _manager.GetRelativePath(path) : null;
 
-      // The IsModified setter sends its notifications before _pendingValue is updated, so this is
+      // The IsModified setter sends its notifications before _pendingValue is updated, so these are
       // raised again; otherwise listeners would keep the old pending value.
       OnPropertyChanged(PropertyUtility.GetPropertyName(() => CurrentUserValue));
+
+      OnPropertyChanged(PropertyUtility.GetPropertyName(() => IsUsingDefault));
+
+      OnPropertyChanged(PropertyUtility.GetPropertyName(() => CurrentPath));
 
     }
 
