@@ -253,7 +253,7 @@ namespace Seagull.Librarian
             {
                 if (_fileSystemPaths.TryGetValue(spath, out string fsp) && fsp == path)
                 {
-                    Core.VaultItem v = Properties[spath];
+                    Properties.TryGetValue(spath, out Core.VaultItem v);
                     if (v is null)
                     {
                         return 0;
@@ -546,6 +546,7 @@ namespace Seagull.Librarian
             // The values are ignored. The keys name the properties that Vault.Get returns.
             item[Core.VaultItem.Property.Path] = null;
             item[Core.VaultItem.Property.Name] = null;
+            item[Core.VaultItem.Property.IsDeleted] = null;
 
             Core.VaultItem newItem = null;
 
@@ -1471,7 +1472,7 @@ namespace Seagull.Librarian
             bool hasPermission;
             permission = published ? SecurityPermission.ViewPublishedFile : SecurityPermission.EditVaultFile;
             IVaultSecurityContext ctx = Core.Vault.GetSecurityContext();
-            using (new ScopedSecurityContext(allowInteractive ? ScopedSecurityContext.UISuppression.Suppress : ScopedSecurityContext.UISuppression.None))
+            using (new ScopedSecurityContext(allowInteractive ? ScopedSecurityContext.UISuppression.None : ScopedSecurityContext.UISuppression.Suppress))
             {
                 hasPermission = ctx.HasPermissions(path, FileSystemPermission.Acquire, permission, null, null, null, false );
             }
