@@ -29,6 +29,9 @@ namespace Seagull.Wpf.Interactivity.Behaviors {
 
         public override void OnConnectHandlers() {
             AssociatedObject.SourceInitialized += OnAssociatedObjectSourceInitialized;
+            if (PresentationSource.FromVisual(AssociatedObject) != null) {
+                OnAssociatedObjectSourceInitialized(AssociatedObject, EventArgs.Empty);
+            }
         }
 
         public override void OnDisconnectHandlers() {
