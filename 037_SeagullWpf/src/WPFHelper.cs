@@ -19,7 +19,7 @@ namespace Seagull.Wpf {
                 if (current != null && current is T) {
                     return (T)current;
                 }
-                current = VisualTreeHelper.GetParent(current);
+                current = current == null ? null : VisualTreeHelper.GetParent(current);
             } while (current != null);
             return null;
         }
@@ -177,7 +177,7 @@ namespace Seagull.Wpf {
                 // into view generates it before the second lookup.
                 var cell = (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(column);
                 if (cell == null) {
-                    theGrid.ScrollIntoView(rowContainer, theGrid.Columns[column]);
+                    theGrid.ScrollIntoView(rowContainer.Item, theGrid.Columns[column]);
                     cell = (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(column);
                 }
                 return cell;
