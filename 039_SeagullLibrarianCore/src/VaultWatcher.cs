@@ -555,8 +555,7 @@ namespace Seagull.Librarian.Core
       /// <param name="watchStartTime">When to start vault watch</param>
       internal void Watch(object watchStartTime)
       {
-         // Set on the watch thread itself, not in StartWatching.
-         m_isWatching = true;
+         // m_isWatching is set by StartWatching before this thread is started.
          DateTime startingTime = (DateTime)watchStartTime;
          // prepare first reference dictionary
          Dictionary<string, VaultItem> lastFolderDictionary = null;
@@ -584,7 +583,19 @@ namespace Seagull.Librarian.Core
          while (true)
          {
             DateTime beginTime = DateTime.Now;               // Start of operation
-            Dictionary<string, VaultItem> newDictionary = ProcessFrame(startingTime, lastFolderDictionary);
+            Dictionary<string, VaultItem> newDictionary = null;
+            try
+            {
+               newDictionary = ProcessFrame(startingTime, lastFolderDictionary);
+            }
+            catch (ThreadAbortException)
+            {
+               throw;
+            }
+            catch (Exception ex)
+            {
+               OnWatcherError(new VaultWatcherArgs("Unable to poll vault: " + ex.Message));
+            }
             DateTime endTime = DateTime.Now;                 // End of operation
 
             // Update reference to the latest folder dictionary
@@ -864,6 +875,7 @@ namespace Seagull.Librarian.Core
             m_watchThread = new System.Threading.Thread(new ParameterizedThreadStart(Watch));
             // A background thread does not keep the process alive when the application exits.
             m_watchThread.IsBackground = true;
+            m_isWatching = true;
             m_watchThread.Start(watchStartTime);
          }
       }
