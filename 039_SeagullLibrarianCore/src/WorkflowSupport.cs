@@ -11,7 +11,7 @@ namespace Seagull.Librarian.Core
         public static ulong GetEnumerationBit(int enumeration)
         {
             // Maps an enumeration index to its flag bit, e.g. 3 gives 8.
-            return (uint)(1 << enumeration);
+            return 1UL << enumeration;
         }
 
         public static bool HasPotentialOpenPublishedPermission()
