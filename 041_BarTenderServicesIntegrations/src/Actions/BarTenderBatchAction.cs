@@ -77,7 +77,7 @@ namespace BarTender.Services.Integrations.Actions
     [XmlAttribute, DefaultValue(typeof(string), "Response")]
     public string PrintResponseVariable { get; set; }
 
-    [XmlAttribute, DefaultValue(typeof(int), "0")]
+    [XmlAttribute, DefaultValue(typeof(int), "-1")]
     public int BatchScriptTimeout { get; set; }
 
     [XmlAttribute, DefaultValue(typeof(bool), "true")]
