@@ -73,7 +73,7 @@ namespace BarTender.Services.Integrations.Actions
         /// <summary>
         /// Gets or sets the configured outbound port number.
         /// </summary>
-        [DefaultValue(5170)]
+        [DefaultValue(1024)]
         [XmlAttribute]
         public int Port { get; set; }
 
