@@ -238,8 +238,8 @@ namespace BarTender.Services.Integrations
 
         /// <summary>
         /// Integration and ActionGroup instances always return 1. Otherwise a nonzero
-        /// FailureRetries is returned as is: 3 gives 3 and a negative value gives that value, while
-        /// 0 gives 1.
+        /// FailureRetries is returned plus one: 3 gives 4 and a negative value gives that value plus
+        /// one, while 0 gives 1.
         /// </summary>
         public int GetMaxRunCountUntilSuccess()
         {
@@ -255,7 +255,7 @@ namespace BarTender.Services.Integrations
             // FailureRetries specifies the additional number of times 
             // to run the actions if the action fails
             if (this.FailureRetries != 0) 
-                return this.FailureRetries;
+                return this.FailureRetries + 1;
 
             // otherwise 
             // Specifically for integration actions, we want to run once,
