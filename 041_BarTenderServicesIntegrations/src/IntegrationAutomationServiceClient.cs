@@ -84,9 +84,8 @@ namespace BarTender.Services.Integrations
         /// <returns>Returns the created client instance.</returns>
         public static IntegrationAutomationServiceClient CreateClient(string serverName)
         {
-            // _portNumber reflects app.config only after ReadConfiguration has run, and this path
-            // does not trigger it.
-            return CreateClient(serverName, _portNumber);
+            // The Port getter reads app.config before returning the configured port.
+            return CreateClient(serverName, Port);
         }
 
         /// <summary>
@@ -97,7 +96,7 @@ namespace BarTender.Services.Integrations
         /// <returns>Returns the created client instance.</returns>
         public static IntegrationAutomationServiceClient CreateClient(string serverName, string instanceName)
         {
-            return CreateClient(serverName, _portNumber, instanceName);
+            return CreateClient(serverName, Port, instanceName);
         }
 
         /// <summary>
@@ -122,10 +121,9 @@ namespace BarTender.Services.Integrations
         public static IntegrationAutomationServiceClient CreateClient(string serverName, int portNumber, string serviceInstanceName)
         {
             // Provide the config value if no value given.
-            string server = _serverName;
-            // These fallbacks stay at their seeded values until CreateClient() or the ServerName
-            // or Port getters have read app.config.
-            int port = _portNumber;
+            string server = ServerName;
+            // The ServerName and Port getters read app.config before these fallbacks are taken.
+            int port = Port;
             if (!string.IsNullOrWhiteSpace(serverName))
             {
                 server = serverName;
