@@ -52,7 +52,7 @@ namespace BarTender.Services.Integrations.Integrations
         {
             // This value stands only until IdleUntilMilliSeconds is set, for example when loading
             // from XML.
-            IdleUntil = TimeSpan.MaxValue;
+            IdleUntil = TimeSpan.FromMilliseconds(Timeout.Infinite);
         }
 
         public IdleStreamDataEvent(TimeSpan ts)
