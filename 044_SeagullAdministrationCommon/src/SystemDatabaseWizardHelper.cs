@@ -57,9 +57,14 @@ namespace Seagull.Administration.Common
                     _wizardProcess.EnableRaisingEvents = true;
                     _wizardProcess.Exited += OnWizardProcessExited;
                 }
+                else
+                {
+                    OnEndWizard();
+                }
             }
             catch (SeagullMessageException)
             {
+                OnEndWizard();
             }
         }
 
