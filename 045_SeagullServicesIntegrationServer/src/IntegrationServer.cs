@@ -921,12 +921,12 @@ namespace Seagull.Services.Integration.Server
             DeployMethod result = DeployMethod.New;
             DeployMethod executionMethod = newIntegrationFile.DeployMethod;
 
-            // A file whose GUID is already loaded is always treated as Replace, whatever
+            // A file whose GUID is not yet loaded is always treated as New, whatever
             // DeployMethod the new file declares.
             var currentIntegrationFile = FindIntegrationFile(newIntegrationFile.GUID);
 
-            if(currentIntegrationFile != null )
-                executionMethod = DeployMethod.Replace;
+            if(currentIntegrationFile == null )
+                executionMethod = DeployMethod.New;
 
             // The specified integration file might already be loaded into the list, so remove it and any attributes running 
             // against it and load the new integration file as if it was new in the first place.
