@@ -117,8 +117,10 @@ namespace Seagull.Services.StorageSite.Server.AccountStorageBackends
                 {
 
                     connection.Open();
+                    var transaction = connection.Connection.BeginTransaction();
                     var sqlDataAdapter = EntityFactory.DbFactory.CreateDataAdapter();
                     sqlDataAdapter.DeleteCommand = connection.Connection.CreateCommand();
+                    sqlDataAdapter.DeleteCommand.Transaction = transaction;
                     // The whole table is rewritten: every row is deleted first, and a null
                     // dictionary leaves it empty.
                     sqlDataAdapter.DeleteCommand.CommandText = "DELETE FROM CloudAccounts";
@@ -130,6 +132,7 @@ namespace Seagull.Services.StorageSite.Server.AccountStorageBackends
                         foreach (var storageAccount in storageAccounts)
                         {
                             sqlDataAdapter.InsertCommand = connection.Connection.CreateCommand();
+                            sqlDataAdapter.InsertCommand.Transaction = transaction;
                             sqlDataAdapter.InsertCommand.CommandText =
                                 "INSERT INTO CloudAccounts (AccountName, AccountXML) VALUES (@AccountName, @AccountXML);";
                             var accountNameParameter = sqlDataAdapter.InsertCommand.CreateParameter();
@@ -145,6 +148,7 @@ namespace Seagull.Services.StorageSite.Server.AccountStorageBackends
                             sqlDataAdapter.InsertCommand.ExecuteNonQuery();
                         }
                     }
+                    transaction.Commit();
                 }
                 _lastErrorMessage = string.Empty;
             }
