@@ -171,7 +171,10 @@ namespace Seagull.Performance.CounterDataSets
 		/// </summary>
 		public bool Decrement()
 		{
-			return this.AddRecord(_lastValue - 1);
+			lock (_writeLock)
+			{
+				return this.AddRecord(_lastValue - 1);
+			}
 		}
 
 		/// <summary>
@@ -181,10 +184,13 @@ namespace Seagull.Performance.CounterDataSets
 		public CounterRecord GetLastRecord()
 		{
 			// An empty set returns null.
-			if (_dataRecords.Rows.Count > 0)
+			lock (_writeLock)
 			{
-				DataRow row = _dataRecords.Rows[_dataRecords.Rows.Count - 1];
-				return new CounterRecord(row);
+				if (_dataRecords.Rows.Count > 0)
+				{
+					DataRow row = _dataRecords.Rows[_dataRecords.Rows.Count - 1];
+					return new CounterRecord(row);
+				}
 			}
 
 			return null;
@@ -242,28 +248,31 @@ namespace Seagull.Performance.CounterDataSets
 		/// </returns>
 		public List<CounterRecord> GetRecordRange(int start, int stop)
 		{
-			int count = _dataRecords.Rows.Count;
-
-			// start must lie in 0..count-1 and stop in start+1..count, with stop excluded, so an
-			// empty set always throws. With 5 rows, (1, 3) returns rows 1 and 2.
-			if (start < 0 || start > count - 1)
+			lock (_writeLock)
 			{
-				throw new IndexOutOfRangeException("The start position is out of range for the data set.");
+				int count = _dataRecords.Rows.Count;
+
+				// start must lie in 0..count-1 and stop in start+1..count, with stop excluded, so an
+				// empty set always throws. With 5 rows, (1, 3) returns rows 1 and 2.
+				if (start < 0 || start > count - 1)
+				{
+					throw new IndexOutOfRangeException("The start position is out of range for the data set.");
+				}
+
+				if (stop <= start || stop > count)
+				{
+					throw new IndexOutOfRangeException("The end position is either less than the start, or end is outside the range of the data set.");
+				}
+
+				List<CounterRecord> records = new List<CounterRecord>();
+
+				for (int i = start; i < stop; i++)
+				{
+					records.Add(new CounterRecord(_dataRecords.Rows[i]));
+				}
+
+				return records;
 			}
-
-			if (stop <= start || stop > count)
-			{
-				throw new IndexOutOfRangeException("The end position is either less than the start, or end is outside the range of the data set.");
-			}
-
-			List<CounterRecord> records = new List<CounterRecord>();
-
-			for (int i = start; i < stop; i++)
-			{
-				records.Add(new CounterRecord(_dataRecords.Rows[i]));
-			}
-
-			return records;
 		}
 
 		/// <summary>
@@ -284,10 +293,13 @@ namespace Seagull.Performance.CounterDataSets
 
 			// The filter uses Occurrence values, so it still works after trimming. Passing the
 			// last Occurrence seen returns only newer records; passing 0 returns all.
-			foreach (var result in query)
+			lock (_writeLock)
 			{
-				var record = new CounterRecord(result);
-				records.Add(record);
+				foreach (var result in query)
+				{
+					var record = new CounterRecord(result);
+					records.Add(record);
+				}
 			}
 
 			return records;
@@ -312,10 +324,13 @@ namespace Seagull.Performance.CounterDataSets
 			// Only records strictly later than timeStamp are returned, so one added at exactly
 			// timeStamp is left out. DateAdded holds local time, so timeStamp must be local time
 			// too.
-			foreach (var result in query)
+			lock (_writeLock)
 			{
-				var record = new CounterRecord(result);
-				records.Add(record);
+				foreach (var result in query)
+				{
+					var record = new CounterRecord(result);
+					records.Add(record);
+				}
 			}
 
 			return records;
