@@ -85,6 +85,14 @@ namespace Seagull.Framework.Collections
 		}
 
 		/// <summary>
+		/// Removes every value.
+		/// </summary>
+		public void Clear()
+		{
+			Dictionary.Clear();
+		}
+
+		/// <summary>
 		/// Removes a name; true when it was set.
 		/// </summary>
 		public bool Remove(string name)
