@@ -58,6 +58,22 @@ namespace Seagull.Services.Integration.Server.Tests
 		}
 
 		[Fact]
+		public void AFileToMergeIsDeployedAsNewUntilLoadedAndThenMerged()
+		{
+			IntegrationFile file = CreateFile("Merged", Path.Combine(Folder, "merged"), 1, IntegrationStartupType.Manual);
+			file.DeployMethod = DeployMethod.Update;
+			DeployMethod deployMethod;
+			_server = new IntegrationServer();
+
+			_server.DeployIntegrationFile(file.ToXML(), Path.Combine(Folder, "Merged.btin"), false, false, out deployMethod);
+			Assert.Equal(DeployMethod.New, deployMethod);
+
+			_server.DeployIntegrationFile(file.ToXML(), Path.Combine(Folder, "Merged.btin"), false, true, out deployMethod);
+			Assert.Equal(DeployMethod.Update, deployMethod);
+			Assert.Single(_server.IntegrationFiles);
+		}
+
+		[Fact]
 		public void StoredFilesStartWithTheServerAndStopWhenRemoved()
 		{
 			IntegrationFile file = CreateFile("Endless", Path.Combine(Folder, "endless"), -1);
