@@ -206,5 +206,22 @@ namespace Seagull.IntegrationUI.Messaging.Tests
             list.Add(7);
             Assert.Equal("ItemAdded", string.Join(",", changes));
         }
+
+        [Fact]
+        public void BufferedChangesOfAListWithoutContextStillResetEveryHundred()
+        {
+            var list = new UINotifyBindingCollection<int>();
+            list.Dispose();
+            var changes = new List<ListChangedType>();
+            list.ListChanged += (sender, e) => changes.Add(e.ListChangedType);
+            list.EnableBufferedUpdate = true;
+
+            for (var i = 0; i < 100; i++)
+            {
+                list.Add(i);
+            }
+
+            Assert.Equal("Reset", string.Join(",", changes));
+        }
     }
 }
