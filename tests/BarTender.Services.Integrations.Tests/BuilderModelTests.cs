@@ -236,6 +236,13 @@ namespace BarTender.Services.Integrations.Tests
 		}
 
 		[Fact]
+		public void APortOrTimeoutEqualToTheOtherDefaultIsKeptThroughSavingAndLoading()
+		{
+			Assert.Equal(5170, IntegrationAction.FromXML<ReadSocketAction>(new ReadSocketAction { Port = 5170 }.ToXML()).Port);
+			Assert.Equal(0, IntegrationAction.FromXML<BarTenderBatchAction>(new BarTenderBatchAction { BatchScriptTimeout = 0 }.ToXML()).BatchScriptTimeout);
+		}
+
+		[Fact]
 		public void MailAttachmentsReadTheirFileSystemFromTheFolderOrFile()
 		{
 			var folder = new MailAttachmentFolderTarget(new MailAttachmentDataTarget { Name = "Label", ContentType = MailContentType.ApplicationZip });
