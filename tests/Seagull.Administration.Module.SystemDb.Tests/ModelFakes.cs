@@ -80,7 +80,16 @@ namespace Seagull.Administration.Module.SystemDb.Tests
         /// <summary>
         /// A restore takes a moment, as a real one does.
         /// </summary>
-        public void RestoreDatabase(string fileName) { System.Threading.Thread.Sleep(200); lock (Calls) Calls.Add("Restore " + fileName); }
+        public void RestoreDatabase(string fileName)
+        {
+            System.Threading.Thread.Sleep(200);
+            if (RestoreError != null) throw RestoreError;
+            lock (Calls) Calls.Add("Restore " + fileName);
+        }
+        /// <summary>
+        /// Thrown by a restore when set, as a restore of a file that holds no backup fails.
+        /// </summary>
+        public Exception RestoreError { get; set; }
         public void PurgeDatabase() { lock (Calls) Calls.Add("Purge"); }
         public void RunScheduledMaintenance() { lock (Calls) Calls.Add("Run"); }
     }

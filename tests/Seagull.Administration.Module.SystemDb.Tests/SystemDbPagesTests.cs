@@ -215,6 +215,24 @@ namespace Seagull.Administration.Module.SystemDb.Tests
         }
 
         [Fact]
+        public void AFailedRestoreStillEndsTheMaintenanceAndRestartsTheStatusMonitoring()
+        {
+            var model = new AdminTasksModel { IsLocalServer = true, BackupPath = Path.Combine(_folder, "Last.bak"), RestoreError = new InvalidOperationException("Not a backup") };
+            var page = new SystemDbAdminTasksViewModel(model, _connection, _service, _database, new SystemDatabaseWizardHelper(), _shared,
+                                                       new RemoteFilenameDialogViewModel(_windows, new FileAndPathValidator()), new SystemDbSizeViewModel(_windows), _files, _notifications, _events);
+            _files.Answer = Path.Combine(_folder, "Other.txt");
+
+            page.Restore();
+            for (var waited = 0; page.IsMaintenanceInProgress && waited < 100; waited++)
+            {
+                Thread.Sleep(100);
+            }
+
+            Assert.False(page.IsMaintenanceInProgress);
+            Assert.Equal(new[] { "Cancel", "Start" }, _database.Calls);
+        }
+
+        [Fact]
         public void RemoteFileNameMustBeAValidName()
         {
             var dialog = new RemoteFilenameDialogViewModel(_windows, new FileAndPathValidator());
