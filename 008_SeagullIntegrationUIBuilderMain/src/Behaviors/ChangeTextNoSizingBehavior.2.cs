@@ -112,13 +112,13 @@ namespace Seagull.IntegrationUI.Builder.Main.Behaviors
         {
             BaseEdit editor = (sender as BaseEdit);
             // Pinning to ActualWidth freezes the current size before the new text can grow or
-            // shrink the editor; clearing to empty text leaves it unpinned. The cast throws for a
-            // non-string value.
-            if (_autoWidth && !string.IsNullOrEmpty((string)e.NewValue))
+            // shrink the editor; clearing to empty text leaves it unpinned. A non-string value is
+            // converted to its text form.
+            if (_autoWidth && !string.IsNullOrEmpty(Convert.ToString(e.NewValue)))
             {
                 editor.Width = editor.ActualWidth;
             }
-            if (_autoHeight && !string.IsNullOrEmpty((string)e.NewValue))
+            if (_autoHeight && !string.IsNullOrEmpty(Convert.ToString(e.NewValue)))
             {
                 editor.Height = editor.ActualHeight;
             }
