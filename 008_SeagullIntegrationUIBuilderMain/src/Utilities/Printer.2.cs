@@ -131,9 +131,8 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
          }
          else //if testing for "\\yourserver\x$...whatever" 
          {
-            // \w+ matches only letters, digits and underscores, so machine names with dots or
-            // hyphens do not match.
-            Regex machineRegex = new Regex( @"\\\\\w+\\" );
+            // Machine names may hold letters, digits, underscores, hyphens and dots.
+            Regex machineRegex = new Regex( @"\\\\[\w.-]+\\" );
             Match match = machineRegex.Match( directoryPath );
 
             if( !match.Success )
