@@ -191,8 +191,11 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
             _variableNameList = null;
 
             // Assigning the selection again after the reset rebuilds the list. It re-adds a typed
-            // name that is no longer offered and rewrites the record set.
+            // name that is no longer offered and rewrites the record set, which goes back to
+            // EventData while event data is used.
             SelectedVariableName = _selectedVariableName.RemoveTags();
+            if (UseEventData)
+                _forEachDBRecordAction.RecordSet = DataTarget.CreateDataTarget(VariableNames.GetVariableWithTags("EventData", true));
         }
 
         /// <summary>
