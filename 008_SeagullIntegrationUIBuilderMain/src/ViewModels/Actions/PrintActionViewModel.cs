@@ -199,10 +199,9 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                 _savedNamedDataSources = _printAction.NamedDataSources;
                 _savedQueryPrompts = _printAction.QueryPrompts;
 
-                // These reads expect NamedDataSources and QueryPrompts to be non-null on the
-                // stored action.
-                CanShowNamedDataSources = _printAction.NamedDataSources.Count > 0;
-                CanShowQueryPrompts = _printAction.QueryPrompts.Count > 0;
+                // A hidden section leaves its collection null on the action.
+                CanShowNamedDataSources = _printAction.NamedDataSources != null && _printAction.NamedDataSources.Count > 0;
+                CanShowQueryPrompts = _printAction.QueryPrompts != null && _printAction.QueryPrompts.Count > 0;
 
                 // Runs last, because it needs DatabaseSources and the copied file and text
                 // settings. It turns UseDataSource on or off, and turning it on rebuilds
