@@ -1505,6 +1505,11 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 
                 if (defaultSource.HasValue)
                 {
+                    // The stored variable stays selected instead of the first one offered.
+                    if (defaultSource.Value == DatabaseSource.Variable && RecordSetVariables.Contains(this.CurrentRecordSet.DataSourceVariableName))
+                    {
+                        _selectedRecordSetVariable = this.CurrentRecordSet.DataSourceVariableName;
+                    }
                     UseDataSource = true;
                     SetSelectedDatabaseSource(defaultSource.Value, true);
                     return;
