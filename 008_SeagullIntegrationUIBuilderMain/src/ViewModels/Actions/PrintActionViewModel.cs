@@ -2562,6 +2562,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                     }
                     // Runs whether or not the document had database connections, so the selected
                     // source and options always follow the action.
+                    _printAction.UseDatabase = settingValue.UseDatabase;
                     UpdateDatabaseOptions(_printAction.UseDatabase, _printAction.RecordSets);
                     #endregion
 
