@@ -2566,6 +2566,17 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                     UpdateDatabaseOptions(_printAction.UseDatabase, _printAction.RecordSets);
                     #endregion
 
+                    #region Paper Tray
+                    if (resultParams.ContainsKey("PageSetup.Tray"))
+                    {
+                        _paperTray = settingValue.PaperTray ?? string.Empty;
+                        _printAction.PaperTray = _paperTray;
+                        _usePaperTray = !string.IsNullOrWhiteSpace(_paperTray);
+                        NotifyOfPropertyChange(() => PaperTray);
+                        NotifyOfPropertyChange(() => UsePaperTray);
+                    }
+                    #endregion
+
                     #region Print Settings
                     if (printSetup != null)
                     {
