@@ -33,8 +33,19 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 			{
 				UndoRedoOperation undoOperation = this.UndoRedoOperation;
 				// The current value is read before the change so it can be submitted as the old
-				// value. Undo and redo replay through the same private setter.
-				undoOperation.SubmitAndExecute<bool>(this.ReturnPrintData, value, new Action<bool>(this.ReturnPrintData_set), true, false);
+				// value. Undo and redo replay through the same private setter; undo also puts back
+				// the summary and label data that clearing print data cleared.
+				bool returnPrintSummary = this.ReturnPrintSummary;
+				bool returnLabelData = this.ReturnLabelData;
+				undoOperation.SubmitAndExecute<bool>(this.ReturnPrintData, value, settingValue =>
+				{
+					this.ReturnPrintData_set(settingValue);
+					if (settingValue != value)
+					{
+						this.ReturnPrintSummary_set(returnPrintSummary);
+						this.ReturnLabelData_set(returnLabelData);
+					}
+				}, true, false);
 			}
 		}
 
@@ -90,13 +101,12 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
 			this._printActionBase.ReturnPrintData = settingValue;
 			base.NotifyOfPropertyChange(() => this.ReturnPrintData);
 
-			// Turning print data off also clears summary and label data through their public
-			// setters, so each is submitted to the undo operation too. Turning it back on leaves
-			// both off.
+			// Turning print data off also clears summary and label data, within the same undo
+			// step. Turning it back on leaves both off.
 			if (!settingValue)
 			{
-				this.ReturnPrintSummary = false;
-				this.ReturnLabelData = false;
+				this.ReturnPrintSummary_set(false);
+				this.ReturnLabelData_set(false);
 			}
 		}
 
