@@ -48,6 +48,10 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
             : base(integrationAction, integrationViewModel)
         {
             _sendSocketAction = integrationAction;
+            if (_sendSocketAction.SendTimeout > 0)
+            {
+                _sendTimeout = _sendSocketAction.SendTimeout / 1000;
+            }
 
             const bool includeBinaryEncoding = true;
 
