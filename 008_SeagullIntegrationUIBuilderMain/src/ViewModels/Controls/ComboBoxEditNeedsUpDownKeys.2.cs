@@ -50,6 +50,10 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
                     e.Handled = true;
                 }
             }
+            else
+            {
+                base.OnPreviewKeyDown(e);
+            }
         }
 
         protected override bool NeedsKey(Key key, ModifierKeys modifiers)
