@@ -260,5 +260,25 @@ namespace IntegrationBuilder.Tests
             Assert.Equal(@"C:\Jobs\29.btin", read.First().Path);
             Assert.DoesNotContain(read, item => item.Path == @"C:\Jobs\b.btin");
         }
+
+        /// <summary>What an action's page needs from the container, as the bootstrapper binds it.</summary>
+        private static void BindPageServices()
+        {
+            var undo = new UndoRedoOperation();
+            var events = new EventAggregator();
+            IoC.GetInstance = (service, key) => service == typeof(UndoRedoOperation) ? undo : service == typeof(IEventAggregator) ? (object)events : null;
+        }
+
+        [Fact]
+        public void StringTransformCountSpunWhileAllOccurrencesAreChosenIsNotSaved()
+        {
+            BindPageServices();
+            var action = new StringTransformAction();
+            var page = new StringTransformActionViewModel(action, new Integration());
+
+            page.SpinMaxOccurrences = 3;
+
+            Assert.Equal(0, action.MaxOccurrences);
+        }
     }
 }
