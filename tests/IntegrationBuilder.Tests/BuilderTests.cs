@@ -280,5 +280,18 @@ namespace IntegrationBuilder.Tests
 
             Assert.Equal(0, action.MaxOccurrences);
         }
+
+        [Fact]
+        public void SendSocketTimeoutTurnedOffAndOnAgainKeepsItsStoredValue()
+        {
+            BindPageServices();
+            var action = new SendSocketAction { SendTimeout = 5000 };
+            var page = new SendSocketActionViewModel(action, new Integration());
+
+            page.CanSendTimeout = false;
+            page.CanSendTimeout = true;
+
+            Assert.Equal(5000, action.SendTimeout);
+        }
     }
 }
