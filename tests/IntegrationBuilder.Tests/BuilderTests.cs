@@ -293,5 +293,18 @@ namespace IntegrationBuilder.Tests
 
             Assert.Equal(5000, action.SendTimeout);
         }
+
+        [Fact]
+        public void ForEachRecordStepReadingTheEventDataShowsItWhenOpened()
+        {
+            BindPageServices();
+            var integration = new DatabaseIntegration();
+            var action = new ForEachDatabaseRecordAction { RecordSet = BarTender.Services.Integrations.DataTarget.CreateDataTarget("%EventData%") };
+            integration.Actions.Add(action);
+
+            var page = new ForEachDatabaseRecordActionViewModel(action, new Integration());
+
+            Assert.True(page.UseEventData);
+        }
     }
 }
