@@ -278,7 +278,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
             FileSystemItem fileSystemItem = null;
             foreach (var fsItem in this.FileStorageSites)
             {
-                if (fsItem.FileSystem.IsCompatiblePath(path))
+                if (fsItem.FileSystem != null && fsItem.FileSystem.IsCompatiblePath(path))
                 {
                     return fsItem;
                 }
