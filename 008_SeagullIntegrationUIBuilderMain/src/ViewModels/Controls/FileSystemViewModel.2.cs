@@ -377,7 +377,10 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
                     // name remembered from the setup dialog, and it fires only once.
                     if (!string.IsNullOrWhiteSpace(_selectedCloudAccountName) && account.AccountName.Equals(_selectedCloudAccountName, StringComparison.CurrentCulture))
                     {
-                        this.AssociatedFileSystem = fileSystem;
+                        if (!object.ReferenceEquals(fileSystem, null))
+                        {
+                            this.AssociatedFileSystem = fileSystem;
+                        }
                         _selectedCloudAccountName = string.Empty;
                     }
                     if (!object.ReferenceEquals(fileSystem, null))
