@@ -81,7 +81,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
 
                 // The current item is recorded as the old value, so undo reselects it through the
                 // same path.
-                UndoRedoOperation.SubmitAndExecute(_triggerDataEventItem, value, (settingValue) =>
+                UndoRedoOperation.SubmitAndExecute(SelectedTriggerDataEventItem, value, (settingValue) =>
                 {
                     this.SetSelectedTriggerDataEventItem(settingValue);
                 });
@@ -330,6 +330,10 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
         /// </summary>
         private void SetSelectedTriggerDataEventItem(TriggerDataEventItem newDataEventItem, bool saveTriggerDataEvent = true)
         {
+            if (newDataEventItem == null)
+            {
+                return;
+            }
             _triggerDataEventItem = newDataEventItem;
             // An item with no event is stored as the selection but changes neither the current
             // event nor the bindings.
