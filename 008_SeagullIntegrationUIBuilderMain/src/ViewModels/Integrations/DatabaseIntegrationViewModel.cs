@@ -430,6 +430,13 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations
 					return;
 				}
 
+				int parsedLastValue;
+				if (value != null && !int.TryParse(value, out parsedLastValue))
+				{
+					NotifyOfPropertyChange(() => FieldIncreasingLastValue);
+					return;
+				}
+
 				//Reset property file if integration was just modified
 				if (!string.IsNullOrEmpty(_increasingFieldName) &&
 					increasingDetectionMethod.FieldName == _increasingFieldName &&
