@@ -46,6 +46,10 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
             }
 
             _dataView = dataView;
+            if (_editorContextMenu == null)
+            {
+                return;
+            }
 
             CutMenuItem.IsEnabled = dataView.IsEditing && CutMenuItem.Command.CanExecute(null);
             CopyMenuItem.IsEnabled = dataView.IsEditing && CopyMenuItem.Command.CanExecute(null);
