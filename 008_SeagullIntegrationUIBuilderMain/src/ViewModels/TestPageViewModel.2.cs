@@ -365,7 +365,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
 								// dashboard.
 								if (forceDeployment || IsDeploymentRequired(serviceIntegrationFiles))
 								{
-									ActivateItem(TestPageLoadingViewModel);
+									Execute.OnUIThread(() => ActivateItem(TestPageLoadingViewModel));
 
 									// The old file with the same GUID is removed before the new
 									// content is deployed.
@@ -402,9 +402,12 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
 						{
 							var message = string.Format(Resources.Msg_DeployToBuilderIntegrationServiceFailed,
 							                            e.FlattenMessage());
-							TestPageErrorViewModel.Message = message;
 							_log.Error(message);
-							ActivateItem(TestPageErrorViewModel);
+							Execute.OnUIThread(() =>
+								{
+									TestPageErrorViewModel.Message = message;
+									ActivateItem(TestPageErrorViewModel);
+								});
 						}
 					});
 		}
