@@ -233,7 +233,10 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels
 
         public void DeleteSelectedVariable()
         {
-            DeleteCustomVariable(SelectedCustomVariable);
+            if (SelectedCustomVariable != null)
+            {
+                DeleteCustomVariable(SelectedCustomVariable);
+            }
         }
 
         public void ImportCustomVariableValueFromFile()
