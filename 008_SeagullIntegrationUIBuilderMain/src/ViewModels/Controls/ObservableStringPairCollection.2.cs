@@ -138,6 +138,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
                       }
                     catch (System.ArgumentOutOfRangeException)
                     {
+                        _stringPairSource.Remove(selectedStringPair.DictionaryKey);
                         InsertStringPair(0, selectedStringPair);
                     }
                 }
