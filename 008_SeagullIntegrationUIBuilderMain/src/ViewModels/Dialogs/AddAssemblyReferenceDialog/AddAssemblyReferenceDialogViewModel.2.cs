@@ -102,7 +102,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Dialogs.AddAssemblyRefer
                         if ((vStr.Length >= 4)
                             && (vStr[0] == 'v')
                             && (vStr[2] == '.')
-                            && (float.TryParse(vStr.Substring(1, 3), out versionNumber))
+                            && (float.TryParse(vStr.Substring(1, 3), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out versionNumber))
                             && (1 <= versionNumber && versionNumber <= 4))
                         {
                             installedDotNetAssemblyFolderList.AddRange(GetInstalledDotNetAssemblyFolderList(rk, vStr + @"\AssemblyFoldersEx"));
