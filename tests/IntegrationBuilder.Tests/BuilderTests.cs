@@ -15,6 +15,7 @@ using Seagull.IntegrationUI.Builder.Main.Models.Core;
 using Seagull.IntegrationUI.Builder.Main.Utilities;
 using Seagull.IntegrationUI.Builder.Main.ViewModels;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Actions;
+using Seagull.IntegrationUI.Builder.Main.ViewModels.Controls;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Integrations;
 using Seagull.IntegrationUI.Builder.Main.ViewModels.Messages;
 using Seagull.Security;
@@ -26,8 +27,8 @@ namespace IntegrationBuilder.Tests
     /// <summary>
     /// What of the integration builder runs without WPF: the program's command line, the rules of
     /// the command line print action, the month days of scheduled integrations, the web request
-    /// status codes, default names and member names, and the recent file list. Screens are followed
-    /// through the code only.
+    /// status codes, default names and member names, the recent file list, the sort order rows of
+    /// file triggers and the trigger events of streams. Screens are followed through the code only.
     /// </summary>
     public class BuilderTests
     {
@@ -305,6 +306,47 @@ namespace IntegrationBuilder.Tests
             var page = new ForEachDatabaseRecordActionViewModel(action, new Integration());
 
             Assert.True(page.UseEventData);
+        }
+
+        [Fact]
+        public void UndoingTwoDraggedSortOrderRowsPutsEachBackInItsPlace()
+        {
+            var undo = new UndoRedoOperation();
+            IoC.GetInstance = (service, key) => service == typeof(UndoRedoOperation) ? undo : null;
+            var order = new List<SortOrderItem>
+            {
+                new SortOrderItem { Field = SortOrderField.Name },
+                new SortOrderItem { Field = SortOrderField.Size },
+                new SortOrderItem { Field = SortOrderField.CreationTime }
+            };
+            var stored = order.ToList();
+            var rows = new SortOrderItemObservableCollection(order);
+
+            // The grid drags a row as a remove and an insert: the first row to the end, then the
+            // middle row to the top.
+            var dragged = rows[0];
+            rows.RemoveAt(0);
+            rows.Insert(2, dragged);
+            dragged = rows[1];
+            rows.RemoveAt(1);
+            rows.Insert(0, dragged);
+            undo.Undo();
+            undo.Undo();
+
+            Assert.Equal(stored, order);
+        }
+
+        [Fact]
+        public void ShowingTheDisconnectOptionSelectsTheStoredDisconnectEvent()
+        {
+            // A read socket step stored with the disconnect event, its page opened while the
+            // protocol hides that option.
+            var disconnect = new DisconnectedStreamDataEvent();
+            var triggerEvent = new TriggerDataEventViewModel(disconnect, false);
+
+            triggerEvent.ShowDisconnectEventData(true);
+
+            Assert.Same(disconnect, triggerEvent.SelectedTriggerDataEventItem.DataEvent);
         }
     }
 }
