@@ -193,14 +193,15 @@ namespace Seagull.Forms.Controls
 
 		public DateTime MinDate {
 			// The editor stores the limit with Offset subtracted, and the getter adds it back.
-			// Changing Offset later shifts the value reported here.
-			get { return this.dateEdit.Properties.MinValue + this.Offset; }
-			set { this.dateEdit.Properties.MinValue = value - this.Offset; }
+			// Changing Offset later shifts the value reported here. DateTime.MinValue (no limit) is
+			// kept as it is.
+			get { return this.dateEdit.Properties.MinValue == DateTime.MinValue ? DateTime.MinValue : this.dateEdit.Properties.MinValue + this.Offset; }
+			set { this.dateEdit.Properties.MinValue = value == DateTime.MinValue ? DateTime.MinValue : value - this.Offset; }
 		}
 
 		public DateTime MaxDate {
-			get { return this.dateEdit.Properties.MaxValue + this.Offset; }
-			set { this.dateEdit.Properties.MaxValue = value - this.Offset; }
+			get { return this.dateEdit.Properties.MaxValue == DateTime.MinValue ? DateTime.MinValue : this.dateEdit.Properties.MaxValue + this.Offset; }
+			set { this.dateEdit.Properties.MaxValue = value == DateTime.MinValue ? DateTime.MinValue : value - this.Offset; }
 		}
 
 		public override System.Drawing.Font Font {
