@@ -1011,7 +1011,7 @@ namespace Seagull.Forms.Controls
                 return;
             }
 
-            string maskedText = this.memoEdit1.EditValue.ToString();
+            string maskedText = Convert.ToString(this.memoEdit1.EditValue);
             // The multi line editor has no DevExpress mask, so the filter pattern is checked here.
             if (e.Cancel || !IsValidText(maskedText))
             {
