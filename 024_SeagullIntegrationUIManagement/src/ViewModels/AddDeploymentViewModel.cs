@@ -501,11 +501,12 @@ namespace Seagull.IntegrationUI.Management.ViewModels
 			}
 
 			bool isChanged = false;
-			// Retry settings the original lacks were loaded as the defaults, and are compared as those.
+			// A schedule or retry settings the original lacks were loaded as the defaults, and are compared as those.
+			DeploymentSchedule originalSchedule = _originalScheduledDeployment.DeploymentSchedule ?? new DeploymentSchedule();
 			DeploymentRetrySettings originalRetrySettings = _originalScheduledDeployment.DeploymentRetrySettings ?? new DeploymentRetrySettings();
 
 			// If the DeploymentScheduleMethod has changed
-			if (DeploymentScheduleOptionsViewModel.DeploymentScheduleMethod != _originalScheduledDeployment.DeploymentSchedule.DeploymentScheduleMethod)
+			if (DeploymentScheduleOptionsViewModel.DeploymentScheduleMethod != originalSchedule.DeploymentScheduleMethod)
             {
 				isChanged = true;
             }
@@ -514,30 +515,30 @@ namespace Seagull.IntegrationUI.Management.ViewModels
 			switch (DeploymentScheduleOptionsViewModel.DeploymentScheduleMethod)
 			{
 				case DeploymentScheduleMethod.RunOnce:
-					if (DeploymentScheduleOptionsViewModel.StartTime.CompareTo(_originalScheduledDeployment.DeploymentSchedule.Schedule.StartTime) != 0)
+					if (DeploymentScheduleOptionsViewModel.StartTime.CompareTo(originalSchedule.Schedule.StartTime) != 0)
 					{
 						isChanged = true;
 					}
 					break;
 				case DeploymentScheduleMethod.Weekly:
-					if (DeploymentScheduleOptionsViewModel.DaysOfWeek != _originalScheduledDeployment.DeploymentSchedule.Schedule.DaysOfWeek
-						|| DeploymentScheduleOptionsViewModel.StartTime.TimeOfDay.CompareTo(_originalScheduledDeployment.DeploymentSchedule.Schedule.StartTime.TimeOfDay) != 0)
+					if (DeploymentScheduleOptionsViewModel.DaysOfWeek != originalSchedule.Schedule.DaysOfWeek
+						|| DeploymentScheduleOptionsViewModel.StartTime.TimeOfDay.CompareTo(originalSchedule.Schedule.StartTime.TimeOfDay) != 0)
 					{
 						isChanged = true;
 					}
 					break;
 				case DeploymentScheduleMethod.Monthly:
-					if (DeploymentScheduleOptionsViewModel.DayOfMonth != (MonthDays)_originalScheduledDeployment.DeploymentSchedule.Schedule.DaysOfMonth[0]
-						|| DeploymentScheduleOptionsViewModel.StartTime.TimeOfDay.CompareTo(_originalScheduledDeployment.DeploymentSchedule.Schedule.StartTime.TimeOfDay) != 0)
+					if (DeploymentScheduleOptionsViewModel.DayOfMonth != (MonthDays)originalSchedule.Schedule.DaysOfMonth[0]
+						|| DeploymentScheduleOptionsViewModel.StartTime.TimeOfDay.CompareTo(originalSchedule.Schedule.StartTime.TimeOfDay) != 0)
 						
 					{
 						isChanged = true;
 					}
 					break;
 				case DeploymentScheduleMethod.Yearly:
-					if (DeploymentScheduleOptionsViewModel.WeeksOfMonth != _originalScheduledDeployment.DeploymentSchedule.Schedule.WeeksOfMonth
-						|| DeploymentScheduleOptionsViewModel.DaysOfWeek != _originalScheduledDeployment.DeploymentSchedule.Schedule.DaysOfWeek
-						|| DeploymentScheduleOptionsViewModel.StartTime.TimeOfDay.CompareTo(_originalScheduledDeployment.DeploymentSchedule.Schedule.StartTime.TimeOfDay) != 0)
+					if (DeploymentScheduleOptionsViewModel.WeeksOfMonth != originalSchedule.Schedule.WeeksOfMonth
+						|| DeploymentScheduleOptionsViewModel.DaysOfWeek != originalSchedule.Schedule.DaysOfWeek
+						|| DeploymentScheduleOptionsViewModel.StartTime.TimeOfDay.CompareTo(originalSchedule.Schedule.StartTime.TimeOfDay) != 0)
 					{
 						isChanged = true;
 					}
@@ -549,13 +550,13 @@ namespace Seagull.IntegrationUI.Management.ViewModels
 			if (startTime != null)
 			{
 				var time = (DateTime)startTime;
-				if (_originalScheduledDeployment.DeploymentSchedule.Schedule.StartTime.TimeOfDay.CompareTo(time.TimeOfDay) != 0)
+				if (originalSchedule.Schedule.StartTime.TimeOfDay.CompareTo(time.TimeOfDay) != 0)
 				{
 					isChanged = true;
 				}
 				else if (DeploymentScheduleOptionsViewModel.DeploymentScheduleMethod == DeploymentScheduleMethod.RunOnce)
 				{
-					if (DeploymentScheduleOptionsViewModel.StartTime.CompareTo(_originalScheduledDeployment.DeploymentSchedule.Schedule.StartTime) != 0)
+					if (DeploymentScheduleOptionsViewModel.StartTime.CompareTo(originalSchedule.Schedule.StartTime) != 0)
 					{
 						isChanged = true;
 					}
@@ -566,7 +567,7 @@ namespace Seagull.IntegrationUI.Management.ViewModels
 			if (startDate != null)
 			{
 				var date = (DateTime)startDate;
-				if (_originalScheduledDeployment.DeploymentSchedule.Schedule.StartTime.CompareTo(date) != 0)
+				if (originalSchedule.Schedule.StartTime.CompareTo(date) != 0)
 				{
 					isChanged = true;
 				}
