@@ -115,6 +115,22 @@ namespace Seagull.Forms.Controls.Tests
 		}
 
 		[Fact]
+		public void NumberInputBoxLeftEmptyKeepsNoValue()
+		{
+			using (var form = new Form())
+			{
+				var number = new NumberInputBox();
+				form.Controls.Add(number);
+				form.Show();
+				number.NumericSettings = new NumericTypeFormatterSettings { Culture = CultureInfo.InvariantCulture };
+
+				number.Value = "";
+				typeof(Control).GetMethod("OnLeave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(number, new object[] { System.EventArgs.Empty });
+				Assert.Equal("", number.Value);
+			}
+		}
+
+		[Fact]
 		public void RadioButtonGroupSelectsByBoundValue()
 		{
 			using (var form = new Form())
