@@ -146,6 +146,24 @@ namespace Seagull.Forms.Controls.Tests
 		}
 
 		[Fact]
+		public void RadioButtonGroupFollowsTheReadingOrderOfItsForm()
+		{
+			foreach (var readingOrder in new[] { RightToLeft.No, RightToLeft.Yes })
+			{
+				using (var form = new Form { RightToLeft = readingOrder })
+				{
+					var group = new RadioButtonGroup();
+					((IDataEntryListControl)group).SetItems(new[] { new DataEntryListItem("Small", "S"), new DataEntryListItem("Large", "L") });
+					form.Controls.Add(group);
+					form.Show();
+					Assert.Equal(readingOrder, group.ReadingOrder);
+					group.BoundValue = "L";
+					Assert.Equal(1, group.SelectedIndex);
+				}
+			}
+		}
+
+		[Fact]
 		public void TransparentLabelShowsTheFormBehindItsTransparentParent()
 		{
 			using (var form = new Form { BackColor = System.Drawing.Color.DarkOrange })
