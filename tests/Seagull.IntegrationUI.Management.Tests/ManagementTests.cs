@@ -129,6 +129,24 @@ namespace Seagull.IntegrationUI.Management.Tests
         }
 
         [Fact]
+        public void AnEditedPlanStoredWithoutScheduleOrRetrySettingsIsComparedWithTheDefaultsItShows()
+        {
+            var plan = CreatePlan(@"C:\Integrations\Orders.btin");
+            plan.Deployments[0].DeploymentSchedule = null;
+            plan.Deployments[0].DeploymentRetrySettings = null;
+            var dialog = new AddDeploymentPlanViewModel(plan, DeploymentPlanType.Edit);
+            Assert.False(dialog.IsOKEnabled);
+
+            dialog.DeploymentName = "Renamed";
+            Assert.True(dialog.IsOKEnabled);
+            dialog.DeploymentName = "Orders";
+            Assert.False(dialog.IsOKEnabled);
+
+            dialog.DeploymentRetries = dialog.DeploymentRetries + 1;
+            Assert.True(dialog.IsOKEnabled);
+        }
+
+        [Fact]
         public void SavingAPlanCopiesTheScheduleOfTheMethodAndReportsWhatFailed()
         {
             var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".btin");
