@@ -73,5 +73,16 @@ namespace Seagull.Register.Tests
             Assert.Contains("FAIL PropertyFile: Could not find", output);
             Assert.Contains("Failed.", output);
         }
+
+        [Fact]
+        public void AnOperationAfterOneWithParametersIsRun()
+        {
+            int exitCode;
+            string output = Run("- PropertyFile /nonexistent/schema.propdesc PerformanceCounter", out exitCode);
+
+            Assert.Equal(2, exitCode);
+            Assert.Contains("FAIL PropertyFile: Could not find", output);
+            Assert.Contains("PerformanceCounter", output);
+        }
     }
 }
