@@ -71,6 +71,20 @@ namespace Seagull.Editors.Metadata.Tests
         }
 
         [Fact]
+        public void FileFacts_FollowTheDocumentWhenItIsSavedAgain()
+        {
+            File.WriteAllBytes(_file, new byte[4500]);
+            File.SetLastWriteTime(_file, new DateTime(2020, 3, 4, 5, 6, 7));
+            Assert.Equal("4 KB", DocumentMetadataUtility.GetFileSize(_file));
+            Assert.Equal(new DateTime(2020, 3, 4, 5, 6, 7).ToString(), DocumentMetadataUtility.GetLastModifiedTime(_file));
+
+            File.WriteAllBytes(_file, new byte[7500]);
+            File.SetLastWriteTime(_file, new DateTime(2021, 4, 5, 6, 7, 8));
+            Assert.Equal("7 KB", DocumentMetadataUtility.GetFileSize(_file));
+            Assert.Equal(new DateTime(2021, 4, 5, 6, 7, 8).ToString(), DocumentMetadataUtility.GetLastModifiedTime(_file));
+        }
+
+        [Fact]
         public void DefaultAuthorAndCompany_ComeFromTheOfficeUserInfo()
         {
             // Without that key the user's account name is taken and the directory asked in the
