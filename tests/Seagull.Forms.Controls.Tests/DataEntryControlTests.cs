@@ -131,6 +131,23 @@ namespace Seagull.Forms.Controls.Tests
 		}
 
 		[Fact]
+		public void CalendarLimitIsClearedWhileAnOffsetIsSet()
+		{
+			foreach (int days in new[] { 1, -1 })
+			{
+				using (var calendar = new MonthCalendar { Offset = new DateTimeDelta { Days = days } })
+				{
+					calendar.MinDate = new System.DateTime(2020, 1, 10);
+					Assert.Equal(new System.DateTime(2020, 1, 10), calendar.MinDate);
+					calendar.MinDate = System.DateTime.MinValue;
+					calendar.MaxDate = System.DateTime.MinValue;
+					Assert.Equal(System.DateTime.MinValue, calendar.MinDate);
+					Assert.Equal(System.DateTime.MinValue, calendar.MaxDate);
+				}
+			}
+		}
+
+		[Fact]
 		public void RadioButtonGroupSelectsByBoundValue()
 		{
 			using (var form = new Form())
