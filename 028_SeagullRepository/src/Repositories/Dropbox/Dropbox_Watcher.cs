@@ -309,7 +309,7 @@ namespace Seagull.Repository.Repositories.Dropbox
                 repItem = null;
                 if (IsDirectory(addedItem) && NotifingFor(SystemIO.NotifyFilters.DirectoryName))
                     repItem = new Dropbox_Folder(GetFullUriPath(addedItem), RepositorySettings, _client);
-                else if (NotifingFor(SystemIO.NotifyFilters.FileName))
+                else if (!IsDirectory(addedItem) && NotifingFor(SystemIO.NotifyFilters.FileName))
                     repItem = new Dropbox_File(GetFullUriPath(addedItem), RepositorySettings, _client);
 
                 if (repItem != null)
