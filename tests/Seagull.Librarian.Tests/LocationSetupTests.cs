@@ -71,6 +71,25 @@ namespace Seagull.Librarian.Tests
 			}
 		}
 
+		/// <summary>
+		/// The stock file strategy, choosing the path it is given instead of asking.
+		/// </summary>
+		private class ChoosingFileStrategy : FileStrategy, ILocationStrategy
+		{
+			public string Choice;
+
+			public ChoosingFileStrategy()
+				: base("Custom Stocks.stk File", "BarTender Stock", ".stk")
+			{
+			}
+
+			public new bool SelectLocation(string currentPath, IWin32Window parent, out string newLocation)
+			{
+				newLocation = Choice;
+				return true;
+			}
+		}
+
 		private static readonly string Documents = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
 		private static readonly string LabelFormats = Path.Combine(Documents, "BarTender", "Label Formats");
 		private static readonly string Labels = Path.Combine(Documents, "Labels");
@@ -170,6 +189,25 @@ namespace Seagull.Librarian.Tests
 
 			Assert.Equal(new[] { "Select " + LabelFormats, "Copy " + LabelFormats + " " + Labels, "Create " + Labels,
 				"Select " + LabelFormats, "Move " + LabelFormats + " " + Labels, "Create " + Labels }, strategy.Calls);
+		}
+
+		[Fact]
+		public void Move_ToAFileOfAnotherKind_LeavesTheFileWhereTheLocationPoints()
+		{
+			string stocks = Path.Combine(_folder.Path, "stocks.stk");
+			File.WriteAllText(stocks, "stock list");
+			ChoosingFileStrategy strategy = new ChoosingFileStrategy { Choice = stocks };
+			SetupLocation location = new LocationSetup("Batch Maker", new DotNetLocationManager()).AddSetupLocation("BarTender", "Custom Stocks", 13, "Custom Stocks.stk File", strategy);
+			Assert.True(location.Select(null));
+
+			strategy.Choice = Path.Combine(_folder.Path, "stocks.txt");
+			bool moved = true;
+			int messages = Ui.Answering(() => moved = location.Move(null), "OK");
+
+			Assert.False(moved);
+			Assert.Equal(1, messages);
+			Assert.Equal(stocks, location.CurrentPath);
+			Assert.Equal("stock list", File.ReadAllText(stocks));
 		}
 
 		[Fact]
