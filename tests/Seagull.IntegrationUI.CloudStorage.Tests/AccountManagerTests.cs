@@ -64,12 +64,14 @@ namespace Seagull.IntegrationUI.CloudStorage.Tests
             {
                 var manager = new StorageAccountManagerViewModel(null);
 
-                // An FTP account is saved only once its user name is valid; a rename moves it to the new key.
+                // An FTP account is saved only once its user name is valid; each rename moves it to the new key.
                 var ftp = new HostedAccountViewModel(new FtpStorageAccount { AccountName = "Ftp", UrlAccountName = "Ftp", Host = "ftp.example" }, manager);
                 manager.Items.Add(ftp);
                 ftp.SaveAccount();
                 Assert.Empty(Fetch().Accounts);
                 ((FtpOptionViewModel)ftp.AccountOptionView).UserName = " u ";
+                ftp.SaveAccount();
+                ftp.AccountName = "Ftp Two";
                 ftp.SaveAccount();
                 ftp.AccountName = "Label Ftp";
                 ftp.SaveAccount();
