@@ -235,5 +235,19 @@ namespace Seagull.Administration.Module.FileLocations.Tests
 
             Assert.Equal("stock list", File.ReadAllText(stocks));
         }
+
+        [Fact]
+        public void AfterAnImport_TheRowsShowTheirPaths()
+        {
+            string exported = Path.Combine(_folder, "settings.xml");
+            MainViewModel page = OpenPage();
+            page.Files.SelectedLocations.Add(Row(page.Files, "Custom Stocks.stk File"));
+            AnswerFileDialog(exported, page.Files.ExportSettings);
+
+            AnswerFileDialog(exported, page.Files.ImportSettings);
+
+            foreach (FileLocationViewModel row in page.Files.Locations)
+                WaitFor(() => row.ActualPath != null);
+        }
     }
 }
