@@ -42,10 +42,10 @@ namespace Seagull.Drawing.ClipArt.Collections
 
         private void InitializeCollections(List<IPictureCollection> collectionList)
         {
-            IPictureCollection collection1 = new Collections.OpenClipArt.OpenClipArtCollection();
-            PrepareIPictureCollection(collection1);
+            IPictureCollection openClipArtCollection = new Collections.OpenClipArt.OpenClipArtCollection();
+            PrepareIPictureCollection(openClipArtCollection);
             // add collection to list
-            collectionList.Add(collection1);
+            collectionList.Add(openClipArtCollection);
         }
 
         private void PrepareIPictureCollection(IPictureCollection collection)
