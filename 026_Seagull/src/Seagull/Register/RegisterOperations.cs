@@ -41,11 +41,11 @@ namespace Seagull.Register
         {
             var counters = new CounterCreationDataCollection();
 
-            var counter1 = new CounterCreationData();
-            counter1.CounterType = PerformanceCounterType.NumberOfItems32;
-            counter1.CounterName = "Total Number of Status Monitor Threads";
-            counter1.CounterHelp = "Number of integration UI monitor threads that are running.";
-            counters.Add(counter1);
+            var monitorThreadsCounter = new CounterCreationData();
+            monitorThreadsCounter.CounterType = PerformanceCounterType.NumberOfItems32;
+            monitorThreadsCounter.CounterName = "Total Number of Status Monitor Threads";
+            monitorThreadsCounter.CounterHelp = "Number of integration UI monitor threads that are running.";
+            counters.Add(monitorThreadsCounter);
 
             try
             {
