@@ -181,7 +181,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
             dlg.Filter = Resources.IntegrationFileDialog_BarTenderDocumentDescription;
             try
             {
-                string initialDictory = "";
+                string initialDirectory = "";
                 // With an empty list this throws, and the catch below falls back to the default
                 // label formats folder.
                 var uri = new Uri(_fileList[0]);
@@ -191,14 +191,14 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                     // as the starting folder instead of taking its parent.
                     if (uri.AbsolutePath == "/" || System.IO.Directory.Exists(_fileList[0]))
                     {
-                        initialDictory = _fileList[0];
+                        initialDirectory = _fileList[0];
                     }
                 }
-                if (string.IsNullOrWhiteSpace(initialDictory))
+                if (string.IsNullOrWhiteSpace(initialDirectory))
                 {
-                    initialDictory = Path.GetDirectory(_fileList[0]);
+                    initialDirectory = Path.GetDirectory(_fileList[0]);
                 }
-                dlg.InitialDirectory = initialDictory;
+                dlg.InitialDirectory = initialDirectory;
             }
             catch
             {
@@ -811,20 +811,20 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
                 // The getters return "" when the option is off; the Uri constructor then throws,
                 // and the catch leaves the dialog's own starting folder in place.
                 string curFileName = isForIDoc ? IDocFilePath : TextFilePath;
-                string initialDictory = "";
+                string initialDirectory = "";
                 var uri = new Uri(curFileName);
                 if (uri.IsUnc)
                 {
                     if (uri.AbsolutePath == "/" || System.IO.Directory.Exists(curFileName))
                     {
-                        initialDictory = curFileName;
+                        initialDirectory = curFileName;
                     }
                 }
-                if (string.IsNullOrWhiteSpace(initialDictory))
+                if (string.IsNullOrWhiteSpace(initialDirectory))
                 {
-                    initialDictory = Path.GetDirectory(curFileName);
+                    initialDirectory = Path.GetDirectory(curFileName);
                 }
-                dlg.InitialDirectory = initialDictory;
+                dlg.InitialDirectory = initialDirectory;
             }
             catch
             {
