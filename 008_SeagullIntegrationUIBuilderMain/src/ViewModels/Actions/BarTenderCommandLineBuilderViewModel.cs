@@ -202,7 +202,7 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
             }
             catch
             {
-                dlg.InitialDirectory = ((LocationManager)_folderLocationManager).GetLocation("BarTender", "Label Formats");
+                dlg.InitialDirectory = _folderLocationManager.GetLocation("BarTender", "Label Formats");
             }
 
             dlg.OpenMultiSelect((selectedFileNames) =>
