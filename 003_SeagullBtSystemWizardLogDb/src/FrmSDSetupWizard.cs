@@ -502,10 +502,9 @@ namespace Seagull.BtSystem.Wizard.LogDb
                 {
                 Close();
                 }
-            catch (Exception ex)
+            catch (Exception)
                 {
                 // swallow any close exceptions
-                string sessional = ex.Message;
                 }
             }
 
