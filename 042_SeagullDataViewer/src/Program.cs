@@ -29,7 +29,7 @@ namespace Seagull.DataViewer {
 
       {
         // initialize the decimal separator
-        char curr = GeneralPreferences.DecimalSeparator;
+        char decimalSeparator = GeneralPreferences.DecimalSeparator;
       }
 
       //about dialog
