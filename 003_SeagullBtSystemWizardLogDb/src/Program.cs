@@ -63,7 +63,7 @@ namespace Seagull.BtSystem.Wizard.LogDb
                     name = name.Substring(0, equals);
                 }
 
-                bool flag;
+                bool enableMaintenance;
                 long handle;
                 switch (name.ToUpperInvariant())
                 {
@@ -85,8 +85,8 @@ namespace Seagull.BtSystem.Wizard.LogDb
                         config.UpgradeOnlyMode = true;
                         break;
                     case "ENABLEMAINTENANCE":
-                        if (bool.TryParse(value, out flag))
-                            config.MaintenanceSettings.Enable = flag;
+                        if (bool.TryParse(value, out enableMaintenance))
+                            config.MaintenanceSettings.Enable = enableMaintenance;
                         break;
                     default:
                         Logger.Instance.Warning(arg);
