@@ -32,8 +32,8 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Actions
         /// </summary>
         private void PrinterName_EditValueChanged(object sender, EditValueChangedEventArgs e)
         {
-            var item = sender as ComboBoxEdit;
-            if (item != null)
+            var printerComboBox = sender as ComboBoxEdit;
+            if (printerComboBox != null)
             {
                 string newPrinterName = e.NewValue as string;
                 if (Seagull.IntegrationUI.Builder.Main.Utilities.Printer.IsInstalled(newPrinterName))
