@@ -47,7 +47,7 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Actions
                 }
                 else
                 {
-                    List<string> itemsPrinterName = ((ComboBoxEdit)sender).ItemsSource as List<String>;
+                    List<string> itemsPrinterName = printerComboBox.ItemsSource as List<String>;
                     if (itemsPrinterName != null)
                     {
                         if (itemsPrinterName.Contains(newPrinterName))
