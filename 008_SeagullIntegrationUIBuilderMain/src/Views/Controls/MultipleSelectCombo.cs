@@ -39,9 +39,9 @@ namespace Seagull.IntegrationUI.Builder.Main.Views.Controls
       void OnCustomDisplayText(Object sender, CustomDisplayTextEventArgs e)
       {
          var editor = sender as ComboBoxEdit;
-         var selectedValues = ((ComboBoxEdit)sender).EditValue;
+         var selectedValues = editor.EditValue;
          var itemsSource = editor.ItemsSource;
-         if(((ComboBoxEdit)sender).DataContext == null || selectedValues == null || itemsSource == null)
+         if(editor.DataContext == null || selectedValues == null || itemsSource == null)
          {
             return;
          }
