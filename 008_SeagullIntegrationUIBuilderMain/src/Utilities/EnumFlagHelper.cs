@@ -125,11 +125,11 @@ namespace Seagull.IntegrationUI.Builder.Main.Utilities
           throw new ArgumentException("Value provided is not an enumerated type!");
 
         // Work out what underlying type we are dealing with
-        Type cmp = Enum.GetUnderlyingType(type);
+        Type underlyingType = Enum.GetUnderlyingType(type);
 
         // Convert the provided value to its expected unsigned value where applicable
         // Otherwise signed value is assumed.
-        if (cmp.Equals(_UInt32) || cmp.Equals(_UInt64))
+        if (underlyingType.Equals(_UInt32) || underlyingType.Equals(_UInt64))
           this.Unsigned = Convert.ToUInt64(value);
         else
           this.Signed = Convert.ToInt64(value);
