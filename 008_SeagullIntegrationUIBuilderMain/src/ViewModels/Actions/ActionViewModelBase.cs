@@ -258,10 +258,9 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Actions
             }
             set
             {
-                var isFailureRetries = value;
                 UndoRedoOperation.SubmitAndExecute<bool>(
                     CanUseFailureRetries
-                    , isFailureRetries
+                    , value
                     , (settingValue) =>
                     {
                         // Turning retries off writes 0 to the backend but leaves _failureRetries
