@@ -34,8 +34,8 @@ namespace Seagull.Data.SAPIDocFileClient
 				if (string.IsNullOrWhiteSpace(FullName) || (!FullName.Contains(Field.SegmentSeparator)))
 					return null;
 
-				var fr = FullName.Split(Field.SegmentSeparatorChar);
-				return fr[0];
+				var nameParts = FullName.Split(Field.SegmentSeparatorChar);
+				return nameParts[0];
 			}
 		}
 
