@@ -87,10 +87,10 @@ namespace Seagull.BtSystem
 
 		private CommonSecurityDescriptor GetUsersSecurityDescriptor()
 		{
-			SecurityIdentifier sidEveryone = new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null);
+			SecurityIdentifier sidUsers = new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null);
 			DiscretionaryAcl dacl = new DiscretionaryAcl(false, false, 1);
 
-			dacl.AddAccess(AccessControlType.Allow, sidEveryone, unchecked((int)0xFFFFFFFF), InheritanceFlags.None, PropagationFlags.None);
+			dacl.AddAccess(AccessControlType.Allow, sidUsers, unchecked((int)0xFFFFFFFF), InheritanceFlags.None, PropagationFlags.None);
 
 			return new CommonSecurityDescriptor(false, false, 
 				ControlFlags.OwnerDefaulted | ControlFlags.GroupDefaulted | ControlFlags.DiscretionaryAclPresent,
