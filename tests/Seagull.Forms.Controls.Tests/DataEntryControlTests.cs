@@ -111,19 +111,8 @@ namespace Seagull.Forms.Controls.Tests
 
 				Inner<Control>(number, "numericSpinEdit").Text = "one half";
 				Assert.False(number.IsValidNumber);
-			}
-		}
 
-		[Fact]
-		public void NumberInputBoxLeftEmptyKeepsNoValue()
-		{
-			using (var form = new Form())
-			{
-				var number = new NumberInputBox();
-				form.Controls.Add(number);
-				form.Show();
-				number.NumericSettings = new NumericTypeFormatterSettings { Culture = CultureInfo.InvariantCulture };
-
+				// Left empty, the box keeps no value.
 				number.Value = "";
 				typeof(Control).GetMethod("OnLeave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(number, new object[] { System.EventArgs.Empty });
 				Assert.Equal("", number.Value);
