@@ -17,7 +17,7 @@ namespace DevExpress.Utils
 
 	public enum FormatType { None, Numeric, DateTime, Custom }
 
-	public enum ToolTipType { Default, Standard, SuperTip }
+	public enum ToolTipType { Default, SuperTip }
 
 	/// <summary>How a value is turned into display text.</summary>
 	public class FormatInfo
