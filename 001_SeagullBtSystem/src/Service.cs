@@ -117,7 +117,7 @@ namespace Seagull.BtSystem
 			try
 			{
 				BinaryServerFormatterSinkProvider binaryServerProvider = new BinaryServerFormatterSinkProvider();
-				binaryServerProvider.TypeFilterLevel = TypeFilterLevel.Full; // needed to pass classes with byref members
+				binaryServerProvider.TypeFilterLevel = TypeFilterLevel.Low; // the clients pass plain values; objects they would pass by reference are refused
 
 				IDictionary tcpProperties = new System.Collections.Hashtable();
 				tcpProperties["name"] = "tcp data service";

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
+using System.Security;
 using System.ServiceModel;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
@@ -24,6 +25,13 @@ namespace Seagull.BtSystem.Tests
             public void Start() { OnStart(new string[0]); }
 
             public void Halt() { OnStop(); }
+        }
+
+        /// <summary>
+        /// An object of the client's own, which goes to the service by reference.
+        /// </summary>
+        class ClientObject : MarshalByRefObject
+        {
         }
 
         [Fact]
@@ -58,7 +66,7 @@ namespace Seagull.BtSystem.Tests
         }
 
         [Fact]
-        public void RunAsAServiceItOpensTheEndpointsOfItsConfigurationFile()
+        public void RunAsAServiceItOpensTheEndpointsOfItsConfigurationFileAndItsDataServiceTakesPlainValuesButNoObjectOfTheClientByReference()
         {
             string accounts = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Seagull", "Services", "CloudStorage", "Accounts.xml");
             string saved = File.Exists(accounts) ? File.ReadAllText(accounts) : null;
@@ -70,6 +78,12 @@ namespace Seagull.BtSystem.Tests
                 Assert.NotEqual(Guid.Empty, WhenOpen(() => messaging.CreateChannel().Subscribe(new SubscribeRequest { Address = "net.tcp://localhost:1/Watcher" })).SubscriptionID);
                 var storageSite = new ChannelFactory<ICloudAccountStorageService>(new NetTcpBinding(), "net.tcp://localhost:8553/StorageSite");
                 Assert.False(WhenOpen(() => storageSite.CreateChannel().GetCloudAccounts(new GetStorageAccountsRequest())).Error);
+                var settings = new DataServiceSettings();
+                ChannelServices.RegisterChannel(new TcpClientChannel(new Hashtable { { "name", "service client" }, { "secure", true } }, null), false);
+                var dataService = (DataService)Activator.GetObject(typeof(DataService), string.Format("tcp://localhost:{0}/{1}", settings.TcpPortDataService, settings.DataServiceSingleton));
+                IServerProperties properties = WhenOpen(() => dataService.GetServerProperties());
+                Assert.Equal(settings.TcpPortDataService, XmlDataService.Deserialize(properties.GetServiceProperties(false, 1, null)).Settings.TcpPortDataService);
+                Assert.Throws<SecurityException>(() => properties.GetServiceProperties(false, 1, new ClientObject()));
             }
             finally
             {
