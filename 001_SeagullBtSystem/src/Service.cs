@@ -137,7 +137,7 @@ namespace Seagull.BtSystem
 			try
 			{
 				BinaryServerFormatterSinkProvider binaryServerProvider = new BinaryServerFormatterSinkProvider();
-				binaryServerProvider.TypeFilterLevel = TypeFilterLevel.Full; // needed to pass classes with byref members
+				binaryServerProvider.TypeFilterLevel = TypeFilterLevel.Low; // the clients pass plain values; objects they would pass by reference are refused
 
 				System.Collections.IDictionary ipcProperties = new System.Collections.Hashtable();
 				ipcProperties["name"] = "ipc data service";
