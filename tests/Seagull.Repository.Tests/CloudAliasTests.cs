@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
 using Seagull.CloudStorage;
+using Seagull.CloudStorage.AmazonS3;
 using Seagull.Framework.Encryption;
 using Seagull.Repository.Exceptions;
 using Seagull.Repository.Repositories.AmazonS3;
@@ -73,6 +74,16 @@ namespace Seagull.Repository.Tests
         public void PrefixDoesNotOverruleTheAccountKind()
         {
             Assert.Equal("AmazonS3_Folder", RepositoryFolder.FromPath("dropbox://ShopLabels/bucket").GetType().Name);
+        }
+
+        [Fact]
+        public void FileRefusesASharedClientOfAnotherRegionAndLeavesTheClientsRegionAlone()
+        {
+            var client = new AmazonS3Client("ShopLabels") { Region = "eu-west-1" };
+            new AmazonS3_File("amazon://ShopLabels/bucket/a.btw?region=eu-west-1", null, client);
+
+            Assert.Throws<ArgumentException>(() => new AmazonS3_File("amazon://ShopLabels/other/b.btw?region=us-west-2", null, client));
+            Assert.Equal("eu-west-1", client.Region);
         }
 
         [Fact]

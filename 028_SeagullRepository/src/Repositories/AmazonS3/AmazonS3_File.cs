@@ -48,9 +48,9 @@ namespace Seagull.Repository.Repositories.AmazonS3
         public AmazonS3_File(string path, RepositorySettings settings, AmazonS3Client client)
             : base(path, settings)
         {
-            // A supplied client is reused only when its account matches the path. A mismatch is
-            // rejected rather than silently talking to another account.
-            if (AmazonS3Client.GetAccountNameFromPath(path) == client.AccountName)
+            // A supplied client is reused only when its account and region match the path. A
+            // mismatch is rejected rather than silently talking to another account or region.
+            if (AmazonS3Client.GetAccountNameFromPath(path) == client.AccountName && AmazonS3Client.GetRegionFromPath(path) == client.Region)
             {
                 _client = client;
             }
@@ -612,8 +612,7 @@ namespace Seagull.Repository.Repositories.AmazonS3
             FullName = string.Format("{0}{1}{2}", _prefix, accountName, _uri.LocalPath);
             Name = Path.GetFileName(_uri.LocalPath);
             _bucket = AmazonS3Client.GetBucketNameFromPath(path);
-            // The client's Region is overwritten too, so a shared client takes the region of the
-            // last file built or refreshed with it.
+            // The client's Region is written too; a shared client already has the path's region.
             _region = _client.Region = AmazonS3Client.GetRegionFromPath(path);
             _s3ObjectName = AmazonS3Client.GetS3ObjectNameFromPath(path);
         }
