@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
@@ -28,6 +29,7 @@ namespace Seagull.Repository.Tests
             {
                 new AmazonS3StorageAccount { AccountName = "Shop Labels", UrlAccountName = "ShopLabels", IDKey = "id", SecretKey = new EncryptedString { Value = "key" } },
                 new CloudStorageAccount(CloudStorageAccountType.Dropbox) { AccountName = "Box" },
+                new CloudStorageAccount(CloudStorageAccountType.Dropbox) { AccountName = "Archive" },
                 new WebDavStorageAccount { AccountName = "Dav", Host = "dav.example" }
             };
             using (FileStream stream = File.Create(file))
@@ -84,6 +86,27 @@ namespace Seagull.Repository.Tests
 
             Assert.Throws<ArgumentException>(() => new AmazonS3_File("amazon://ShopLabels/other/b.btw?region=us-west-2", null, client));
             Assert.Equal("eu-west-1", client.Region);
+        }
+
+        [Fact]
+        public void DropboxWatcherListsTheAccountOfThePathItWasGivenLast()
+        {
+            var errors = new BlockingCollection<RepositoryWatcherErrorEventArgs>();
+            using (RepositoryWatcher watcher = RepositoryWatcher.CreateInstance("dropbox://Box/Labels"))
+            {
+                watcher.NotifyFilter = NotifyFilters.FileName;
+                watcher.Error += (sender, e) => errors.Add(e);
+                RepositoryWatcherErrorEventArgs error;
+
+                watcher.EnableRaisingEvents = true;
+                Assert.True(errors.TryTake(out error, TimeSpan.FromSeconds(20)));
+                Assert.Contains("\"Box\"", error.GetException().Message);
+
+                watcher.Path = "dropbox://Archive/Labels";
+                watcher.EnableRaisingEvents = true;
+                Assert.True(errors.TryTake(out error, TimeSpan.FromSeconds(20)));
+                Assert.Contains("\"Archive\"", error.GetException().Message);
+            }
         }
 
         [Fact]

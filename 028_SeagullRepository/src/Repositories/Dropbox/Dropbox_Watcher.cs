@@ -373,12 +373,12 @@ namespace Seagull.Repository.Repositories.Dropbox
         }
 
         /// <summary>
-        /// The client is created once, with the account taken from the first path polled; later
-        /// subfolders reuse that account.
+        /// The client is created for the account of the path polled, and again when Path names
+        /// another account; subfolders reuse that account.
         /// </summary>
         private List<TElDropboxDataStorageObject> GetDirectoryObjects(string uriPath)
         {
-            if (_client == null)
+            if (_client == null || _client.AccountName != SeagullDropboxClient.GetAccountNameFromUriString(uriPath))
             {
                 _client = new SeagullDropboxClient();
                 _client.AccountName = SeagullDropboxClient.GetAccountNameFromUriString(uriPath);
