@@ -155,8 +155,9 @@ namespace Seagull.Repository
             }
         }
         /// <summary>
-        /// Same prefix mapping as FromPath, but the cloud class comes from the prefix alone, and
-        /// Create runs before the folder is returned. If Create throws, no folder is returned.
+        /// Same prefix mapping as FromPath, but a storage-named cloud prefix alone picks the class
+        /// ("cloud://" goes by the account's type, as in FromPath), and Create runs before the
+        /// folder is returned. If Create throws, no folder is returned.
         /// </summary>
         public static RepositoryFolder NewFolder(string uriString, RepositorySettings settings)
         {
@@ -210,6 +211,12 @@ namespace Seagull.Repository
             else if (Path.HasOneDrivePrefix(uriString))
             {
                 retVal = new OneDrive_Folder(uriString, settings);
+                retVal.Create();
+                return retVal;
+            }
+            else if (Path.HasCloudPrefix(uriString))
+            {
+                retVal = FromPath(uriString, settings);
                 retVal.Create();
                 return retVal;
             }

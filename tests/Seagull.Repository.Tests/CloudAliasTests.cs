@@ -89,6 +89,13 @@ namespace Seagull.Repository.Tests
         }
 
         [Fact]
+        public void NewFolderWithTheCloudPrefixIsMadeInTheStorageOfItsAccount()
+        {
+            var ex = Assert.Throws<Exception>(() => RepositoryFolder.NewFolder("cloud://ShopLabels/", null));
+            Assert.Equal("The path names no bucket.", ex.Message);
+        }
+
+        [Fact]
         public void DropboxWatcherListsTheAccountOfThePathItWasGivenLast()
         {
             var errors = new BlockingCollection<RepositoryWatcherErrorEventArgs>();
