@@ -24,9 +24,8 @@ namespace Seagull.Repository.Repositories.Ftp
         { }
 
         /// <summary>
-        /// Supported starts true. It is cleared only when a line matches a known layout but
-        /// describes a file. A line matching neither layout stays supported, with style Unknown and
-        /// no name.
+        /// Supported starts true. It is cleared when a line matches a known layout but describes a
+        /// file, and for a line matching neither layout, which keeps style Unknown and no name.
         /// </summary>
         public Ftp_FolderInfo(string folderDetails)
         {
@@ -140,6 +139,7 @@ namespace Seagull.Repository.Repositories.Ftp
             else
             {
                 _style = Style.Unknown;
+                _supported = false;
             }
         }
     }
