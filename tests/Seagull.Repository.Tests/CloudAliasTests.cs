@@ -70,6 +70,11 @@ namespace Seagull.Repository.Tests
             Assert.Equal("Dropbox_Folder", RepositoryFolder.FromPath("cloud://Box/Labels").GetType().Name);
             Assert.Equal("dropbox://Box/Labels", RepositoryFolder.FromPath("dropbox://Box/Labels/").FullName);
             Assert.Equal("WebDav_File", RepositoryFile.FromPath("webdav://dav.example/labels/a.btw").GetType().Name);
+            using (RepositoryWatcher watcher = RepositoryWatcher.CreateInstance("cloud://Box/Labels"))
+            {
+                Assert.Equal("Dropbox_Watcher", watcher.GetType().Name);
+                Assert.Equal("cloud://Box/Labels", watcher.Path);
+            }
         }
 
         [Fact]

@@ -59,7 +59,7 @@ namespace Seagull.Repository.Repositories.Dropbox
 
                 // All validation runs before the lock is taken, so an invalid path throws without
                 // touching the watcher state.
-                if (!Seagull.Repository.Path.HasDropboxPrefix(value))
+                if (!Seagull.Repository.Path.HasDropboxPrefix(value) && !Seagull.Repository.Path.HasCloudPrefix(value))
                     throw new RepositoryException(string.Format(Resources.Msg_FilePath_Invalid, value));
 
                 var accountName = SeagullDropboxClient.GetAccountNameFromUriString(value);
