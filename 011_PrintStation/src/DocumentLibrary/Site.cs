@@ -733,9 +733,9 @@ namespace PrintStation.DocumentLibrary
 		/// <param name="e"></param>
 		protected virtual void OnFolderChange(FoldersChangedEventArgs e)
 		{
-			// Handlers run on the application dispatcher, and Invoke blocks the watcher thread
-			// until they return. Watcher_Deleted raises this while holding the _data lock, so a
-			// handler must not call GetDataForPath or Clear synchronously.
+			// Handlers run on the application dispatcher. From another thread they are queued, not
+			// waited for: Watcher_Deleted raises this while holding the _data lock, which the UI
+			// thread may be waiting for in GetDataForPath or Clear.
 			FolderChange eh = this.FolderChanged;
 
 			if (eh != null)
@@ -750,9 +750,9 @@ namespace PrintStation.DocumentLibrary
 				else
 				{
 					// if the dispatcher isn't owned by the target thread
-					// then block here as necessary to execute the event
+					// then queue the event at the top priority to execute
 					// on the correct thread.
-					Application.Current.Dispatcher.Invoke(eh, this, e);
+					Application.Current.Dispatcher.BeginInvoke(eh, DispatcherPriority.Send, this, e);
 				}
 			}
 		}
@@ -779,9 +779,9 @@ namespace PrintStation.DocumentLibrary
 				else
 				{
 					// if the dispatcher isn't owned by the target thread
-					// then block here as necessary to execute the event
+					// then queue the event at the top priority to execute
 					// on the correct thread.
-					Application.Current.Dispatcher.Invoke(eh, this, new EventArgs());
+					Application.Current.Dispatcher.BeginInvoke(eh, DispatcherPriority.Send, this, new EventArgs());
 				}
 			}
 		}
