@@ -246,33 +246,39 @@ namespace PrintStation.DocumentLibrary
 				// other cache access waits until every directory is reread.
 				string[] keys;
 				SiteData sd;
+				// The site may have been disposed since the error was queued.
+				Dictionary<string, SiteData> data = this._data;
+				if (data == null)
+				{
+					return;
+				}
 
-				lock (_data)
+				lock (data)
 				{
 					// Keys are copied first because assigning _data[key] while enumerating Keys
 					// would invalidate the enumerator.
-					keys = new string[this._data.Keys.Count];
-					this._data.Keys.CopyTo(keys, 0);
+					keys = new string[data.Keys.Count];
+					data.Keys.CopyTo(keys, 0);
 
 					foreach (string key in keys)
 					{
-						this._data[key] = null;
+						data[key] = null;
 						try
 						{
 							sd = new SiteData(this, key);
-							this._data[key] = sd;
+							data[key] = sd;
 						}
 						catch
 						{
 							// A directory that can no longer be read is dropped from the cache
 							// rather than kept stale.
-							this._data.Remove(key);
+							data.Remove(key);
 						}
 					}
 
 					// If no cached directory could be rebuilt, the whole site is treated as gone
 					// and shut down.
-					if (this._data.Count == 0)
+					if (data.Count == 0)
 					{
 						this.OnSiteDeleted();
 					}
