@@ -149,7 +149,8 @@ namespace PrintStation.DocumentLibrary
 		/// <param name="e">RepositoryRenameEventArgs</param>
 		private void Watcher_Renamed(Object sender, RepositoryRenameEventArgs e)
         {
-			if (_data == null)
+			Dictionary<string, SiteData> data = _data;
+			if (data == null)
 			{
 				return;
 			}
@@ -165,11 +166,11 @@ namespace PrintStation.DocumentLibrary
 					string directory = Seagull.Repository.Path.GetDirectory(e.OldFullPath);
 					if (!string.IsNullOrEmpty(directory))
 					{
-						lock (_data)
+						lock (data)
 						{
-							if (_data.ContainsKey(directory))
+							if (data.ContainsKey(directory))
 							{
-								this._data[directory].RemoveFileByName(Seagull.Repository.Path.GetFileName(e.OldFullPath));
+								data[directory].RemoveFileByName(Seagull.Repository.Path.GetFileName(e.OldFullPath));
 							}
 						}
 					}
@@ -179,11 +180,11 @@ namespace PrintStation.DocumentLibrary
 					if (fileItem != null)
 					{
 						string newDirectory = Seagull.Repository.Path.GetDirectory(fileItem.FullName);
-						lock (_data)
+						lock (data)
 						{
-							if (_data.ContainsKey(newDirectory))
+							if (data.ContainsKey(newDirectory))
 							{
-								_data[newDirectory].AddFile(fileItem);
+								data[newDirectory].AddFile(fileItem);
 							}
 						}
 					}
@@ -199,22 +200,22 @@ namespace PrintStation.DocumentLibrary
 						string oldDirectory = Seagull.Repository.Path.GetDirectory(e.OldFullPath);
 						if (!string.IsNullOrEmpty(oldDirectory))
 						{
-							lock (_data)
+							lock (data)
 							{
-								if (_data.ContainsKey(oldDirectory))
+								if (data.ContainsKey(oldDirectory))
 								{
-									this._data[oldDirectory].RemoveFolderByName(Seagull.Repository.Path.GetFileName(e.OldFullPath));
+									data[oldDirectory].RemoveFolderByName(Seagull.Repository.Path.GetFileName(e.OldFullPath));
 								}
 							}
 						}
 
 						// add the new folder
 						string newDir = Seagull.Repository.Path.GetDirectory(folderItem.FullName);
-						lock (_data)
+						lock (data)
 						{
-							if (_data.ContainsKey(newDir))
+							if (data.ContainsKey(newDir))
 							{
-								_data[newDir].AddFolder(folderItem);
+								data[newDir].AddFolder(folderItem);
 							}
 						}
 
@@ -293,7 +294,8 @@ namespace PrintStation.DocumentLibrary
 	    /// <param name="e">RepositoryWatcherEventArgs</param>
 	    private void Watcher_Deleted(Object sender, RepositoryWatcherEventArgs e)
 		{
-			if (_data == null)
+			Dictionary<string, SiteData> data = _data;
+			if (data == null)
 			{
 				return;
 			}
@@ -305,13 +307,13 @@ namespace PrintStation.DocumentLibrary
                 // actually removed.
                 string directory = Seagull.Repository.Path.GetDirectory(e.FullPath);
 
-				lock (_data)
+				lock (data)
 				{
-					if (_data.ContainsKey(directory))
+					if (data.ContainsKey(directory))
 					{
-						if (!_data[directory].RemoveFileByName(Seagull.Repository.Path.GetFileName(e.FullPath)))
+						if (!data[directory].RemoveFileByName(Seagull.Repository.Path.GetFileName(e.FullPath)))
 						{
-							if (_data[directory].RemoveFolderByName(Seagull.Repository.Path.GetFileName(e.FullPath)))
+							if (data[directory].RemoveFolderByName(Seagull.Repository.Path.GetFileName(e.FullPath)))
 							{
 								OnFolderChange(new FoldersChangedEventArgs(LibraryChangeAction.Delete, e.FullPath));
 							}
@@ -336,7 +338,8 @@ namespace PrintStation.DocumentLibrary
 	    /// <param name="e">RepositoryWatcherEventArgs</param>
 	    private void Watcher_Created(Object sender, RepositoryWatcherEventArgs e)
         {
-			if (_data == null)
+			Dictionary<string, SiteData> data = _data;
+			if (data == null)
 			{
 				return;
 			}
@@ -352,11 +355,11 @@ namespace PrintStation.DocumentLibrary
 					{
 						string directory = Seagull.Repository.Path.GetDirectory(fileItem.FullName);
 
-						lock (_data)
+						lock (data)
 						{
-							if (_data.ContainsKey(directory))
+							if (data.ContainsKey(directory))
 							{
-								_data[directory].AddFile(fileItem);
+								data[directory].AddFile(fileItem);
 							}
 						}
 					}
@@ -368,11 +371,11 @@ namespace PrintStation.DocumentLibrary
 			        {
 						string directory = Seagull.Repository.Path.GetDirectory(folderItem.FullName);
 
-						lock (_data)
+						lock (data)
 						{
-							if (_data.ContainsKey(directory))
+							if (data.ContainsKey(directory))
 							{
-								_data[directory].AddFolder(folderItem);
+								data[directory].AddFolder(folderItem);
 							}
 						}
 
@@ -389,7 +392,8 @@ namespace PrintStation.DocumentLibrary
 	    /// <param name="e">RepositoryWatcherEventArgs</param>
 	    private void Watcher_Changed(Object sender, RepositoryWatcherEventArgs e)
         {
-			if (_data == null)
+			Dictionary<string, SiteData> data = _data;
+			if (data == null)
 			{
 				return;
 			}
@@ -403,15 +407,15 @@ namespace PrintStation.DocumentLibrary
 					{
 						string directory = Seagull.Repository.Path.GetDirectory(fileItem.FullName);
 
-						lock (_data)
+						lock (data)
 						{
-							if (_data.ContainsKey(directory) && this._data[directory].RemoveFile(fileItem))
+							if (data.ContainsKey(directory) && data[directory].RemoveFile(fileItem))
 							{
 								// the remove method returns true, if a similar item was stored
 								// within the data object, we then add the file back in place of it.
 								// should that return false, we are notified for file changes
 								// that have no bearing within the library -- usually temp files.
-								_data[directory].AddFile(fileItem);
+								data[directory].AddFile(fileItem);
 							}
 						}
 					}
@@ -423,13 +427,13 @@ namespace PrintStation.DocumentLibrary
 					{
 						string directory = Seagull.Repository.Path.GetDirectory(folderItem.FullName);
 
-						lock (_data)
+						lock (data)
 						{
 							// Folders follow the same replace-only-if-known rule as files, and a
 							// folder change raises no FolderChanged.
-							if (_data.ContainsKey(directory) && this._data[directory].RemoveFolder(folderItem))
+							if (data.ContainsKey(directory) && data[directory].RemoveFolder(folderItem))
 							{
-								_data[directory].AddFolder(folderItem);
+								data[directory].AddFolder(folderItem);
 							}
 						}
 					}
@@ -928,8 +932,8 @@ namespace PrintStation.DocumentLibrary
 				{
 					if (this._data != null)
 					{
-						// Nulling _data makes any watcher handler still in flight return early on
-						// its null check.
+						// Nulling _data makes any watcher handler that starts later return early on
+						// its null check; one already past it works on the cleared cache it took.
 						this.Clear();
 						this._data = null;
 					}
