@@ -158,14 +158,14 @@ namespace Seagull.Librarian.Core
 
 				// write back new file ACLs according to what is now allowed.
 				_previouslyAllowedPermissions = permissions;
-			}
 
-			// all file permissions previously allowed
-			foreach (var file in fileSecurityQuery)
-			{
-				// File rights accumulate by OR and are dropped only when the outermost transaction
-				// ends.
-				_previouslyAllowedFilePermissions[file.path] = (_previouslyAllowedFilePermissions[file.path] | file.allowed);
+				// all file permissions previously allowed
+				foreach (var file in fileSecurityQuery)
+				{
+					// File rights accumulate by OR and are dropped only when the outermost transaction
+					// ends.
+					_previouslyAllowedFilePermissions[file.path] = (_previouslyAllowedFilePermissions[file.path] | file.allowed);
+				}
 			}
 
 			foreach (var file in fileSecurityQuery)
