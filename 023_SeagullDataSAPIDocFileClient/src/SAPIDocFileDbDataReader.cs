@@ -465,27 +465,22 @@ namespace Seagull.Data.SAPIDocFileClient
 					saveSectionDelimiterSegmentName = false;
 				}
 
-				// Rejected lines add no node, which shifts every later index in the list.
 				dataRecordNodeList.Add(new IDocDataRecordNode(lineReader.BufferedLine, segnamValue, segnumValue, psgnumValue));
 			}
 
 			// Synthetic root with an empty name. Records with PSGNUM 0 hang directly under it.
 			var ultimateParent = new IDocDataRecordNode("", "", 0, 0);
 
-			var min = (dataRecordNodeList.Count > 0) ? dataRecordNodeList[0].SEGNUM : 0;
-			var index = 0;
+			// Each IDoc in the file numbers its records again from its first one, and a parent comes
+			// before its children, so the latest record with a number is the one a child names. A
+			// record whose parent is not in the file hangs directly under the root.
+			var nodesBySegnum = new Dictionary<int, IDocDataRecordNode>();
 			foreach (var dataRecordNode in dataRecordNodeList)
 			{
-				// Each IDoc in the file numbers its records again from its first one.
-				if (dataRecordNode.IsRootNode() && ParserSegment.SegmentsEqual(dataRecordNode.Name, _sectionDelimiterSegmentName))
-					min = dataRecordNode.SEGNUM - index;
-				++index;
-
 				IDocDataRecordNode parentToAssign;
-				if (dataRecordNode.PSGNUM == 0)
+				if ((dataRecordNode.PSGNUM == 0) || !nodesBySegnum.TryGetValue(dataRecordNode.PSGNUM, out parentToAssign))
 					parentToAssign = ultimateParent;
-				else
-					parentToAssign = dataRecordNodeList[dataRecordNode.PSGNUM - min];
+				nodesBySegnum[dataRecordNode.SEGNUM] = dataRecordNode;
 				dataRecordNode.Parent = parentToAssign;
 
 				if (parentToAssign.Child == null)

@@ -207,6 +207,21 @@ namespace Seagull.Data.SAPIDocFileClient.Tests
 		}
 
 		[Fact]
+		public void AnIDocThatDoesNotStartWithTheFirstIDocsFirstSegmentKeepsItsChildSegmentsUnderItsOwnRecords()
+		{
+			_files.Control("ORDERS05");
+			_files.Segment("E1EDKA1", 0, "AG ", IDocFiles.Pad("Other Ltd", 35));
+			var item = _files.Segment("E1EDP01", 0, IDocFiles.Pad("30", 6), IDocFiles.Pad("1", 15));
+			_files.Segment("E1EDP19", item, "001", IDocFiles.Pad("MAT-3", 35));
+			var connection = _files.Connection("E1EDP01");
+
+			var rows = ReadAll(connection, "E1EDP01^POSEX", "E1EDP19^IDTNR");
+
+			Assert.Equal(new[] { "10", "20", "30" }, rows.Select(r => Column(connection, r, "E1EDP01^POSEX")));
+			Assert.Equal(new[] { "MAT-1", "MAT-1", "MAT-3" }, rows.Select(r => Column(connection, r, "E1EDP19^IDTNR")));
+		}
+
+		[Fact]
 		public void AnIDocOfAnotherTypeCannotBeRead()
 		{
 			var files = new IDocFiles();
