@@ -153,7 +153,7 @@ namespace Seagull.Data.SAPIDocFileClient
 
 		public override bool NextResult()
 		{
-			return _sapIDocFileDbConnection.State == ConnectionState.Open;
+			return false;
 		}
 
 		/// <summary>

@@ -272,6 +272,21 @@ namespace Seagull.Data.SAPIDocFileClient.Tests
 			Assert.Equal(ConnectionState.Closed, connection.State);
 		}
 
+		[Fact]
+		public void TheRowsAreTheOnlyResultSetSoNextResultEndsTheLoopOverResultSets()
+		{
+			using (var reader = new SAPIDocFileDbDataReader(_files.Connection("E1EDP01")))
+			{
+				reader.FieldList = new List<string> { "E1EDP01^POSEX" };
+				var rows = 0;
+				while (reader.Read())
+					++rows;
+
+				Assert.Equal(2, rows);
+				Assert.False(reader.NextResult());
+			}
+		}
+
 		[Theory]
 		[InlineData("E1EDP01", "E1EDP01", true)]
 		[InlineData("EDIDD001", "EDIDD002", true)]
