@@ -85,6 +85,16 @@ namespace Seagull.Services.PrintScheduler.Server.Tests
         }
 
         [Fact]
+        public void AStoredRefreshTimeOfMinusOneKeepsDocumentsFromRefreshingWhenTheConfigurationGivesAnInterval()
+        {
+            var cache = new PrintSchedulerServiceCacheSettings(new ConfigServiceCacheSettings { OpenDocumentRefreshTime = 60000 });
+            Assert.Equal(60000, cache.OpenDocumentRefreshTime);
+
+            cache.OpenDocumentRefreshTime = -1;
+            Assert.Equal(-1, cache.OpenDocumentRefreshTime);
+        }
+
+        [Fact]
         public void XmlOfTheSettingsWritesItsValuesBackToTheDatabase()
         {
             var settings = new ServiceSettings();

@@ -183,8 +183,9 @@ namespace Seagull.Services.PrintScheduler.Server.Data
                     int value = (int)ServiceSettings.GetDbValue(e => e.CacheSetting_OpenDocumentRefreshTime, defaultValue);
 
                     // The entity starts this column at -2. A row that never had a refresh time
-                    // written therefore reads back as the configured default.
-                    return value < 0 
+                    // written therefore reads back as the configured default, while a stored -1
+                    // (never refresh) is kept.
+                    return value < -1 
                         ? _defaultOpenDocumentRefreshTime 
                         : value;
                 }
