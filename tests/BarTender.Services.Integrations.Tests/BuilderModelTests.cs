@@ -217,6 +217,16 @@ namespace BarTender.Services.Integrations.Tests
 		}
 
 		[Fact]
+		public void ANewSetVariablesActionTakesItsTypeNameFromItsNameAsTheOtherActionsDo()
+		{
+			var action = new SetVariablesAction();
+			Assert.Equal("Integration - Set Variables", action.TypeName);
+
+			action.Name = string.Empty;
+			Assert.Equal("Integration - Set Variables", action.DisplayName);
+		}
+
+		[Fact]
 		public void BuilderNamesOfEnumMembersAndFlagsAreWrittenAsTheFileFormatHasThem()
 		{
 			var gotoAction = new GotoAction { Mode = GotoActionMode.SelectCase, TargetSelectCaseCondition = "1" };

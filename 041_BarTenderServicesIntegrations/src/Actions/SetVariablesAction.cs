@@ -10,7 +10,8 @@ using Seagull.Framework.Extensions;
 namespace BarTender.Services.Integrations.Actions
 {
   /// <summary>
-  /// Only the display name is set here. All other defaults come from IntegrationAction.
+  /// Only the display name and the type name derived from it are set here. All other defaults
+  /// come from IntegrationAction.
   /// </summary>
   [Serializable]
   [XmlRoot("SetVariablesAction")]
@@ -22,6 +23,7 @@ namespace BarTender.Services.Integrations.Actions
     public SetVariablesAction()
     {
       Name = Resources.DefaultValue_SetVariablesAction_Name;
+      TypeName = MakeActionTypeName(Name);
     }
 
     /// <summary>
