@@ -337,6 +337,18 @@ namespace IntegrationBuilder.Tests
         }
 
         [Fact]
+        public void RenamingAPairWhoseKeyIsNotInItsDictionaryRenamesThePairAndLeavesTheDictionaryAsItWas()
+        {
+            var headers = new Dictionary<string, string>();
+            var pair = new ObservableStringPair(headers, "Accept");
+
+            pair.DictionaryKey = "Host";
+
+            Assert.Equal("Host", pair.DictionaryKey);
+            Assert.Empty(headers);
+        }
+
+        [Fact]
         public void ShowingTheDisconnectOptionSelectsTheStoredDisconnectEvent()
         {
             // A read socket step stored with the disconnect event, its page opened while the

@@ -201,9 +201,13 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
                 return;
             }
 
-            // The value is read before Remove so it survives the move; it throws
-            // KeyNotFoundException if the current key is absent.
-            string currentLevel = _dictionarySource[_dictionaryKey];
+            // The value is read before Remove so it survives the move. A key absent from the
+            // dictionary is renamed on the pair alone, as the constructor leaves it out too.
+            if (!_dictionarySource.TryGetValue(_dictionaryKey, out string currentLevel))
+            {
+                _dictionaryKey = newKey;
+                return;
+            }
 
             _dictionarySource.Remove(_dictionaryKey);
 
