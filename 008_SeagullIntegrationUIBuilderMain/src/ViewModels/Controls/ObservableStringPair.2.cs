@@ -147,7 +147,14 @@ namespace Seagull.IntegrationUI.Builder.Main.ViewModels.Controls
       if (string.Compare(newKey, _dictionaryKey, true) == 0)
         return;   //key no change
 
-      var value = _dictionarySource[_dictionaryKey];
+      // A key absent from the dictionary is renamed on the pair alone, as the constructor
+      // leaves it out too.
+      string value;
+      if (!_dictionarySource.TryGetValue(_dictionaryKey, out value))
+      {
+        _dictionaryKey = newKey;
+        return;
+      }
       _dictionarySource.Remove(_dictionaryKey);
       _dictionaryKey = newKey;
       _dictionarySource[_dictionaryKey] = value;
