@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Caliburn.Micro;
 using Ninject;
 using Seagull.Administration.Common;
@@ -196,6 +197,51 @@ namespace Seagull.Administration.Module.Security.Tests
             Assert.True(unlocked.BypassSecurity);
             Assert.False(unlocked.CurrentUserHasRights);
             Assert.False(unlocked.ShowModalNotification);
+        }
+
+        /// <summary>Holds the searches started on it, as if each took a long time to run.</summary>
+        private class SlowSearches : TaskScheduler
+        {
+            public readonly List<Task> Searches = new List<Task>();
+
+            protected override void QueueTask(Task task)
+            {
+                Searches.Add(task);
+            }
+
+            protected override bool TryDequeue(Task task)
+            {
+                return true;
+            }
+
+            protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued)
+            {
+                return TryExecuteTask(task);
+            }
+
+            protected override IEnumerable<Task> GetScheduledTasks()
+            {
+                return Searches;
+            }
+        }
+
+        [Fact]
+        public void AccountSearchForEditedTextKeepsRunningWhenTheDialogAsksForTheSameSearchAgain()
+        {
+            var dialog = Console().Get<UserSearchViewModel>();
+            var searches = new SlowSearches();
+
+            new Task(() =>
+            {
+                // Opening searches all accounts; the text typed meanwhile replaces that search,
+                // and the next timer tick asks for the same text again while it still runs.
+                ((IActivate)dialog).Activate();
+                dialog.SearchText = "adm";
+                dialog.SearchText_LostFocus();
+                dialog.SearchText_LostFocus();
+            }).RunSynchronously(searches);
+
+            Assert.Equal(new[] { TaskStatus.Canceled, TaskStatus.WaitingToRun }, searches.Searches.Select(search => search.Status).ToArray());
         }
 
         [Fact]

@@ -226,7 +226,7 @@ namespace Seagull.Administration.Module.Security.ViewModels
 
         /// <summary>
         /// The timer is never stopped here, so it keeps ticking. Repeated ticks start nothing while
-        /// text and scope are unchanged, unless a cancelled search set the reset flag.
+        /// text and scope are unchanged and no reset is pending.
         /// </summary>
         void timer_Tick(object sender, EventArgs e)
         {
@@ -285,10 +285,11 @@ namespace Seagull.Administration.Module.Security.ViewModels
             {
                 if (!_suspendSearch)
                 {
-                    _resetSearch = false;
                     _lastScope = scope;
                     _lastSearchText = searchText;
                     TryCancelSearch();
+                    // The search started below replaces any cancelled one, so no reset stays pending.
+                    _resetSearch = false;
                     CancellationTokenSource cancelTokenSource = new CancellationTokenSource();
                     CancellationToken cancelToken = cancelTokenSource.Token;
                     // The token is passed to the Task too, so a search cancelled before it starts
