@@ -58,6 +58,13 @@ namespace Seagull.Forms.Controls
 				return popupSearchLookUpEditForm;
 			}
 
+			// Find the layout item of the find box while the find box is still in the layout
+			LayoutControlItem oldLayoutControlItem = layoutControl.GetItemByControl(teFind);
+			if (oldLayoutControlItem == null)
+			{
+				return popupSearchLookUpEditForm;
+			}
+
 			// Remove the controls
 			layoutControl.Controls.Remove(teFind);
 			layoutControl.Controls.Remove(btFind);
@@ -83,11 +90,6 @@ namespace Seagull.Forms.Controls
 			layoutControlItem.Padding = new DevExpress.XtraLayout.Utils.Padding(10);
 
 			// Add a layout control item for the original search item and remove it
-			LayoutControlItem oldLayoutControlItem = layoutControl.GetItemByControl(teFind);
-			if (oldLayoutControlItem == null)
-			{
-				return popupSearchLookUpEditForm;
-			}
 			var layoutGroup = oldLayoutControlItem.Parent;
 			// Clearing the group drops the old find box and button items, so the new search
 			// control is the group's only item.
