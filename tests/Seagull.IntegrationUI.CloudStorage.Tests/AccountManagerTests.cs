@@ -14,6 +14,7 @@ using Seagull.Security;
 using Seagull.Services.Hosts.StorageSite;
 using Seagull.Services.StorageSite.Accounts;
 using Seagull.Services.StorageSite.Client;
+using Seagull.Wpf.Mvvm.Services;
 using Xunit;
 
 namespace Seagull.IntegrationUI.CloudStorage.Tests
@@ -127,6 +128,12 @@ namespace Seagull.IntegrationUI.CloudStorage.Tests
             Assert.IsType<EndpointNotFoundException>(down.Error);
             Assert.Null(down.Accounts);
 
+            // An editor's save then fails too, and the user is told why instead of seeing nothing.
+            var notices = new List<string>();
+            IoC.GetInstance = (service, key) => service == typeof(IEventAggregator) ? _events : service == typeof(INotification) ? new Notices(notices) : null;
+            new AmazonS3OptionsViewModel("Spare", new StorageAccountManagerViewModel(null)) { IDKey = "id", SecretKey = "secret" }.SaveAccount();
+            Assert.Equal(new[] { down.Error.Message }, notices);
+
             // (The shell is not activated here: activating it activates the account list, whose layout uses WPF types.)
             var controller = new ControllerViewModel(null);
             _events.Publish(new HasChangedMessage());
@@ -233,6 +240,25 @@ namespace Seagull.IntegrationUI.CloudStorage.Tests
                     {
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// The messages the screens show the user, collected instead of shown.
+        /// </summary>
+        private sealed class Notices : INotification
+        {
+            private readonly List<string> _messages;
+
+            public Notices(List<string> messages)
+            {
+                _messages = messages;
+            }
+
+            public NotificationResult Notify(string notificationMessage, string title, NotificationResultOption option, NotificationImage resultImage, NotificationResult defaultResult)
+            {
+                _messages.Add(notificationMessage);
+                return NotificationResult.Ok;
             }
         }
 

@@ -3,6 +3,7 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.Text.RegularExpressions;
 using Seagull.Wpf.Mvvm;
+using Seagull.Wpf.Mvvm.Services;
 using System.Linq.Expressions;
 using Seagull.Services.StorageSite.Accounts;
 using Seagull.Services.StorageSite.Client;
@@ -188,8 +189,14 @@ namespace Seagull.IntegrationUI.CloudStorage.ViewModels
                     OnAccountSaved();
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                // The account was not stored; the user is told why.
+                var notificationService = IoC.Get<INotification>();
+                if (notificationService != null)
+                {
+                    notificationService.Notify(ex.Message);
+                }
             }
 
         }
