@@ -128,11 +128,13 @@ namespace Seagull.IntegrationUI.CloudStorage.Tests
             Assert.IsType<EndpointNotFoundException>(down.Error);
             Assert.Null(down.Accounts);
 
-            // An editor's save then fails too, and the user is told why instead of seeing nothing.
+            // An editor's save or delete then fails too, and the user is told why instead of seeing nothing.
             var notices = new List<string>();
             IoC.GetInstance = (service, key) => service == typeof(IEventAggregator) ? _events : service == typeof(INotification) ? new Notices(notices) : null;
-            new AmazonS3OptionsViewModel("Spare", new StorageAccountManagerViewModel(null)) { IDKey = "id", SecretKey = "secret" }.SaveAccount();
-            Assert.Equal(new[] { down.Error.Message }, notices);
+            var spare = new AmazonS3OptionsViewModel("Spare", new StorageAccountManagerViewModel(null)) { IDKey = "id", SecretKey = "secret" };
+            spare.SaveAccount();
+            spare.DeleteAccount();
+            Assert.Equal(new[] { down.Error.Message, down.Error.Message }, notices);
 
             // (The shell is not activated here: activating it activates the account list, whose layout uses WPF types.)
             var controller = new ControllerViewModel(null);

@@ -156,8 +156,14 @@ namespace Seagull.IntegrationUI.CloudStorage.ViewModels
                     OnAccountDeleted();
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                // The account was not removed from the vault; the user is told why.
+                var notificationService = IoC.Get<INotification>();
+                if (notificationService != null)
+                {
+                    notificationService.Notify(ex.Message);
+                }
             }
 
         }
