@@ -487,10 +487,12 @@ namespace Seagull.BtSystem.Wizard.LogDb
 
             string sNewDatabaseName = m_config.NewDatabaseName;
 
-            // Without a stored name or server information, the IDS_BARTENDER string is proposed
-            // unchanged.
-            if (string.IsNullOrEmpty(sNewDatabaseName) || (m_config.ServerCharacteristics == null))
-                return BtStrings.IDS_BARTENDER;
+            // Without a stored name the IDS_BARTENDER string is the base; without server
+            // information the name is proposed unchanged.
+            if (string.IsNullOrEmpty(sNewDatabaseName))
+                sNewDatabaseName = BtStrings.IDS_BARTENDER;
+            if (m_config.ServerCharacteristics == null)
+                return sNewDatabaseName;
 
             List<string> databases = m_config.ServerCharacteristics.GetBtCompatibleDatabases();
             // With no compatible databases on the server, the stored name is used as is.

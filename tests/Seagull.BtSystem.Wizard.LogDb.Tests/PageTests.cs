@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using Seagull.BtSystem.BtStringResources;
+using Seagull.BtSystem.DataAccess.SqlClient;
 using Xunit;
 
 namespace Seagull.BtSystem.Wizard.LogDb.Tests
@@ -40,6 +41,25 @@ namespace Seagull.BtSystem.Wizard.LogDb.Tests
                     Assert.Equal(valid, controller.Buttons[ENavigationButtons.Forward].Enabled);
                     Assert.Equal(valid, DatabaseNameValidator.IsValid(name));
                 }
+            }
+        }
+
+        [Fact]
+        public void TheNameProposedIsTheStoredOneOrElseTheProductNameMadeUniqueAmongTheServersDatabases()
+        {
+            using (var wizard = new Wizard())
+            using (var page = new DBNamePage("New", new FakeController(), wizard.Config))
+            {
+                TextBox name = (TextBox)page.Controls.Find("m_textNewDbName", true).Single();
+
+                wizard.Config.NewDatabaseName = "Tracking";
+                page.Activate(ENavigation.Forward, false);
+                Assert.Equal("Tracking", name.Text);
+
+                wizard.Config.NewDatabaseName = string.Empty;
+                wizard.Config.ServerCharacteristics = Wizard.Server(true, true, new DbCharacteristics(BtStrings.IDS_BARTENDER, DbAccessRights.FullControl, 7, 151));
+                page.Activate(ENavigation.Forward, false);
+                Assert.Equal(BtStrings.IDS_BARTENDER + "1", name.Text);
             }
         }
 
