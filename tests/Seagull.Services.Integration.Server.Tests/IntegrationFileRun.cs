@@ -42,7 +42,8 @@ namespace Seagull.Services.Integration.Server.Tests
 		{
 			if (_server != null)
 			{
-				_server.StopIntegrations();
+				// An integration that does not end when cancelled fails the test instead of holding the run.
+				Assert.True(System.Threading.Tasks.Task.Run(() => _server.StopIntegrations()).Wait(30000));
 			}
 			Directory.Delete(Folder, true);
 			if (Directory.Exists(StorageFolder))

@@ -73,9 +73,9 @@ namespace Seagull.Services.Integration.Server.Tests
 				{
 					error = ex;
 				}
-			});
+			}) { IsBackground = true };
 			thread.Start();
-			thread.Join();
+			Assert.True(thread.Join(120000));
 			if (error != null)
 			{
 				ExceptionDispatchInfo.Capture(error).Throw();

@@ -40,9 +40,10 @@ namespace Seagull.Services.Integration.Server.Tests
 				var received = new StringBuilder();
 				var buffer = new byte[256];
 				client.ReceiveTimeout = 10000;
-				while (received.Length < expected.Length)
+				for (int read = 1; read > 0 && received.Length < expected.Length; )
 				{
-					received.Append(Encoding.UTF8.GetString(buffer, 0, client.GetStream().Read(buffer, 0, buffer.Length)));
+					read = client.GetStream().Read(buffer, 0, buffer.Length);
+					received.Append(Encoding.UTF8.GetString(buffer, 0, read));
 				}
 				Assert.Equal(expected, received.ToString());
 			}
@@ -77,8 +78,9 @@ namespace Seagull.Services.Integration.Server.Tests
 
 			Integration integration = Deploy(OneEvent(), readClient, send, read, MakeFolder("%Record% %Inbound%"));
 
+			Assert.True(conversation.Wait(20000));
 			Assert.Equal("ACK got rec-1", conversation.Result);
-			using (var client = new TcpClient())
+			using (var client = new TcpClient { ReceiveTimeout = 10000 })
 			{
 				for (int i = 0; i < 200 && !client.Connected; i++)
 				{
