@@ -109,7 +109,15 @@ namespace NamedPipeWrapper
                 var connected = Connected;
                 if (connected != null)
                 {
-                    connected(connection);
+                    try
+                    {
+                        connected(connection);
+                    }
+                    catch (System.IO.IOException)
+                    {
+                        // A server that was being killed can still take the connection and then
+                        // reset it, so what the handler sent fails; the read loop ends and connects again.
+                    }
                 }
 
                 connection.ReadLoop();

@@ -111,11 +111,11 @@ namespace Seagull.WindowsServices.Client.Tests
 
             // A helper that runs without elevation may not start or stop services.
             var raised = new List<string>();
-            client.PropertyChanged += (s, e) => raised.Add(e.PropertyName);
+            client.PropertyChanged += (s, e) => { lock (raised) raised.Add(e.PropertyName); };
             _helper.IsElevated = false;
             // The status notifications of the pipe's thread may still come in among these.
             foreach (string name in new[] { "CanStartService", "CanStopService", "CanRestartService" })
-                Assert.Contains(name, raised);
+                lock (raised) Assert.Contains(name, raised);
             Assert.False(client.CanStartService);
         }
 

@@ -109,8 +109,9 @@ namespace Seagull.WindowsServices.Client.Tests
             _helper.IsElevated = true;
             _helper.Start();
 
-            Poll.Until(() => _connects == 2 && Answers > answers);
-            Assert.True(client.HasServiceError);
+            // The client may also reach the helper being killed, which resets that connection; and the
+            // test counts an answer before the client has taken it.
+            Poll.Until(() => _connects >= 2 && Answers > answers && client.HasServiceError);
             Assert.Equal(WindowsServiceControllerStatus.Failed, client.ServiceStatus);
         }
 
