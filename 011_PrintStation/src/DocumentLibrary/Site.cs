@@ -618,9 +618,16 @@ namespace PrintStation.DocumentLibrary
 					if (!string.IsNullOrEmpty(args.Path))
 					{
 						SiteData result = GetSiteData(args.Path, args.UseFilter);
-						if (result != null)
+						// Dispose switches the watcher off and drops it under the same lock, so a
+						// site disposed while its root loads is not started again.
+						RepositoryWatcher current = watcher;
+						if ((result != null) && (current != null))
 						{
-							watcher.EnableRaisingEvents = true;
+							lock (current)
+							{
+								if (watcher != null)
+									current.EnableRaisingEvents = true;
+							}
 							Debug.WriteLine("Initializing " + args.Path + " for optimization");
 						}
 					}
@@ -640,12 +647,14 @@ namespace PrintStation.DocumentLibrary
 		/// <returns></returns>
 		private SiteData GetSiteData(string path, bool filter)
 		{
-			if (_data == null)
+			// Taken once: Dispose may null _data while this runs on the loader thread.
+			Dictionary<string, SiteData> data = _data;
+			if (data == null)
 				return null;
 
 			SiteData ret;
 
-			lock (_data)
+			lock (data)
 			{
 				// Uncached mode rebuilds on every call and overwrites the stored entry. A failed
 				// read returns null but leaves any previous entry in place.
@@ -654,13 +663,13 @@ namespace PrintStation.DocumentLibrary
 					try
 					{
 						ret = new SiteData(this, path);
-						if (_data.ContainsKey(path))
+						if (data.ContainsKey(path))
 						{
-							_data[path] = ret;
+							data[path] = ret;
 						}
 						else
 						{
-							_data.Add(path, ret);
+							data.Add(path, ret);
 						}
 					}
 					catch
@@ -672,17 +681,17 @@ namespace PrintStation.DocumentLibrary
 				{
 					// Cached mode returns the first successfully built instance for a path until a
 					// watcher error rebuilds it.
-					if (_data.ContainsKey(path))
+					if (data.ContainsKey(path))
 					{
 						// If a thread dequeues a path to optimize, and another thread
 						// tries to call GetSiteData for that same path, there is a small
 						// window where _data[path] is null, InitThreadProcedure swaps
 						// in the SiteData instance.
-						while (_data[path] == null)
+						while (data[path] == null)
 						{
 							Thread.Sleep(100);
 						}
-						ret = _data[path];
+						ret = data[path];
 					}
 					else
 					{
@@ -692,18 +701,18 @@ namespace PrintStation.DocumentLibrary
 							// object is constructed below. This will prevent other 
 							// threads from trying to construct the same object.
 							//
-							_data.Add(path, null);
+							data.Add(path, null);
 							ret = new SiteData(this, path);
-							_data[path] = ret;
+							data[path] = ret;
 						}
 						catch
 						{
 							// remove the dummy placeholder, calling function will handle
 							// the null return.
 							//
-							if (_data.ContainsKey(path))
+							if (data.ContainsKey(path))
 							{
-								_data.Remove(path);
+								data.Remove(path);
 							}
 							ret = null;
 						}
@@ -942,9 +951,12 @@ namespace PrintStation.DocumentLibrary
 					{
                         // Events are switched off before disposal so no new handler starts against
                         // a half-disposed site.
-                        this.watcher.EnableRaisingEvents = false;
-                        this.watcher.Dispose();
-                        this.watcher = null;
+						lock (this.watcher)
+						{
+							this.watcher.EnableRaisingEvents = false;
+							this.watcher.Dispose();
+							this.watcher = null;
+						}
 					}
 				}
 
