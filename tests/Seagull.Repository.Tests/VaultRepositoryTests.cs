@@ -28,6 +28,7 @@ namespace Seagull.Repository.Tests
             Assert.Throws<RepositoryException>(() => RepositoryFile.FromPath("lib://Labels/a.btw").Exists());
             Assert.Throws<RepositoryException>(() => RepositoryFolder.FromPath("lib://Labels").GetFiles());
             Assert.False(new FolderTarget { Path = "lib://Labels", FileSystem = new LibrarianFileSystem() }.Exists());
+            Assert.Throws<RepositoryException>(() => RepositoryWatcher.CreateInstance("lib://Labels"));
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Seagull.Repository.Exceptions;
 
 namespace Seagull.Repository.Repositories.Librarian
 {
@@ -207,8 +208,8 @@ namespace Seagull.Repository.Repositories.Librarian
         /// A null or empty value is ignored and the current watcher is kept. Otherwise the old
         /// watcher is stopped before the new one is built. Handlers are then rebuilt from the
         /// current NotifyFilter, and watching starts only if EnableRaisingEvents was already on. If
-        /// building the new watcher throws, the exception is swallowed: the old watcher is already
-        /// dropped and Path keeps its previous value.
+        /// building the new watcher throws, it is thrown on as a RepositoryException: the old watcher
+        /// is already dropped and Path keeps its previous value.
         /// </summary>
         public override string Path
         {
@@ -230,7 +231,10 @@ namespace Seagull.Repository.Repositories.Librarian
                         if (_isEnabled) _watcher.StartWatching();
                     }
                 }
-                catch (System.Exception){}
+                catch (System.Exception ex)
+                {
+                    throw new RepositoryException(ex.Message, ex);
+                }
             }
         }
 
