@@ -34,7 +34,7 @@ namespace Seagull.Services.StorageSite.Server
         return new CloudAccountResponse
         {
           Error = true,
-          ErrorMessage = _deepStorage.Errors.Message
+          ErrorMessage = _deepStorage.Errors?.Message
         };
       }
 
@@ -88,7 +88,7 @@ namespace Seagull.Services.StorageSite.Server
         return new CloudAccountResponse
         {
           Error = true,
-          ErrorMessage = _deepStorage.Errors.Message
+          ErrorMessage = _deepStorage.Errors?.Message
         };
       }
 
@@ -166,7 +166,7 @@ namespace Seagull.Services.StorageSite.Server
         return new CloudAccountResponse
         {
           Error = true,
-          ErrorMessage = _deepStorage.Errors.Message
+          ErrorMessage = _deepStorage.Errors?.Message
         };
       }
 
@@ -233,7 +233,7 @@ namespace Seagull.Services.StorageSite.Server
         return new CloudAccountResponse
         {
           Error = true,
-          ErrorMessage = _deepStorage.Errors.Message
+          ErrorMessage = _deepStorage.Errors?.Message
         };
       }
 
@@ -283,7 +283,7 @@ namespace Seagull.Services.StorageSite.Server
         return new CloudAccountResponse
         {
           Error = true,
-          ErrorMessage = _deepStorage.Errors.Message
+          ErrorMessage = _deepStorage.Errors?.Message
         };
       }
 
@@ -449,7 +449,7 @@ namespace Seagull.Services.StorageSite.Server
         return new CloudAccountResponse
         {
           Error = true,
-          ErrorMessage = _deepStorage.Errors.Message
+          ErrorMessage = _deepStorage.Errors?.Message
         };
       }
 

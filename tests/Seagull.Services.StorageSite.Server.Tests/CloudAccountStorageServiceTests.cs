@@ -95,6 +95,8 @@ namespace Seagull.Services.StorageSite.Server.Tests
             Assert.True(service.AddCloudAccount(new AddCloudAccountRequest()).Error);
             Assert.Equal("The account named 'Nobody' has not been added.", service.GetCloudAccount(new CloudAccountRequest { AccountName = "Nobody" }).ErrorMessage);
             Assert.Equal("The account named 'Nobody' does not exist.", service.RemoveCloudAccount(new CloudAccountRequest { AccountName = "Nobody" }).ErrorMessage);
+            // No accounts loaded and no storage error: an error answer all the same.
+            Assert.True(new CloudAccountStorageService().GetCloudAccount(new CloudAccountRequest { AccountName = "Ftp" }).Error);
         }
 
         [Fact]
