@@ -68,9 +68,19 @@ namespace Seagull.Data.SAPIDocFileClient
 			}
 		}
 
+		/// <summary>
+		/// Whether the file holds at least one row, before the first Read as after the last. Asked
+		/// before the first Read, it loads the file as Read does.
+		/// </summary>
 		public override bool HasRows
 		{
-			get { return (_bufferedIDocRecord != null); }
+			get
+			{
+				if (_containerDataRecordNode == null)
+					_containerDataRecordNode = PreloadIDocFile();
+
+				return _containerDataRecordNode.FindNext(_sapIDocFileDbConnection.GroupChangeSegmentName) != null;
+			}
 		}
 
 		public override bool IsClosed
@@ -169,7 +179,7 @@ namespace Seagull.Data.SAPIDocFileClient
 			var dataSegment = _sapIDocFileDbConnection.IDocDataSegment;
 			var controlSegment = _sapIDocFileDbConnection.IDocControlSegment;
 
-			// Set to null before the checks so that any failed Read leaves HasRows false.
+			// Set to null before the checks so that any failed Read leaves no current row.
 			_bufferedIDocRecord = null;
 			if ((dataSegment == null) || (controlSegment == null))
 			{
@@ -361,7 +371,7 @@ namespace Seagull.Data.SAPIDocFileClient
 		{
 			get
 			{
-				if (HasRows)
+				if (_bufferedIDocRecord != null)
 				{
 					var currentList = new List<string>();
 

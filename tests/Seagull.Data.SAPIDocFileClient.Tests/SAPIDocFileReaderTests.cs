@@ -81,11 +81,12 @@ namespace Seagull.Data.SAPIDocFileClient.Tests
 			{
 				reader.FieldList = new List<string> { "E1EDK01^BELNR", "E1EDKA1^NAME1", "E1EDP01^POSEX", "E1EDP19^IDTNR" };
 				schema = reader.GetSchemaTable();
+				Assert.True(reader.HasRows);
 				rows = new List<List<string>>();
 				foreach (List<string> row in reader)
 					rows.Add(row);
 
-				Assert.False(reader.HasRows);
+				Assert.Throws<InvalidOperationException>(() => reader.Current);
 			}
 
 			Assert.Equal(ConnectionState.Closed, connection.State);
