@@ -4,10 +4,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.ServiceModel;
+using System.Threading;
 using BarTender.Services.Integrations;
 using BarTender.Services.Integrations.Actions;
 using Seagull.Framework.Services.Host;
 using Seagull.Services.Hosts.Integration.Messaging;
+using Seagull.Services.Integration.Client.Messaging;
 using Seagull.Services.Integration.Contracts.Messaging;
 using Seagull.Services.Integration.Server;
 using Xunit;
@@ -27,8 +29,11 @@ namespace Seagull.Services.Hosts.Integration.Tests
 			Received.Add(message.Message);
 		}
 
+		public readonly ManualResetEventSlim Refreshed = new ManualResetEventSlim();
+
 		public void RefreshMessagesOnClient(RefreshMessagesOnClientRequest request)
 		{
+			Refreshed.Set();
 		}
 	}
 
@@ -51,6 +56,10 @@ namespace Seagull.Services.Hosts.Integration.Tests
 			var watcherHost = new ServiceHost(watcher);
 			watcherHost.AddServiceEndpoint(typeof(IMessagingQueueService), new BasicHttpBinding(), WatcherAddress);
 			watcherHost.Open();
+			// Mono's WCF opens a single instance's context on its first call, and calls that arrive
+			// together then race on it and one is dropped; one call opens it first.
+			new MessagingClient().RefreshMessages(WatcherAddress);
+			Assert.True(watcher.Refreshed.Wait(30000));
 			var messaging = new IntegrationMessagingWCFServices("", null);
 			var automation = new IntegrationAutomationWCFServices("", null);
 			try

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Runtime.ExceptionServices;
 using System.ServiceModel;
 using System.Threading;
+using Seagull.Services.Integration.Client.Messaging;
 using Seagull.Services.Integration.Contracts.Messaging;
 using Seagull.Services.Integration.Server.Messaging;
 using Xunit;
@@ -105,6 +106,11 @@ namespace Seagull.Services.Integration.Server.Tests
 				host.Open();
 				try
 				{
+					// Mono's WCF opens a single instance's context on its first call, and calls that
+					// arrive together then race on it and one is dropped; one call opens it first.
+					new MessagingClient().RefreshMessages(address);
+					Assert.Equal(new[] { "refresh" }, Take(subscriber, 1).ToArray());
+
 					var request = new SubscribeRequest { Address = address, ClientName = "test", ServiceSourcesToWatch = new List<string> { "Service.Integration.Server:Test" } };
 					Guid subscriptionID = _messaging.Subscribe(request).SubscriptionID;
 					Assert.Equal(subscriptionID, _messaging.Subscribe(request).SubscriptionID);
