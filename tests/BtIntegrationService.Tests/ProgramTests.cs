@@ -25,12 +25,15 @@ namespace BtIntegrationService.Tests
 			Process service = Process.Start(new ProcessStartInfo("mono-service", arguments) { UseShellExecute = false });
 			try
 			{
+				// The service opens its hosts one after another: the automation endpoint (8572) after
+				// the integration service's (8570).
 				var integrationService = new IntegrationService("localhost", 8570, "Service");
-				for (int tries = 0; tries < 60 && !integrationService.IsAlive(); tries++)
+				bool alive = false;
+				for (int tries = 0; tries < 60 && !(alive = integrationService.IsAlive() && Listens(8572)); tries++)
 				{
 					System.Threading.Thread.Sleep(1000);
 				}
-				Assert.True(integrationService.IsAlive());
+				Assert.True(alive);
 
 				var request = new IntegrationActionRequest();
 				request.Actions.Add(new CreateFolderAction { Folder = { Path = folder } });
@@ -55,6 +58,22 @@ namespace BtIntegrationService.Tests
 			}
 
 			Assert.Throws<SocketException>(() => new TcpClient().Connect("127.0.0.1", 8570));
+		}
+
+		private static bool Listens(int port)
+		{
+			try
+			{
+				using (var client = new TcpClient())
+				{
+					client.Connect("127.0.0.1", port);
+					return true;
+				}
+			}
+			catch (SocketException)
+			{
+				return false;
+			}
 		}
 	}
 }
